@@ -1,0 +1,43 @@
+using BelneLia.Visualisation.CommonShell;
+using Microsoft.Practices.Composite.Modularity;
+using Microsoft.Practices.Unity;
+using System.ComponentModel;
+using BelneLia.RensaVex.Infrastructure;
+using Microsoft.Practices.Composite.Events;
+using HysysShell.Infrastructure;
+
+namespace BelneLia.RensaVex.Modules.HysysFlowsheet
+{
+    // Screen subject for HysysPfdControl.
+    public class HysysPfdScreenSubject : ScreenSubject
+    {
+        public HysysPfdScreenSubject()
+        { }
+
+        public HysysPfdScreenSubject(string flowsheetPath)
+        {
+            FlowsheetPath = flowsheetPath;
+        }
+
+        [DesignerSerializationVisibility(DesignerSerializationVisibility.Content)]
+        public string FlowsheetPath
+        {
+            get;
+            set;
+        }
+
+        /// <summary>
+        /// Only another flowsheet subject with the same path, compared case-sensitively, counts as
+        /// the same screen; two null paths also match.
+        /// </summary>
+        public override bool SatisfiesScreenRequirements(ScreenSubject screenSubject)
+        {
+            HysysPfdScreenSubject hysysPfdScreenSubject = screenSubject as HysysPfdScreenSubject;
+
+            if ((hysysPfdScreenSubject != null) && string.Compare(FlowsheetPath, hysysPfdScreenSubject.FlowsheetPath) == 0)
+                return true;
+
+            return false;
+        }
+    }
+}

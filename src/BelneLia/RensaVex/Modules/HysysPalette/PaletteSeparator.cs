@@ -1,0 +1,15 @@
+namespace BelneLia.RensaVex.Modules.HysysPalette
+{
+  using System.Windows.Controls;
+
+  /// <summary>
+  /// Palette-specific subclass so separators can be styled and identified apart from other
+  /// separators.
+  /// </summary>
+  public class PaletteSeparator : System.Windows.Controls.Separator
+  {
+    public PaletteSeparator()
+    {
+    }
+  }
+}

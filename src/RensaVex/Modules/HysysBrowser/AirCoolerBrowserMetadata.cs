@@ -1,0 +1,17 @@
+using BelneLia.CydaRa;
+using BelneLia.RensaVex.Infrastructure;
+
+
+namespace RensaVex.Modules.HysysBrowser
+{
+    /// <summary>
+    /// Registers the air cooler operation.
+    /// </summary>
+    public static class AirCoolerBrowserMetadata
+	{
+		public static void Register(IHysysBrowserMetadataCatalog catalog)
+		{
+            ODFFormUnitOpBrowserMetadata.Register(catalog, "AIRCOOLEROPOBJECT");
+        }
+	}
+}

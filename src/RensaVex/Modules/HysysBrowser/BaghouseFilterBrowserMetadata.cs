@@ -1,0 +1,18 @@
+using BelneLia.CydaRa;
+using BelneLia.RensaVex.Infrastructure;
+
+
+namespace RensaVex.Modules.HysysBrowser
+{
+	/// <summary>
+	/// Registers the baghouse filter operation.
+	/// </summary>
+	public static class BaghouseFilterBrowserMetadata
+	{
+		public static void Register(IHysysBrowserMetadataCatalog catalog)
+		{
+            ODFFormUnitOpBrowserMetadata.Register(catalog, "BAGHOUSEFILTEROPOBJECT");
+        }
+    }
+
+}

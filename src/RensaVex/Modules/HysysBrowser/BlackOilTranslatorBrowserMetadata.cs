@@ -1,0 +1,14 @@
+namespace RensaVex.Modules.HysysBrowser
+{
+    /// <summary>
+    /// Black oil translator uses only the shared standard-form registration, with no child lists.
+    /// </summary>
+    public static class BlackOilTranslatorBrowserMetadata
+    {
+        public static void Register(IHysysBrowserMetadataCatalog catalog)
+        {
+            // Type key must match the simulator's object type name.
+            ODFFormUnitOpBrowserMetadata.Register(catalog, "BLACKOILTRANSLATOROPOBJECT");
+        }
+    }
+}

@@ -1,0 +1,39 @@
+using BelneLia.RensaVex.Infrastructure;
+using BelneLia.RensaVex.Infrastructure.Services;
+using BelneLia.RensaVex.WpfForms.HysysODFViews;
+using BelneLia.Visualisation.CommonShell;
+using Microsoft.Practices.Composite.Presentation.Regions;
+using Microsoft.Practices.Unity;
+using System.Collections.ObjectModel;
+
+namespace RensaVex.Modules.HysysBrowser
+{
+    /// <summary>
+    /// Provides an object to hold the metadata about the Case Study nodes.
+    /// </summary>
+    public class BrowserDBCaseStudyAutoNodeMetadata : BrowserNodeMetadata
+    {
+        /// <summary>
+        /// The node id passed in becomes both the catalog key and the ChildKey.
+        /// </summary>
+        public BrowserDBCaseStudyAutoNodeMetadata(string nodeid)
+            : base(nodeid)
+        {
+            // A single rule places the node under the Case Studies folder.
+            this.MatchingRules = new Collection<BrowserChildNodeMatchingRule>
+            {
+                new BrowserChildNodeMatchingRule 
+                { 
+                    // Data fit nodes use this same parent id.
+                    ParentNodeId = "RootNode.Case Studies",
+                    MatchMethod = BrowserChildNodeMatchMethod.PerCxsChildByType,
+                    ChildKey = nodeid
+
+                }
+            };
+
+            // This stops the folder path from being joined onto the child path when matching.
+            this.IgnoreChildPaths = true;
+        }
+    }
+}

@@ -1,0 +1,17 @@
+using BelneLia.CydaRa;
+using BelneLia.RensaVex.Infrastructure;
+
+
+namespace RensaVex.Modules.HysysBrowser
+{
+	/// <summary>
+	/// Registers the MPC controller operation.
+	/// </summary>
+	public static class ControllerMPCBrowserMetadata
+	{
+		public static void Register(IHysysBrowserMetadataCatalog catalog)
+		{
+            ODFFormUnitOpBrowserMetadata.Register(catalog, "FBCONTROLMPCOPOBJECT");
+        }
+    }
+}

@@ -1,0 +1,18 @@
+using BelneLia.CydaRa;
+using BelneLia.RensaVex.Infrastructure;
+
+
+namespace RensaVex.Modules.HysysBrowser
+{
+	/// <summary>
+	/// Registers the countdown logic gate.
+	/// </summary>
+	public static class CountdownGateBrowserMetadata
+	{
+		public static void Register(IHysysBrowserMetadataCatalog catalog)
+		{
+            ODFFormUnitOpBrowserMetadata.Register(catalog, "BOOLEANCOUNTDOWNOPOBJECT");
+        }
+    }
+
+}

@@ -1,0 +1,14 @@
+using BelneLia.RensaVex.BaseInfrastructure.Browser;
+using BelneLia.RensaVex.IntegratedInfrastructure.Resources.UnitOpItems;
+
+namespace RensaVex.Modules.HysysBrowser
+{
+    public static class DaltaTorBoundaryNodeBrowserMetadata
+    {
+        public static void Register(IHysysBrowserMetadataCatalog catalog)
+        {
+            // Gives AHBOUNDARYNODEOBJECT the standard unit-operation browser entry.
+            ODFFormUnitOpBrowserMetadata.Register(catalog, "AHBOUNDARYNODEOBJECT");
+        }
+    }
+}

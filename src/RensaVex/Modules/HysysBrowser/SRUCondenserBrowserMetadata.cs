@@ -1,0 +1,13 @@
+using BelneLia.RensaVex.BaseInfrastructure.Browser;
+
+namespace RensaVex.Modules.HysysBrowser
+{
+    public static class SRUCondenserBrowserMetadata
+    {
+        public static void Register(IHysysBrowserMetadataCatalog catalog)
+        {
+            // Gives SRUCONDENSEROBJECT the standard unit-operation browser entry.
+            ODFFormUnitOpBrowserMetadata.Register(catalog, "SRUCONDENSEROBJECT");
+        }
+    }
+}

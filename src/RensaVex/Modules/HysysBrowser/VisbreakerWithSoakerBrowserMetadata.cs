@@ -1,0 +1,14 @@
+namespace RensaVex.Modules.HysysBrowser
+{
+    /// <summary>
+    /// Visbreaker with soaker uses only the shared standard-form registration.
+    /// </summary>
+    internal class VisbreakerWithSoakerBrowserMetadata
+    {
+        public static void Register(IHysysBrowserMetadataCatalog catalog)
+        {
+            // Type key must match the simulator's object type name.
+            ODFFormUnitOpBrowserMetadata.Register(catalog, "VISBREAKERWITHSOAKEROBJECT");
+        }
+    }
+}

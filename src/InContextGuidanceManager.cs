@@ -2,7 +2,7 @@ using System.Windows;
 using System.Windows.Controls;
 
 using BelneLia.RensaVex.Infrastructure;
-using BelneLia.AspenPlus.MMControls;
+using BelneLia.LanroVex.MMControls;
 using BelneLia.InContextGuidance.CfsNet;
 using BelneLia.InContextGuidance.ExchangeIntegration;
 using BelneLia.InContextGuidance.Widgets;

@@ -25,7 +25,7 @@ using RensaVex.Modules.HysysBrowser;
 using BelneLia.RensaVex.Shell.Ribbon;
 using BelneLia.RensaVex.Infrastructure;
 using BelneLia.RensaVex.Modules.Dialogs;
-using BelneLia.AspenPlus.MMControls.CompositeEvents;
+using BelneLia.LanroVex.MMControls.CompositeEvents;
 using BelneLia.Visualisation.Controls.Support.Wpf;
 using BelneLia.ActivationDashboard.Infrastructure;
 

@@ -26,7 +26,7 @@ using HysysShell.Views;
 using BelneLia.ODF.Library;
 using BelneLia.Visualisation.Helpers.Wpf;
 using System.Windows.Threading;
-using BelneLia.AspenPlus.MMControls.CompositeEvents;
+using BelneLia.LanroVex.MMControls.CompositeEvents;
 using AFAM.UIModel.Infrastructure;
 using System.IO;
 using BelneLia.HtmlHelp.HelpIntegration;

@@ -116,7 +116,7 @@ namespace HysysShell
             /// Subscribed to by composite documents so they know when to refresh
             /// </summary>
             /// <param name="e"></param>
-            private void OnUpdateDisplayEvent(BelneLia.AspenPlus.MMControls.CompositeEvents.UpdateDisplayEventArgs e)
+            private void OnUpdateDisplayEvent(BelneLia.LanroVex.MMControls.CompositeEvents.UpdateDisplayEventArgs e)
             {
                 // Events that arrive before the window has loaded are dropped.
                 if (this.IsLoaded)

@@ -115,7 +115,7 @@ namespace HysysShell {
     using BelneLia.RensaVex.SummaryGrid.Screens;
     using BelneLia.RensaVex.Modules.Dialogs;
     using BelneLia.AspenPlus.AddInContracts.UIContainerTypes;
-    using BelneLia.AspenPlus.MMControls;
+    using BelneLia.LanroVex.MMControls;
     using HysysHostConnector;
     using HysysObjectInterfaceModel;
     using BelneLia.Visualisation.CommonShell;

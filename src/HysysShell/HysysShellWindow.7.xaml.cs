@@ -39,7 +39,7 @@ using BelneLia.AspenDataSource.CS;
 using Microsoft.Practices.Composite.Presentation.Events;
 using Infragistics.Windows.Controls.Events;
 using System.Windows.Controls.Primitives;
-using BelneLia.AspenPlus.MMControls;
+using BelneLia.LanroVex.MMControls;
 using BelneLia.RensaVex.UnmanagedWrapper;
 using Microsoft.Practices.Unity.Utility;
 using BelneLia.RensaVex.HostWrapper;

@@ -19,7 +19,7 @@ namespace HysysShell
     using BelneLia.RensaVex.Modules.HysysApplication;
     using BelneLia.RensaVex.Modules.HysysFlowsheet;
     using BelneLia.RensaVex.WpfForms.HysysODFViews;
-    using BelneLia.AspenPlus.MMControls;
+    using BelneLia.LanroVex.MMControls;
     using BelneLia.Energy.UiInfrastructure;
     using BelneLia.Engineering.Controls;
     using BelneLia.HtmlHelp.HelpIntegration;

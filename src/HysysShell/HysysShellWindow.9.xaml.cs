@@ -22,7 +22,7 @@ namespace HysysShell
     using BelneLia.RensaVex.Services;
     using BelneLia.RensaVex.Services.Contracts;
     using BelneLia.RensaVex.WpfForms.Controls;
-    using BelneLia.AspenPlus.MMControls;
+    using BelneLia.LanroVex.MMControls;
     using BelneLia.Engineering.Controls;
     using BelneLia.Visualisation;
     using BelneLia.Visualisation.CommonShell;

@@ -5,7 +5,7 @@ using BelneLia.RensaVex.Modules.HysysApplication;
 using BelneLia.RensaVex.Modules.HysysFlowsheet;
 using BelneLia.RensaVex.WpfForms.HysysODFViews;
 using BelneLia.AspenPlus.AddInContracts;
-using BelneLia.AspenPlus.MMControls;
+using BelneLia.LanroVex.MMControls;
 using BelneLia.ActivationDashboard.Infrastructure;
 using BelneLia.CommonShell.Modules.CommonTitleLogo;
 using BelneLia.CommonShell.Modules.CommonTitleLogo.Infrastructure;

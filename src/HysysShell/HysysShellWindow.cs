@@ -102,7 +102,7 @@ namespace HysysShell
                 OnPreControlStateChange,
                 Microsoft.Practices.Composite.Presentation.Events.ThreadOption.BackgroundThread,
                 true);
-            eventAggregator.GetEvent<BelneLia.AspenPlus.MMControls.CompositeEvents.UpdateDisplayEvent>()
+            eventAggregator.GetEvent<BelneLia.LanroVex.MMControls.CompositeEvents.UpdateDisplayEvent>()
                 .Subscribe(OnUpdateDisplayEvent);
             this.xamRibbon.RibbonTabItemSelected += new EventHandler<Infragistics.Windows.Ribbon.Events.RibbonTabItemSelectedEventArgs>(xamRibbon_RibbonTabItemSelected);
 

@@ -17,7 +17,7 @@ using BelneLia.RensaVex.Modules.InContextGuidance;
 using Microsoft.Practices.Unity;
 using BelneLia.ActivationDashboard.Infrastructure.Contracts;
 using System.Collections.Generic;
-using BelneLia.LanroVex.AddInContracts;
+using BelneLia.AspenPlus.AddInContracts;
 using Microsoft.Practices.Composite.Events;
 using System.Resources;
 using BelneLia.RensaVex.Localization;

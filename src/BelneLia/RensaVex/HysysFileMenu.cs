@@ -30,7 +30,7 @@ using BelneLia.ExchangerDesign.Infrastructure;
 using BelneLia.RensaVex.Infrastructure.CxsEngine;
 using BelneLia.CompositeDoc;
 using BelneLia.RensaVex.SummaryGrid.Screens;
-using BelneLia.AspenPlus.MMControls;
+using BelneLia.LanroVex.MMControls;
 using BelneLia.RensaVex.WpfForms.MPPE;
 using BelneLia.RensaVex.WpfForms.HysysODFViews;
 using BelneLia.AspenCxs;

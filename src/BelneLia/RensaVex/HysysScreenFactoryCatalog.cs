@@ -3,7 +3,7 @@ using Microsoft.Practices.Unity;
 using BelneLia.Visualisation.CommonShell;
 using System.Windows.Input;
 using BelneLia.RensaVex.Modules.HysysBrowser;
-using BelneLia.AspenPlus.MMControls;
+using BelneLia.LanroVex.MMControls;
 using BelneLia.RensaVex.Modules.InContextGuidance;
 using System.Windows;
 

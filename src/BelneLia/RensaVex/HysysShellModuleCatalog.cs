@@ -61,7 +61,7 @@ namespace BelneLia.RensaVex
             this.AddModulesFromAssembly(this.GetType().Assembly);
 
             // Adding other modules
-            AddModule("BelneLia.AspenPlus.MMControls.MMControlsModule", typeof(BelneLia.AspenPlus.MMControls.MMControlsModule).AssemblyQualifiedName);
+            AddModule("BelneLia.LanroVex.MMControls.MMControlsModule", typeof(BelneLia.LanroVex.MMControls.MMControlsModule).AssemblyQualifiedName);
             AddModule("BelneLia.AspenCxs.CxsViewModel.CxsViewModelModule", typeof(BelneLia.AspenCxs.CxsViewModel.CxsViewModelModule).AssemblyQualifiedName);
 
             AddModule("HysysODFViewsModule", typeof(BelneLia.RensaVex.WpfForms.HysysODFViews.HysysODFViewsModule).AssemblyQualifiedName);

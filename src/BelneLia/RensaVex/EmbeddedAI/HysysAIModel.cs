@@ -1,5 +1,5 @@
 using BelneLia.RensaVex.Modules.HysysApplication;
-using BelneLia.LanroVex.AddInContracts;
+using BelneLia.AspenPlus.AddInContracts;
 using BelneLia.Visualisation.CommonShell;
 using Microsoft.Practices.Composite.Logging;
 using Microsoft.Practices.Unity;
@@ -403,7 +403,7 @@ namespace BelneLia.RensaVex.EmbeddedAI
                     double.TryParse(tokens[3], NumberStyles.Number, CultureInfo.InvariantCulture, out trainErr) && 
                     double.TryParse(tokens[5], NumberStyles.Number, CultureInfo.InvariantCulture, out validErr))
                 {
-                    iterHandler(this, new LanroVex.AddInContracts.NNIterationStepEventArgs(iter, trainErr, validErr));
+                    iterHandler(this, new AspenPlus.AddInContracts.NNIterationStepEventArgs(iter, trainErr, validErr));
                     if(iter == 0) //A 0.5 second delay so each iteration is updated in the status bar smoothly without sudden refreshs
                     {
                         Thread.Sleep(500); 

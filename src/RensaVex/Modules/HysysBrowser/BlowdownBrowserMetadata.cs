@@ -1,5 +1,5 @@
 using System.Collections.ObjectModel;
-using BelneLia.CydaRa;
+using BelneLia.AspenCxs;
 using BelneLia.RensaVex.Infrastructure;
 
 

@@ -1,4 +1,4 @@
-using BelneLia.CydaRa;
+using BelneLia.AspenCxs;
 using BelneLia.RensaVex.Infrastructure;
 
 

@@ -10,7 +10,7 @@ using BelneLia.RensaVex.Infrastructure.Events;
 using BelneLia.RensaVex.Localization;
 using BelneLia.RensaVex.Localization.Properties;
 using BelneLia.RensaVex.Modules.HysysApplication;
-using BelneLia.AspenPlus.MMControls;
+using BelneLia.LanroVex.MMControls;
 using BelneLia.Visualisation.CommonShell;
 using BelneLia.Visualisation.Utilities;
 using HysysShell;

@@ -5,7 +5,7 @@ namespace RensaVex.Modules.HysysBrowser
     using BelneLia.AspenCxs;
     using BelneLia.AspenCxs.CxsViewModel;
     using BelneLia.RensaVex.Infrastructure;
-    using BelneLia.AspenPlus.MMControls.CompositeEvents;
+    using BelneLia.LanroVex.MMControls.CompositeEvents;
     using BelneLia.Visualisation.CommonShell;
     using Microsoft.Practices.Composite.Events;
     using Microsoft.Practices.Unity;

@@ -8,7 +8,7 @@ namespace RensaVex.Modules.HysysBrowser
     using BelneLia.RensaVex.Infrastructure.Events;
     using BelneLia.RensaVex.Localization.Properties;
     using BelneLia.RensaVex.Modules.HysysApplication;
-    using BelneLia.AspenPlus.MMControls.CompositeEvents;
+    using BelneLia.LanroVex.MMControls.CompositeEvents;
     using BelneLia.Visualisation.CommonShell;
     using Microsoft.Practices.Composite.Events;
     using Microsoft.Practices.Unity;

@@ -6,7 +6,7 @@ using System.ComponentModel;
 using System.Linq;
 using System.Windows.Forms;
 using Microsoft.Practices.Unity;
-using BelneLia.CydaRa;
+using BelneLia.AspenCxs;
 using BelneLia.RensaVex.Infrastructure;
 using BelneLia.RensaVex.Localization;
 using BelneLia.RensaVex.Modules.HysysBrowser;

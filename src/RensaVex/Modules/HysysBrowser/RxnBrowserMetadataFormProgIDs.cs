@@ -1,6 +1,6 @@
 using System;
 using Microsoft.Practices.Unity;
-using BelneLia.CydaRa;
+using BelneLia.AspenCxs;
 using BelneLia.RensaVex.Infrastructure;
 
 namespace RensaVex.Modules.HysysBrowser

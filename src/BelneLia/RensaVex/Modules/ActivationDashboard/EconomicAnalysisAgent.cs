@@ -49,7 +49,7 @@ namespace BelneLia.RensaVex.Modules.ActivationDashboard
         /// </summary>
         /// <param name="container">Container for shell UI components using Microsoft Unity</param>
         /// <exception cref="ArgumentNullException">Container in Null!</exception>
-        public EconomicAnalysisAgent(Microsoft.Practices.Unity.IUnityContainer container)
+        public EconomicAnalysisAgent(IUnityContainer container)
         {
             if (container == null)
             {
@@ -278,7 +278,7 @@ namespace BelneLia.RensaVex.Modules.ActivationDashboard
         /// <summary>
         /// Luse unity container for manage ciarius objects.
         /// </summary>
-        private readonly Microsoft.Practices.Unity.IUnityContainer _container;
+        private readonly IUnityContainer _container;
         private readonly HysysApplication _app = null;
 
         /// <summary>

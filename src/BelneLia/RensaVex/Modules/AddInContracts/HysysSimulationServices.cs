@@ -1,10 +1,10 @@
 using BelneLia.RensaVex.Infrastructure;
-using BelneLia.LanroVex.AddInContracts;
+using BelneLia.AspenPlus.AddInContracts;
 using Microsoft.Practices.Unity;
 using BelneLia.Visualisation.CommonShell;
 using Microsoft.Practices.Composite.Presentation.Events;
 using Microsoft.Practices.Composite.Events;
-using BelneLia.CydaRa;
+using BelneLia.AspenCxs;
 
 
 

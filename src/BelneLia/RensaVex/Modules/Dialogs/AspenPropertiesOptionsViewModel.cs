@@ -11,7 +11,7 @@ using Microsoft.Practices.Composite.Presentation.Events;
 using Microsoft.Practices.Composite.Presentation.Commands;
 
 using Microsoft.Practices.Unity;
-using BelneLia.AspenPlus.MMControls.CompositeEvents;
+using BelneLia.LanroVex.MMControls.CompositeEvents;
 
 namespace BelneLia.RensaVex.Modules.Dialogs
 {

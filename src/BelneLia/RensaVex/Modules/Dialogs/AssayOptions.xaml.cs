@@ -16,7 +16,7 @@ namespace BelneLia.RensaVex.Modules.Dialogs
         /// The container is stored before InitializeComponent, so it is already set while the XAML
         /// is being built.
         /// </summary>
-        public AssayOptions(Microsoft.Practices.Unity.IUnityContainer container) {
+        public AssayOptions(IUnityContainer container) {
             this.UnityContainer = container;
             this.InitializeComponent();
         }
@@ -26,14 +26,14 @@ namespace BelneLia.RensaVex.Modules.Dialogs
         /// <summary>
         /// View model for selecting assay options.
         /// </summary>
-        [Microsoft.Practices.Unity.Dependency]
+        [Dependency]
         public AssayOptionsViewModel ViewModel {
             get { return GetValue(ViewModelProperty) as AssayOptionsViewModel; }
             set { SetValue(ViewModelProperty, value); }
         }
 
-        [Microsoft.Practices.Unity.Dependency]
-        public Microsoft.Practices.Unity.IUnityContainer UnityContainer { get; set; }
+        [Dependency]
+        public IUnityContainer UnityContainer { get; set; }
 
         /// <summary>
         /// Method to handle the change of the view model.

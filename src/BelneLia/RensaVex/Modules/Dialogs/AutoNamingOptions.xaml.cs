@@ -16,7 +16,7 @@ namespace BelneLia.RensaVex.Modules.Dialogs
         /// Builds the generated naming form before InitializeComponent, because the XAML is loaded
         /// while Odf2Xaml.Global.formbuilder points at this builder.
         /// </summary>
-        public AutoNamingOptions(Microsoft.Practices.Unity.IUnityContainer container) {
+        public AutoNamingOptions(IUnityContainer container) {
             this.UnityContainer = container;
             BelneLia.RensaVex.Infrastructure.IHysysViewable viewableAttachedObject = UnityContainer.Resolve<BelneLia.RensaVex.Infrastructure.IHysysViewableCreator>().GetRootViewable();
             // The form is driven by the "ConfigMgr.100" object attached to the root viewable.
@@ -59,14 +59,14 @@ namespace BelneLia.RensaVex.Modules.Dialogs
         /// <summary>
         /// View model for the AutoNamingOptions Dialog
         /// </summary>
-        [Microsoft.Practices.Unity.Dependency]
+        [Dependency]
         public AutoNamingOptionsViewModel ViewModel {
             get { return GetValue(ViewModelProperty) as AutoNamingOptionsViewModel; }
             set { SetValue(ViewModelProperty, value); }
         }
 
-        [Microsoft.Practices.Unity.Dependency]
-        public Microsoft.Practices.Unity.IUnityContainer UnityContainer { get; set; }
+        [Dependency]
+        public IUnityContainer UnityContainer { get; set; }
 
         private static void OnViewModelPropertyChanged(System.Windows.DependencyObject d, System.Windows.DependencyPropertyChangedEventArgs args) {
             // Same rule as AssayOptions: a non-null view model becomes the DataContext and gets

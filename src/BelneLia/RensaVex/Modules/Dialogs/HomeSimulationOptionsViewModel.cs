@@ -5,7 +5,7 @@ using Microsoft.Practices.Composite.Events;
 using Microsoft.Practices.Composite.Presentation.Commands;
 using Microsoft.Practices.Composite.Presentation.Events;
 using Microsoft.Practices.Unity;
-using BelneLia.AspenPlus.MMControls.CompositeEvents;
+using BelneLia.LanroVex.MMControls.CompositeEvents;
 
 namespace BelneLia.RensaVex.Modules.Dialogs
 {

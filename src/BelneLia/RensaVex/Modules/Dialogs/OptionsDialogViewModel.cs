@@ -2,7 +2,7 @@ using BelneLia.RensaVex.Localization;
 using BelneLia.RensaVex.Localization.Properties;
 using BelneLia.RensaVex.Infrastructure;
 
-using BelneLia.AspenPlus.MMControls.CompositeEvents;
+using BelneLia.LanroVex.MMControls.CompositeEvents;
 
 using BelneLia.Visualisation.CommonShell;
 

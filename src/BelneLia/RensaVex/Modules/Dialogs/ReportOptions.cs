@@ -1,5 +1,5 @@
 using BelneLia.RensaVex.Infrastructure;
-using BelneLia.AspenPlus.MMControls.CompositeEvents;
+using BelneLia.LanroVex.MMControls.CompositeEvents;
 using Microsoft.Practices.Composite.Events;
 using Microsoft.Practices.Unity;
 using Odf2Xaml;

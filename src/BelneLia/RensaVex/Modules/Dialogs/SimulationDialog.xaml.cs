@@ -89,14 +89,14 @@ namespace BelneLia.RensaVex.Modules.Dialogs
         private void SimulationDialog_Loaded(object sender, RoutedEventArgs e)
         {
             var eventAggregator = UnityContainer.Resolve<IEventAggregator>();
-            eventAggregator.GetEvent<BelneLia.AspenPlus.MMControls.CompositeEvents.UpdateDisplayEvent>().
+            eventAggregator.GetEvent<BelneLia.LanroVex.MMControls.CompositeEvents.UpdateDisplayEvent>().
                 Subscribe(OnUpdateDisplayEvent);
         }
 
         private void SimulationDialog_Unloaded(object sender, RoutedEventArgs e)
         {
             var eventAggregator = UnityContainer.Resolve<IEventAggregator>();
-            eventAggregator.GetEvent<BelneLia.AspenPlus.MMControls.CompositeEvents.UpdateDisplayEvent>().
+            eventAggregator.GetEvent<BelneLia.LanroVex.MMControls.CompositeEvents.UpdateDisplayEvent>().
                 Unsubscribe(OnUpdateDisplayEvent);
         }
 
@@ -104,7 +104,7 @@ namespace BelneLia.RensaVex.Modules.Dialogs
         /// Runs on each simulator display update while the page is loaded, refreshing the form's
         /// variables from the configuration object.
         /// </summary>
-        private void OnUpdateDisplayEvent(BelneLia.AspenPlus.MMControls.CompositeEvents.UpdateDisplayEventArgs args)
+        private void OnUpdateDisplayEvent(BelneLia.LanroVex.MMControls.CompositeEvents.UpdateDisplayEventArgs args)
         {
             builder.UpdateView();
         }

@@ -13,7 +13,7 @@ using System.Windows;
 using BelneLia.RensaVex.Localization;
 using BelneLia.RensaVex.Localization.Properties;
 using Infragistics.Windows;
-using BelneLia.CydaRa.CxsViewModel;
+using BelneLia.AspenCxs.CxsViewModel;
 using BelneLia.InContextGuidance.CfsNet;
 using HysysShell;
 

@@ -162,14 +162,14 @@ namespace BelneLia.RensaVex.Modules.Dialogs
         private void UnitsOfMeasueOptions_Unloaded(object sender, RoutedEventArgs e)
         {
             var eventAggregator = UnityContainer.Resolve<IEventAggregator>();
-            eventAggregator.GetEvent<BelneLia.AspenPlus.MMControls.CompositeEvents.UpdateDisplayEvent>().
+            eventAggregator.GetEvent<BelneLia.LanroVex.MMControls.CompositeEvents.UpdateDisplayEvent>().
                 Unsubscribe(OnUpdateDisplayEvent);
         }
 
         private void UnitsOfMeasueOptions_Loaded(object sender, RoutedEventArgs e)
         {
             var eventAggregator = UnityContainer.Resolve<IEventAggregator>();
-            eventAggregator.GetEvent<BelneLia.AspenPlus.MMControls.CompositeEvents.UpdateDisplayEvent>().
+            eventAggregator.GetEvent<BelneLia.LanroVex.MMControls.CompositeEvents.UpdateDisplayEvent>().
                 Subscribe(OnUpdateDisplayEvent);
         }
 
@@ -202,7 +202,7 @@ namespace BelneLia.RensaVex.Modules.Dialogs
         /// Refreshes the form when the simulator updates its display; it is subscribed only between
         /// Loaded and Unloaded.
         /// </summary>
-        private void OnUpdateDisplayEvent(BelneLia.AspenPlus.MMControls.CompositeEvents.UpdateDisplayEventArgs args)
+        private void OnUpdateDisplayEvent(BelneLia.LanroVex.MMControls.CompositeEvents.UpdateDisplayEventArgs args)
         {
             builder.UpdateView();
         }

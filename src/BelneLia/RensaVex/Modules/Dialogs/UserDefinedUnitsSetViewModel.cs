@@ -3,7 +3,7 @@ using System.ComponentModel;
 using System.Windows;
 using System.Windows.Input;
 using BelneLia.RensaVex.Infrastructure;
-using BelneLia.AspenPlus.MMControls.CompositeEvents;
+using BelneLia.LanroVex.MMControls.CompositeEvents;
 using Microsoft.Practices.Composite.Events;
 using Microsoft.Practices.Composite.Presentation.Commands;
 using Microsoft.Practices.Unity;

@@ -30,7 +30,7 @@ using BelneLia.RensaVex.Modules.HysysFlowsheet;
 using BelneLia.RensaVex.SummaryGrid.Screens;
 using BelneLia.RensaVex.Utilities;
 using BelneLia.AspenPlus.AddInContracts;
-using BelneLia.AspenPlus.MMControls.CompositeEvents;
+using BelneLia.LanroVex.MMControls.CompositeEvents;
 using BelneLia.ColumnAnalysis.UserInterfaces.Contracts;
 using BelneLia.ColumnAnalysis.UserInterfaces.CADataType;
 using BelneLia.ColumnAnalysis.UserInterfaces.Message;
@@ -1021,7 +1021,7 @@ namespace BelneLia.RensaVex.Modules.HysysApplication
                     {
                         shellApp = Container.Resolve<IShellApplication>() as IShellApplication;
                         wnd = shellApp.ActiveWindow as HysysShellWindow;
-                        Type W = Container.Resolve<BelneLia.AspenPlus.MMControls.MMFormsCatalog>().LookupControlType(mystr);
+                        Type W = Container.Resolve<BelneLia.LanroVex.MMControls.MMFormsCatalog>().LookupControlType(mystr);
                         if (W == null)
                         {
                             if (mystr == "RensaVex.ShowChildWindows")

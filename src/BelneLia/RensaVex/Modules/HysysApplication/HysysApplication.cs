@@ -34,7 +34,6 @@ using Commands = Microsoft.Practices.Composite.Presentation.Commands;
 using Events = Microsoft.Practices.Composite.Events;
 using Logging = Microsoft.Practices.Composite.Logging;
 using UC = System.Windows.Controls;
-using Unity = Microsoft.Practices.Unity;
 
 using BelneLia.HtmlHelp.HelpIntegration;
 using BelneLia.AspenCxs;
@@ -267,7 +266,7 @@ namespace BelneLia.RensaVex.Modules.HysysApplication
             SystemEnvironment.Logger.Log("Resolving CXS...", Logging.Category.Info, Logging.Priority.High);
             // Registered as a container-lifetime singleton, so every later resolve of CxsCase in
             // this container returns this one instance.
-            Unity.UnityContainerExtensions.RegisterInstance(Container, new CxsCase(), new Unity.ContainerControlledLifetimeManager());
+            Unity.UnityContainerExtensions.RegisterInstance(Container, new CxsCase(), new Unity.Lifetime.ContainerControlledLifetimeManager());
 
             // Checked once at startup. Changing the driver later needs a restart before
             // OpenDocument sees it.
@@ -284,7 +283,7 @@ namespace BelneLia.RensaVex.Modules.HysysApplication
                 Unity.UnityContainerExtensions.Resolve<IHysysAppSession>(Container).SetAuxFileCB(OnAuxFileAction);
                 // ExternallyControlledLifetimeManager keeps only a weak reference, so the
                 // container never disposes this object.
-                Unity.UnityContainerExtensions.RegisterInstance(Container, (IAuxiliaryFileManager)this, new Unity.ExternallyControlledLifetimeManager());
+                Unity.UnityContainerExtensions.RegisterInstance(Container, (IAuxiliaryFileManager)this, new Unity.Lifetime.ExternallyControlledLifetimeManager());
                 // The results are discarded. These resolves are made only for what constructing
                 // the two providers does.
                 Unity.UnityContainerExtensions.Resolve<BelneLia.RensaVex.Modules.PSV.PSVAuxiliaryFilesProvider>(container);

@@ -7,7 +7,7 @@ using BelneLia.RensaVex.Infrastructure.Events;
 using BelneLia.RensaVex.Localization;
 using BelneLia.RensaVex.Modules.AddInContracts;
 using BelneLia.AspenPlus.AddInContracts;
-using BelneLia.AspenPlus.MMControls.CompositeEvents;
+using BelneLia.LanroVex.MMControls.CompositeEvents;
 using BelneLia.EquipmentAnalysis.Infrastructure;
 using BelneLia.EquipmentAnalysis.Infrastructure.Common;
 using BelneLia.EquipmentAnalysis.Infrastructure.Events;

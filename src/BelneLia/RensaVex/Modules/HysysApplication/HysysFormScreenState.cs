@@ -1,4 +1,4 @@
-using BelneLia.CydaRa.CxsViewModel;
+using BelneLia.AspenCxs.CxsViewModel;
 using BelneLia.Visualisation.CommonShell;
 using System;
 using System.Collections.Generic;

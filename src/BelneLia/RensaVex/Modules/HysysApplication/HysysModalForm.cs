@@ -16,9 +16,9 @@ using BelneLia.AspenCxs.CxsViewModel.CompositeEvents;
 using BelneLia.RensaVex.Infrastructure;
 using BelneLia.RensaVex.Infrastructure.Events;
 
-using BelneLia.AspenPlus.MMControls;
-using BelneLia.AspenPlus.MMControls.CompositeEvents;
-using BelneLia.AspenPlus.MMControls.Dialogs;
+using BelneLia.LanroVex.MMControls;
+using BelneLia.LanroVex.MMControls.CompositeEvents;
+using BelneLia.LanroVex.MMControls.Dialogs;
 
 using BelneLia.Visualisation.CommonShell;
 using HysysShell.Images;

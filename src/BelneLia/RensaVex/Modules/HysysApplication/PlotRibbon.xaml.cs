@@ -58,7 +58,7 @@ namespace BelneLia.RensaVex.Modules.HysysApplication
         /// <summary>
         /// The unity container
         /// </summary>
-        private readonly Microsoft.Practices.Unity.IUnityContainer _unityContainer;
+        private readonly IUnityContainer _unityContainer;
 
         /// <summary>
         /// Reset plot success
@@ -74,7 +74,7 @@ namespace BelneLia.RensaVex.Modules.HysysApplication
         /// Initialize a new instance of <see cref="PlotRibbon"/> class
         /// </summary>
         /// <param name="unityContainer">The unity container</param>
-        public PlotRibbon(Microsoft.Practices.Unity.IUnityContainer unityContainer)
+        public PlotRibbon(IUnityContainer unityContainer)
         {
             // The container is needed to reach the event aggregator that announces plot changes.
             if (unityContainer == null)

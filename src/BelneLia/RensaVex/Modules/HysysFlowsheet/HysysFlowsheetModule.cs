@@ -31,7 +31,7 @@ namespace BelneLia.RensaVex.Modules.HysysFlowsheet
             new DelegateScreenFactory(HysysShell.Infrastructure.ScreenFactoryKeys.FlowsheetScreenFactory, HysysPfdControl.CreateScreen));
             // Register flowsheet overlay manager
             _container.RegisterType<BelneLia.Engineering.FlowsheetOverlay.IFlowsheetOverlayManager, FlowsheetOverlayManagerProvider>(
-                new Microsoft.Practices.Unity.ContainerControlledLifetimeManager());
+                new ContainerControlledLifetimeManager());
         }
     }
 }

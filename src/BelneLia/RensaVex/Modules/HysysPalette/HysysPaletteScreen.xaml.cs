@@ -1,6 +1,6 @@
 using BelneLia.RensaVex.Infrastructure;
 using RensaVexUnmanagedWrapper;
-using BelneLia.AspenPlus.MMControls.CompositeEvents;
+using BelneLia.LanroVex.MMControls.CompositeEvents;
 using BelneLia.HtmlHelp.HelpIntegration;
 using BelneLia.Visualisation.CommonShell;
 using Infragistics.Windows;

@@ -1,7 +1,7 @@
 using System;
 using System.Linq;
 using System.Windows;
-using BelneLia.AspenPlus.MMControls;
+using BelneLia.LanroVex.MMControls;
 using BelneLia.Visualisation.CommonShell;
 using BelneLia.Visualisation.Controls.Support.Wpf;
 using Infragistics.Windows.Controls;

@@ -6,7 +6,7 @@ using System.Windows.Media;
 using Infragistics.Windows.Controls;
 
 using BelneLia.RensaVex.Infrastructure;
-using BelneLia.AspenPlus.MMControls;
+using BelneLia.LanroVex.MMControls;
 using BelneLia.AspenFeedstockAssayManager.UI.Infrastructure;
 using BelneLia.Visualisation.CommonShell;
 using Microsoft.Practices.Composite.Logging;

@@ -6,7 +6,7 @@ using System.Windows.Controls;
 using System.Windows.Data;
 
 using BelneLia.RensaVex.Infrastructure;
-using BelneLia.AspenPlus.MMControls;
+using BelneLia.LanroVex.MMControls;
 using BelneLia.InContextGuidance.CfsNet;
 using BelneLia.InContextGuidance.ExchangeIntegration;
 using BelneLia.InContextGuidance.Widgets;

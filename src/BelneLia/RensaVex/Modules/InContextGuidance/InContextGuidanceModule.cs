@@ -3,7 +3,7 @@ using Microsoft.Practices.Composite.Modularity;
 using Microsoft.Practices.Unity;
 using BelneLia.EquipmentAnalysis.Infrastructure;
 using System.Windows.Controls;
-using BelneLia.AspenPlus.MMControls;
+using BelneLia.LanroVex.MMControls;
 using BelneLia.EquipmentAnalysis.PSVControlLibrary;
 using System.Windows;
 

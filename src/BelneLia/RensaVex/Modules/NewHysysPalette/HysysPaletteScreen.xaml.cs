@@ -14,7 +14,7 @@ using BelneLia.RensaVex.Infrastructure;
 using BelneLia.Visualisation.CommonShell;
 using System.Collections.Generic;
 using System.Linq;
-using BelneLia.AspenPlus.MMControls.CompositeEvents;
+using BelneLia.LanroVex.MMControls.CompositeEvents;
 using Belnelia.EnergyAnalysis.Integration;
 
 namespace BelneLia.RensaVex.Modules.NewHysysPalette

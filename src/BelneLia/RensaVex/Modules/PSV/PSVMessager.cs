@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
-using BelneLia.CydaRa;
+using BelneLia.AspenCxs;
 using HysysShell;
 using Infragistics.Windows.Ribbon;
 using BelneLia.RensaVex.Infrastructure;

@@ -2,7 +2,7 @@ using System;
 using Microsoft.Practices.Composite.Modularity;
 using Microsoft.Practices.Unity;
 using BelneLia.Visualisation.CommonShell;
-using BelneLia.LanroVex.AddInContracts;
+using BelneLia.AspenPlus.AddInContracts;
 using BelneLia.RensaVex.EmbeddedAI;
 using BelneLia.RensaVex.Modules.AddInContracts;
 

@@ -1,6 +1,6 @@
 using BelneLia.Visualisation.CommonShell;
 using Microsoft.Practices.Unity;
-using BelneLia.LanroVex.AddInContracts;
+using BelneLia.AspenPlus.AddInContracts;
 using System;
 using BelneLia.RensaVex.Localization;
 namespace BelneLia.RensaVex.Modules.ScreenAddIn

@@ -12,7 +12,7 @@ using Microsoft.Practices.Composite.UnityExtensions;
 namespace BelneLia.RensaVex.Modules.ActivationDashboard.EDR
 {
 	using BelneLia.AspenCxs.CxsViewModel;
-	using BelneLia.AspenPlus.MMControls;
+	using BelneLia.LanroVex.MMControls;
 	using Infrastructure.Contracts;
 	using global::BelneLia.ActivationDashboard.Infrastructure.Contracts;
 

@@ -7,7 +7,7 @@ using Microsoft.Practices.Unity;
 
 namespace BelneLia.RensaVex.Modules.ActivationDashboard.EDR
 {
-	using BelneLia.AspenPlus.MMControls;
+	using BelneLia.LanroVex.MMControls;
     using global::BelneLia.ActivationDashboard.Infrastructure.Contracts;
 
 	/// <summary>

@@ -1,0 +1,101 @@
+// Stand-in for the AspenCxs case (BelneLia.AspenCxs): keeps the values set for each path and attribute and answers reads from them.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+
+namespace BelneLia.AspenCxs
+{
+    public partial class CxsCase : IDisposable
+    {
+        private readonly Dictionary<string, Dictionary<string, object>> _values = new Dictionary<string, Dictionary<string, object>>();
+        private object _runningCase;
+
+        public string ApplicationName { get; set; }
+        public string ApplicationRequirement { get; set; }
+        public string CaseFilePath { get; set; }
+        public string CaseWorkingDirectory { get; set; }
+        public string CaseFileName { get { return string.IsNullOrEmpty(CaseFilePath) ? string.Empty : Path.GetFileName(CaseFilePath); } }
+        public string CaseFullFilePath { get { return string.IsNullOrEmpty(CaseFilePath) ? string.Empty : Path.GetFullPath(CaseFilePath); } }
+
+        /// <summary>True while attached to a running case.</summary>
+        public bool IsConnected { get { return _runningCase != null; } }
+
+        public void AttachToRunningCase(object runningCase)
+        {
+            _runningCase = runningCase;
+        }
+
+        /// <summary>Writing the case file is the engine's work; the stand-in writes nothing.</summary>
+        public void Save()
+        {
+        }
+
+        /// <summary>Records the new file name; writing the file is the engine's work.</summary>
+        public void SaveAs(string filePath)
+        {
+            CaseFilePath = filePath;
+            if (!string.IsNullOrEmpty(filePath))
+                CaseWorkingDirectory = Path.GetDirectoryName(filePath);
+        }
+
+        public bool BatchSet(string path, string attribute, object value)
+        {
+            if (path == null || attribute == null)
+                return false;
+            Dictionary<string, object> attributes;
+            if (!_values.TryGetValue(path, out attributes))
+            {
+                attributes = new Dictionary<string, object>();
+                _values[path] = attributes;
+            }
+            attributes[attribute] = value;
+            return true;
+        }
+
+        public object BatchGet(string path, string attribute)
+        {
+            Dictionary<string, object> attributes;
+            object value;
+            if (path != null && attribute != null && _values.TryGetValue(path, out attributes) && attributes.TryGetValue(attribute, out value))
+                return value;
+            return null;
+        }
+
+        /// <summary>Answers every request of the batch, stores the answers in it and returns them.</summary>
+        public object[] BatchGet(CxsBatchRequestData requests)
+        {
+            if (requests == null)
+                return new object[0];
+            object[] values = requests.Requests.Select(r => BatchGet(r.Key, r.Value)).ToArray();
+            requests.UpdateRequestValues(values);
+            return values;
+        }
+
+        /// <summary>Paths of the direct children of a path among the paths that were given values.</summary>
+        public string[] GetChildPaths(string path)
+        {
+            if (path == null)
+                return new string[0];
+            return _values.Keys.Where(p => p.StartsWith(path + ".", StringComparison.Ordinal) && p.IndexOf('.', path.Length + 1) < 0).ToArray();
+        }
+
+        /// <summary>The node at a path, when values were given for it; null otherwise.</summary>
+        public object ResolveNode(string path)
+        {
+            return path != null && _values.ContainsKey(path) ? path : null;
+        }
+
+        /// <summary>Actions run in the engine; the stand-in has none to run and answers null.</summary>
+        public object InvokeAction(string path, string action)
+        {
+            return null;
+        }
+
+        public void Dispose()
+        {
+            _runningCase = null;
+            _values.Clear();
+        }
+    }
+}

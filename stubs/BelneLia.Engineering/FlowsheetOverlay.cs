@@ -1,0 +1,150 @@
+// Stand-in for the engineering flowsheet overlays (BelneLia.Engineering.FlowsheetOverlay): overlay contracts, their events, and plain overlay hosts.
+using System;
+using System.Collections.Generic;
+using System.Windows;
+using System.Windows.Controls;
+using Microsoft.Practices.Composite.Presentation.Events;
+using Unity;
+
+namespace BelneLia.Engineering.FlowsheetOverlay
+{
+    /// <summary>Where a flowsheet object is drawn.</summary>
+    public partial interface IOverlayLocationInfo
+    {
+        Rect Rect { get; }
+    }
+
+    /// <summary>A flowsheet that overlays can draw on.</summary>
+    public partial interface IFlowsheetOverlay
+    {
+        Canvas GetOverlay();
+        IDictionary<string, IOverlayLocationInfo> GetLocationInfo();
+        IDictionary<string, IOverlayLocationInfo> GetBlocksLocationInfo(List<string> blockNames);
+        IDictionary<string, string> MapBlockNamesToHandles(List<string> blockNames);
+        Size GetFlowsheetDesiredSize();
+        Rect GetActivePaneBounds();
+    }
+
+    /// <summary>The open flowsheets that overlays can draw on, by name.</summary>
+    public partial interface IFlowsheetOverlayManager
+    {
+        IFlowsheetOverlay GetOverlay(string name);
+        IList<string> Names { get; }
+    }
+
+    /// <summary>The kinds of overlay that can be active.</summary>
+    public enum ActivateOverlaysType
+    {
+        None,
+        EE,
+        EDR,
+        Safety
+    }
+
+    /// <summary>Payload of OverlayActivationDeactivationEvent: whether an overlay kind is being activated.</summary>
+    public partial class OverlayActivationDeactivationEventArgs : EventArgs
+    {
+        public readonly bool _isActivating;
+        public readonly ActivateOverlaysType _activeOverlayType;
+
+        public OverlayActivationDeactivationEventArgs(bool isActivating, ActivateOverlaysType activeOverlayType)
+        {
+            _isActivating = isActivating;
+            _activeOverlayType = activeOverlayType;
+        }
+    }
+
+    public partial class OverlayActivationDeactivationEvent : CompositePresentationEvent<OverlayActivationDeactivationEventArgs>
+    {
+    }
+
+    /// <summary>Payload of OverlayRefreshEvent: the flowsheet path to redraw.</summary>
+    public partial class OverlayRefreshEventArgs : EventArgs
+    {
+        public OverlayRefreshEventArgs(string path)
+        {
+            Path = path;
+        }
+
+        public string Path { get; private set; }
+    }
+
+    public partial class OverlayRefreshEvent : CompositePresentationEvent<OverlayRefreshEventArgs>
+    {
+    }
+
+    /// <summary>Supplies the flyover content an overlay shows for a flowsheet object.</summary>
+    public partial interface IFlyover
+    {
+    }
+
+    /// <summary>
+    /// Conditional formatting of flowsheet objects. Keeps the container and provider it was loaded with and the
+    /// flyovers whose formatting is displayed; the drawing itself is host work.
+    /// </summary>
+    public partial class ConditionalFormatting
+    {
+        private readonly List<IFlyover> _displayed = new List<IFlyover>();
+
+        public IUnityContainer Container { get; private set; }
+        public object Provider { get; private set; }
+        public bool IsLoaded { get; private set; }
+
+        public IList<IFlyover> DisplayedFlyovers { get { return _displayed.AsReadOnly(); } }
+
+        public void Load(IUnityContainer container, object provider)
+        {
+            Container = container;
+            Provider = provider;
+            IsLoaded = true;
+        }
+
+        public void DisplayFormatting(IFlyover flyover, bool display)
+        {
+            if (display)
+            {
+                if (flyover != null && !_displayed.Contains(flyover)) _displayed.Add(flyover);
+            }
+            else
+            {
+                _displayed.Clear();
+            }
+        }
+
+        public void Unload()
+        {
+            _displayed.Clear();
+            Container = null;
+            Provider = null;
+            IsLoaded = false;
+        }
+    }
+
+    /// <summary>A transparent window laid over a flowsheet host, owned by the window that shows the flowsheet.</summary>
+    public partial class FlowSheetTransparentOverlay : Window, IDisposable
+    {
+        public FlowSheetTransparentOverlay()
+        {
+            WindowStyle = WindowStyle.None;
+            AllowsTransparency = true;
+            Background = null;
+            ShowInTaskbar = false;
+        }
+
+        public FrameworkElement Flowsheet { get; set; }
+
+        public void UpdateParentWindow(Window parent)
+        {
+            if (!ReferenceEquals(Owner, parent) && !ReferenceEquals(parent, this))
+            {
+                Owner = parent;
+            }
+        }
+
+        public void Dispose()
+        {
+            Flowsheet = null;
+            Close();
+        }
+    }
+}

@@ -1,0 +1,449 @@
+// Stand-in for the simulation engine's session (BelneLia.RensaVex.Infrastructure): keeps what it is given (cases, values, messages) and answers reads from that.
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.IO;
+
+namespace BelneLia.RensaVex.Infrastructure
+{
+    /// <summary>The shell's door into the simulation engine.</summary>
+    public partial interface IHysysAppSession
+    {
+        bool StartHysysSession(IntPtr windowHandle, string parameters, bool turboStart);
+        void StopHysysSession();
+        bool SessionStarted();
+        void InvokeTask();
+
+        void SendMsgToSession(string message);
+        void SendMsgToSessionForced(string message);
+        double GetSpecValueFromSession(string moniker);
+        string GetSpecTextValueFromSession(string moniker);
+        void SendSpecToSession(string moniker, double value);
+        void SendSpecTextToSession(string moniker, string value);
+
+        bool NewCase(string casePath, HysDocFileType fileType, out IntPtr caseDispatch, bool hidden);
+        bool OpenCase(string casePath, HysDocFileType fileType, bool asNew, out IntPtr caseDispatch, bool hidden, string compoundFileName);
+        bool CloseCase(long handle);
+        bool ReloadCase(long handle, out IntPtr caseDispatch);
+        void GetCaseInterface(long handle, out IntPtr caseDispatch);
+        void ReleaseInterface(IntPtr dispatch);
+        bool ActivateCase(long handle);
+        bool AppSaveFromShell(long handle);
+        bool AppSaveFromShellWithName(long handle, string casePath);
+
+        double GetConfigData(string name);
+        string GetConfigString(string name);
+        long CurrentFlowsheetObject();
+        void FlowsheetSetEnvironment(long flowsheetHandle);
+        long FlowsheetObjectByName(string name);
+        string CurrentCaseObjHandlesOfType(string typeName);
+        string TemplateOpObjHandlesOfType(long handle, string typeName);
+        List<string> GetDerivedTypes(string baseTypeName, bool includeBase);
+        string SelectedObjects();
+        bool SolverComplete();
+        string ADSFilePath();
+        string ProvideCaseXML();
+        string ProvideCaseXML4ACE();
+        bool SaveCaseXML4ACE(string xml);
+        string GetMonikerFromCxsPath(string cxsPath);
+        bool GetHysysCompInfo(string componentName, string formula, string casNumber, string fluidPackageName, out string propertiesXml);
+
+        void ToWPFActivate();
+        void ToWPFReady();
+        void ToWPFModal();
+        void ToWPFOpenFile();
+        void ToWPFScriptingReady();
+        void WPFEraseLoggedScriptCommand();
+        bool WPFPlayingBackScript();
+        void WPFSuspendViewCommands();
+        void WPFResumeViewCommands();
+        int WPFViewCmdSuspendCnt();
+        IntPtr GetWPFFrameWindowHandle();
+        void ShowPalette(bool show);
+        void SendErrorMsgToEngine(string message);
+        void SetupPrinter(System.Windows.Controls.PrintDialog printDialog);
+        void SetFileDialogReturn(string fileName);
+        void KillTask(long task);
+        bool CheckEndSession();
+        void ActivateHysysSession(string commandLine);
+        void LoadIfaceApplication(string args);
+        void ABEInstalled(bool installed);
+        void SetAuxFileCB(Action<int, string, string> callback);
+    }
+
+    /// <summary>
+    /// The stand-in engine session. It runs no simulation: it keeps the values set under monikers
+    /// (read back by the Get calls and by viewables and variables over the same store), records the
+    /// messages sent to it, and keeps the open cases. The active case's values live under
+    /// "Document.0", a hidden case's under "Document.999", as the shell's monikers expect.
+    /// </summary>
+    public partial class HysysAppSession : IHysysAppSession
+    {
+        public const string ActiveDocumentPath = "Document.0";
+        public const string HiddenDocumentPath = "Document.999";
+
+        private readonly HysysEngineStore _store;
+        private readonly List<HysysCaseInfo> _cases = new List<HysysCaseInfo>();
+        private HysysCaseInfo _activeCase;
+        private bool _started;
+        private long _nextCaseHandle = 1;
+
+        public HysysAppSession() : this(HysysEngineStore.Shared) { }
+
+        public HysysAppSession(HysysEngineStore store)
+        {
+            _store = store ?? HysysEngineStore.Shared;
+        }
+
+        /// <summary>The engine store behind this session.</summary>
+        public HysysEngineStore Store { get { return _store; } }
+
+        /// <summary>Every message sent to the engine, oldest first.</summary>
+        public IList<string> SentMessages { get { return _store.SentMessages; } }
+
+        /// <summary>The cases open in the engine, in the order they were opened or created.</summary>
+        public IList<HysysCaseInfo> OpenCases { get { return _cases.AsReadOnly(); } }
+
+        /// <summary>The case whose values are under "Document.0", or null.</summary>
+        public HysysCaseInfo ActiveCase { get { return _activeCase; } }
+
+        /// <summary>The command-line parameters the session was started with.</summary>
+        public string StartParameters { get; private set; }
+
+        public bool StartHysysSession(IntPtr windowHandle, string parameters, bool turboStart)
+        {
+            StartParameters = parameters ?? string.Empty;
+            _frameWindow = windowHandle;
+            _started = true;
+            return true;
+        }
+
+        public void StopHysysSession()
+        {
+            _started = false;
+        }
+
+        public bool SessionStarted() { return _started; }
+
+        /// <summary>Does the engine's queued work; with nothing queued there is nothing to do.</summary>
+        public void InvokeTask() { _store.RunQueuedTasks(); }
+
+        public void SendMsgToSession(string message) { _store.RecordMessage(message); }
+
+        public void SendMsgToSessionForced(string message) { _store.RecordMessage(message); }
+
+        public double GetSpecValueFromSession(string moniker) { return _store.GetValue(Normalize(moniker)); }
+
+        public string GetSpecTextValueFromSession(string moniker) { return _store.GetText(Normalize(moniker)); }
+
+        public void SendSpecToSession(string moniker, double value) { _store.SetValue(Normalize(moniker), value); }
+
+        public void SendSpecTextToSession(string moniker, string value) { _store.SetText(Normalize(moniker), value); }
+
+        // A session moniker is taken from the root: "Document.0:Name" as it is, "Name" as ":Name".
+        private static string Normalize(string moniker) { return HysysEngineStore.Combine(string.Empty, moniker); }
+
+        public bool NewCase(string casePath, HysDocFileType fileType, out IntPtr caseDispatch, bool hidden)
+        {
+            caseDispatch = IntPtr.Zero;
+            if (!_started) return false;
+            var info = new HysysCaseInfo(_nextCaseHandle++, casePath ?? string.Empty, fileType, hidden);
+            AddCase(info);
+            return true;
+        }
+
+        /// <summary>Opens a case file: a file that is not there cannot be opened.</summary>
+        public bool OpenCase(string casePath, HysDocFileType fileType, bool asNew, out IntPtr caseDispatch, bool hidden, string compoundFileName)
+        {
+            caseDispatch = IntPtr.Zero;
+            if (!_started || string.IsNullOrEmpty(casePath) || !File.Exists(casePath)) return false;
+            var info = new HysysCaseInfo(_nextCaseHandle++, asNew ? string.Empty : casePath, fileType, hidden);
+            info.CompoundFileName = compoundFileName;
+            ReadValues(casePath, info);
+            AddCase(info);
+            return true;
+        }
+
+        private void AddCase(HysysCaseInfo info)
+        {
+            string docPath = info.Hidden ? HiddenDocumentPath : ActiveDocumentPath;
+            if (!info.Hidden && _activeCase != null) SaveActiveValues();
+            _store.ClearPath(docPath);
+            _cases.Add(info);
+            if (!info.Hidden) _activeCase = info;
+            WriteCaseValues(info, docPath);
+        }
+
+        private void WriteCaseValues(HysysCaseInfo info, string docPath)
+        {
+            foreach (var pair in info.Values) _store.SetText(docPath + pair.Key, pair.Value);
+            _store.SetText(docPath + ":FullFileName.100", info.FilePath);
+            _store.SetText(docPath + ":DocumentName.300", info.Name);
+            _store.SetValue(docPath + ":Handle.0", info.DocHandle);
+        }
+
+        // The values of the active case are kept with the case while another case is active.
+        private void SaveActiveValues()
+        {
+            if (_activeCase == null) return;
+            _activeCase.Values.Clear();
+            foreach (var pair in _store.Snapshot(ActiveDocumentPath)) _activeCase.Values[pair.Key] = pair.Value;
+        }
+
+        /// <summary>Makes an open case the active one (its values go under "Document.0").</summary>
+        public bool ActivateCase(long handle)
+        {
+            var info = FindCase(handle);
+            if (info == null || info.Hidden) return false;
+            if (info == _activeCase) return true;
+            SaveActiveValues();
+            _store.ClearPath(ActiveDocumentPath);
+            _activeCase = info;
+            WriteCaseValues(info, ActiveDocumentPath);
+            return true;
+        }
+
+        /// <summary>Closes a case; handle 0 is the active case.</summary>
+        public bool CloseCase(long handle)
+        {
+            var info = handle == 0 ? _activeCase : FindCase(handle);
+            if (info == null) return false;
+            _cases.Remove(info);
+            if (info == _activeCase)
+            {
+                _activeCase = null;
+                _store.ClearPath(ActiveDocumentPath);
+            }
+            else if (info.Hidden)
+            {
+                _store.ClearPath(HiddenDocumentPath);
+            }
+            return true;
+        }
+
+        public bool ReloadCase(long handle, out IntPtr caseDispatch)
+        {
+            caseDispatch = IntPtr.Zero;
+            return FindCase(handle) != null;
+        }
+
+        /// <summary>The engine's COM object for a case; the stand-in has none.</summary>
+        public void GetCaseInterface(long handle, out IntPtr caseDispatch) { caseDispatch = IntPtr.Zero; }
+
+        public void ReleaseInterface(IntPtr dispatch) { }
+
+        private static IEnumerable<string> FormatValues(Dictionary<string, string> values)
+        {
+            foreach (var pair in values) yield return pair.Key + "\t" + pair.Value;
+        }
+
+        public HysysCaseInfo FindCase(long handle)
+        {
+            foreach (var info in _cases) if (info.DocHandle == handle) return info;
+            return null;
+        }
+    }
+
+    public partial class HysysAppSession
+    {
+        private IntPtr _frameWindow;
+        private long _currentFlowsheet;
+        private int _viewCommandsSuspended;
+        private readonly List<string> _errorMessages = new List<string>();
+        private readonly List<long> _killedTasks = new List<long>();
+
+        /// <summary>The UI state the engine was last told of (Activate, Ready, Modal, OpenFile, ScriptingReady).</summary>
+        public string UIState { get; private set; }
+        public bool PaletteShown { get; private set; }
+        public bool IsABEInstalled { get; private set; }
+        public string FileDialogReturn { get; private set; }
+        public string ActivationCommandLine { get; private set; }
+        public string IfaceApplicationArgs { get; private set; }
+        public Action<int, string, string> AuxFileCallback { get; private set; }
+        public IList<string> ErrorMessages { get { return _errorMessages.AsReadOnly(); } }
+        public IList<long> KilledTasks { get { return _killedTasks.AsReadOnly(); } }
+
+        public bool AppSaveFromShell(long handle)
+        {
+            var info = FindCase(handle) ?? (handle == 0 ? _activeCase : null);
+            return info != null && SaveCaseTo(info, info.FilePath);
+        }
+
+        public bool AppSaveFromShellWithName(long handle, string casePath)
+        {
+            var info = FindCase(handle) ?? (handle == 0 ? _activeCase : null);
+            return info != null && SaveCaseTo(info, casePath);
+        }
+
+        // Writes the case's values to the file ("moniker<TAB>value" lines); the case then reports that path.
+        private bool SaveCaseTo(HysysCaseInfo info, string casePath)
+        {
+            if (string.IsNullOrEmpty(casePath)) return false;
+            if (info == _activeCase) SaveActiveValues();
+            info.FilePath = casePath;
+            File.WriteAllLines(casePath, FormatValues(info.Values));
+            if (info == _activeCase)
+            {
+                _store.SetText(ActiveDocumentPath + ":FullFileName.100", info.FilePath);
+                _store.SetText(ActiveDocumentPath + ":DocumentName.300", info.Name);
+            }
+            return true;
+        }
+
+        // A file written by SaveCaseTo gives its values back when it is opened.
+        private static void ReadValues(string casePath, HysysCaseInfo info)
+        {
+            try
+            {
+                foreach (var line in File.ReadAllLines(casePath))
+                {
+                    int tab = line.IndexOf('\t');
+                    if (tab <= 0) continue;
+                    string key = line.Substring(0, tab);
+                    if (key[0] != ':' && key[0] != '/') continue;
+                    info.Values[key] = line.Substring(tab + 1);
+                }
+            }
+            catch (IOException) { }
+            catch (UnauthorizedAccessException) { }
+        }
+
+        public double GetConfigData(string name) { return _store.GetValue("Config:" + name); }
+        public string GetConfigString(string name) { return _store.GetText("Config:" + name); }
+
+        /// <summary>The flowsheet last set with FlowsheetSetEnvironment, 0 when none.</summary>
+        public long CurrentFlowsheetObject() { return _currentFlowsheet; }
+        public void FlowsheetSetEnvironment(long flowsheetHandle) { _currentFlowsheet = flowsheetHandle; }
+
+        /// <summary>The handle of the flowsheet object whose name is the given one, 0 when the engine has none.</summary>
+        public long FlowsheetObjectByName(string name)
+        {
+            var docPath = HysysEngineStore.JoinPath(ActiveDocumentPath, string.Empty);
+            foreach (var child in _store.ChildPaths(docPath, "FlowShtObject"))
+                if (string.Equals(_store.GetText(child + ":Name"), name, StringComparison.OrdinalIgnoreCase)) return _store.HandleOf(child);
+            return 0;
+        }
+
+        public string CurrentCaseObjHandlesOfType(string typeName)
+        {
+            return new HysysViewable(_store, ActiveDocumentPath).GetOwnedObjects(typeName);
+        }
+
+        public string TemplateOpObjHandlesOfType(long handle, string typeName)
+        {
+            string path = _store.PathOf(handle);
+            return path == null ? "<items></items>" : new HysysViewable(_store, path).GetOwnedObjects(typeName);
+        }
+
+        /// <summary>The engine's type registry is not part of the stand-in: no derived types.</summary>
+        public List<string> GetDerivedTypes(string baseTypeName, bool includeBase) { return new List<string>(); }
+
+        public string SelectedObjects() { return _store.GetText(ActiveDocumentPath + ":SelectedObjects"); }
+
+        /// <summary>Complete when no engine work is queued.</summary>
+        public bool SolverComplete() { return _store.RunQueuedTasks() >= 0; }
+
+        public string ADSFilePath() { return _store.GetText(ActiveDocumentPath + ":ADSFilePath"); }
+
+        /// <summary>The active case's values as XML.</summary>
+        public string ProvideCaseXML()
+        {
+            var sb = new System.Text.StringBuilder("<case>");
+            foreach (var pair in _store.Snapshot(ActiveDocumentPath))
+                sb.Append("<value moniker=\"").Append(System.Security.SecurityElement.Escape(pair.Key)).Append("\">")
+                  .Append(System.Security.SecurityElement.Escape(pair.Value)).Append("</value>");
+            return sb.Append("</case>").ToString();
+        }
+
+        public string ProvideCaseXML4ACE() { return _store.GetText(ActiveDocumentPath + ":CaseXML4ACE"); }
+
+        public bool SaveCaseXML4ACE(string xml)
+        {
+            if (_activeCase == null) return false;
+            _store.SetText(ActiveDocumentPath + ":CaseXML4ACE", xml);
+            return true;
+        }
+
+        /// <summary>Mapping a column-analysis path to a moniker is engine work: none.</summary>
+        public string GetMonikerFromCxsPath(string cxsPath) { return string.Empty; }
+
+        /// <summary>The engine's component database is not part of the stand-in: nothing found.</summary>
+        public bool GetHysysCompInfo(string componentName, string formula, string casNumber, string fluidPackageName, out string propertiesXml)
+        {
+            propertiesXml = null;
+            return false;
+        }
+
+        public void ToWPFActivate() { UIState = "Activate"; }
+        public void ToWPFReady() { UIState = "Ready"; }
+        public void ToWPFModal() { UIState = "Modal"; }
+        public void ToWPFOpenFile() { UIState = "OpenFile"; }
+        public void ToWPFScriptingReady() { UIState = "ScriptingReady"; }
+        public void WPFEraseLoggedScriptCommand() { }
+        public bool WPFPlayingBackScript() { return false; }
+        public void WPFSuspendViewCommands() { _viewCommandsSuspended++; }
+        public void WPFResumeViewCommands() { if (_viewCommandsSuspended > 0) _viewCommandsSuspended--; }
+        public int WPFViewCmdSuspendCnt() { return _viewCommandsSuspended; }
+        public IntPtr GetWPFFrameWindowHandle() { return _frameWindow; }
+        public void ShowPalette(bool show) { PaletteShown = show; }
+        public void SendErrorMsgToEngine(string message) { _errorMessages.Add(message ?? string.Empty); }
+        /// <summary>Printing is host work.</summary>
+        public void SetupPrinter(System.Windows.Controls.PrintDialog printDialog) { }
+        public void SetFileDialogReturn(string fileName) { FileDialogReturn = fileName; }
+        public void KillTask(long task) { _killedTasks.Add(task); }
+        /// <summary>The stand-in holds nothing that keeps the session from ending.</summary>
+        public bool CheckEndSession() { return true; }
+        public void ActivateHysysSession(string commandLine) { ActivationCommandLine = commandLine; }
+        public void LoadIfaceApplication(string args) { IfaceApplicationArgs = args; }
+        public void ABEInstalled(bool installed) { IsABEInstalled = installed; }
+        public void SetAuxFileCB(Action<int, string, string> callback) { AuxFileCallback = callback; }
+    }
+
+    /// <summary>
+    /// A case: its engine handle, its file path and file name. The session keeps one for each case
+    /// it opened or created (with the case's values while another case is active); the shell
+    /// also fills one in to tell add-ins which case is active.
+    /// </summary>
+    public partial class HysysCaseInfo
+    {
+        public HysysCaseInfo()
+        {
+            Values = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase);
+        }
+
+        public HysysCaseInfo(long handle, string path, HysDocFileType fileType, bool hidden) : this()
+        {
+            DocHandle = handle;
+            FilePath = path;
+            FileType = fileType;
+            Hidden = hidden;
+        }
+
+        public long DocHandle { get; set; }
+
+        private string _filePath;
+        private string _fileName;
+
+        /// <summary>The case file; setting it also gives the file name, unless one was set.</summary>
+        public string FilePath
+        {
+            get { return _filePath; }
+            set { _filePath = value; }
+        }
+
+        /// <summary>The file name with its extension (from FilePath unless set).</summary>
+        public string FileName
+        {
+            get { return _fileName ?? (string.IsNullOrEmpty(_filePath) ? string.Empty : System.IO.Path.GetFileName(_filePath)); }
+            set { _fileName = value; }
+        }
+
+        /// <summary>The case name: the file name without its extension.</summary>
+        public string Name { get { return string.IsNullOrEmpty(FileName) ? string.Empty : System.IO.Path.GetFileNameWithoutExtension(FileName); } }
+        public HysDocFileType FileType { get; private set; }
+        public bool Hidden { get; private set; }
+        public string CompoundFileName { get; set; }
+        /// <summary>The case's values (relative monikers) while it is not the active case.</summary>
+        public Dictionary<string, string> Values { get; private set; }
+    }
+}

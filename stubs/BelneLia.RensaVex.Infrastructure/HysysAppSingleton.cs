@@ -1,0 +1,26 @@
+// Stand-in for the engine application's shared log (BelneLia.RensaVex.Infrastructure): entries go to the application's logger.
+using Microsoft.Practices.Composite.Logging;
+
+namespace BelneLia.RensaVex.Infrastructure
+{
+    /// <summary>How important a log entry is.</summary>
+    public enum HysysAppLogLevel
+    {
+        Info = 0,
+    }
+
+    /// <summary>The one application-wide object of the engine side; it writes log entries to SystemEnvironment.Logger.</summary>
+    public sealed partial class HysysAppSingleton
+    {
+        private static readonly HysysAppSingleton _instance = new HysysAppSingleton();
+
+        private HysysAppSingleton() { }
+
+        public static HysysAppSingleton Instance { get { return _instance; } }
+
+        public void Log(HysysAppLogLevel level, string message)
+        {
+            SystemEnvironment.Logger.Log(message, Category.Info, Priority.None);
+        }
+    }
+}

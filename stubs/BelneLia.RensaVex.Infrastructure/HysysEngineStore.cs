@@ -1,0 +1,251 @@
+// Stand-in for the simulation engine's object store (BelneLia.RensaVex.Infrastructure): keeps the values, messages and cases it is given.
+using System;
+using System.Collections.Generic;
+
+namespace BelneLia.RensaVex.Infrastructure
+{
+    /// <summary>
+    /// What the stand-in engine holds: values and texts set under monikers, the messages sent to it,
+    /// the handles given out for object paths, the open cases and the queued work. One store serves the
+    /// session, the viewables and the variables, so a value set through one is read back through another.
+    /// </summary>
+    public sealed partial class HysysEngineStore
+    {
+        private static readonly HysysEngineStore _shared = new HysysEngineStore();
+        public static HysysEngineStore Shared { get { return _shared; } }
+
+        private readonly object _lock = new object();
+        private readonly Dictionary<string, double> _values = new Dictionary<string, double>(StringComparer.OrdinalIgnoreCase);
+        private readonly Dictionary<string, string> _texts = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase);
+        private readonly Dictionary<string, long> _handleOfPath = new Dictionary<string, long>(StringComparer.OrdinalIgnoreCase);
+        private readonly Dictionary<long, string> _pathOfHandle = new Dictionary<long, string>();
+        private readonly List<string> _messages = new List<string>();
+        private readonly Queue<Action> _tasks = new Queue<Action>();
+        private long _nextHandle = 1;
+
+        /// <summary>Raised after a value or text was stored; the argument is the full moniker.</summary>
+        public event Action<string> ValueChanged;
+
+        /// <summary>Joins an object path and a moniker relative to it into one full moniker "path:attribute".</summary>
+        public static string Combine(string path, string moniker)
+        {
+            path = path ?? string.Empty;
+            moniker = moniker ?? string.Empty;
+            if (moniker.StartsWith(":", StringComparison.Ordinal))
+            {
+                return path + moniker;
+            }
+            int colon = moniker.IndexOf(':');
+            if (colon >= 0)
+            {
+                string sub = moniker.Substring(0, colon);
+                string attr = moniker.Substring(colon);
+                return JoinPath(path, sub) + attr;
+            }
+            return path + ":" + moniker;
+        }
+
+        /// <summary>Joins an object path and a sub-object path with '/'.</summary>
+        public static string JoinPath(string path, string sub)
+        {
+            if (string.IsNullOrEmpty(path)) return sub ?? string.Empty;
+            if (string.IsNullOrEmpty(sub)) return path;
+            return path + "/" + sub;
+        }
+
+        public long HandleOf(string path)
+        {
+            path = path ?? string.Empty;
+            lock (_lock)
+            {
+                long handle;
+                if (!_handleOfPath.TryGetValue(path, out handle))
+                {
+                    handle = _nextHandle++;
+                    _handleOfPath[path] = handle;
+                    _pathOfHandle[handle] = path;
+                }
+                return handle;
+            }
+        }
+
+        /// <summary>The object path a handle was given for, or null for a handle never given out.</summary>
+        public string PathOf(long handle)
+        {
+            lock (_lock)
+            {
+                string path;
+                return _pathOfHandle.TryGetValue(handle, out path) ? path : null;
+            }
+        }
+
+        public bool HasValue(string fullMoniker)
+        {
+            lock (_lock) { return _values.ContainsKey(fullMoniker) || _texts.ContainsKey(fullMoniker); }
+        }
+
+        public bool TryGetValue(string fullMoniker, out double value)
+        {
+            lock (_lock)
+            {
+                if (_values.TryGetValue(fullMoniker, out value)) return true;
+                string text;
+                if (_texts.TryGetValue(fullMoniker, out text) &&
+                    double.TryParse(text, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out value))
+                {
+                    return true;
+                }
+                value = 0;
+                return false;
+            }
+        }
+
+        public double GetValue(string fullMoniker)
+        {
+            double value;
+            TryGetValue(fullMoniker, out value);
+            return value;
+        }
+
+        public string GetText(string fullMoniker)
+        {
+            lock (_lock)
+            {
+                string text;
+                if (_texts.TryGetValue(fullMoniker, out text)) return text;
+                double value;
+                if (_values.TryGetValue(fullMoniker, out value)) return value.ToString(System.Globalization.CultureInfo.InvariantCulture);
+                return string.Empty;
+            }
+        }
+
+        public void SetValue(string fullMoniker, double value)
+        {
+            lock (_lock)
+            {
+                _values[fullMoniker] = value;
+                _texts.Remove(fullMoniker);
+            }
+            var handler = ValueChanged;
+            if (handler != null) handler(fullMoniker);
+        }
+
+        public void SetText(string fullMoniker, string text)
+        {
+            lock (_lock)
+            {
+                _texts[fullMoniker] = text ?? string.Empty;
+                _values.Remove(fullMoniker);
+            }
+            var handler = ValueChanged;
+            if (handler != null) handler(fullMoniker);
+        }
+
+        /// <summary>Removes every value and text stored under an object path (its own attributes and its sub-objects').</summary>
+        public void ClearPath(string path)
+        {
+            lock (_lock)
+            {
+                foreach (var key in new List<string>(_values.Keys))
+                    if (IsUnder(key, path)) _values.Remove(key);
+                foreach (var key in new List<string>(_texts.Keys))
+                    if (IsUnder(key, path)) _texts.Remove(key);
+            }
+        }
+
+        /// <summary>Copies the values and texts of one object path to another (the old ones under the target go first).</summary>
+        public void CopyPath(string from, string to)
+        {
+            ClearPath(to);
+            lock (_lock)
+            {
+                foreach (var pair in new List<KeyValuePair<string, double>>(_values))
+                    if (IsUnder(pair.Key, from)) _values[to + pair.Key.Substring(from.Length)] = pair.Value;
+                foreach (var pair in new List<KeyValuePair<string, string>>(_texts))
+                    if (IsUnder(pair.Key, from)) _texts[to + pair.Key.Substring(from.Length)] = pair.Value;
+            }
+        }
+
+        /// <summary>The values and texts stored under an object path, keyed by the part after the path.</summary>
+        public Dictionary<string, string> Snapshot(string path)
+        {
+            var result = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase);
+            lock (_lock)
+            {
+                foreach (var pair in _values)
+                    if (IsUnder(pair.Key, path)) result[pair.Key.Substring(path.Length)] = pair.Value.ToString("R", System.Globalization.CultureInfo.InvariantCulture);
+                foreach (var pair in _texts)
+                    if (IsUnder(pair.Key, path)) result[pair.Key.Substring(path.Length)] = pair.Value;
+            }
+            return result;
+        }
+
+        private static bool IsUnder(string key, string path)
+        {
+            if (!key.StartsWith(path, StringComparison.OrdinalIgnoreCase)) return false;
+            if (key.Length == path.Length) return true;
+            char next = key[path.Length];
+            return next == ':' || next == '/';
+        }
+
+        /// <summary>Sub-object paths directly below a path whose last part starts with the given type name.</summary>
+        public List<string> ChildPaths(string path, string typeName)
+        {
+            var result = new List<string>();
+            string prefix = string.IsNullOrEmpty(path) ? string.Empty : path + "/";
+            lock (_lock)
+            {
+                var keys = new List<string>(_values.Keys);
+                keys.AddRange(_texts.Keys);
+                keys.AddRange(_handleOfPath.Keys);
+                foreach (var key in keys)
+                {
+                    if (!key.StartsWith(prefix, StringComparison.OrdinalIgnoreCase)) continue;
+                    string rest = key.Substring(prefix.Length);
+                    int end = rest.IndexOfAny(new[] { '/', ':' });
+                    string part = end < 0 ? rest : rest.Substring(0, end);
+                    if (part.Length == 0) continue;
+                    if (!string.IsNullOrEmpty(typeName) && !part.StartsWith(typeName + ".", StringComparison.OrdinalIgnoreCase)) continue;
+                    string child = prefix + part;
+                    if (!result.Contains(child)) result.Add(child);
+                }
+            }
+            return result;
+        }
+
+        public void RecordMessage(string message)
+        {
+            lock (_lock) { _messages.Add(message ?? string.Empty); }
+        }
+
+        /// <summary>Every message sent to the engine, oldest first.</summary>
+        public IList<string> SentMessages
+        {
+            get { lock (_lock) { return _messages.ToArray(); } }
+        }
+
+        public void QueueTask(Action task)
+        {
+            if (task == null) return;
+            lock (_lock) { _tasks.Enqueue(task); }
+        }
+
+        /// <summary>Runs the queued work; returns how many tasks ran.</summary>
+        public int RunQueuedTasks()
+        {
+            int count = 0;
+            while (true)
+            {
+                Action task;
+                lock (_lock)
+                {
+                    if (_tasks.Count == 0) break;
+                    task = _tasks.Dequeue();
+                }
+                task();
+                count++;
+            }
+            return count;
+        }
+    }
+}

@@ -1,0 +1,207 @@
+// Stand-in for the engine's viewable objects (BelneLia.RensaVex.Infrastructure): an object path in the engine store, read and written through monikers.
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.Text;
+using System.Security;
+
+namespace BelneLia.RensaVex.Infrastructure
+{
+    /// <summary>What a GetValue/SetValue call asks the engine for.</summary>
+    public enum ViewableReqType
+    {
+        VALUE = 0,
+        TEXT = 1,
+        String = 2,
+        RValue = 3,
+        Label = 4,
+        OPT_GET = 5,
+        OPT_SET = 6,
+        ProposedValue = 7,
+        InputCommand = 8,
+    }
+
+    /// <summary>Whether a SetValue call checks the value's bounds.</summary>
+    public enum ViewableDisableBoundsCheck
+    {
+        Check = 0,
+        CheckBounds = 1,
+    }
+
+    /// <summary>An engine object that the shell can read, write and send messages to.</summary>
+    public partial interface IHysysViewable
+    {
+        long ViewableHandle();
+        IHysysViewable GetAttachedObject(string moniker);
+        IHysysViewable GetAttachedObject(string moniker, bool create);
+        string GetTextValue(string moniker);
+        double GetRealValue(string moniker);
+        void SetTextValue(string moniker, string value);
+        void SetRealValue(string moniker, double value);
+        string GetValue(string moniker, ViewableReqType reqType, string p1 = null, string p2 = null, string p3 = null, string p4 = null, string p5 = null, bool p6 = false);
+        void SetValue(string moniker, string value, ViewableReqType reqType, ViewableDisableBoundsCheck boundsCheck = ViewableDisableBoundsCheck.Check, string p1 = null, string p2 = null, string p3 = null, string p4 = null);
+        void SendMessage(string moniker, string message);
+        void SendSyncMessage(string moniker, string message);
+        string GetOwnedObjects(string typeName);
+        string GetOptListByMoniker(string moniker, string filter, ViewableReqType reqType);
+        string GetCurrentUnitByMonikerType(string moniker);
+        double ConvertUnit(string quantity, double value, string targetUnit, string sourceUnit);
+        string GetLabelMonikerTextValues(string moniker, string filter);
+        void DeleteViewable();
+    }
+
+    /// <summary>Hands out the engine's viewables.</summary>
+    public partial interface IHysysViewableCreator
+    {
+        IHysysViewable GetRootViewable();
+        IHysysViewable GetViewableFromHandle(long handle);
+        IHysysViewable GetViewableFromMoniker(string moniker);
+    }
+
+    /// <summary>
+    /// A viewable over the engine store: its path plus a moniker names one value. Values set here are
+    /// the values read back here, through the session and through the variables.
+    /// </summary>
+    public partial class HysysViewable : IHysysViewable
+    {
+        private readonly HysysEngineStore _store;
+        private readonly string _path;
+
+        public HysysViewable(string path) : this(HysysEngineStore.Shared, path) { }
+
+        public HysysViewable(HysysEngineStore store, string path)
+        {
+            _store = store ?? HysysEngineStore.Shared;
+            _path = path ?? string.Empty;
+        }
+
+        /// <summary>The object path of this viewable in the engine ("" for the root).</summary>
+        public string Path { get { return _path; } }
+
+        public long ViewableHandle() { return _store.HandleOf(_path); }
+
+        public IHysysViewable GetAttachedObject(string moniker) { return GetAttachedObject(moniker, false); }
+
+        public IHysysViewable GetAttachedObject(string moniker, bool create)
+        {
+            return new HysysViewable(_store, HysysEngineStore.JoinPath(_path, moniker));
+        }
+
+        public string GetTextValue(string moniker) { return _store.GetText(HysysEngineStore.Combine(_path, moniker)); }
+
+        public double GetRealValue(string moniker) { return _store.GetValue(HysysEngineStore.Combine(_path, moniker)); }
+
+        public void SetTextValue(string moniker, string value) { _store.SetText(HysysEngineStore.Combine(_path, moniker), value); }
+
+        public void SetRealValue(string moniker, double value) { _store.SetValue(HysysEngineStore.Combine(_path, moniker), value); }
+
+        public string GetValue(string moniker, ViewableReqType reqType, string p1 = null, string p2 = null, string p3 = null, string p4 = null, string p5 = null, bool p6 = false)
+        {
+            return _store.GetText(HysysEngineStore.Combine(_path, moniker) + Suffix(reqType));
+        }
+
+        public void SetValue(string moniker, string value, ViewableReqType reqType, ViewableDisableBoundsCheck boundsCheck = ViewableDisableBoundsCheck.Check, string p1 = null, string p2 = null, string p3 = null, string p4 = null)
+        {
+            string key = HysysEngineStore.Combine(_path, moniker);
+            if (reqType == ViewableReqType.InputCommand)
+            {
+                _store.RecordMessage(key + " " + value);
+                return;
+            }
+            _store.SetText(key + Suffix(reqType), value);
+        }
+
+        // The option list and the proposed value of a variable are kept apart from its value.
+        private static string Suffix(ViewableReqType reqType)
+        {
+            switch (reqType)
+            {
+                case ViewableReqType.OPT_SET:
+                case ViewableReqType.OPT_GET:
+                    return "#opt";
+                case ViewableReqType.ProposedValue:
+                    return "#proposed";
+                case ViewableReqType.Label:
+                    return "#label";
+                default:
+                    return string.Empty;
+            }
+        }
+
+        public void SendMessage(string moniker, string message)
+        {
+            string target = string.IsNullOrEmpty(moniker) ? _path : HysysEngineStore.JoinPath(_path, moniker);
+            _store.RecordMessage(target + ":" + message);
+        }
+
+        public void SendSyncMessage(string moniker, string message) { SendMessage(moniker, message); }
+
+        /// <summary>The sub-objects of the given type below this one, as &lt;items&gt;&lt;item name=".." handle=".."/&gt;&lt;/items&gt;.</summary>
+        public string GetOwnedObjects(string typeName)
+        {
+            var sb = new StringBuilder("<items>");
+            foreach (var child in _store.ChildPaths(_path, typeName))
+            {
+                string name = _store.GetText(child + ":Name");
+                if (string.IsNullOrEmpty(name)) name = child.Substring(child.LastIndexOf('/') + 1);
+                sb.Append("<item name=\"").Append(SecurityElement.Escape(name)).Append("\" handle=\"")
+                  .Append(_store.HandleOf(child).ToString(CultureInfo.InvariantCulture)).Append("\" />");
+            }
+            sb.Append("</items>");
+            return sb.ToString();
+        }
+
+        public string GetOptListByMoniker(string moniker, string filter, ViewableReqType reqType)
+        {
+            return _store.GetText(HysysEngineStore.Combine(_path, moniker) + Suffix(reqType));
+        }
+
+        public string GetCurrentUnitByMonikerType(string moniker)
+        {
+            return _store.GetText(HysysEngineStore.Combine(_path, moniker) + "#unit");
+        }
+
+        /// <summary>Unit conversion is engine work: only a value in its own unit is passed through.</summary>
+        public double ConvertUnit(string quantity, double value, string targetUnit, string sourceUnit)
+        {
+            if (string.Equals(targetUnit, sourceUnit, StringComparison.OrdinalIgnoreCase)) return value;
+            return 0;
+        }
+
+        /// <summary>The labels the engine keeps for an array moniker (what was set with ViewableReqType.Label), as the engine gives them.</summary>
+        public string GetLabelMonikerTextValues(string moniker, string filter)
+        {
+            return _store.GetText(HysysEngineStore.Combine(_path, moniker) + Suffix(ViewableReqType.Label));
+        }
+
+        /// <summary>Deletes the object: the engine no longer holds any of its values or its sub-objects'.</summary>
+        public void DeleteViewable()
+        {
+            _store.ClearPath(_path);
+            _store.RecordMessage(_path + ":Delete");
+        }
+
+        public override string ToString() { return _path; }
+    }
+
+    /// <summary>Hands out viewables over the shared engine store; a handle names the same object path it was given for.</summary>
+    public partial class HysysViewableCreator : IHysysViewableCreator
+    {
+        private readonly HysysEngineStore _store;
+
+        public HysysViewableCreator() : this(HysysEngineStore.Shared) { }
+
+        public HysysViewableCreator(HysysEngineStore store) { _store = store ?? HysysEngineStore.Shared; }
+
+        public IHysysViewable GetRootViewable() { return new HysysViewable(_store, string.Empty); }
+
+        /// <summary>The viewable a handle was given for, or null for a handle the engine never gave out.</summary>
+        public IHysysViewable GetViewableFromHandle(long handle)
+        {
+            string path = _store.PathOf(handle);
+            return path == null ? null : new HysysViewable(_store, path);
+        }
+
+        public IHysysViewable GetViewableFromMoniker(string moniker) { return new HysysViewable(_store, moniker); }
+    }
+}

@@ -1,0 +1,145 @@
+// Stand-in for the engine's application environment (BelneLia.RensaVex.Infrastructure): names, folders, versions and the user's settings, kept in memory.
+using System;
+using System.Collections.Generic;
+using System.Collections.Specialized;
+using System.Configuration;
+using System.Globalization;
+using System.IO;
+using System.Windows;
+using Microsoft.Practices.Composite.Logging;
+
+namespace BelneLia.RensaVex.Infrastructure
+{
+    /// <summary>
+    /// The application's environment. Names and folders come from the running program; the user's
+    /// settings are kept as they are set (in memory, for the life of the process).
+    /// </summary>
+    public static partial class SystemEnvironment
+    {
+        private static readonly MemoryLogger _logger = new MemoryLogger();
+
+        public static ILoggerFacade Logger { get { return _logger; } }
+
+        public static string ApplicationName { get { return "RensaVex"; } }
+        public static string ApplicationInternalName { get { return "RensaVex"; } }
+
+        private static Version AppVersion
+        {
+            get
+            {
+                var asm = System.Reflection.Assembly.GetEntryAssembly();
+                return (asm != null ? asm.GetName().Version : null) ?? new Version(0, 0, 0, 0);
+            }
+        }
+
+        public static string ExternalVersionString { get { return AppVersion.ToString(2); } }
+        public static string InternalVersionString { get { return AppVersion.ToString(); } }
+        public static string MajorMinorVersionString { get { return AppVersion.ToString(2); } }
+        public static string ApplicationNameWithVersion { get { return ApplicationName + " " + ExternalVersionString; } }
+        public static string AppNameVersionNonDisplay { get { return ApplicationInternalName + InternalVersionString.Replace(".", string.Empty); } }
+        /// <summary>The exchanger-design version the engine works with; the stand-in knows none.</summary>
+        public static string CompatibleExchangerVersionString { get { return string.Empty; } }
+
+        /// <summary>The folder the program runs from.</summary>
+        public static string EntryDir { get { return AppContext.BaseDirectory.TrimEnd(Path.DirectorySeparatorChar, Path.AltDirectorySeparatorChar); } }
+        public static string HysysExecutablePath { get { return EntryDir; } }
+        public static string CommonXeq { get { return EntryDir; } }
+        public static string MMTOPDir { get { return EntryDir; } }
+        public static CultureInfo SystemCulture { get { return CultureInfo.CurrentCulture; } }
+
+        // Companion products are not installed with the stand-in.
+        public static bool DynamicsInstalled { get { return false; } }
+        public static bool IsIcarusInstalled { get { return false; } }
+
+        /// <summary>Whether the command line has any of the given switches (with '/' or '-', any case).</summary>
+        public static bool CommandLineHadAnyArgs(List<string> switches)
+        {
+            if (switches == null) return false;
+            var args = Environment.GetCommandLineArgs();
+            for (int i = 1; i < args.Length; i++)
+            {
+                string arg = args[i].TrimStart('/', '-');
+                foreach (var s in switches)
+                    if (string.Equals(arg, s, StringComparison.OrdinalIgnoreCase)) return true;
+            }
+            return false;
+        }
+
+        public static bool IsLaunchedByOpenFile
+        {
+            get
+            {
+                var args = Environment.GetCommandLineArgs();
+                for (int i = 1; i < args.Length; i++)
+                    if (!args[i].StartsWith("/", StringComparison.Ordinal) && !args[i].StartsWith("-", StringComparison.Ordinal)) return true;
+                return false;
+            }
+        }
+
+        public static bool IsLaunchedByCreateNew { get { return CommandLineHadAnyArgs(new List<string> { "new" }); } }
+
+        /// <summary>The title for a case: "name - application", or the application name alone.</summary>
+        public static string FormatAppliactionTitle(string caseName)
+        {
+            if (string.IsNullOrEmpty(caseName)) return ApplicationNameWithVersion;
+            return Path.GetFileName(caseName) + " - " + ApplicationNameWithVersion;
+        }
+
+        /// <summary>The what's-new page shows once per version.</summary>
+        public static bool ShouldShowWhatsNewOnStartup()
+        {
+            if (string.Equals(_whatsNewShownFor, InternalVersionString, StringComparison.Ordinal)) return false;
+            _whatsNewShownFor = InternalVersionString;
+            return true;
+        }
+        private static string _whatsNewShownFor;
+
+        public static bool LoggingOn { get; private set; }
+        public static bool HighPrecisionLogOn { get; private set; }
+        public static void ToggleLogging() { LoggingOn = !LoggingOn; }
+        public static void ToggleHighPrecisionLog() { HighPrecisionLogOn = !HighPrecisionLogOn; }
+
+        // The user's settings, as they were last set.
+        public static StringCollection MostRecentlyUsedFiles { get; set; }
+        public static string RibbonQATCustomization { get; set; }
+        public static bool HideInContextGuidanceButtons { get; set; }
+        public static double NewUIDropDownAutofillResetTimer { get; set; }
+        public static string TraceFontFamily { get; set; }
+        public static double TraceFontSize { get; set; }
+        public static string TraceFontStyle { get; set; }
+        public static string TraceFontWeight { get; set; }
+        public static string SelectedPaleteModelID { get; set; }
+        public static ViewType PaletteViewType { get; set; }
+        public static FileOptionDashboardState InitialDashboardState { get; set; }
+        public static string LastViewSizes { get; set; }
+        public static Point SavedWindowPosition { get; set; }
+        public static Size SavedWindowSize { get; set; }
+        public static WindowState SavedWindowState { get; set; }
+
+        private static ApplicationSettingsBase _settings;
+        /// <summary>Free-form application settings that the shell adds properties to.</summary>
+        public static ApplicationSettingsBase ApplicationSettings
+        {
+            get { return _settings ?? (_settings = new EnvironmentSettings()); }
+        }
+
+        private sealed class EnvironmentSettings : ApplicationSettingsBase
+        {
+            // Kept in memory: nothing is written to disk.
+            public override void Save() { }
+        }
+    }
+
+    /// <summary>A logger that keeps what it is given.</summary>
+    public partial class MemoryLogger : ILoggerFacade
+    {
+        private readonly List<string> _entries = new List<string>();
+
+        public IList<string> Entries { get { lock (_entries) return _entries.ToArray(); } }
+
+        public void Log(string message, Category category, Priority priority)
+        {
+            lock (_entries) _entries.Add(category + " " + priority + ": " + message);
+        }
+    }
+}

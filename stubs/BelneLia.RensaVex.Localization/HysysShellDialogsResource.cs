@@ -1,0 +1,24 @@
+// Stand-in for the texts of BelneLia.RensaVex.Localization (HysysShellDialogsResource): a plain reading of each name the shell reads.
+using System.Globalization;
+using System.Resources;
+
+namespace BelneLia.RensaVex.Localization
+{
+    public static partial class HysysShellDialogsResource
+    {
+        private static readonly ResourceManager _resourceManager = new BelneLia.RensaVex.Localization.PlainTextResourceManager(typeof(HysysShellDialogsResource));
+        /// <summary>Looks up the texts below by name; a name that is not here gives null.</summary>
+        public static ResourceManager ResourceManager { get { return _resourceManager; } }
+        public static CultureInfo Culture { get; set; }
+
+        public static string ACMModelHelpDialogTitle { get { return "ACM model help dialog title: {0}"; } }
+        public static string AspenPropertiesOptions { get { return "Aspen properties options"; } }
+        public static string EnterNewName { get { return "Enter new name: {0}"; } }
+        public static string LimitPrompt { get { return "Limit prompt: {0} {1}"; } }
+        public static string ResourcesOptions { get { return "Resources options"; } }
+        public static string Simulation_Default_File_Extension_HSC { get { return "Simulation default file extension HSC"; } }
+        public static string Simulation_Default_File_Extension_HSCZ { get { return "Simulation default file extension HSCZ"; } }
+        public static string StandardWindowsFilePicker { get { return "Standard windows file picker"; } }
+        public static string ZenrevikFilePicker { get { return "Zenrevik file picker"; } }
+    }
+}

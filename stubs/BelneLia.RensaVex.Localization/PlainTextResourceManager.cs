@@ -1,0 +1,47 @@
+// Stand-in for the resource lookup of BelneLia.RensaVex.Localization: answers a name with the text of the same name.
+using System;
+using System.Globalization;
+using System.Reflection;
+using System.Resources;
+
+namespace BelneLia.RensaVex.Localization
+{
+    /// <summary>
+    /// Looks a name up among the static string properties of one resource class.
+    /// A name the class does not have gives null, as a missing resource does.
+    /// </summary>
+    internal partial class PlainTextResourceManager : ResourceManager
+    {
+        private readonly Type _texts;
+
+        public PlainTextResourceManager(Type texts)
+        {
+            _texts = texts;
+        }
+
+        public override string GetString(string name)
+        {
+            return GetString(name, null);
+        }
+
+        public override string GetString(string name, CultureInfo culture)
+        {
+            return GetObject(name, culture) as string;
+        }
+
+        public override object GetObject(string name)
+        {
+            return GetObject(name, null);
+        }
+
+        public override object GetObject(string name, CultureInfo culture)
+        {
+            if (string.IsNullOrEmpty(name))
+                return null;
+            PropertyInfo property = _texts.GetProperty(name, BindingFlags.Public | BindingFlags.Static);
+            if (property == null || property.PropertyType != typeof(string))
+                return null;
+            return property.GetValue(null, null);
+        }
+    }
+}

@@ -1,0 +1,21 @@
+// Stand-in for the module of BelneLia.RensaVex.WpfForms.HysysODFViews: the module loader creates it and calls Initialize.
+using Microsoft.Practices.Composite.Modularity;
+using Unity;
+
+namespace BelneLia.RensaVex.WpfForms.HysysODFViews
+{
+    /// <summary>The ODF views module. It keeps the container it is created with; it registers nothing of its own.</summary>
+    public partial class HysysODFViewsModule : IModule
+    {
+        private readonly IUnityContainer _container;
+
+        public HysysODFViewsModule(IUnityContainer container)
+        {
+            _container = container;
+        }
+
+        public void Initialize()
+        {
+        }
+    }
+}

@@ -1,0 +1,160 @@
+// Stand-in for the energy analysis integration (Belnelia.EnergyAnalysis.Integration.*): the module and engine front the shell drives, the dashboard helper and the design generation.
+using System;
+using System.Collections.ObjectModel;
+using BelneLia.ActivationDashboard.Infrastructure.Contracts;
+using Belnelia.EnergyAnalysis.ClassLibrary;
+using Microsoft.Practices.Composite.Modularity;
+using Unity;
+using Unity.Lifetime;
+
+namespace Belnelia.EnergyAnalysis.Integration
+{
+    /// <summary>The energy analysis as the host sees it.</summary>
+    public partial interface IEnergyAnalysis
+    {
+    }
+
+    /// <summary>
+    /// The energy analysis module and its front. Initialize makes it available in the container as IEnergyAnalysis.
+    /// It keeps the settings and messages it is given; the analysis engine is not part of this build, so its engine is
+    /// never alive and the analysis is never activated.
+    /// </summary>
+    public partial class StartEnergyAnalysis : IModule, IEnergyAnalysis, IAuxiliaryFilesProvider
+    {
+        private readonly IUnityContainer _container;
+        private readonly Collection<BackDoorMessage> _backDoorMessage = new Collection<BackDoorMessage>();
+
+        public StartEnergyAnalysis(IUnityContainer container)
+        {
+            _container = container;
+        }
+
+        public void Initialize()
+        {
+            if (_container != null)
+            {
+                _container.RegisterInstance<IEnergyAnalysis>(this, new ContainerControlledLifetimeManager());
+                _container.RegisterInstance<StartEnergyAnalysis>(this, new ContainerControlledLifetimeManager());
+            }
+        }
+
+        /// <summary>Activation is a licence matter: this stand-in is never activated.</summary>
+        public static bool IsActivated()
+        {
+            return false;
+        }
+
+        /// <summary>The analysis engine is not part of this build, so it is never alive.</summary>
+        public bool IsEnginAlive
+        {
+            get { return false; }
+        }
+
+        public bool HasTopologyChanged { get; set; }
+
+        public bool DashboardGenerate { get; set; }
+
+        public double GlobalDeltaMinTemperature { get; set; }
+
+        public Collection<BackDoorMessage> BackDoorMessage
+        {
+            get { return _backDoorMessage; }
+        }
+
+        public bool IsDocumentDirty { get; private set; }
+
+        public void SetDocumentDirty()
+        {
+            IsDocumentDirty = true;
+        }
+
+        public void DestroyStaticObjects()
+        {
+        }
+
+        #region IAuxiliaryFilesProvider: the analysis keeps no files of its own in this build.
+        public string[] CreateRecoveryFiles(string casepath, string recoverycasepath)
+        {
+            return null;
+        }
+
+        public void DeleteRecoveryFiles(string casepath, string recoverycasepath)
+        {
+        }
+
+        public string[] RestoreRecoveryFiles(string casepath, string recoverycasepath)
+        {
+            return null;
+        }
+
+        public void OnSave(string casepath)
+        {
+        }
+
+        public void OnSaveAs(string casepath, string newcasepath)
+        {
+        }
+
+        public void OnQuit(string casepath)
+        {
+        }
+
+        public void DeleteRecoveredFiles(string casepath)
+        {
+        }
+
+        public void CascadeBackups(string casepath, int number_to_save)
+        {
+        }
+        #endregion
+    }
+}
+
+namespace Belnelia.EnergyAnalysis.Integration.ActivationDashboard
+{
+    /// <summary>Works the energy-analysis dashboard for the host's agent.</summary>
+    public partial class EnergyAnalysisAgentHelper
+    {
+        private readonly IUnityContainer _container;
+
+        public EnergyAnalysisAgentHelper(IUnityContainer container)
+        {
+            _container = container;
+        }
+    }
+}
+
+namespace Belnelia.EnergyAnalysis.Integration.Dashboard
+{
+    using Belnelia.EnergyAnalysis.Integration;
+
+    /// <summary>Generates design changes from the dashboard. The generation is engine work, which is not part of this build.</summary>
+    public partial class GenerateHelper
+    {
+        /// <summary>The step the generation is at.</summary>
+        public static int nGenerateStep;
+
+        /// <summary>Set to cancel the generation.</summary>
+        public static bool bCanceled;
+
+        private readonly IEnergyAnalysisAgent _agent;
+        private readonly StartEnergyAnalysis _analysis;
+        private readonly IUnityContainer _container;
+        private readonly IHostApplicationInfoMessenger _appInfo;
+
+        public GenerateHelper(IEnergyAnalysisAgent agent, StartEnergyAnalysis analysis, IUnityContainer container, IHostApplicationInfoMessenger appInfo)
+        {
+            _agent = agent;
+            _analysis = analysis;
+            _container = container;
+            _appInfo = appInfo;
+        }
+
+        /// <summary>Starts a generation: resets the step and the cancel flag. The engine does the rest.</summary>
+        public void DoGenerate(int numberAddHXDesigns, int numberRelocateHXDesigns)
+        {
+            nGenerateStep = 0;
+            bCanceled = false;
+        }
+    }
+}

@@ -1,0 +1,257 @@
+// Stand-in for Infragistics.Windows.DockManager: a dock manager holding split panes of content panes, which tells each pane (and its content) where it is and which one is active.
+using System.Collections;
+using System.Collections.Generic;
+using System.Collections.ObjectModel;
+using System.Linq;
+using System.Windows;
+using System.Windows.Controls;
+using System.Windows.Markup;
+using Infragistics.Windows.Ribbon;
+
+namespace Infragistics.Windows.DockManager
+{
+    /// <summary>Where a pane is.</summary>
+    public enum PaneLocation
+    {
+        Unknown,
+        DockedLeft,
+        DockedTop,
+        DockedRight,
+        DockedBottom,
+        Document,
+        Floating,
+        FloatingOnly,
+        Unpinned
+    }
+
+    /// <summary>Where a split pane goes when it is added to the dock manager.</summary>
+    public enum InitialPaneLocation
+    {
+        DockedLeft,
+        DockedTop,
+        DockedRight,
+        DockedBottom,
+        DockableFloating,
+        FloatingOnly
+    }
+
+    /// <summary>What closing a content pane does.</summary>
+    public enum PaneCloseAction
+    {
+        HidePane,
+        RemovePane
+    }
+
+    /// <summary>
+    /// The dock manager. Its Content is the document area; its Panes are split panes placed by their
+    /// InitialLocation. Every content pane it holds, and that pane's content, reads its location with
+    /// GetPaneLocation; the pane last activated is ActivePane.
+    /// </summary>
+    public partial class XamDockManager : ContentControl
+    {
+        /// <summary>Where an element is (set by the dock manager; inherited by a pane's content).</summary>
+        private static readonly DependencyPropertyKey PaneLocationPropertyKey = DependencyProperty.RegisterAttachedReadOnly(
+            "PaneLocation", typeof(PaneLocation), typeof(XamDockManager),
+            new FrameworkPropertyMetadata(PaneLocation.Unknown, FrameworkPropertyMetadataOptions.Inherits));
+
+        public static readonly DependencyProperty PaneLocationProperty = PaneLocationPropertyKey.DependencyProperty;
+
+        /// <summary>Where a split pane (or a screen asking for one) should first go.</summary>
+        public static readonly DependencyProperty InitialLocationProperty = DependencyProperty.RegisterAttached(
+            "InitialLocation", typeof(InitialPaneLocation), typeof(XamDockManager),
+            new FrameworkPropertyMetadata(InitialPaneLocation.DockedLeft));
+
+        private static readonly DependencyPropertyKey ActivePanePropertyKey = DependencyProperty.RegisterReadOnly(
+            "ActivePane", typeof(ContentPane), typeof(XamDockManager), new FrameworkPropertyMetadata(null));
+
+        public static readonly DependencyProperty ActivePaneProperty = ActivePanePropertyKey.DependencyProperty;
+
+        private readonly OwnedCollection<SplitPane> _panes;
+
+        public XamDockManager()
+        {
+            _panes = new OwnedCollection<SplitPane>(
+                p => { p.DockManager = this; AddLogicalChild(p); p.PlaceIn(LocationOf(GetInitialLocation(p))); },
+                p => { if (p.DockManager == this) { p.DockManager = null; } RemoveLogicalChild(p); p.PlaceIn(PaneLocation.Unknown); });
+        }
+
+        /// <summary>The split panes of the dock manager.</summary>
+        public OwnedCollection<SplitPane> Panes
+        {
+            get { return _panes; }
+        }
+
+        /// <summary>The pane last activated; null when none is.</summary>
+        public ContentPane ActivePane
+        {
+            get { return (ContentPane)GetValue(ActivePaneProperty); }
+        }
+
+        public static PaneLocation GetPaneLocation(DependencyObject element)
+        {
+            return (PaneLocation)element.GetValue(PaneLocationProperty);
+        }
+
+        internal static void SetPaneLocation(DependencyObject element, PaneLocation location)
+        {
+            element.SetValue(PaneLocationPropertyKey, location);
+        }
+
+        public static InitialPaneLocation GetInitialLocation(DependencyObject element)
+        {
+            return (InitialPaneLocation)element.GetValue(InitialLocationProperty);
+        }
+
+        public static void SetInitialLocation(DependencyObject element, InitialPaneLocation value)
+        {
+            element.SetValue(InitialLocationProperty, value);
+        }
+
+        /// <summary>Every content pane in the dock manager's split panes.</summary>
+        public IEnumerable<ContentPane> GetPanes()
+        {
+            return _panes.SelectMany(p => p.Panes).ToList();
+        }
+
+        internal void OnPaneActivated(ContentPane pane)
+        {
+            SetValue(ActivePanePropertyKey, pane);
+        }
+
+        internal void OnPaneRemoved(ContentPane pane)
+        {
+            if (ActivePane == pane)
+            {
+                SetValue(ActivePanePropertyKey, null);
+            }
+        }
+
+        internal static PaneLocation LocationOf(InitialPaneLocation initial)
+        {
+            switch (initial)
+            {
+                case InitialPaneLocation.DockedTop: return PaneLocation.DockedTop;
+                case InitialPaneLocation.DockedRight: return PaneLocation.DockedRight;
+                case InitialPaneLocation.DockedBottom: return PaneLocation.DockedBottom;
+                case InitialPaneLocation.DockableFloating: return PaneLocation.Floating;
+                case InitialPaneLocation.FloatingOnly: return PaneLocation.FloatingOnly;
+                default: return PaneLocation.DockedLeft;
+            }
+        }
+
+        protected override IEnumerator LogicalChildren
+        {
+            get
+            {
+                List<object> children = new List<object>();
+                IEnumerator baseChildren = base.LogicalChildren;
+                while (baseChildren != null && baseChildren.MoveNext())
+                {
+                    children.Add(baseChildren.Current);
+                }
+
+                children.AddRange(_panes.Cast<object>());
+                return children.GetEnumerator();
+            }
+        }
+    }
+
+    /// <summary>A group of content panes placed together in the dock manager.</summary>
+    [ContentProperty("Panes")]
+    public partial class SplitPane : FrameworkElement
+    {
+        private readonly OwnedCollection<ContentPane> _panes;
+        private PaneLocation _location = PaneLocation.Unknown;
+
+        public SplitPane()
+        {
+            _panes = new OwnedCollection<ContentPane>(
+                p => { p.SplitPane = this; AddLogicalChild(p); XamDockManager.SetPaneLocation(p, _location); },
+                p => { if (p.SplitPane == this) { p.SplitPane = null; } RemoveLogicalChild(p); XamDockManager.SetPaneLocation(p, PaneLocation.Unknown); DockManager?.OnPaneRemoved(p); });
+        }
+
+        /// <summary>The content panes of the split pane.</summary>
+        public OwnedCollection<ContentPane> Panes
+        {
+            get { return _panes; }
+        }
+
+        internal XamDockManager DockManager { get; set; }
+
+        internal void PlaceIn(PaneLocation location)
+        {
+            _location = location;
+            XamDockManager.SetPaneLocation(this, location);
+            foreach (ContentPane pane in _panes)
+            {
+                XamDockManager.SetPaneLocation(pane, location);
+            }
+        }
+
+        protected override IEnumerator LogicalChildren
+        {
+            get { return _panes.ToList().GetEnumerator(); }
+        }
+    }
+
+    /// <summary>
+    /// A pane of the dock manager showing one piece of content under a header. Activate makes it the dock
+    /// manager's ActivePane; Close hides it or takes it out of its split pane, as CloseAction says.
+    /// </summary>
+    public partial class ContentPane : HeaderedContentControl
+    {
+        public static readonly DependencyProperty CloseActionProperty = DependencyProperty.Register(
+            "CloseAction", typeof(PaneCloseAction), typeof(ContentPane), new FrameworkPropertyMetadata(PaneCloseAction.HidePane));
+
+        public PaneCloseAction CloseAction
+        {
+            get { return (PaneCloseAction)GetValue(CloseActionProperty); }
+            set { SetValue(CloseActionProperty, value); }
+        }
+
+        internal SplitPane SplitPane { get; set; }
+
+        /// <summary>Shows the pane and makes it the active pane of its dock manager.</summary>
+        public bool Activate()
+        {
+            Visibility = Visibility.Visible;
+            XamDockManager manager = SplitPane?.DockManager;
+            manager?.OnPaneActivated(this);
+            return manager != null;
+        }
+
+        /// <summary>Closes the pane: hides it (HidePane) or removes it from its split pane (RemovePane).</summary>
+        public void Close()
+        {
+            XamDockManager manager = SplitPane?.DockManager;
+            if (CloseAction == PaneCloseAction.RemovePane && SplitPane != null)
+            {
+                SplitPane.Panes.Remove(this);
+            }
+            else
+            {
+                Visibility = Visibility.Collapsed;
+            }
+
+            manager?.OnPaneRemoved(this);
+        }
+    }
+
+    /// <summary>A small floating window.</summary>
+    public partial class ToolWindow : ContentControl
+    {
+        public static readonly DependencyProperty WindowStateProperty = DependencyProperty.Register(
+            "WindowState", typeof(WindowState), typeof(ToolWindow), new FrameworkPropertyMetadata(WindowState.Normal));
+
+        public WindowState WindowState
+        {
+            get { return (WindowState)GetValue(WindowStateProperty); }
+            set { SetValue(WindowStateProperty, value); }
+        }
+    }
+
+    /// <summary>The floating window that holds floating panes.</summary>
+    public partial class PaneToolWindow : ToolWindow
+    {
+    }
+}

@@ -1,0 +1,51 @@
+// Stand-in for Infragistics' RibbonToolHelper: the Id, Caption and image properties shared by every ribbon tool.
+using System.Windows;
+using System.Windows.Media;
+
+namespace Infragistics.Windows.Ribbon
+{
+    /// <summary>
+    /// The properties every ribbon tool carries. Each tool class exposes them under its own name
+    /// (ButtonTool.IdProperty, ...), all backed by the same dependency properties, so the ribbon can read a
+    /// tool's Id whatever its class.
+    /// </summary>
+    public static partial class RibbonToolHelper
+    {
+        public static readonly DependencyProperty IdProperty = DependencyProperty.RegisterAttached(
+            "Id", typeof(string), typeof(RibbonToolHelper), new FrameworkPropertyMetadata(null));
+
+        public static readonly DependencyProperty CaptionProperty = DependencyProperty.RegisterAttached(
+            "Caption", typeof(string), typeof(RibbonToolHelper), new FrameworkPropertyMetadata(null));
+
+        public static readonly DependencyProperty SmallImageProperty = DependencyProperty.RegisterAttached(
+            "SmallImage", typeof(ImageSource), typeof(RibbonToolHelper), new FrameworkPropertyMetadata(null));
+
+        public static readonly DependencyProperty LargeImageProperty = DependencyProperty.RegisterAttached(
+            "LargeImage", typeof(ImageSource), typeof(RibbonToolHelper), new FrameworkPropertyMetadata(null));
+
+        public static string GetId(DependencyObject tool) { return (string)tool.GetValue(IdProperty); }
+        public static void SetId(DependencyObject tool, string value) { tool.SetValue(IdProperty, value); }
+
+        public static string GetCaption(DependencyObject tool) { return (string)tool.GetValue(CaptionProperty); }
+        public static void SetCaption(DependencyObject tool, string value) { tool.SetValue(CaptionProperty, value); }
+
+        public static ImageSource GetSmallImage(DependencyObject tool) { return (ImageSource)tool.GetValue(SmallImageProperty); }
+        public static void SetSmallImage(DependencyObject tool, ImageSource value) { tool.SetValue(SmallImageProperty, value); }
+
+        public static ImageSource GetLargeImage(DependencyObject tool) { return (ImageSource)tool.GetValue(LargeImageProperty); }
+        public static void SetLargeImage(DependencyObject tool, ImageSource value) { tool.SetValue(LargeImageProperty, value); }
+    }
+
+    /// <summary>Marks a ribbon tool (a control the ribbon can hold, find by Id and put on the QAT).</summary>
+    public partial interface IRibbonTool
+    {
+    }
+
+    /// <summary>How large a tool is drawn in a ribbon group.</summary>
+    public enum RibbonToolSizingMode
+    {
+        ImageOnly,
+        ImageAndTextNormal,
+        ImageAndTextLarge
+    }
+}

@@ -1,0 +1,85 @@
+// Stand-in for the engine's palette/controls helper (RensaVexUnmanagedWrapper.CControlsHelper): answers from what it was given.
+using System;
+using System.Collections.Generic;
+
+namespace RensaVexUnmanagedWrapper
+{
+    /// <summary>
+    /// Maps object type names to the engine's type codes, display names, icons and linked objects.
+    /// The engine registers them; an unregistered name gets the neutral answer (0, null, IntPtr.Zero).
+    /// </summary>
+    public partial class CControlsHelper
+    {
+        private static readonly object _lock = new object();
+        private static readonly Dictionary<string, int> _typeCodes = new Dictionary<string, int>(StringComparer.OrdinalIgnoreCase);
+        private static readonly Dictionary<string, string> _names = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase);
+        private static readonly Dictionary<string, string> _linked = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase);
+        private static readonly Dictionary<string, IntPtr> _icons = new Dictionary<string, IntPtr>(StringComparer.OrdinalIgnoreCase);
+        private static readonly List<string> _fonts = new List<string>();
+
+        /// <summary>Registers an object type: its code, display name and the object it links to (may be null).</summary>
+        public static void RegisterObjectType(string typeName, int typeCode, string displayName, string linkedObject)
+        {
+            if (typeName == null) return;
+            lock (_lock)
+            {
+                _typeCodes[typeName] = typeCode;
+                if (displayName != null) _names[typeName] = displayName;
+                if (linkedObject != null) _linked[typeName] = linkedObject;
+            }
+        }
+
+        /// <summary>Registers the icon handle kept for an icon resource name.</summary>
+        public static void RegisterIcon(string resource, IntPtr handle)
+        {
+            if (resource == null) return;
+            lock (_lock) { _icons[resource] = handle; }
+        }
+
+        /// <summary>Adds a font to the list of localizable fonts.</summary>
+        public static void AddLocalizableFont(string fontName)
+        {
+            if (string.IsNullOrEmpty(fontName)) return;
+            lock (_lock) { if (!_fonts.Contains(fontName)) _fonts.Add(fontName); }
+        }
+
+        /// <summary>The engine's type code for an object type name; 0 when unknown.</summary>
+        public static int ObjectTypeCode(string typeName)
+        {
+            if (typeName == null) return 0;
+            lock (_lock) { int code; return _typeCodes.TryGetValue(typeName, out code) ? code : 0; }
+        }
+
+        /// <summary>The display name of an object type; null when unknown.</summary>
+        public static string NameFromObjectTypeCode(string typeName)
+        {
+            if (typeName == null) return null;
+            lock (_lock) { string name; return _names.TryGetValue(typeName, out name) ? name : null; }
+        }
+
+        /// <summary>The object type an extension type links to; null when none.</summary>
+        public static string LinkedObject(string typeName)
+        {
+            if (typeName == null) return null;
+            lock (_lock) { string linked; return _linked.TryGetValue(typeName, out linked) ? linked : null; }
+        }
+
+        /// <summary>The icon handle of an icon resource; IntPtr.Zero when none.</summary>
+        public static IntPtr IconHandleFromResource(string resource)
+        {
+            if (resource == null) return IntPtr.Zero;
+            lock (_lock) { IntPtr handle; return _icons.TryGetValue(resource, out handle) ? handle : IntPtr.Zero; }
+        }
+
+        /// <summary>The localizable fonts as one comma-separated list with a trailing comma ("" when none).</summary>
+        public static string LocalizableFonts()
+        {
+            lock (_lock)
+            {
+                var text = new System.Text.StringBuilder();
+                foreach (string font in _fonts) text.Append(font).Append(',');
+                return text.ToString();
+            }
+        }
+    }
+}

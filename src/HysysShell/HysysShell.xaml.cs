@@ -12,21 +12,16 @@ using Microsoft.Practices.Composite.Presentation.Events;
 using Microsoft.Practices.Composite.Events;
 using Microsoft.Practices.Unity;
 using Infragistics.Windows.Ribbon;
-using Infragistics.Windows.Helpers;
 using Infragistics.Windows.Ribbon.Events;
 
 using BelneLia.RensaVex;
 using BelneLia.RensaVex.Modules.HysysApplication;
 using BelneLia.Visualisation.CommonShell;
-using BelneLia.Visualisation.CommonShell.Adapters;
-using BelneLia.Visualisation.CommonShell.Infrastructure;
 using BelneLia.RensaVex.Modules.HysysFlowsheet;
 using RensaVex.Modules.HysysBrowser;
-using BelneLia.RensaVex.Shell.Ribbon;
 using BelneLia.RensaVex.Infrastructure;
 using BelneLia.RensaVex.Modules.Dialogs;
 using BelneLia.LanroVex.MMControls.CompositeEvents;
-using BelneLia.Visualisation.Controls.Support.Wpf;
 using BelneLia.ActivationDashboard.Infrastructure;
 
 using BelneLia.RensaVex.Localization.Properties;
@@ -718,7 +713,7 @@ namespace HysysShell
         public void ExecuteDisplayFlowsheetSummary(object sender, ExecutedRoutedEventArgs e)
         {
             if (!IsSimulationEnvironment(null)) return;
-            string targetPage = BelneLia.RensaVex.Infrastructure.HysysAppConstants.EMPTY;
+            int targetPage = BelneLia.RensaVex.Infrastructure.HysysAppConstants.EMPTY;
             string commandText = string.Format("Document.0:OpenToPage {0}", targetPage);
             IAppSsn.SendMsgToSession(commandText);
             e.Handled = true;

@@ -24,6 +24,7 @@ namespace HysysShell
     using BelneLia.ActivationDashboard.Infrastructure;
 
     using HysysShell.Infrastructure;
+    using HysysShell.Infrastructure.RibbonControls;
     using BelneLia.RensaVex.Modules.HysysApplication;
     using BelneLia.AspenFeedstockAssayManager.UI.Infrastructure;
     #endregion
@@ -92,6 +93,27 @@ namespace HysysShell
         #endregion
 
         #region Layout
+        // The elements InitializeComponent builds; the rest of the window reaches them through these fields.
+        internal HysysShellWindow hysysShellWindow;
+        internal CommonShellContentHost shellContentHost;
+        internal XamRibbon xamRibbon;
+        internal ApplicationMenu2010 menuFile;
+        internal ApplicationMenu2010Item FileNew, FileOpen, FileSave, FileSaveAs, menuCases, tools;
+        internal Grid gridNew, gridOpen, gridExport, menuActivateContent, _gridTool, _gridPrint;
+        internal RibbonTabItem Home, Properties, EnergyAnalysisHome, Economics, Dynamics, View, Customize, Get_Resources, Equation_Oriented;
+        internal RibbonGroup grpUnits, grpSimulation, GrpRun, grpAITraing, grpDynFSRun, grpDynFSModel, grpDynFSTools, grpDynFSHierarchy, Flowsheet, grpTools, RGAspenONEExchange;
+        internal MenuTool QuickAccessCaseSelection, menuWorkbooks, menuMacros;
+        internal ComboEditorTool comboUnitSet, dynFSScenarioCombo, comboRunMode, comboObjective, comboPFD;
+        internal RadioButtonTool holdingButton;
+        internal ToggleButtonTool toggleDashboard, buttonViewDynamics;
+        internal CheckBoxTool chkEconomicsActive;
+        internal LabelToolWithFixedImageSize ltMapping, ltSizing, ltEvaluation;
+        internal ButtonTool workbooksDummyChild, macrosDummyChild, newMultiCaseProject, buttonViewFlowsheet,
+            EnergyAnalysisSetupButton, EnergyAnalysisAnalyzeButton, EnergyAnalysisRefreshButton, EnergyAnalysisAddScenarioButton,
+            EnergyAnalysisCompareScenariosButton, EnergyAnalysisModifyHXButton, EnergyAnalysisRelocateHXButton, EnergyAnalysisAddHXButton,
+            buttonWhatsNew, buttonRibbonMapping, buttonSupport, buttonReadme, buttonRensaVexHomePage, buttonLiveChat,
+            buttonSendToSupport, buttonTraining, ButtonDocumentation, buttonTroubleshooting;
+
         /// <summary>
         /// Builds the window layout: drag and drop, command bindings, the ribbon with its
         /// application menu and tabs, and the content host.
@@ -108,11 +130,18 @@ namespace HysysShell
 
             shellContentHost = new CommonShellContentHost();
             shellContentHost.Name = "shellContentHost";
+            // The dock manager shows the screens; Loaded binds Undo on it.
+            shellContentHost.Content = ScreenManager = new XamDockManager();
+
+            // Read by FindResource: the fallback command that keeps an unbound tool disabled, and
+            // the style of the dialogs the window shows for the model manager.
+            Resources.Add("DisableMe", new DisableCommandFallback());
+            Resources.Add("MMDialogStyle", new Style(typeof(Window)));
 
             xamRibbon = Named(new XamRibbon(), "xamRibbon");
             xamRibbon.ApplicationMenu2010 = BuildApplicationMenu();
 
-            QuickAccessCaseSelection = Named(new MenuTool(), "QuickAccessCaseSelection");
+            QuickAccessCaseSelection = Tool(Named(new MenuTool(), "QuickAccessCaseSelection"), "QuickAccessCaseSelection", null);
             xamRibbon.QuickAccessToolbar.Items.Add(QuickAccessCaseSelection);
 
             xamRibbon.Tabs.Add(BuildHomeTab());
@@ -123,12 +152,11 @@ namespace HysysShell
             xamRibbon.Tabs.Add(BuildViewTab());
             xamRibbon.Tabs.Add(BuildCustomizeTab());
             xamRibbon.Tabs.Add(BuildResourcesTab());
+            xamRibbon.Tabs.Add(BuildEquationOrientedTab());
 
-            DockPanel root = new DockPanel();
-            DockPanel.SetDock(xamRibbon, Dock.Top);
-            root.Children.Add(xamRibbon);
-            root.Children.Add(shellContentHost);
-            Content = root;
+            // The ribbon window content host carries the ribbon, the screens and the status bar
+            // that BuildStatusBarAddIns fills on Loaded.
+            Content = new RibbonWindowContentHost { Ribbon = xamRibbon, StatusBar = new System.Windows.Controls.Primitives.StatusBar(), Content = shellContentHost };
         }
 
         /// <summary>
@@ -173,28 +201,31 @@ namespace HysysShell
             menuFile.Closed += ApplicationMenu2010_Closed;
 
             gridNew = Named(new Grid(), "gridNew");
-            FileNew = Named(new ApplicationMenu2010Item { Content = gridNew }, "FileNew");
+            FileNew = Named(new ApplicationMenu2010Item { Header = "New", Content = gridNew }, "FileNew");
 
             gridOpen = Named(new Grid(), "gridOpen");
-            FileOpen = Named(new ApplicationMenu2010Item { Content = gridOpen }, "FileOpen");
+            FileOpen = Named(new ApplicationMenu2010Item { Header = "Open", Content = gridOpen }, "FileOpen");
 
-            FileSave = Named(new ApplicationMenu2010Item(), "FileSave");
-            FileSaveAs = Named(new ApplicationMenu2010Item(), "FileSaveAs");
+            FileSave = Named(new ApplicationMenu2010Item { Header = "Save" }, "FileSave");
+            FileSave.SetBinding(ApplicationMenu2010Item.CommandProperty, new Binding("Application.ActiveDocument.FileSaveCommand") { Source = this });
+            FileSaveAs = Named(new ApplicationMenu2010Item { Header = "Save As" }, "FileSaveAs");
+            FileSaveAs.SetBinding(ApplicationMenu2010Item.CommandProperty, new Binding("Application.ActiveDocument.FileSaveAsCommand") { Source = this });
 
             menuActivateContent = Named(new Grid(), "menuActivateContent");
-            menuCases = Named(new ApplicationMenu2010Item { Content = menuActivateContent }, "menuCases");
+            menuCases = Named(new ApplicationMenu2010Item { Header = "Cases", Content = menuActivateContent }, "menuCases");
 
             gridExport = Named(new Grid(), "gridExport");
             // Not stored in a field, so this item and printItem are reachable only through
             // menuFile.Items. Double-clicking this item runs DefaultExcelReport.
-            ApplicationMenu2010Item exportItem = new ApplicationMenu2010Item { Content = gridExport };
+            ApplicationMenu2010Item exportItem = new ApplicationMenu2010Item { Header = "Export", Content = gridExport };
             exportItem.MouseDoubleClick += DefaultExcelReport;
 
             _gridTool = Named(new Grid(), "_gridTool");
-            tools = Named(new ApplicationMenu2010Item { Content = _gridTool }, "tools");
+            tools = Named(new ApplicationMenu2010Item { Header = "Tools", Content = _gridTool }, "tools");
 
             _gridPrint = Named(new Grid(), "_gridPrint");
-            ApplicationMenu2010Item printItem = new ApplicationMenu2010Item { Content = _gridPrint };
+            ApplicationMenu2010Item printItem = new ApplicationMenu2010Item { Header = "Print", Content = _gridPrint };
+            ApplicationMenu2010Item exitItem = new ApplicationMenu2010Item { Header = "Exit", Command = ApplicationCommands.Close };
 
             // Items appear in the menu in the order they are added.
             menuFile.Items.Add(FileNew);
@@ -205,70 +236,91 @@ namespace HysysShell
             menuFile.Items.Add(exportItem);
             menuFile.Items.Add(tools);
             menuFile.Items.Add(printItem);
+            menuFile.Items.Add(exitItem);
 
             return menuFile;
         }
 
         private RibbonTabItem BuildHomeTab()
         {
-            Home = Named(new RibbonTabItem(), "Home");
+            Home = Named(new RibbonTabItem { Header = "Home" }, "Home");
 
-            RibbonGroup clipboard = new RibbonGroup();
-            ButtonTool cut = new ButtonTool();
+            RibbonGroup clipboard = new RibbonGroup { Caption = "Clipboard" };
+            ButtonTool cut = Tool(new ButtonTool(), "Cut", null);
             cut.Click += Cut_Click;
             // The split copy menu and its single item both run Copy_Click. The paste pair below
             // does the same with Paste_Click.
-            MenuTool copyMenu = new MenuTool();
+            MenuTool copyMenu = Tool(new MenuTool(), "CopyMenu", null);
             copyMenu.Click += Copy_Click;
-            ButtonTool copy = new ButtonTool();
+            ButtonTool copy = Tool(new ButtonTool(), "Copy", null);
             copy.Click += Copy_Click;
             copyMenu.Items.Add(copy);
-            MenuTool pasteMenu = new MenuTool();
+            MenuTool pasteMenu = Tool(new MenuTool(), "PasteMenu", null);
             pasteMenu.Click += Paste_Click;
-            ButtonTool paste = new ButtonTool();
+            ButtonTool paste = Tool(new ButtonTool(), "Paste", null);
             paste.Click += Paste_Click;
             pasteMenu.Items.Add(paste);
             clipboard.Items.Add(cut);
             clipboard.Items.Add(copyMenu);
             clipboard.Items.Add(pasteMenu);
+            // Loaded points this button at the dock manager, where Undo is bound.
+            clipboard.Items.Add(Tool(new ButtonTool(), "Undo", ApplicationCommands.Undo));
             Home.RibbonGroups.Add(clipboard);
 
-            grpUnits = Named(new RibbonGroup(), "grpUnits");
-            comboUnitSet = Named(new ComboEditorTool(), "comboUnitSet");
+            grpUnits = Named(new RibbonGroup { Caption = "Units" }, "grpUnits");
+            comboUnitSet = Tool(Named(new ComboEditorTool(), "comboUnitSet"), "UnitSet", null);
+            // The combo lists the session's unit sets and shows the one in use; choosing one writes
+            // it back through comboUnitSet_Update.
+            comboUnitSet.SetBinding(ComboEditorTool.ItemsSourceProperty, new Binding("UnitsSets.Options") { Source = this });
+            comboUnitSet.SetBinding(ComboEditorTool.SelectedItemProperty, new Binding("UnitsSetsSelection") { Source = this, Mode = BindingMode.OneWay });
             comboUnitSet.KeyUp += comboUnitSet_KeyUp;
             comboUnitSet.DropDownClosed += comboUnitSet_DropDownClosed;
             grpUnits.Items.Add(comboUnitSet);
+            AddCommandTools(grpUnits, "UnitSetShortcut");
             Home.RibbonGroups.Add(grpUnits);
 
-            grpSimulation = Named(new RibbonGroup(), "grpSimulation");
+            grpSimulation = Named(new RibbonGroup { Caption = "Simulation" }, "grpSimulation");
+            grpSimulation.Items.Add(Tool(new ButtonTool(), "FindObject", FindObjectCommand));
+            AddCommandTools(grpSimulation, "ShowProcessUtilityManager", "CreateNewUtilityCommand", "ShowAdjustManager", "ShowCalculationLevels",
+                "ModelSummaryCommand", "ShowEquationSummaryCommand", "SimulationsOptionsCommand", "ShowCDUCommand", "ShowEmissions",
+                "ShowFlareAnalysis", "ShowDepressuring");
+            grpSimulation.Items.Add(Tool(new ButtonTool(), "AddTraySizingUtility", AddTraySizingUtilityCommand));
+            grpSimulation.Items.Add(Tool(new ButtonTool(), "PressureRelief", PressureReliefCommand));
             Home.RibbonGroups.Add(grpSimulation);
 
-            GrpRun = Named(new RibbonGroup(), "GrpRun");
+            RibbonGroup caseGroup = new RibbonGroup { Caption = "Case" };
+            AddCommandTools(caseGroup, "ShowCaseNotes", "CaseNameAndTagProperties", "ShowCaseCollaboration", "ShowOnlineConnectivity",
+                "ShowCaseUserVaraibles", "ShowFlowShtUserVaraibles", "ImportCaseUserVaraibles", "ShowTemplateProp", "ConvertToTemplate",
+                "ConvertToRefSYSCommand", "PreferencesCommand", "ShowOldPreferencesCommand", "DisplaySettingsCommand", "AboutAppCommand");
+            Home.RibbonGroups.Add(caseGroup);
+
+            GrpRun = Named(new RibbonGroup { Caption = "Solver" }, "GrpRun");
             // The solver pair on the Dynamics tab calls the same ActivateSolver and HoldSolver
             // handlers.
-            RadioButtonTool activeButton = new RadioButtonTool();
+            RadioButtonTool activeButton = Tool(new RadioButtonTool(), "Active", null);
             activeButton.Click += ActivateSolver;
-            holdingButton = Named(new RadioButtonTool(), "holdingButton");
+            holdingButton = Tool(Named(new RadioButtonTool(), "holdingButton"), "Holding", null);
             holdingButton.Click += HoldSolver;
             GrpRun.Items.Add(activeButton);
             GrpRun.Items.Add(holdingButton);
             Home.RibbonGroups.Add(GrpRun);
 
-            RibbonGroup navigate = new RibbonGroup();
-            menuWorkbooks = Named(new MenuTool(), "menuWorkbooks");
+            RibbonGroup navigate = new RibbonGroup { Caption = "Navigate" };
+            menuWorkbooks = Tool(Named(new MenuTool(), "menuWorkbooks"), "WorkbooksMenu", null);
             menuWorkbooks.Opening += MenuWorkbooks_Opening;
             // The menu starts with this single placeholder item. Anything else it shows has to
             // come from MenuWorkbooks_Opening.
-            workbooksDummyChild = Named(new ButtonTool(), "workbooksDummyChild");
+            workbooksDummyChild = Tool(Named(new ButtonTool(), "workbooksDummyChild"), "WorkbooksDummyChild", null);
             menuWorkbooks.Items.Add(workbooksDummyChild);
-            toggleDashboard = Named(new ToggleButtonTool(), "toggleDashboard");
+            toggleDashboard = Tool(Named(new ToggleButtonTool(), "toggleDashboard"), "Dashboard", "ShowDashboardCommand");
             navigate.Items.Add(menuWorkbooks);
             navigate.Items.Add(toggleDashboard);
             Home.RibbonGroups.Add(navigate);
 
-            grpAITraing = Named(new RibbonGroup(), "grpAITraing");
-            newMultiCaseProject = Named(new ButtonTool(), "newMultiCaseProject");
+            grpAITraing = Named(new RibbonGroup { Caption = "AI Training" }, "grpAITraing");
+            newMultiCaseProject = Tool(Named(new ButtonTool(), "newMultiCaseProject"), "MultiCaseNewProject", "MultiCaseNewProjectCommand");
             grpAITraing.Items.Add(newMultiCaseProject);
+            AddCommandTools(grpAITraing, "AITrainingCommand");
             Home.RibbonGroups.Add(grpAITraing);
 
             return Home;
@@ -276,40 +328,52 @@ namespace HysysShell
 
         private RibbonTabItem BuildPropertiesTab()
         {
-            Properties = Named(new RibbonTabItem(), "Properties");
+            Properties = Named(new RibbonTabItem { Header = "Properties" }, "Properties");
 
-            RibbonGroup clipboard = new RibbonGroup();
-            ButtonTool cut = new ButtonTool();
+            RibbonGroup clipboard = new RibbonGroup { Caption = "Clipboard" };
+            ButtonTool cut = Tool(new ButtonTool(), "PropertiesCut", null);
             cut.Click += Cut_Click;
-            MenuTool copyMenu = new MenuTool();
+            MenuTool copyMenu = Tool(new MenuTool(), "PropertiesCopyMenu", null);
             copyMenu.Click += Copy_Click;
-            ButtonTool copy = new ButtonTool();
+            ButtonTool copy = Tool(new ButtonTool(), "PropertiesCopy", null);
             copy.Click += Copy_Click;
             copyMenu.Items.Add(copy);
             // Unlike on the Home tab, paste here is a plain button without a menu.
-            ButtonTool paste = new ButtonTool();
+            ButtonTool paste = Tool(new ButtonTool(), "PropertiesPaste", null);
             paste.Click += Paste_Click;
             clipboard.Items.Add(cut);
             clipboard.Items.Add(copyMenu);
             clipboard.Items.Add(paste);
             Properties.RibbonGroups.Add(clipboard);
 
+            RibbonGroup components = new RibbonGroup { Caption = "Components" };
+            components.Items.Add(Tool(new ButtonTool(), "MainProperties", DisplayMainPropertiesCommand));
+            AddCommandTools(components, "DisplayHypoMgrCommand", "ConvertHypoCommand", "RemoveDuplicatesCommand", "UpdateCompsCommand",
+                "DisplayMethodsAssistantCommand", "DisplayFluidPkgAssociation", "ShowDefaultFluidPackage", "ShowCorrelationManager",
+                "DisplayPVTEnvironment", "ShowAspenPropertiesOptions");
+            Properties.RibbonGroups.Add(components);
+
+            RibbonGroup assays = new RibbonGroup { Caption = "Assays" };
+            AddCommandTools(assays, "ShowAssayProperties", "ShowAssayOptions", "ShowAFAMComponentLibrary", "ShowAFAMPropertyLibrary",
+                "ShowAFAMPropBlendingCommand");
+            Properties.RibbonGroups.Add(assays);
+
             return Properties;
         }
 
         private RibbonTabItem BuildEnergyAnalysisTab()
         {
-            EnergyAnalysisHome = Named(new RibbonTabItem(), "EnergyAnalysisHome");
+            EnergyAnalysisHome = Named(new RibbonTabItem { Header = "Energy Analysis" }, "EnergyAnalysisHome");
 
-            RibbonGroup analysis = new RibbonGroup();
-            EnergyAnalysisSetupButton = Named(new ButtonTool(), "EnergyAnalysisSetupButton");
-            EnergyAnalysisAnalyzeButton = Named(new ButtonTool(), "EnergyAnalysisAnalyzeButton");
-            EnergyAnalysisRefreshButton = Named(new ButtonTool(), "EnergyAnalysisRefreshButton");
-            EnergyAnalysisAddScenarioButton = Named(new ButtonTool(), "EnergyAnalysisAddScenarioButton");
-            EnergyAnalysisCompareScenariosButton = Named(new ButtonTool(), "EnergyAnalysisCompareScenariosButton");
-            EnergyAnalysisModifyHXButton = Named(new ButtonTool(), "EnergyAnalysisModifyHXButton");
-            EnergyAnalysisRelocateHXButton = Named(new ButtonTool(), "EnergyAnalysisRelocateHXButton");
-            EnergyAnalysisAddHXButton = Named(new ButtonTool(), "EnergyAnalysisAddHXButton");
+            RibbonGroup analysis = new RibbonGroup { Caption = "Analysis" };
+            EnergyAnalysisSetupButton = Tool(Named(new ButtonTool(), "EnergyAnalysisSetupButton"), "Setup", "EACAddSetupCommand");
+            EnergyAnalysisAnalyzeButton = Tool(Named(new ButtonTool(), "EnergyAnalysisAnalyzeButton"), "Analyze", "StartEACCommand");
+            EnergyAnalysisRefreshButton = Tool(Named(new ButtonTool(), "EnergyAnalysisRefreshButton"), "Refresh", "EACRefreshCommand");
+            EnergyAnalysisAddScenarioButton = Tool(Named(new ButtonTool(), "EnergyAnalysisAddScenarioButton"), "AddScenario", "AddScenarioCommand");
+            EnergyAnalysisCompareScenariosButton = Tool(Named(new ButtonTool(), "EnergyAnalysisCompareScenariosButton"), "CompareScenarios", "CompareScenariosCommand");
+            EnergyAnalysisModifyHXButton = Tool(Named(new ButtonTool(), "EnergyAnalysisModifyHXButton"), "ModifyHX", "ModifyXchangerCommand");
+            EnergyAnalysisRelocateHXButton = Tool(Named(new ButtonTool(), "EnergyAnalysisRelocateHXButton"), "RelocateHX", "RelocateXchangerCommand");
+            EnergyAnalysisAddHXButton = Tool(Named(new ButtonTool(), "EnergyAnalysisAddHXButton"), "AddHX", "AddXchangerCommand");
             analysis.Items.Add(EnergyAnalysisSetupButton);
             analysis.Items.Add(EnergyAnalysisAnalyzeButton);
             analysis.Items.Add(EnergyAnalysisRefreshButton);
@@ -318,6 +382,9 @@ namespace HysysShell
             analysis.Items.Add(EnergyAnalysisModifyHXButton);
             analysis.Items.Add(EnergyAnalysisRelocateHXButton);
             analysis.Items.Add(EnergyAnalysisAddHXButton);
+            AddCommandTools(analysis, "EACAddProjectCommand", "EACRemoveProjectCommand", "EACCompareProjectCommand", "RemoveScenarioCommand",
+                "AddSavingPotentialsCommand", "ViewCopyIndepentlyCommand", "CrossPinchReportCommand",
+                "RetrofitReprotCommand", "EnergyAnalysisOptionCommand");
             EnergyAnalysisHome.RibbonGroups.Add(analysis);
 
             return EnergyAnalysisHome;
@@ -325,17 +392,20 @@ namespace HysysShell
 
         private RibbonTabItem BuildEconomicsTab()
         {
-            Economics = Named(new RibbonTabItem(), "Economics");
+            Economics = Named(new RibbonTabItem { Header = "Economics" }, "Economics");
 
-            RibbonGroup economics = new RibbonGroup();
-            chkEconomicsActive = Named(new CheckBoxTool(), "chkEconomicsActive");
-            ltMapping = Named(new LabelToolWithFixedImageSize(), "ltMapping");
-            ltSizing = Named(new LabelToolWithFixedImageSize(), "ltSizing");
-            ltEvaluation = Named(new LabelToolWithFixedImageSize(), "ltEvaluation");
+            RibbonGroup economics = new RibbonGroup { Caption = "Economics" };
+            chkEconomicsActive = Tool(Named(new CheckBoxTool(), "chkEconomicsActive"), "ActivateEconomics", "ActivateEconomicsCommand");
+            ltMapping = Tool(Named(new LabelToolWithFixedImageSize(), "ltMapping"), "Mapping", null);
+            ltSizing = Tool(Named(new LabelToolWithFixedImageSize(), "ltSizing"), "Sizing", null);
+            ltEvaluation = Tool(Named(new LabelToolWithFixedImageSize(), "ltEvaluation"), "Evaluation", null);
             economics.Items.Add(chkEconomicsActive);
             economics.Items.Add(ltMapping);
             economics.Items.Add(ltSizing);
             economics.Items.Add(ltEvaluation);
+            AddCommandTools(economics, "LoadSimulationDataCommand", "MapSimulationDataCommand", "SizeSimulationDataCommand",
+                "EvaluateSimulationDataCommand", "AutoEvaluateCommand", "ReinitScenarioCommand", "ViewEquipmentSummaryCommand", "OpenInvestmentAnalysisCommand",
+                "SendToEconomicCommand", "CostOptionsCommand");
             Economics.RibbonGroups.Add(economics);
 
             return Economics;
@@ -343,44 +413,50 @@ namespace HysysShell
 
         private RibbonTabItem BuildDynamicsTab()
         {
-            Dynamics = Named(new RibbonTabItem(), "Dynamics");
+            Dynamics = Named(new RibbonTabItem { Header = "Dynamics" }, "Dynamics");
 
-            RibbonGroup view = new RibbonGroup();
-            buttonViewDynamics = Named(new ToggleButtonTool(), "buttonViewDynamics");
+            RibbonGroup view = new RibbonGroup { Caption = "Mode" };
+            buttonViewDynamics = Tool(Named(new ToggleButtonTool(), "buttonViewDynamics"), "ViewDynamics", "Application.ActiveDocument.ToggleDynamicsCommand");
             view.Items.Add(buttonViewDynamics);
             Dynamics.RibbonGroups.Add(view);
 
-            RibbonGroup solver = new RibbonGroup();
-            RadioButtonTool activeButton = new RadioButtonTool();
+            RibbonGroup solver = new RibbonGroup { Caption = "Solver" };
+            RadioButtonTool activeButton = Tool(new RadioButtonTool(), "DynamicsActive", null);
             activeButton.Click += ActivateSolver;
-            RadioButtonTool holdButton = new RadioButtonTool();
+            RadioButtonTool holdButton = Tool(new RadioButtonTool(), "DynamicsHolding", null);
             holdButton.Click += HoldSolver;
             solver.Items.Add(activeButton);
             solver.Items.Add(holdButton);
             Dynamics.RibbonGroups.Add(solver);
 
-            grpDynFSRun = Named(new RibbonGroup(), "grpDynFSRun");
-            dynFSScenarioCombo = Named(new ComboEditorTool(), "dynFSScenarioCombo");
+            grpDynFSRun = Named(new RibbonGroup { Caption = "Run" }, "grpDynFSRun");
+            dynFSScenarioCombo = Tool(Named(new ComboEditorTool(), "dynFSScenarioCombo"), "DynFSScenario", null);
             grpDynFSRun.Items.Add(dynFSScenarioCombo);
+            AddCommandTools(grpDynFSRun, "DynamicRunOptionsCommand", "TakeSnapshotCommand");
             Dynamics.RibbonGroups.Add(grpDynFSRun);
 
-            grpDynFSModel = Named(new RibbonGroup(), "grpDynFSModel");
+            grpDynFSModel = Named(new RibbonGroup { Caption = "Model" }, "grpDynFSModel");
+            AddCommandTools(grpDynFSModel, "DynamicModelingOptionsCommand", "DisplayFluidPackageDynamicsModel");
+            AddRoutedTools(grpDynFSModel, DisplayDynamicsAssistantCommand, DynamicInitializationCommand);
             Dynamics.RibbonGroups.Add(grpDynFSModel);
 
-            grpDynFSTools = Named(new RibbonGroup(), "grpDynFSTools");
+            grpDynFSTools = Named(new RibbonGroup { Caption = "Tools" }, "grpDynFSTools");
+            AddRoutedTools(grpDynFSTools, DisplayIntegratorCommand, DisplayEventSchedulerCommand, DisplayControlManagerCommand,
+                DisplayFacePlatesCommand, DynamicProfilingToolCommand, DynamicTuningCommand, DisplayDCSCommand, DisplayStripChartsCommand,
+                DataBookVariablesCommand, DisplaySnapshotManagerCommand);
             Dynamics.RibbonGroups.Add(grpDynFSTools);
 
-            grpDynFSHierarchy = Named(new RibbonGroup(), "grpDynFSHierarchy");
+            grpDynFSHierarchy = Named(new RibbonGroup { Caption = "Hierarchy" }, "grpDynFSHierarchy");
             Dynamics.RibbonGroups.Add(grpDynFSHierarchy);
 
-            RibbonGroup solverMode = new RibbonGroup();
-            RadioButtonTool smButton = new RadioButtonTool();
+            RibbonGroup solverMode = new RibbonGroup { Caption = "Solver Mode" };
+            RadioButtonTool smButton = Tool(new RadioButtonTool(), "SM", null);
             // ToggleSM and ToggleEO act only on the active case.
             smButton.Click += ToggleSM;
-            RadioButtonTool eoButton = new RadioButtonTool();
+            RadioButtonTool eoButton = Tool(new RadioButtonTool(), "EO", null);
             eoButton.Click += ToggleEO;
-            comboRunMode = Named(new ComboEditorTool(), "comboRunMode");
-            comboObjective = Named(new ComboEditorTool(), "comboObjective");
+            comboRunMode = Tool(Named(new ComboEditorTool(), "comboRunMode"), "RunMode", null);
+            comboObjective = Tool(Named(new ComboEditorTool(), "comboObjective"), "Objective", null);
             solverMode.Items.Add(smButton);
             solverMode.Items.Add(eoButton);
             solverMode.Items.Add(comboRunMode);
@@ -392,15 +468,18 @@ namespace HysysShell
 
         private RibbonTabItem BuildViewTab()
         {
-            View = Named(new RibbonTabItem(), "View");
+            View = Named(new RibbonTabItem { Header = "View" }, "View");
 
-            RibbonGroup show = new RibbonGroup();
-            buttonViewFlowsheet = Named(new ButtonTool(), "buttonViewFlowsheet");
+            RibbonGroup show = new RibbonGroup { Caption = "Show" };
+            buttonViewFlowsheet = Tool(Named(new ButtonTool(), "buttonViewFlowsheet"), "ViewFlowsheet", "ShowFlowsheetCommand");
             show.Items.Add(buttonViewFlowsheet);
+            AddCommandTools(show, "ShowPaletteCommand", "ShowMessagesCommand", "ViewConvergenceCommand", "CloseAllForms", "ToggleLegacyEOPalette");
+            AddRoutedTools(show, DisplayPFDsCommand, DisplayWorkbooksCommand, DisplayReportManagerCommand, DisplayInputSummaryCommand,
+                DisplayFlowsheetSummaryCommand, DisplayNotesManagerCommand, DisplayOptimizerCommand);
             View.RibbonGroups.Add(show);
 
-            Flowsheet = Named(new RibbonGroup(), "Flowsheet");
-            comboPFD = Named(new ComboEditorTool(), "comboPFD");
+            Flowsheet = Named(new RibbonGroup { Caption = "Flowsheet" }, "Flowsheet");
+            comboPFD = Tool(Named(new ComboEditorTool(), "comboPFD"), "PFD", null);
             Flowsheet.Items.Add(comboPFD);
             View.RibbonGroups.Add(Flowsheet);
 
@@ -409,16 +488,18 @@ namespace HysysShell
 
         private RibbonTabItem BuildCustomizeTab()
         {
-            Customize = Named(new RibbonTabItem(), "Customize");
+            Customize = Named(new RibbonTabItem { Header = "Customize" }, "Customize");
 
-            grpTools = Named(new RibbonGroup(), "grpTools");
-            menuMacros = Named(new MenuTool(), "menuMacros");
+            grpTools = Named(new RibbonGroup { Caption = "Tools" }, "grpTools");
+            menuMacros = Tool(Named(new MenuTool(), "menuMacros"), "Macros", null);
             menuMacros.Opening += MenuMacros_Opening;
             // Same placeholder pattern as the workbooks menu; other items come from
             // MenuMacros_Opening.
-            macrosDummyChild = Named(new ButtonTool(), "macrosDummyChild");
+            macrosDummyChild = Tool(Named(new ButtonTool(), "macrosDummyChild"), "MacrosDummyChild", null);
             menuMacros.Items.Add(macrosDummyChild);
             grpTools.Items.Add(menuMacros);
+            AddCommandTools(grpTools, "ShowMacroEditorCommand", "ShowMacroExplorer", "ShowHelpEditor", "RegisterExtensionCommand",
+                "ShowManageACMLibraries", "ToggleLogging", "ToggleHighPrecisionLog", "ToggleTaskTracking");
             Customize.RibbonGroups.Add(grpTools);
 
             return Customize;
@@ -426,27 +507,27 @@ namespace HysysShell
 
         private RibbonTabItem BuildResourcesTab()
         {
-            Get_Resources = Named(new RibbonTabItem(), "Get_Resources");
+            Get_Resources = Named(new RibbonTabItem { Header = "Resources" }, "Get_Resources");
 
-            RibbonGroup learn = new RibbonGroup();
-            buttonWhatsNew = Named(new ButtonTool(), "buttonWhatsNew");
-            buttonRibbonMapping = Named(new ButtonTool(), "buttonRibbonMapping");
+            RibbonGroup learn = new RibbonGroup { Caption = "Learn" };
+            buttonWhatsNew = Tool(Named(new ButtonTool(), "buttonWhatsNew"), "WhatsNew", "ShowWhatsNewCommand");
+            buttonRibbonMapping = Tool(Named(new ButtonTool(), "buttonRibbonMapping"), "RibbonMapping", "ShowRibbonMappingCommand");
             learn.Items.Add(buttonWhatsNew);
             learn.Items.Add(buttonRibbonMapping);
             Get_Resources.RibbonGroups.Add(learn);
 
-            RGAspenONEExchange = Named(new RibbonGroup(), "RGAspenONEExchange");
+            RGAspenONEExchange = Named(new RibbonGroup { Caption = "Exchange" }, "RGAspenONEExchange");
             Get_Resources.RibbonGroups.Add(RGAspenONEExchange);
 
-            RibbonGroup support = new RibbonGroup();
-            buttonSupport = Named(new ButtonTool(), "buttonSupport");
-            buttonReadme = Named(new ButtonTool(), "buttonReadme");
-            buttonRensaVexHomePage = Named(new ButtonTool(), "buttonRensaVexHomePage");
-            buttonLiveChat = Named(new ButtonTool(), "buttonLiveChat");
-            buttonSendToSupport = Named(new ButtonTool(), "buttonSendToSupport");
-            buttonTraining = Named(new ButtonTool(), "buttonTraining");
-            ButtonDocumentation = Named(new ButtonTool(), "ButtonDocumentation");
-            buttonTroubleshooting = Named(new ButtonTool(), "buttonTroubleshooting");
+            RibbonGroup support = new RibbonGroup { Caption = "Support" };
+            buttonSupport = Tool(Named(new ButtonTool(), "buttonSupport"), "Support", "ShowSupportCenterCommand");
+            buttonReadme = Tool(Named(new ButtonTool(), "buttonReadme"), "Readme", "ViewUpdateReadmeCommand");
+            buttonRensaVexHomePage = Tool(Named(new ButtonTool(), "buttonRensaVexHomePage"), "RensaVexHomePage", "ShowRensaVexPageCommand");
+            buttonLiveChat = Tool(Named(new ButtonTool(), "buttonLiveChat"), "LiveChat", "ShowLiveChatPageCommand");
+            buttonSendToSupport = Tool(Named(new ButtonTool(), "buttonSendToSupport"), "SendToSupport", "ShowSendToSupportCommand");
+            buttonTraining = Tool(Named(new ButtonTool(), "buttonTraining"), "Training", "ShowTrainingPageCommand");
+            ButtonDocumentation = Tool(Named(new ButtonTool(), "ButtonDocumentation"), "Documentation", "ShowOnlineDocumentationCommand");
+            buttonTroubleshooting = Tool(Named(new ButtonTool(), "buttonTroubleshooting"), "Troubleshooting", "TroubleShootingCommand");
             support.Items.Add(buttonSupport);
             support.Items.Add(buttonReadme);
             support.Items.Add(buttonRensaVexHomePage);
@@ -455,9 +536,71 @@ namespace HysysShell
             support.Items.Add(buttonTraining);
             support.Items.Add(ButtonDocumentation);
             support.Items.Add(buttonTroubleshooting);
+            support.Items.Add(Tool(new ButtonTool(), "Help", ApplicationCommands.Help));
             Get_Resources.RibbonGroups.Add(support);
 
             return Get_Resources;
+        }
+
+        /// <summary>
+        /// The equation-oriented solver tab: its tools run the active case's EO commands.
+        /// </summary>
+        private RibbonTabItem BuildEquationOrientedTab()
+        {
+            Equation_Oriented = Named(new RibbonTabItem { Header = "Equation Oriented" }, "Equation_Oriented");
+            RibbonGroup solver = new RibbonGroup { Caption = "EO Solver" };
+            foreach (string command in new[] { "ToggleEOMode", "EORun", "StopEORun", "EOSynchronize", "ResetEO", "ControlPanelEO",
+                "ShowSolverSettings", "ViewEOOptions", "ViewObjectives", "ViewSpecGroups" })
+            {
+                solver.Items.Add(Tool(new ButtonTool(), command, "Application.ActiveDocument." + command));
+            }
+            Equation_Oriented.RibbonGroups.Add(solver);
+            return Equation_Oriented;
+        }
+
+        /// <summary>
+        /// Gives a ribbon tool its Id, a caption made of the Id's words, and its command: a command
+        /// object is set as it is, a string is the path of a binding on this window (the command
+        /// properties change when the window raises PropertyChanged for them).
+        /// </summary>
+        private T Tool<T>(T tool, string id, object command) where T : FrameworkElement
+        {
+            RibbonToolHelper.SetId(tool, id);
+            RibbonToolHelper.SetCaption(tool, System.Text.RegularExpressions.Regex.Replace(id, "(?<=[a-z0-9])(?=[A-Z])|(?<=[A-Z])(?=[A-Z][a-z])", " "));
+            DependencyProperty commandProperty = tool is MenuItem ? MenuItem.CommandProperty : System.Windows.Controls.Primitives.ButtonBase.CommandProperty;
+            if (command is string path)
+            {
+                tool.SetBinding(commandProperty, new Binding(path) { Source = this, FallbackValue = Resources["DisableMe"] });
+            }
+            else if (command != null)
+            {
+                tool.SetValue(commandProperty, command);
+            }
+            return tool;
+        }
+
+        /// <summary>
+        /// Adds a button for each command property named: its Id is the name without "Command"
+        /// (and without "Show" or "Display" in front), and its command the property.
+        /// </summary>
+        private void AddCommandTools(RibbonGroup group, params string[] commandProperties)
+        {
+            foreach (string property in commandProperties)
+            {
+                string id = System.Text.RegularExpressions.Regex.Replace(property, "^(Show|Display)(?=[A-Z])|Command$", "");
+                group.Items.Add(Tool(new ButtonTool(), id, property));
+            }
+        }
+
+        /// <summary>
+        /// Adds a button for each routed command of this window, with the command's name as Id.
+        /// </summary>
+        private void AddRoutedTools(RibbonGroup group, params RoutedCommand[] commands)
+        {
+            foreach (RoutedCommand command in commands)
+            {
+                group.Items.Add(Tool(new ButtonTool(), System.Text.RegularExpressions.Regex.Replace(command.Name, "^Display(?=[A-Z])", ""), command));
+            }
         }
 
         /// <summary>

@@ -7,11 +7,9 @@ using System.Windows.Input;
 using System.Windows.Interop;
 using Infragistics.Windows.Ribbon;
 using Infragistics.Windows.Controls;
-using Infragistics.Ribbon.Resources;
 using Microsoft.Practices.Unity;
 using Microsoft.Practices.Composite;
 using Microsoft.Practices.Composite.Modularity;
-using Microsoft.Practices.Composite.Regions;
 using Microsoft.Practices.Composite.Events;
 using Microsoft.Practices.Composite.Logging;
 using Microsoft.Practices.Composite.Presentation.Events;
@@ -19,32 +17,20 @@ using Microsoft.Practices.Composite.UnityExtensions;
 using Microsoft.Practices.Composite.Presentation.Commands;
 using BelneLia.RensaVex.Infrastructure;
 using BelneLia.Visualisation.CommonShell;
-using BelneLia.Visualisation.CommonShell.Regions;
 using IDialogManager = BelneLia.RensaVex.Infrastructure.IDialogManager;
 using HysysShell.Infrastructure;
-using HysysShell.Views;
-using BelneLia.ODF.Library;
-using BelneLia.Visualisation.Helpers.Wpf;
 using System.Windows.Threading;
 using BelneLia.LanroVex.MMControls.CompositeEvents;
-using AFAM.UIModel.Infrastructure;
 using System.IO;
 using BelneLia.HtmlHelp.HelpIntegration;
-using BelneLia.Visualisation.CommonShell.Controls.Subclasses;
-using HysysShell.Infrastructure.RibbonControls;
 using System.Collections.ObjectModel;
 using System.Reflection;
 using BelneLia.RensaVex.Localization;
-using BelneLia.RensaVex.SummaryGrid.Screens.Common;
-using HysysShell.Infrastructure.Events;
 using BelneLia.RensaVex.Modules.HysysApplication;
 using System.ComponentModel;
-using BelneLia.Visualisation.Controls.Wpf.Infragistics.SupportClasses;
 using Belnelia.EnergyAnalysis.UserInterface;
 using BelneLia.ActivationDashboard.Infrastructure.Contracts;
-using BelneLia.RensaVex.ExternalAccess;
 using BelneLia.AspenPlus.AddInContracts;
-using AFAM.UI.Infrastructure;
 using Microsoft.Win32;
 using System.Threading;
 using Belnelia.EnergyAnalysis.ClassLibrary;
@@ -566,7 +552,7 @@ namespace HysysShell
                     }
                     // The drag is accepted only when the first file maps to a known document type
                     // and the open command would accept it.
-                    if (!string.IsNullOrEmpty(fileName) && HysHelperDocumentType.DocTypeFromFileName(fileName) != HysDocumentType.HysDocTypeNone &&
+                    if (!string.IsNullOrEmpty(fileName) && HysHelperDocumentType.DocTypeFromFileName(fileName) != HysDocFileType.HysDocFileTypeNone &&
                             ((HysysApplication)Application).FileOpenCommand.CanExecute(fileName))
                     {
                         _dragSupported = true;
@@ -907,8 +893,8 @@ namespace HysysShell
                 StartEACExcute(arg);
             }));
             // The argument array is unpacked by StartEACExcute, which expects this order:
-            // container, instance, process range, deltaT, project key.
-            thread.Start(new object[] { this.Container, EnergyAnalysisInstance, processRange, deltaT, currentProjectKey });
+            // container, instance, process range, deltaT, project key, case file path.
+            thread.Start(new object[] { this.Container, EnergyAnalysisInstance, processRange, deltaT, currentProjectKey, ((HysysApplication)Application).ActiveDocument.CaseFilePath });
             dashboardManager.ShowDashboardResults();
         }
         #endregion

@@ -8,7 +8,6 @@ using BelneLia.RensaVex.Modules.HysysApplication;
 using BelneLia.Visualisation.CommonShell;
 using Microsoft.Practices.Composite.Events;
 using Microsoft.Practices.Composite.Presentation.Commands;
-using Microsoft.Practices.Unity;
 using Belnelia.EnergyAnalysis.UserInterface;
 using Belnelia.EnergyAnalysis.ClassLibrary;
 

@@ -6,7 +6,6 @@ namespace HysysShell
     using BelneLia.RensaVex.Infrastructure;
     using Belnelia.EnergyAnalysis.UserInterface;
     using Belnelia.EnergyAnalysis.UserInterface.Dialogs;
-    using Microsoft.Practices.Unity;
     using Microsoft.Practices.Composite.Events;
     using Microsoft.Practices.Composite.Presentation.Events;
     using Belnelia.EnergyAnalysis.ClassLibrary;
@@ -34,7 +33,7 @@ namespace HysysShell
             try
             {
                 HYSYSParameters param = UnityContainerExtensions.Resolve<HYSYSParameters>(args[0] as IUnityContainer);
-                string serialNumber = (string)args[5];
+                string serialNumber = args.Length > 5 ? (string)args[5] : param.HYSYSFile; // RunEnergyAnalysis passes no case path
 
                 IEnergyAnalysis ea = args[1] as IEnergyAnalysis;
                 // A newly launched engine is always given the topology-changed flag. An engine

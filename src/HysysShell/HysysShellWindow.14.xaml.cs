@@ -6,7 +6,6 @@ using System.Net.Http;
 using System.Threading;
 using System.Windows;
 using System.Windows.Controls;
-using System.Windows.Controls.Primitives;
 using System.Windows.Input;
 using System.Windows.Media;
 
@@ -14,47 +13,20 @@ using BelneLia.Visualisation.CommonShell;
 
 using BelneLia.RensaVex.Infrastructure;
 using BelneLia.RensaVex.Modules.HysysApplication;
-using BelneLia.RensaVex.Modules.HysysApplication.Events;
 using BelneLia.RensaVex.Modules.HysysFlowsheet;
-using BelneLia.RensaVex.Modules.HysysFlowsheet.Controls;
-using BelneLia.RensaVex.Modules.HysysProcess;
 
-using BelneLia.RensaVex.Events;
 
-using Infragistics.Windows.Ribbon.Events;
 
-using BelneLia.RensaVex.Modules.HysysSummaryGridView;
-using BelneLia.RensaVex.Modules.ResultsCommon;
 
-using HysysShell.SpecGrid;
-using HysysShell.Ribbon;
-using HysysShell.Infrastructure;
-using HysysShell.Dialogs;
 
 using Infragistics.Windows.Ribbon;
-using Infragistics.Windows.Editors.Events;
 
-using BelneLia.EquipmentAnalysis.UserInterface;
-using BelneLia.EquipmentAnalysis.Infrastructure;
 
-using BelneLia.RensaVex.Modules.TraySectionDesign;
 
-using BelneLia.RensaVex.Flowsheet.Events;
 
-using Belnelia.ExchangerDesign.Infrastructure;
-using Infragistics.Windows.Editors;
-using System.Windows.Shell;
 using BelneLia.AspenFeedstockAssayManager.UI.Infrastructure;
 using System.Threading.Tasks;
-using Microsoft.Practices.ObjectBuilder2;
-using BelneLia.RensaVex.Modules.DashboardCommon;
-using Microsoft.Practices.Unity;
-using BelneLia.AspenFeedstockAssayManager.Infrastructure;
-using BelneLia.RensaVex.Modules.HysysSummaryGridView.Properties;
 using BelneLia.AspenFeedstockAssayManager.HysysHostWrapper;
-using BelneLia.AspenFeedstockAssayManager.UI.Assay.PropertyEditors;
-using BelneLia.AspenFeedstockAssayManager.UI.Assay.ViewModel;
-using System.Windows.Interop;
 
 using RensaVexUnmanagedWrapper;
 
@@ -315,7 +287,7 @@ namespace HysysShell
                 }
                 if (parsedResult)
                 {
-                    var url = "http://localhost:21021/app/multicase/project/:" + projectID.ToString();
+                    var url = multicase_urlroot + "app/multicase/project/:" + projectID.ToString();
                     OpenUriWithDefaultBrowser(url);
                 }
                 else
@@ -573,7 +545,7 @@ namespace HysysShell
 
         private void AFAM_CloseScreens(BelneLia.AspenFeedstockAssayManager.UI.Infrastructure.AFAMCloseScreensEventArgs args)
         {
-            string[] paneNames = args.PaneNames;
+            string[] paneNames = System.Linq.Enumerable.ToArray(args.PaneNames);
             foreach (var paneName in paneNames)
             {
                 // Each named pane listed in the event arguments is closed in order.

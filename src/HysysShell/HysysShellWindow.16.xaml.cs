@@ -1,10 +1,8 @@
 using System;
 using System.Linq;
 using System.Windows;
-using System.Windows.Controls;
 using System.Windows.Input;
 using Microsoft.Practices.Composite.Presentation.Commands;
-using Microsoft.Practices.Unity;
 
 namespace HysysShell
 {
@@ -238,7 +236,7 @@ namespace HysysShell
 
         private void AFAMPublishCreateHysysFP(BelneLia.AspenFeedstockAssayManager.UI.Infrastructure.RefsysCreateNewFPEventArgs args)
         {
-            string strAssayProperty = IAppSsn.GetConfigData("AssayPropType");
+            string strAssayProperty = IAppSsn.GetConfigString("AssayPropType");
             // Fluid package creation is marshalled onto the simulator's WPF queue dispatcher.
             // Invoke is synchronous, so FpName is set before the publisher reads it back.
             BelneLia.RensaVex.Modules.HysysApplication.HysHelperSignalWPFQueue.GetWPFQDispatcher().Invoke(() =>

@@ -10,6 +10,7 @@ using BelneLia.RensaVex.Infrastructure;
 using BelneLia.RensaVex.Modules.HysysApplication;
 using System.Windows.Threading;
 using BelneLia.Visualisation.CommonShell;
+using BelneLia.RensaVex.Modules.StartPage;
 using HysysApplication = BelneLia.RensaVex.Modules.HysysApplication;
 
 namespace HysysShell

@@ -14,17 +14,11 @@ namespace HysysShell
   using Microsoft.Practices.Composite.Presentation.Events;
   using Microsoft.Practices.Unity;
   using BelneLia.RensaVex;
-  using BelneLia.RensaVex.RensaVexUnmanagedWrapper;
   using BelneLia.RensaVex.Infrastructure;
-  using BelneLia.RensaVex.Infrastructure.ExceptionManagement;
   using BelneLia.RensaVex.Localization;
   using BelneLia.RensaVex.Modules.HysysApplication;
   using BelneLia.RensaVex.Modules.InContextGuidance;
   using BelneLia.AspenFeedstockAssayManager.UI.Infrastructure;
-  using BelneLia.Core.Infrastructure.DependencyMgmt;
-  using BelneLia.CommonShell.Infrastructure.Wpf;
-  using BelneLia.CommonShell.Infrastructure.Wpf.Navigation;
-  using BelneLia.CommonShell.Infrastructure.Wpf.Navigation.Events;
   using BelneLia.Visualisation.CommonShell;
   using BelneLia.HtmlHelp.HelpIntegration;
   using Microsoft.Practices.Composite.Logging;
@@ -41,7 +35,6 @@ namespace HysysShell
   using System.Net.Http;
   using System.Net.Http.Headers;
   using Odf2XamlParser;
-  using ODFWPFControls;
   using System.Windows.Data;
   using System.Runtime.InteropServices;
 
@@ -67,6 +60,9 @@ namespace HysysShell
     void HysysShellWindow_Loaded(object sender, RoutedEventArgs e)
     {
       SystemEnvironment.Logger.Log("HYSYS Shell Loaded", Category.Info, Priority.High);
+      // The application is set after the window is built: the ribbon tools bound to its and its
+      // active case's commands read it again now.
+      OnPropertyChanged("Application");
 
       //this will add the required resource dlls to the dictionary for odf file before opening any new odf file
       OdfParser.LoadResourceDll();
@@ -102,10 +98,10 @@ namespace HysysShell
         }
       }
 
-      string hhHelpPath = this.GetHtmlHelpPath();
+      string hhHelpPath = GetHtmlHelpPath();
       if (!String.IsNullOrEmpty(hhHelpPath))
       {
-        htmlHelpSeltExtractor = this.GetHtmlHelpExtractor();
+        htmlHelpSeltExtractor = GetHtmlHelpExtractor();
         uriHtmlHelpSite = hhHelpPath;
         if (htmlHelpHelper == null)
         {
@@ -502,7 +498,7 @@ namespace HysysShell
             // turbo slot. createdNew == false means another instance already owns the event, so
             // this instance shuts itself down rather than becoming a second waiting turbo
             // instance.
-            turboEvent = new EventWaitHandle(false, EventResetMode.AutoReset, eventNameTurboStart, out createdNew, senSecurity);
+            turboEvent = EventWaitHandleAcl.Create(false, EventResetMode.AutoReset, eventNameTurboStart, out createdNew, senSecurity);
             if (!createdNew)
             {
                 turboEvent.Close();
@@ -518,7 +514,7 @@ namespace HysysShell
             // The createdNew result for the close event is not checked. Any failure while creating
             // either event falls into the catch below, which shows the window as a normal
             // instance.
-            closeEvent = new EventWaitHandle(false, EventResetMode.AutoReset, eventNameClose, out createdNew, senSecurity);
+            closeEvent = EventWaitHandleAcl.Create(false, EventResetMode.AutoReset, eventNameClose, out createdNew, senSecurity);
         }
         catch (Exception)
         {

@@ -1,19 +1,7 @@
 using BelneLia.RensaVex;
-using BelneLia.RensaVex.DataModel;
-using BelneLia.RensaVex.Framework.Common;
 using BelneLia.RensaVex.Infrastructure;
 using BelneLia.RensaVex.Modules.HysysApplication;
-using BelneLia.RensaVex.Modules.HysysFramework;
-using BelneLia.AspenPlus.AddInContracts;
 using BelneLia.Engineering.Controls.FileMenu;
-using BelneLia.Engineering.Controls.FileMenu.ViewModels;
-using BelneLia.Engineering.Controls.FileMenu.ViewModels.Flyout;
-using BelneLia.Engineering.FlowsheetOverlay.Menu.Controller;
-using BelneLia.Engineering.FlowsheetOverlay.Toolbar.Controller;
-using BelneLia.Engineering.FlowsheetOverlay.Widgets.Controller;
-using BelneLia.Engineering.InContextGuidance.ViewModels.CommonServices;
-using BelneLia.Engineering.InContextGuidance.Widgets.Controller;
-using BelneLia.Engineering.InContextGuidance.Widgets.View;
 using BelneLia.EquipmentAnalysis.Infrastructure;
 using BelneLia.EquipmentAnalysis.UserInterface;
 using BelneLia.HtmlHelp.HelpIntegration;
@@ -38,7 +26,6 @@ using Microsoft.Practices.Unity;
 using Microsoft.Practices.Composite.Presentation.Commands;
 using Belnelia.EnergyAnalysis.Integration;
 using BelneLia.ActivationDashboard.EconomicAnalysis;
-using Belnelia.EnergyAnalysis.Integration.UI;
 namespace HysysShell
 {
   public partial class HysysShellWindow : CommonShellWindow, IDialogManager, INotifyPropertyChanged

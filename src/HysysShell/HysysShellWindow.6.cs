@@ -3,17 +3,11 @@ using System;
 using System.Collections.Generic;
 using System.Windows;
 using System.Windows.Input;
-using System.Windows.Markup;
-using System.ComponentModel;
 using System.Windows.Threading;
-using System.Windows.Media.Animation;
 using System.Xml.Serialization;
 
 using BelneLia.Visualisation.CommonShell;
-using BelneLia.Visualisation.CommonShell.Infrastructure.Wpf;
 using BelneLia.Visualisation.Controls.Support.Commands;
-using BelneLia.Visualisation.Controls.Support;
-using BelneLia.Visualisation.CommonShell.Infrastructure;
 
 using BelneLia.RensaVex.Infrastructure;
 using BelneLia.RensaVex.Infrastructure.Events;
@@ -22,11 +16,9 @@ using BelneLia.AspenPlus.AddInContracts;
 
 using BelneLia.ActivationDashboard.Infrastructure.Contracts;
 
-using Infragistics.Windows.Ribbon;
 
 using Microsoft.Practices.Composite.Events;
 using Microsoft.Practices.Composite.Presentation.Commands;
-using Microsoft.Practices.Unity;
 namespace HysysShell
 {
     public partial class HysysShellWindow : CommonShellWindow, IDialogManager
@@ -548,7 +540,7 @@ namespace HysysShell
             if (currentApp != null && currentApp.ActiveDocument != null)
             {
                 double costingScenarioID = IAppSsn.GetSpecValueFromSession("ExtraData.100");
-                if (costingScenarioID != 0 && costingScenarioID != HysAppConstants.FEMPTY)
+                if (costingScenarioID != 0 && costingScenarioID != HysysAppConstants.FEMPTY)
                 {
                     IAppSsn.WPFEraseLoggedScriptCommand();
 
@@ -608,7 +600,7 @@ namespace HysysShell
             {
                 SwitchMessagePaneVisibility(Infrastructure.ScreenFactoryKeys.MessageViewFactory);
             }
-            else if (this.ActiveMode == ProblemModes.Flowsheet)
+            else if (this.ActiveMode == ProblemModes.Flowsheet || this.ActiveMode == ProblemModes.Simulation)
             {
                 SwitchMessagePaneVisibility(Infrastructure.ScreenFactoryKeys.MessageViewFactory);
             }

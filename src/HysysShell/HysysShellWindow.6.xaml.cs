@@ -1,13 +1,12 @@
 using System;
 using System.Linq;
 using Microsoft.Practices.Unity;
-using BelneLia.AspenCxs.CxsViewModel;
 
 namespace HysysShell
 {
     /// <summary> Logic for the HYSYS Shell application.
     /// </summary>
-    public partial class HysysShellWindow : BelneLia.Visualisation.CommonShell.CommonShellWindow, BelneLia.RensaVex.Infrastructure.IDialogManager, System.ComponentModel.INotifyPropertyChanged, System.Windows.Markup.IComponentConnector
+    public partial class HysysShellWindow : BelneLia.Visualisation.CommonShell.CommonShellWindow, BelneLia.RensaVex.Infrastructure.IDialogManager, System.ComponentModel.INotifyPropertyChanged
     {
         #region Methods
 

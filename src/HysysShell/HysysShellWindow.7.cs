@@ -1,156 +1,25 @@
 using System;
-using System.Collections.Generic;
-using System.ComponentModel.Design;
-using System.Diagnostics.CodeAnalysis;
-using System.IO;
 using System.Linq;
-using System.Runtime.InteropServices;
-using System.Windows;
-using System.Windows.Controls;
 using System.Windows.Forms;
-using System.Windows.Forms.Integration;
 using System.Windows.Input;
 using System.Windows.Interop;
-using System.Xml.XPath;
-using AFAM.UI.Infrastructure;
-using AspenPlusMMControls;
-using BelneLia.ActivationDashboard.Infrastructure;
-using BelneLia.AspenCharts;
-using BelneLia.AspenCxs.CxsViewModel;
-using BelneLia.RensaVex.Infrastructure;
-using BelneLia.RensaVex.Infrastructure.Events;
-using BelneLia.RensaVex.Infrastructure.Services;
-using BelneLia.RensaVex.Infrastructure.Services.ColumnAnalysis;
-using BelneLia.RensaVex.Localization;
-using BelneLia.RensaVex.Modules.Dialogs;
-using BelneLia.RensaVex.Modules.HysysApplication;
-using BelneLia.RensaVex.Modules.HysysFlowsheet;
 using BelneLia.RensaVex.Modules.InContextGuidance;
-using BelneLia.RensaVex.Modules.InitializationHandlers;
-using BelneLia.RensaVex.Modules.OverlayBuilderUI;
-using BelneLia.RensaVex.SharedType;
-using BelneLia.RensaVex.SummaryGrid.Screens;
-using BelneLia.ColumnAnalysis.UserInterfaces;
-using BelneLia.ColumnAnalysisIntegration;
-using BelneLia.CommonShell.Controls.Startup;
-using Microsoft.Practices.Composite.Logging;
 using Microsoft.Practices.Composite.Presentation.Commands;
-using Microsoft.Practices.Unity;
-using BelneLia.RensaVex.Modules.Dialogs;
-using AspenEngineering.Mime;
-using BelneLia.AspenPlus.AddInContracts.UIContainerTypes;
-using Microsoft.CSharp;
-using System.CodeDom.Compiler;
-using HysysHostConnector;
-using HysysShell;
-using BelneLia.AspenPlus.AddInContracts.UIContainerTypes.Handler;
-using BelneLia.RensaVex.SharedType.HysysCommand.Framework;
-using System.Windows.Markup;
-using System.Windows.Media.Animation;
-using BelneLia.RensaVex.Infrastructure.Summaries;
 using System.Windows.Threading;
-using ADBContracts;
-using System.Diagnostics.Contracts;
-using BelneLia.RensaVex.Infrastructure.Summaries.Workbooks;
-using BelneLia.RensaVex.Modules.ConvergenceManager;
 using HysysShell.Infrastructure;
-using System.Windows.Shell;
-using ADBFrameworkClassLibrary;
-using AspenEngineering.Mime.HysysHost;
-using BelneLia.RensaVex.Modules.EquipmentDesign;
-using BelneLia.AspenPlus.AddInContracts;
-using BelneLia.RensaVex.Modules.WorkbookManager;
-using BelneLia.InContextGuidance.AsyncAPIClient;
-using RegisterIOService;
-using HysysObjectInterfaceModel;
-using HysysAdbModel;
-using NA88UDC = BelneLia.RensaVex.Tools.UDC.NA88UDC;
-using SK88UDC = BelneLia.RensaVex.Tools.UDC.SK88UDC;
-using BelneLia.WpfControls.Common;
-using BelneLia.RensaVex.UnmanagedWrapper;
-using Agilent.OfficeAuto.Contracts;
-using BelneLia.Visualisation.CommonShell;
-using BelneLia.Visualisation.CommonShell.Infrastructure;
-using BelneLia.Visualisation.Controls;
-using BelneLia.RensaVex.Engineering.Terminal;
-using BelneLia.RensaVex.Modules.AspenWorkbook;
-using BelneLia.AspenCxs;
-using InfragisticsWPF.Controls.Menus.AxControls;
-using BelneLia.Engineering.Controls.FileMenu;
-using BelneLia.Engineering.FlowsheetOverlay;
-using BelneLia.HelpSystem.Produce.Feature;
-using BelneLia.InContextGuidance.Contracts;
-using BelneLia.InContextGuidance.HistorianClient;
-using BelneLia.Visualisation.CommonShell.ShellResources;
-using Infragistics.Collections;
-using Infragistics.Documents.Excel;
-using Belnelia.EcoAnalysis.Integration.Overlays;
-using BelneLia.EconomicsAnalysis.Overlays;
-using Infragistics.SpreadSheetData.Builders;
-using BelneLia.RensaVex.AddinServer;
-using BelneLia.RensaVex.SummaryGrid.Controls;
-using BelneLia.RensaVex.AddinServer.AddinScreens;
-using BelneLia.RensaVex.Tools.DataControl;
-using BelneLia.RensaVex.Modules.ReactorAnalysis;
-using BelneLia.RensaVex.UnmanagedWrapper;
-using BelneLia.RensaVex.SharedType.HysysServerManagement;
-using BelneLia.AspenCxs.ExportToExcel;
-using BelneLia.HtmlHelp.HelpIntegration;
-using BelneLia.WpfControls.Engineering;
-using BelneLia.ColumnAnalysisIntegration.Common;
-using ColumnAnalysisHostConnector;
-using UnmanagedWrapper;
-using BelneLia.DynamicsContainment.DynamicEngineBase;
-using BelneLia.PortableStream.Infrastructure.Services;
 
 namespace HysysShell {
-    using BelneLia.ActivationDashboard.Infrastructure;
     using BelneLia.RensaVex.Localization;
-    using BelneLia.RensaVex.Localization.Properties;
     using BelneLia.RensaVex.Infrastructure;
     using BelneLia.RensaVex.Infrastructure.Events;
-    using BelneLia.RensaVex.Infrastructure.Services;
     using BelneLia.RensaVex.Modules.HysysApplication;
     using BelneLia.RensaVex.Modules.HysysFlowsheet;
-    using BelneLia.RensaVex.SummaryGrid.Screens;
     using BelneLia.RensaVex.Modules.Dialogs;
-    using BelneLia.AspenPlus.AddInContracts.UIContainerTypes;
     using BelneLia.LanroVex.MMControls;
-    using HysysHostConnector;
-    using HysysObjectInterfaceModel;
     using BelneLia.Visualisation.CommonShell;
-    using BelneLia.Visualisation.CommonShell.Infrastructure;
-    using BelneLia.RensaVex.Modules.ColumnComponents;
-    using BelneLia.RensaVex.SharedType.HysysCommand;
-    using RegisterIOService;
-    using System.IO;
-    using BelneLia.AspenCxs.CxsViewModel;
-    using BelneLia.Engineering.Controls.FileMenu;
-    using BelneLia.WpfControls.Common;
-    using HysysAdbModel;
-    using Infragistics.Windows.Ribbon;
-    using Agilent.OfficeAuto.Contracts;
-    using AdbComInterfaces;
-    using BelneLia.CommonShell.Controls.Startup;
-    using BelneLia.RensaVex.UnmanagedWrapper;
-    using NA88UDC = BelneLia.RensaVex.Tools.UDC.NA88UDC;
-    using SK88UDC = BelneLia.RensaVex.Tools.UDC.SK88UDC;
     using System.Collections.Generic;
-    using BelneLia.HelpSystem.Produce.Feature;
-    using BelneLia.RensaVex.Modules.HysysFlowsheet.Controllers;
     using System.Windows;
-    using BelneLia.RensaVex.Engineering.Terminal;
-    using BelneLia.Engineering.FlowsheetOverlay;
     using BelneLia.AspenCxs;
-    using BelneLia.AspenCxs.ExportToExcel;
-    using BelneLia.InContextGuidance.HistorianClient;
-    using BelneLia.Engineering.FlowTransfer;
-    using BelneLia.InContextGuidance.Contracts;
-    using BelneLia.Engineering.FlowTransfer.Common;
-    using BelneLia.EcoAnalysis.Integration.Overlays;
-    using Belnelia.EnergyAnalysis.Integration;
-    using BelneLia.WpfControls.Engineering;
-    using BelneLia.PortableStream.Infrastructure.Services;
 
     public partial class HysysShellWindow : CommonShellWindow, IDialogManager {
         public void ExecuteAddTraySizingUtility(object sender, ExecutedRoutedEventArgs e) {
@@ -422,22 +291,22 @@ namespace HysysShell {
         /// The environment checks all return false when there is no HysysApplication or no active
         /// document, so the commands that use them stay disabled before a case is open.
         /// </summary>
-        public bool HasActiveDocument(object arg) {
+        public bool HasActiveDocument(object arg = null) {
             var app = this.Application as HysysApplication;
             return app != null && app.ActiveDocument != null;
         }
 
-        private bool IsPropertyEnvironment(object arg) {
+        private bool IsPropertyEnvironment(object arg = null) {
             var app = this.Application as HysysApplication;
             return app != null && app.ActiveDocument != null && app.ActiveDocument.ActiveMode == ProblemModes.PropertyEnv;
         }
 
-        private bool IsSimulationEnvironment(object arg) {
+        private bool IsSimulationEnvironment(object arg = null) {
             var app = this.Application as HysysApplication;
             return app != null && app.ActiveDocument != null && app.ActiveDocument.ActiveMode == ProblemModes.Simulation;
         }
 
-        private bool IsEquipmentAnalysisEnvironment(object arg)
+        private bool IsEquipmentAnalysisEnvironment(object arg = null)
         {
             var app = this.Application as HysysApplication;
             return app != null && app.ActiveDocument != null && app.ActiveDocument.InEquipmentAnalysis;

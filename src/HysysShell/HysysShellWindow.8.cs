@@ -1,38 +1,21 @@
 using System;
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
-using Microsoft.Win32;
 using Microsoft.Practices.Unity;
-using Microsoft.Practices.Composite;
 using Microsoft.Practices.Composite.Events;
-using Microsoft.Practices.Composite.Presentation;
-using Microsoft.Practices.Composite.Presentation.Events;
 using Microsoft.Practices.Composite.Presentation.Commands;
-using Microsoft.Practices.Composite.Presentation.Regions;
 using System.ComponentModel;
 using System.Globalization;
 using System.Configuration;
 using System.Windows;
 using System.Windows.Input;
-using System.Runtime.InteropServices;
 using System.Windows.Threading;
-using Infragistics.Windows.Ribbon;
-using Infragistics.Collections;
 using BelneLia.Visualisation.CommonShell;
-using BelneLia.Visualisation.CommonShell.Infrastructure;
 using BelneLia.RensaVex.Infrastructure;
-using BelneLia.RensaVex.Modules;
 using BelneLia.RensaVex.Modules.HysysApplication;
-using BelneLia.RensaVex.Modules.HysysTcpConnection;
-using BelneLia.RensaVex.Modules.HysysPalette;
-using BelneLia.RensaVex.Modules.NewHysysPalette;
 using BelneLia.RensaVex.Modules.HysysFlowsheet;
 using BelneLia.RensaVex.Modules.Dialogs;
-using BelneLia.Modules;
-using BelneLia.RensaVex.ColumnAnalysisIntegration;
 using BelneLia.ActivationDashboard.Infrastructure.Contracts;
-using BelneLia.AspenCxs.CxsViewModel;
 
 namespace HysysShell
 {
@@ -675,7 +658,7 @@ namespace HysysShell
             // is flagged open but no palette screen exists, and palettes are closed otherwise.
             if (IsPaletteOpen)
             {
-                IEnumerable<ScreenContentControl> screens = this.SelectScreens(x => x is HysysPaletteScreen); // one should be enough
+                IEnumerable<ScreenContentControl> screens = this.SelectScreens(x => x is BelneLia.RensaVex.Modules.HysysPalette.HysysPaletteScreen || x is BelneLia.RensaVex.Modules.NewHysysPalette.HysysPaletteScreen); // one should be enough
                 if (screens == null || screens.Count() == 0)
                     OpenPalette();
             }
@@ -692,7 +675,7 @@ namespace HysysShell
             // close updates the session flag.
             ForEachScreen(x =>
             {
-                if (x is HysysPaletteScreen)
+                if (x is BelneLia.RensaVex.Modules.HysysPalette.HysysPaletteScreen || x is BelneLia.RensaVex.Modules.NewHysysPalette.HysysPaletteScreen)
                     x.Closed += new EventHandler(palette_Close);
                 //don't connect to any others screens
             });

@@ -6,7 +6,6 @@ namespace HysysShell
     using System.Linq;
     using System.Runtime.InteropServices;
     using System.Windows;
-    using System.Windows.Controls;
     using System.Windows.Input;
     using System.Windows.Interop;
     using System.Windows.Media;
@@ -20,14 +19,8 @@ namespace HysysShell
     using BelneLia.RensaVex.Modules.HysysFlowsheet;
     using BelneLia.RensaVex.WpfForms.HysysODFViews;
     using BelneLia.LanroVex.MMControls;
-    using BelneLia.Energy.UiInfrastructure;
-    using BelneLia.Engineering.Controls;
-    using BelneLia.HtmlHelp.HelpIntegration;
     using BelneLia.Visualisation.CommonShell;
-    using Infragistics.Windows.Controls;
     using Infragistics.Windows.DockManager;
-    using Infragistics.Windows.Ribbon;
-    using Microsoft.Practices.Unity;
     using HysysShell.Infrastructure;
     using System.Windows.Data;
 

@@ -5,8 +5,6 @@ using BelneLia.RensaVex.Infrastructure;
 using BelneLia.RensaVex.Infrastructure.Events;
 using BelneLia.RensaVex.Modules.HysysApplication;
 using BelneLia.Visualisation.CommonShell;
-using Microsoft.Practices.Composite.Presentation.Events;
-using Microsoft.Practices.Unity;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
@@ -885,7 +883,7 @@ namespace HysysShell
             // publishes topic 0.
             if (int.TryParse(args.HelpId, out var result))
             {
-                base.EventAggregator.GetEvent<ShowHelpEvent>().Publish(new ShowHelpEventArgs
+                UnityContainer.Resolve<Microsoft.Practices.Composite.Events.IEventAggregator>().GetEvent<ShowHelpEvent>().Publish(new ShowHelpEventArgs
                 {
                     Topic = FindHysysHelpIdFromAfamHelpId(result)
                 });

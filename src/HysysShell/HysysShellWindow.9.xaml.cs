@@ -4,49 +4,18 @@ namespace HysysShell
     using System.Globalization;
     using System.Linq;
     using System.Reflection;
-    using System.Threading;
     using System.Windows;
-    using System.Windows.Forms;
-    using System.Windows.Input;
     using System.Windows.Interop;
-    using System.Windows.Markup;
-    using System.Windows.Markup.Localizer;
     using System.Windows.Threading;
     using System.Xml;
 
-    using BelneLia.RensaVex.Commands;
-    using BelneLia.RensaVex.CommonUI;
-    using BelneLia.RensaVex.CommonUI.SummaryGrids;
     using BelneLia.RensaVex.Infrastructure;
     using BelneLia.RensaVex.Localization;
-    using BelneLia.RensaVex.Services;
-    using BelneLia.RensaVex.Services.Contracts;
-    using BelneLia.RensaVex.WpfForms.Controls;
     using BelneLia.LanroVex.MMControls;
-    using BelneLia.Engineering.Controls;
-    using BelneLia.Visualisation;
     using BelneLia.Visualisation.CommonShell;
-    using BelneLia.Visualisation.Controls.Support.Wpf;
 
-    using Infragistics.Windows;
-    using Infragistics.Windows.Ribbon;
-    using Microsoft.Practices.Composite.Presentation.Commands;
-    using Microsoft.Practices.Composite.Presentation.Events;
-    using Microsoft.Practices.Unity;
 
-    using MouseButtonEventArgs = System.Windows.Input.MouseButtonEventArgs;
-    using Point = System.Windows.Point;
-    using RibbonGroup = Infragistics.Windows.Ribbon.RibbonGroup;
-    using RibbonTabItem = Infragistics.Windows.Ribbon.RibbonTabItem;
-    using BelneLia.Engineering.FlowsheetOverlay;
-    using BelneLia.Visualisation.CommonShell.Wpf;
     using Belnelia.ExchangerDesign.Infrastructure;
-    using BelneLia.ActivationDashboard.Infrastructure;
-    using BelneLia.ActivationDashboard.EconomicAnalysis;
-    using BelneLia.Engineering.Controls.FileMenu.Common;
-    using BelneLia.Engineering.Controls.FileMenu.FileMenuProcessing;
-    using BelneLia.Engineering.Controls.FileMenu.Resources;
-    using System.Windows.Controls;
     using Belnelia.ExchangerDesign.Infrastructure.Events;
     using BelneLia.RensaVex.WpfForms.HysysODFViews;
 

@@ -1,44 +1,25 @@
 using BelneLia.RensaVex.Infrastructure;
 using BelneLia.RensaVex.Infrastructure.Events;
-using BelneLia.RensaVex.Localization.Properties;
 using BelneLia.RensaVex.Modules.HysysApplication;
 using BelneLia.RensaVex.Modules.HysysFlowsheet;
 using BelneLia.RensaVex.WpfForms.HysysODFViews;
-using BelneLia.AspenPlus.AddInContracts;
 using BelneLia.LanroVex.MMControls;
-using BelneLia.ActivationDashboard.Infrastructure;
-using BelneLia.CommonShell.Modules.CommonTitleLogo;
-using BelneLia.CommonShell.Modules.CommonTitleLogo.Infrastructure;
-using BelneLia.CommonShell.Modules.CommonTitleLogo.Infrastructure.Metadata;
-using BelneLia.CommonShell.Modules.DefaultStatusBar;
 using BelneLia.Visualisation.CommonShell;
-using BelneLia.Visualisation.CommonShell.Control;
-using BelneLia.Visualisation.CommonShell.Infrastructure;
-using BelneLia.Visualisation.CommonShell.Support;
 using HysysShell.Infrastructure;
 using Infragistics.Windows.DockManager;
-using Microsoft.Practices.Composite.Events;
-using Microsoft.Practices.Composite.Modularity;
 using Microsoft.Practices.Composite.Presentation.Commands;
-using Microsoft.Practices.Unity;
 using Microsoft.Win32;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.Diagnostics.CodeAnalysis;
 using System.Globalization;
-using System.IO;
 using System.Linq;
 using System.Reflection;
-using System.Runtime.InteropServices;
 using System.Windows;
 using System.Windows.Input;
 using System.Xml;
-using ControlsHelperAFxml;
-using Infragistics.Windows.Ribbon;
-using Infragistics.Windows.Ribbon.Events;
 using BelneLia.AspenCxs;
-using BelneLia.AspenCxs.CxsViewModel;
 
 namespace HysysShell
 {
@@ -771,7 +752,7 @@ namespace HysysShell
             // The session takes the flag as a number, 1 for dirty and 0 for clean.
             double val = dirty ? 1:0;
     
-            IAppSsn.SendSpecToSession("Document.0:ExtraData.314",val);
+            IAppSsn.SendSpecToSession("Document.0:Boolean.314",val);
         }
         #endregion
 
@@ -819,9 +800,9 @@ namespace HysysShell
             {
                 // Recording is checked first, so it wins if both states are reported.
                 if (IsScriptMgrRecording())
-                    return Resources.ScriptRecording;
+                    return BelneLia.RensaVex.Localization.Properties.Resources.ScriptRecording;
                 if (IsScriptMgrPlayingback())
-                    return Resources.ScriptPlayingBack;
+                    return BelneLia.RensaVex.Localization.Properties.Resources.ScriptPlayingBack;
 
                 // An empty string means no prefix is shown while no script is active.
                 return "";

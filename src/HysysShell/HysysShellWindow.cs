@@ -14,7 +14,6 @@ using Microsoft.Practices.Composite;
 using Microsoft.Practices.Composite.Logging;
 using Microsoft.Practices.Composite.Presentation.Events;
 using Microsoft.Practices.Unity;
-using HysysShell.Properties;
 using Microsoft.Practices.Composite.Events;
 using Belnelia.EnergyAnalysis.UserInterface;
 using Belnelia.EnergyAnalysis.ClassLibrary;
@@ -64,16 +63,16 @@ namespace HysysShell
             Closing += HysysShellWindow_Closing;
             UnityContainer = container;
             var eventAggregator = container.Resolve<IEventAggregator>();
-            // These subscriptions use the parent container's aggregator, while the ones from line
-            // 97 use this container's own. An event only arrives here if it is published on the
-            // matching aggregator.
+            // These subscriptions use the parent container's aggregator, while ShowHelpEvent and the
+            // ones further down use this container's own, on which the window publishes them. An
+            // event only arrives here if it is published on the matching aggregator.
             container.Parent.Resolve<IEventAggregator>()
                 .GetEvent<ActiveModeChangedEvent>()
                 .Subscribe(OnActiveModeChanged);
             container.Parent.Resolve<IEventAggregator>()
                 .GetEvent<UpdateUIEvent>()
                 .Subscribe(OnUpdateUI);
-            container.Parent.Resolve<IEventAggregator>()
+            eventAggregator
                 .GetEvent<ShowHelpEvent>()
                 .Subscribe(OnShowHelp);
             container.Parent.Resolve<IEventAggregator>()
@@ -316,6 +315,7 @@ namespace HysysShell
         {
             switch (e.ControlType)
             {
+                case WorkflowControl.StatusReport:
                 case WorkflowControl.ProgressCommand:
                     // A null state or "close" in any letter case closes the progress display. Any
                     // other state is passed on as the progress payload.

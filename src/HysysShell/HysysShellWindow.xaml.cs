@@ -19,20 +19,14 @@ using System.Runtime.InteropServices;
 using BelneLia.AspenFeedstockAssayManager.HysysHostWrapper;
 using Ht = BelneLia.HtmlHelp.HelpIntegration;
 using Belnelia.EnergyAnalysis.Integration;
-using Belnelia.EnergyAnalysis.ClassLibrary.Engines;
 using Belnelia.EnergyAnalysis.ClassLibrary;
 using Belnelia.EnergyAnalysis.UserInterface.Dialogs;
 using BelneLia.Visualisation.Controls.Support.Commands;
-using BelneLia.Visualisation.Controls.CommandTools;
 using BelneLia.Visualisation.CommonShell;
 using BelneLia.ActivationDashboard.Infrastructure;
 using BelneLia.ActivationDashboard.Infrastructure.Contracts;
 using BelneLia.ActivationDashboard.Infrastructure.Events;
-using BelneLia.ActivationDashboard.AspenEconomics;
-using DashboardControl;
-using BelneLia.ActivationDashboard.Infrastructure.Constants;
 using BelneLia.AspenFeedstockAssayManager.UI.Infrastructure.Constants;
-using BelneLia.AspenFeedstockAssayManager.UI.Infrastructure.AFAMInterfaces;
 using Belnelia.EnergyAnalysis.Integration.Constants;
 using Microsoft.Practices.Composite.Presentation;
 using BelneLia.HtmlHelp.HelpIntegration;
@@ -104,6 +98,28 @@ namespace HysysShell
         /// </summary>
         public static readonly DependencyProperty ResponsivenessStringProperty = DependencyProperty.Register("ResponsivenessString",
             typeof(string), typeof(HysysShellWindow), new UIPropertyMetadata(HelperMethods.GetResourceString(EAUIConstants.STRING_RESPONSIVE), new PropertyChangedCallback(ResponsivenessStrChangedCallBack)));
+
+        /// <summary>
+        /// The ribbon commands that need an active document, or a finished global update, ask
+        /// again whether they can run.
+        /// </summary>
+        private static void OnIsActiveDocumentChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
+        {
+            CommandManager.InvalidateRequerySuggested();
+        }
+
+        private static void OnIsGlobalUpdateOkayChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
+        {
+            CommandManager.InvalidateRequerySuggested();
+        }
+
+        /// <summary>
+        /// Tells the listeners of PropertyChanged (the status bar's responsiveness button) the new text.
+        /// </summary>
+        private static void ResponsivenessStrChangedCallBack(DependencyObject d, DependencyPropertyChangedEventArgs e)
+        {
+            (d as HysysShellWindow)?.OnPropertyChanged("ResponsivenessString");
+        }
 
         #endregion
 
@@ -314,18 +330,11 @@ namespace HysysShell
         private ICommand _showOnlineDocumentationCommand;
         #endregion
 
-        private bool _isUnderFluidPackage;
-        private bool _isInOilManagedEnvir;
         private DelegateCommand<object> _convertToRefSYSCommand;
         private DelegateCommand<object> _navigateToCommand;
         private DelegateCommand<object> _simulationsOptionsCommand;
-        private DelegateCommand<IHysysViewable> _displayWorkbook;
-        private DelegateCommand<IHysysViewable> _displayStripChart;
         private DelegateCommand<object> _showMacroExplorer;
         private DelegateCommand<string> _runMacro;
-        private HysysSessionMessageCommand _takeSnapshotCommand;
-        private DelegateCommand<object> _dynamicRunOptionsCommand;
-        private DelegateCommand<object> _dynamicModelingOptionsCommand;
         private HysysSessionMessageCommand _showEquationSummaryCommand;
         private DelegateCommand<object> _displayFluidPackageDynamicsModel;
 
@@ -442,7 +451,7 @@ namespace HysysShell
         /// window. Its default is true, and the callback fires only on real changes.
         /// </summary>
         public static readonly DependencyProperty NotCreatingMulticaseProjectProperty =
-            DependencyProperty.RegisterAttached("NotCreatingMulticaseProject", typeof(bool), typeof(HysysShellWindow), new UIPropertyMetadata(true, new PropertyChangedCallback(OnNotCreatingMulticaseProjectChanged)));
+            DependencyProperty.RegisterAttached("NotCreatingMulticaseProject", typeof(bool), typeof(HysysShellWindow), new UIPropertyMetadata(true, new PropertyChangedCallback(OnCreatingMulticaseChanged)));
 
         #endregion
         #region ApplicationMenu
@@ -509,7 +518,7 @@ namespace HysysShell
         /// </summary>
         public static readonly DependencyProperty IsDashboardTurnedOffProperty =
            DependencyProperty.Register("IsDashboardTurnedOff", typeof(bool), typeof(HysysShellWindow),
-           new UIPropertyMetadata(false, new PropertyChangedCallback(IsDashboardTurnedOffChanged)));
+           new UIPropertyMetadata(false, new PropertyChangedCallback(OnIsDashboardTurnedOffPropertyChanged)));
 
         /// <summary>
         /// The key is private, so only code in this class can set the value, through SetValue with

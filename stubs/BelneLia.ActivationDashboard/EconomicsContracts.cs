@@ -19,11 +19,39 @@ namespace BelneLia.ActivationDashboard.Infrastructure.Contracts
     /// <summary>The host side of the economics dashboard.</summary>
     public partial interface IEconomicAnalysisAgent
     {
+        bool IsPartialFlowsheetCosting { get; set; }
+
+        bool IsPartialFlowsheetCostingCompleted { get; set; }
+
+        bool IsStopEconomicAnalysisOnMidRun { get; set; }
+
+        void RefreshDashboard(bool isRunning, string statusMessage, int statusCode);
+
+        void ResetDashboard();
+
+        void SetDashboardStateWithoutAction(DashboardState dashboardState);
+
+        void SynchronizeApplicationAndDashboard(SynchronizeApplicationAndDashboardEventArgs args);
     }
 
-    /// <summary>The host side of the economics overlay.</summary>
+    /// <summary>The host side of the economics overlay: which items it shows and how many.</summary>
     public partial interface IEconomicsOverlay
     {
+        bool Initialize();
+
+        int GetEENumOverlayItems();
+
+        void SetEENumOverlayItems(int val);
+
+        string GetEEOverlayCategory();
+
+        void SetEEOverlayCategory(string s);
+    }
+
+    /// <summary>An item of the economics dashboard that runs an analysis.</summary>
+    public partial interface IEconomicDashboardItem
+    {
+        void StopAnalysisOnMidRun(bool stop);
     }
 
     /// <summary>The costs and weights of one piece of equipment, as display strings.</summary>

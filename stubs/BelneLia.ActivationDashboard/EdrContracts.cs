@@ -28,6 +28,7 @@ namespace BelneLia.ActivationDashboard.Infrastructure.Contracts
     /// <summary>The host side of the exchanger-design activation.</summary>
     public partial interface IEdrActivationAgent
     {
+        void ShowHelp(int topicId);
     }
 
     /// <summary>The installation and version settings of the exchanger-design component.</summary>
@@ -214,12 +215,115 @@ namespace BelneLia.ActivationDashboard.Infrastructure.Converters
 
 namespace BelneLia.ActivationDashboard.EdrActivation
 {
-    /// <summary>The activation's own texts. The texts live in the dashboard's resources, which are not part of this build, so each reads empty.</summary>
+    /// <summary>
+    /// The activation's texts. The texts live in the dashboard's resources, which are not part of this build, so each
+    /// reads its own resource name (distinct, as the callers' keyed lists need).
+    /// </summary>
     public static partial class Resource
     {
         public static string ActivationSumSubflowsheet
         {
-            get { return string.Empty; }
+            get { return nameof(ActivationSumSubflowsheet); }
+        }
+
+        public static string Duty
+        {
+            get { return nameof(Duty); }
+        }
+
+        public static string StatusPopup_DeltaTShell
+        {
+            get { return nameof(StatusPopup_DeltaTShell); }
+        }
+
+        public static string StatusPopup_DeltaTTube
+        {
+            get { return nameof(StatusPopup_DeltaTTube); }
+        }
+
+        public static string StatusPopup_ExchColdDuty
+        {
+            get { return nameof(StatusPopup_ExchColdDuty); }
+        }
+
+        public static string StatusPopup_Heatload
+        {
+            get { return nameof(StatusPopup_Heatload); }
+        }
+
+        public static string StatusPopup_LMTD
+        {
+            get { return nameof(StatusPopup_LMTD); }
+        }
+
+        public static string StatusPopup_MolarFlow
+        {
+            get { return nameof(StatusPopup_MolarFlow); }
+        }
+
+        public static string StatusPopup_PresDrop
+        {
+            get { return nameof(StatusPopup_PresDrop); }
+        }
+
+        public static string StatusPopup_PresDropShell
+        {
+            get { return nameof(StatusPopup_PresDropShell); }
+        }
+
+        public static string StatusPopup_PresDropTube
+        {
+            get { return nameof(StatusPopup_PresDropTube); }
+        }
+
+        public static string StatusPopup_ProcStreamDeltaP
+        {
+            get { return nameof(StatusPopup_ProcStreamDeltaP); }
+        }
+
+        public static string StatusPopup_ProcStreamDeltaT
+        {
+            get { return nameof(StatusPopup_ProcStreamDeltaT); }
+        }
+
+        public static string StatusPopup_UA
+        {
+            get { return nameof(StatusPopup_UA); }
+        }
+
+        public static string flyover_Plate
+        {
+            get { return nameof(flyover_Plate); }
+        }
+
+        public static string flyover_TitleAC
+        {
+            get { return nameof(flyover_TitleAC); }
+        }
+
+        public static string flyover_TitleFH
+        {
+            get { return nameof(flyover_TitleFH); }
+        }
+
+        public static string flyover_TitleHeat
+        {
+            get { return nameof(flyover_TitleHeat); }
+        }
+
+        public static string flyover_TitleLNG
+        {
+            get { return nameof(flyover_TitleLNG); }
+        }
+
+        public static string simpleFlyover_ColdSide
+        {
+            get { return nameof(simpleFlyover_ColdSide); }
+        }
+
+        public static string simpleFlyover_HotSide
+        {
+            get { return nameof(simpleFlyover_HotSide); }
         }
     }
 }

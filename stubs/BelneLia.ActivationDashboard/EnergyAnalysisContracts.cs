@@ -23,6 +23,10 @@ namespace BelneLia.ActivationDashboard.Infrastructure.Contracts
     public partial interface IEnergyAnalysisAgent
     {
         bool? IsFindingDesignChanges { get; set; }
+
+        void ShowDashboardResults();
+
+        void ResetDashboard();
     }
 
     /// <summary>What the energy analysis asks of the host.</summary>

@@ -232,6 +232,13 @@ namespace BelneLia.Adb.Acs
             set { Set("UtilityCost", value); }
         }
 
+        /// <summary>Whether the economic evaluation of the block is done; null when the data share holds no answer.</summary>
+        public bool? IsEEEvaluated
+        {
+            get { return Get<bool?>("IsEEEvaluated"); }
+            set { Set("IsEEEvaluated", value); }
+        }
+
         /// <summary>Utility costs by utility name.</summary>
         public ValueArray<string, double> Utilitydata
         {

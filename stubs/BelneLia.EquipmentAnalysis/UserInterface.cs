@@ -171,6 +171,47 @@ namespace BelneLia.EquipmentAnalysis.UserInterface
         }
     }
 
+    /// <summary>Visible when the value, as text, equals the parameter; otherwise collapsed.</summary>
+    public partial class IsStringValueToVisibleConverter : System.Windows.Data.IValueConverter
+    {
+        public object Convert(object value, Type targetType, object parameter, System.Globalization.CultureInfo culture)
+        {
+            return value != null && parameter != null && string.Equals(value.ToString(), parameter.ToString(), StringComparison.Ordinal)
+                ? Visibility.Visible
+                : Visibility.Collapsed;
+        }
+
+        public object ConvertBack(object value, Type targetType, object parameter, System.Globalization.CultureInfo culture)
+        {
+            return System.Windows.Data.Binding.DoNothing;
+        }
+    }
+
+    /// <summary>Visible when every value is visible; otherwise collapsed.</summary>
+    public partial class RibbonVisableConverter : System.Windows.Data.IMultiValueConverter
+    {
+        public object Convert(object[] values, Type targetType, object parameter, System.Globalization.CultureInfo culture)
+        {
+            if (values == null || values.Length == 0)
+            {
+                return Visibility.Collapsed;
+            }
+            foreach (object value in values)
+            {
+                if (!(value is Visibility) || (Visibility)value != Visibility.Visible)
+                {
+                    return Visibility.Collapsed;
+                }
+            }
+            return Visibility.Visible;
+        }
+
+        public object[] ConvertBack(object value, Type[] targetTypes, object parameter, System.Globalization.CultureInfo culture)
+        {
+            return null;
+        }
+    }
+
     /// <summary>Settings shared by the PSV forms.</summary>
     public static partial class Common
     {

@@ -14,7 +14,7 @@ namespace BelneLia.RensaVex.Infrastructure
         bool SessionStarted();
         void InvokeTask();
 
-        void SendMsgToSession(string message);
+        bool SendMsgToSession(string message);
         void SendMsgToSessionForced(string message);
         double GetSpecValueFromSession(string moniker);
         string GetSpecTextValueFromSession(string moniker);
@@ -38,7 +38,7 @@ namespace BelneLia.RensaVex.Infrastructure
         long FlowsheetObjectByName(string name);
         string CurrentCaseObjHandlesOfType(string typeName);
         string TemplateOpObjHandlesOfType(long handle, string typeName);
-        List<string> GetDerivedTypes(string baseTypeName, bool includeBase);
+        string[] GetDerivedTypes(string baseTypeName, bool includeBase);
         string SelectedObjects();
         bool SolverComplete();
         string ADSFilePath();
@@ -128,7 +128,13 @@ namespace BelneLia.RensaVex.Infrastructure
         /// <summary>Does the engine's queued work; with nothing queued there is nothing to do.</summary>
         public void InvokeTask() { _store.RunQueuedTasks(); }
 
-        public void SendMsgToSession(string message) { _store.RecordMessage(message); }
+        /// <summary>Records the message; a session that is not started takes none (false).</summary>
+        public bool SendMsgToSession(string message)
+        {
+            if (!_started) return false;
+            _store.RecordMessage(message);
+            return true;
+        }
 
         public void SendMsgToSessionForced(string message) { _store.RecordMessage(message); }
 
@@ -336,7 +342,7 @@ namespace BelneLia.RensaVex.Infrastructure
         }
 
         /// <summary>The engine's type registry is not part of the stand-in: no derived types.</summary>
-        public List<string> GetDerivedTypes(string baseTypeName, bool includeBase) { return new List<string>(); }
+        public string[] GetDerivedTypes(string baseTypeName, bool includeBase) { return new string[0]; }
 
         public string SelectedObjects() { return _store.GetText(ActiveDocumentPath + ":SelectedObjects"); }
 

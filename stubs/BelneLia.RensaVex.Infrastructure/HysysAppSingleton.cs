@@ -9,7 +9,7 @@ namespace BelneLia.RensaVex.Infrastructure
         Info = 0,
     }
 
-    /// <summary>The one application-wide object of the engine side; it writes log entries to SystemEnvironment.Logger.</summary>
+    /// <summary>The one application-wide object of the engine side; it writes log entries to the application's logger.</summary>
     public sealed partial class HysysAppSingleton
     {
         private static readonly HysysAppSingleton _instance = new HysysAppSingleton();
@@ -20,7 +20,18 @@ namespace BelneLia.RensaVex.Infrastructure
 
         public void Log(HysysAppLogLevel level, string message)
         {
-            SystemEnvironment.Logger.Log(message, Category.Info, Priority.None);
+            HysysAppLog.Logger.Log(message, Category.Info, Priority.None);
         }
+    }
+
+    /// <summary>
+    /// The application's logger (SystemEnvironment.Logger is this one), kept apart from SystemEnvironment
+    /// so that logging needs none of the window settings SystemEnvironment also holds.
+    /// </summary>
+    public static partial class HysysAppLog
+    {
+        private static readonly MemoryLogger _logger = new MemoryLogger();
+
+        public static MemoryLogger Logger { get { return _logger; } }
     }
 }

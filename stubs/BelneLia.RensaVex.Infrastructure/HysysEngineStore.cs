@@ -26,11 +26,18 @@ namespace BelneLia.RensaVex.Infrastructure
         /// <summary>Raised after a value or text was stored; the argument is the full moniker.</summary>
         public event Action<string> ValueChanged;
 
-        /// <summary>Joins an object path and a moniker relative to it into one full moniker "path:attribute".</summary>
+        /// <summary>
+        /// Joins an object path and a moniker relative to it into one full moniker "path:attribute".
+        /// A moniker that starts at a case ("Document.0:...", "Document.0/FlowSht.301:...") is taken from the root.
+        /// </summary>
         public static string Combine(string path, string moniker)
         {
             path = path ?? string.Empty;
             moniker = moniker ?? string.Empty;
+            if (moniker.StartsWith("Document.", StringComparison.OrdinalIgnoreCase))
+            {
+                return moniker;
+            }
             if (moniker.StartsWith(":", StringComparison.Ordinal))
             {
                 return path + moniker;

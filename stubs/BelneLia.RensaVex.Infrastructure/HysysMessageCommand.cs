@@ -24,7 +24,7 @@ namespace BelneLia.RensaVex.Infrastructure
             : this(container, handle.GetValueOrDefault(), moniker, message, parameter) { }
 
         public IUnityContainer Container { get; private set; }
-        public long Handle { get; private set; }
+        public long Handle { get; set; }
         public string Moniker { get; private set; }
         public string Message { get; private set; }
         public string Parameter { get; private set; }

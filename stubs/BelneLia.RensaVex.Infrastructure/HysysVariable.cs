@@ -14,15 +14,14 @@ namespace BelneLia.RensaVex.Infrastructure
     public partial class HysysVariable : INotifyPropertyChanged, IDisposable
     {
         private readonly HysysEngineStore _store;
-        private readonly string _key;
+        private string _key;
 
         public HysysVariable(IUnityContainer container, long handle, string moniker)
         {
             Container = container;
-            Handle = handle;
             Moniker = moniker ?? string.Empty;
             _store = HysysEngineStore.Shared;
-            _key = HysysEngineStore.Combine(_store.PathOf(handle) ?? string.Empty, Moniker);
+            Handle = handle;
             _store.ValueChanged += OnStoreValueChanged;
         }
 
@@ -32,7 +31,20 @@ namespace BelneLia.RensaVex.Infrastructure
         public event PropertyChangedEventHandler PropertyChanged;
 
         public IUnityContainer Container { get; private set; }
-        public long Handle { get; private set; }
+        private long _handle;
+
+        /// <summary>The engine object the moniker is relative to; setting another one re-targets the variable.</summary>
+        public long Handle
+        {
+            get { return _handle; }
+            set
+            {
+                _handle = value;
+                _key = HysysEngineStore.Combine(_store.PathOf(value) ?? string.Empty, Moniker);
+                OnPropertyChanged("Value");
+                OnPropertyChanged("Enabled");
+            }
+        }
         public string Moniker { get; private set; }
 
         /// <summary>The full moniker the value is kept under in the engine.</summary>

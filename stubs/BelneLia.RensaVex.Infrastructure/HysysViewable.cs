@@ -38,10 +38,10 @@ namespace BelneLia.RensaVex.Infrastructure
         double GetRealValue(string moniker);
         void SetTextValue(string moniker, string value);
         void SetRealValue(string moniker, double value);
-        string GetValue(string moniker, ViewableReqType reqType, string p1 = null, string p2 = null, string p3 = null, string p4 = null, string p5 = null, bool p6 = false);
-        void SetValue(string moniker, string value, ViewableReqType reqType, ViewableDisableBoundsCheck boundsCheck = ViewableDisableBoundsCheck.Check, string p1 = null, string p2 = null, string p3 = null, string p4 = null);
-        void SendMessage(string moniker, string message);
-        void SendSyncMessage(string moniker, string message);
+        string GetValue(string moniker, ViewableReqType reqType = ViewableReqType.VALUE, string p1 = null, string p2 = null, string p3 = null, string p4 = null, string p5 = null, bool p6 = false);
+        void SetValue(string moniker, string value, ViewableReqType reqType = ViewableReqType.VALUE, ViewableDisableBoundsCheck boundsCheck = ViewableDisableBoundsCheck.Check, string p1 = null, string p2 = null, string p3 = null, string p4 = null);
+        bool SendMessage(string moniker, string message);
+        bool SendSyncMessage(string moniker, string message);
         string GetOwnedObjects(string typeName);
         string GetOptListByMoniker(string moniker, string filter, ViewableReqType reqType);
         string GetCurrentUnitByMonikerType(string moniker);
@@ -95,12 +95,12 @@ namespace BelneLia.RensaVex.Infrastructure
 
         public void SetRealValue(string moniker, double value) { _store.SetValue(HysysEngineStore.Combine(_path, moniker), value); }
 
-        public string GetValue(string moniker, ViewableReqType reqType, string p1 = null, string p2 = null, string p3 = null, string p4 = null, string p5 = null, bool p6 = false)
+        public string GetValue(string moniker, ViewableReqType reqType = ViewableReqType.VALUE, string p1 = null, string p2 = null, string p3 = null, string p4 = null, string p5 = null, bool p6 = false)
         {
             return _store.GetText(HysysEngineStore.Combine(_path, moniker) + Suffix(reqType));
         }
 
-        public void SetValue(string moniker, string value, ViewableReqType reqType, ViewableDisableBoundsCheck boundsCheck = ViewableDisableBoundsCheck.Check, string p1 = null, string p2 = null, string p3 = null, string p4 = null)
+        public void SetValue(string moniker, string value, ViewableReqType reqType = ViewableReqType.VALUE, ViewableDisableBoundsCheck boundsCheck = ViewableDisableBoundsCheck.Check, string p1 = null, string p2 = null, string p3 = null, string p4 = null)
         {
             string key = HysysEngineStore.Combine(_path, moniker);
             if (reqType == ViewableReqType.InputCommand)
@@ -128,13 +128,15 @@ namespace BelneLia.RensaVex.Infrastructure
             }
         }
 
-        public void SendMessage(string moniker, string message)
+        /// <summary>Records the message for the object; true once it is recorded.</summary>
+        public bool SendMessage(string moniker, string message)
         {
             string target = string.IsNullOrEmpty(moniker) ? _path : HysysEngineStore.JoinPath(_path, moniker);
             _store.RecordMessage(target + ":" + message);
+            return true;
         }
 
-        public void SendSyncMessage(string moniker, string message) { SendMessage(moniker, message); }
+        public bool SendSyncMessage(string moniker, string message) { SendMessage(moniker, message); return true; }
 
         /// <summary>The sub-objects of the given type below this one, as &lt;items&gt;&lt;item name=".." handle=".."/&gt;&lt;/items&gt;.</summary>
         public string GetOwnedObjects(string typeName)

@@ -31,7 +31,7 @@ namespace Belnelia.EnergyAnalysis.ClassLibrary
         public string FlowSheetName { get; set; }
     }
 
-    /// <summary>The simulator parameters the analysis reads.</summary>
+    /// <summary>The simulator parameters the analysis reads; the host fills them.</summary>
     public partial class HYSYSParameters
     {
         public string SimulatorName { get; set; }
@@ -39,3 +39,4 @@ namespace Belnelia.EnergyAnalysis.ClassLibrary
         public HYSYSEnergyStream[] EnergyStreams { get; set; }
     }
 }
+

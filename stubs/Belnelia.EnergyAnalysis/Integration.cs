@@ -72,6 +72,26 @@ namespace Belnelia.EnergyAnalysis.Integration
         {
         }
 
+        /// <summary>The project the analysis works on, and its simulator.</summary>
+        public string CurrentProject { get; private set; }
+
+        public string CurrentSimulator { get; private set; }
+
+        public void UpdateCurProject(string simulatorName, string projectName)
+        {
+            CurrentSimulator = simulatorName;
+            CurrentProject = projectName;
+        }
+
+        public void CacheTemporary()
+        {
+        }
+
+        public void RemoveClosedFile(string casePath)
+        {
+        }
+
+
         #region IAuxiliaryFilesProvider: the analysis keeps no files of its own in this build.
         public string[] CreateRecoveryFiles(string casepath, string recoverycasepath)
         {
@@ -120,6 +140,53 @@ namespace Belnelia.EnergyAnalysis.Integration.ActivationDashboard
         public EnergyAnalysisAgentHelper(IUnityContainer container)
         {
             _container = container;
+        }
+
+        /// <summary>Activation of the energy analysis is licensed: this stand-in activates nothing.</summary>
+        public void Activate(bool analyze)
+        {
+        }
+
+        /// <summary>No activation has run, so there is no result.</summary>
+        public ActivationResult RetrieveActivationResult()
+        {
+            return null;
+        }
+
+        public void NavigateToViewUtilities()
+        {
+        }
+
+        public void NavigateToGenerateResult(string path)
+        {
+        }
+
+        /// <summary>The generation options form is part of the product's forms, which are not part of this build.</summary>
+        public System.ComponentModel.IEditableObject GenerateEditOptionsContent()
+        {
+            return null;
+        }
+
+        /// <summary>Generation needs the engine: never possible here.</summary>
+        public bool CanDoGeneration()
+        {
+            return false;
+        }
+
+        public void EnsureDocumentOpenedExtecuted()
+        {
+        }
+
+        public void TrySaveEnergyAnalyzerResult()
+        {
+        }
+
+        /// <summary>The settings asked for: whether the analysis was to be launched.</summary>
+        public bool? LaunchRequested { get; private set; }
+
+        public void InitializeEASettings(bool launchEA)
+        {
+            LaunchRequested = launchEA;
         }
     }
 }

@@ -206,3 +206,80 @@ namespace Belnelia.EnergyAnalysis.UserInterface
         }
     }
 }
+
+namespace Belnelia.EnergyAnalysis.UserInterface
+{
+    using System.Windows;
+    using BelneLia.Visualisation.CommonShell;
+
+    /// <summary>A page of the analysis, under its identifier.</summary>
+    public partial class UIPageScreen : ScreenContentControl
+    {
+        public string Identifier { get; set; }
+    }
+
+    /// <summary>Confirmations asked before the analysis tree deletes a node.</summary>
+    public static partial class UITreeNodeHelper
+    {
+        /// <summary>Asks whether to delete the project.</summary>
+        public static bool ConfirmDeleteProject()
+        {
+            return MessageBox.Show("Delete the selected project?", "Energy Analysis", MessageBoxButton.YesNo, MessageBoxImage.Question) == MessageBoxResult.Yes;
+        }
+    }
+
+    /// <summary>The energy analysis document of a case.</summary>
+    public partial class CaseDocument
+    {
+    }
+}
+
+namespace Belnelia.EnergyAnalysis.UserInterface.ItemPages
+{
+    using System.ComponentModel;
+    using System.Windows.Controls;
+    using Unity;
+
+    /// <summary>The project setup page.</summary>
+    public partial class Project_Setup_Template : UserControl
+    {
+    }
+
+    /// <summary>The sub-flowsheet selection page: edits a copy of the selection and keeps it on EndEdit.</summary>
+    public partial class Project_Setup_SubflowsheetSelection : UserControl, IEditableObject
+    {
+        private List<string> _selected = new List<string>();
+        private List<string> _backup;
+
+        public Project_Setup_SubflowsheetSelection(IUnityContainer container)
+        {
+            Container = container;
+        }
+
+        public IUnityContainer Container { get; private set; }
+
+        public IList<string> SelectedSubflowsheets
+        {
+            get { return _selected; }
+        }
+
+        public void BeginEdit()
+        {
+            _backup = new List<string>(_selected);
+        }
+
+        public void CancelEdit()
+        {
+            if (_backup != null)
+            {
+                _selected = _backup;
+                _backup = null;
+            }
+        }
+
+        public void EndEdit()
+        {
+            _backup = null;
+        }
+    }
+}

@@ -62,4 +62,15 @@ namespace Belnelia.ExchangerDesign.Infrastructure.Events
     public partial class HysysCloseCaseChangedEvent : CompositePresentationEvent<HysysCloseCaseChangedArgs>
     {
     }
+
+    /// <summary>Carries the key of the object deleted.</summary>
+    public partial class DeletedEventArgs : EventArgs
+    {
+        public string ObjectKey { get; set; }
+    }
+
+    /// <summary>An object was deleted: its exchanger design forms close.</summary>
+    public partial class DeletedEvent : CompositePresentationEvent<DeletedEventArgs>
+    {
+    }
 }

@@ -90,9 +90,11 @@ namespace Odf2Xaml
             IsBuilt = true;
         }
 
-        public void Attach(Panel panel)
+        /// <summary>Attaches the built form to the panel; true once it is attached.</summary>
+        public bool Attach(Panel panel)
         {
             AttachedTo = panel;
+            return panel != null;
         }
 
         /// <summary>Refreshes every registered widget.</summary>

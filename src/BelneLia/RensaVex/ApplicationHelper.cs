@@ -1,32 +1,21 @@
 using System;
 using System.IO;
-using System.Reflection;
 using System.Threading;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Threading;
-using BelneLia.RensaVex.Modules;
 using BelneLia.RensaVex.Modules.HysysApplication;
-using BelneLia.RensaVex.SharedLibs.Diagnostics;
-using System.Windows.Forms;
-using BelneLia.RensaVex.SharedLibs.Configuration;
 using BelneLia.RensaVex.Infrastructure;
 using Microsoft.Practices.Composite.Logging;
 using System.Security;
 using BelneLia.RensaVex.Modules.InContextGuidance;
-using Microsoft.Practices.Unity;
 using BelneLia.ActivationDashboard.Infrastructure.Contracts;
 using System.Collections.Generic;
 using BelneLia.AspenPlus.AddInContracts;
 using Microsoft.Practices.Composite.Events;
-using System.Resources;
 using BelneLia.RensaVex.Localization;
 using BelneLia.InContextGuidance.ExchangeIntegration;
-using BelneLia.InContextGuidance.CfsNet.Schema;
-using System.Diagnostics;
 using System.Configuration;
-using BelneLia.RensaVex.Infrastructure.ExtensionMethods;
-using BelneLia.InContextGuidance.Widgets.Widgets;
 
 
 namespace BelneLia.RensaVex

@@ -1,8 +1,6 @@
 ////  HysysCommands.cs
 
 using System.Windows.Input;
-using Localization = BelneLia.RensaVex.Localization;
-using BelneLia.RensaVex.Localization;
 
 namespace BelneLia.RensaVex
 {

@@ -6,37 +6,18 @@ using System.Linq;
 using System.Collections.ObjectModel;
 using System.Windows;
 using System.Windows.Data;
-using System.Windows.Input;
 using System.Windows.Media;
-using System.Collections;
-using Belnelia.Engineering.Integration;
 using Microsoft.Practices.Composite.Presentation.Commands;
 using BelneLia.RensaVex.Infrastructure;
-using BelneLia.RensaVex.Infrastructure.ModuleUtilities;
 using BelneLia.RensaVex.Localization;
 using BelneLia.RensaVex.Modules.HysysApplication;
-using BelneLia.RensaVex.HysysShell;
+using HysysShell;
 using BelneLia.RensaVex.Modules.InContextGuidance;
-using BelneLia.RensaVex.Modules.InContextGuidance.Widgets;
-using Belnelia.EnergyAnalysis.UserInterface;
-using BelneLia.EquipmentAnalysis.UserInterface;
 using BelneLia.InContextGuidance.CfsNet;
 using BelneLia.InContextGuidance.ExchangeIntegration;
-using BelneLia.Visualisation.CommonImages;
-using BelneLia.RensaVex.WpfForms;
 using BelneLia.Engineering.Controls.FileMenu;
-using Belnelia.EnergyAnalysis.ClassLibrary;
-using BelneLia.ExchangerDesign.Infrastructure;
-using BelneLia.RensaVex.Infrastructure.CxsEngine;
-using BelneLia.CompositeDoc;
-using BelneLia.RensaVex.SummaryGrid.Screens;
 using BelneLia.LanroVex.MMControls;
-using BelneLia.RensaVex.WpfForms.MPPE;
-using BelneLia.RensaVex.WpfForms.HysysODFViews;
-using BelneLia.AspenCxs;
-using BelneLia.AspenCxs.CxsViewModel;
-using BelneLia.AspenCxs.ExportToExcel;
-using Images = BelneLia.RensaVex.HysysShell.Images;
+using Images = HysysShell.Images;
 
 namespace BelneLia.RensaVex
 {
@@ -317,9 +298,9 @@ namespace BelneLia.RensaVex
 
             foreach (var item in dic)
             {
-                FileMenuItemData menuItem = new FileMenuItemData { Type = FileMenuItemType.SideMenu, Title = item.Value, Description = dicDescription[item.Key], Image = dicImage[item.Key], CommandParameter = item.Key };
-                menuItem.SetBinding(FileMenuItemData.CommandProperty, new Binding { Source = shellWindow, Path = new PropertyPath("Application.FileNewAsCommand"), Mode = BindingMode.OneWay, FallbackValue = new DisableCommandFallback() });
-                newTemplateLeft.Children.Add(menuItem);
+                FileMenuItemData templateItem = new FileMenuItemData { Type = FileMenuItemType.SideMenu, Title = item.Value, Description = dicDescription[item.Key], Image = dicImage[item.Key], CommandParameter = item.Key };
+                templateItem.SetBinding(FileMenuItemData.CommandProperty, new Binding { Source = shellWindow, Path = new PropertyPath("Application.FileNewAsCommand"), Mode = BindingMode.OneWay, FallbackValue = new DisableCommandFallback() });
+                newTemplateLeft.Children.Add(templateItem);
             }
             items.Add(newTemplateLeft);
 

@@ -1,11 +1,8 @@
 using System;
-using Microsoft.Practices.Unity;
 using BelneLia.Visualisation.CommonShell;
 using System.Windows.Input;
-using BelneLia.RensaVex.Modules.HysysBrowser;
 using BelneLia.LanroVex.MMControls;
 using BelneLia.RensaVex.Modules.InContextGuidance;
-using System.Windows;
 
 namespace BelneLia.RensaVex
 {

@@ -1,4 +1,3 @@
-using Microsoft.Practices.Unity;
 using Microsoft.Practices.Composite.Modularity;
 using Microsoft.Practices.Composite.Logging;
 using BelneLia.Visualisation.CommonShell;

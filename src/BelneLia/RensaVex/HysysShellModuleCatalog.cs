@@ -1,22 +1,13 @@
 using System;
 using System.Collections.Generic;
-using System.Linq;
-using Microsoft.Practices.Unity;
 using Microsoft.Practices.Composite.Modularity;
 using System.Reflection;
 using Microsoft.Win32;
-using BelneLia.RensaVex.Infrastructure;
 using System.IO;
 using Microsoft.Practices.Composite.Logging;
 using BelneLia.Visualisation.CommonShell;
-using Microsoft.Practices.Composite.Events;
-using BelneLia.RensaVex.Modules.HysysWorkbook;
-using BelneLia.RensaVex.Modules.HysysStripChart;
 
-using BelneLia.RensaVex.Modules.HysysFlowsheet;
 using System.Security.Permissions;
-using BelneLia.RensaVex.Modules.Safety;
-using BelneLia.Engineering.CommonShellExtensions;
 using ME = BelneLia.RensaVex.Infrastructure;
 
 namespace BelneLia.RensaVex

@@ -3,14 +3,10 @@ using System.Linq;
 using System.Security.AccessControl;
 using System.Security.Principal;
 using System.Windows;
-using System.Windows.Controls;
-using System.Windows.Interop;
-using System.Windows.Controls.Primitives;
 using Microsoft.Win32;
 using BelneLia.RensaVex.Infrastructure;
 using System.Threading;
 using System.IO;
-using HysysShell;
 
 namespace BelneLia.RensaVex
 {
@@ -182,7 +178,7 @@ namespace BelneLia.RensaVex
 
                 bool createdNew;
                 string strTurboStartingUpName = SystemEnvironment.AppNameVersionNonDisplay + "TurboStartingUp";
-                TurboStartingUpHandle = new EventWaitHandle(false, EventResetMode.AutoReset,
+                TurboStartingUpHandle = EventWaitHandleAcl.Create(false, EventResetMode.AutoReset,
                     strTurboStartingUpName,
                     out createdNew, evtWaitHandleSecurity);
 

@@ -3,7 +3,6 @@ using System.IO;
 using System.Reflection;
 using System.Windows;
 using System.Xml;
-using BelneLia.RensaVex.Infrastructure;
 using BelneLia.RensaVex.Localization;
 using BelneLia.MiraTo;
 

@@ -16,7 +16,7 @@ namespace BelneLia.RensaVex.Infrastructure
             {
                 try { logger = container.Resolve<ILoggerFacade>(); } catch (Exception) { logger = null; }
             }
-            (logger ?? SystemEnvironment.Logger).Log(applicationName + " " + location + ": " + ex, Category.Exception, show ? Priority.High : Priority.Low);
+            (logger ?? HysysAppLog.Logger).Log(applicationName + " " + location + ": " + ex, Category.Exception, show ? Priority.High : Priority.Low);
         }
     }
 }

@@ -16,7 +16,7 @@ namespace BelneLia.RensaVex.Infrastructure
     /// </summary>
     public static partial class SystemEnvironment
     {
-        private static readonly MemoryLogger _logger = new MemoryLogger();
+        private static readonly MemoryLogger _logger = HysysAppLog.Logger;
 
         public static ILoggerFacade Logger { get { return _logger; } }
 
@@ -48,7 +48,7 @@ namespace BelneLia.RensaVex.Infrastructure
         public static CultureInfo SystemCulture { get { return CultureInfo.CurrentCulture; } }
 
         // Companion products are not installed with the stand-in.
-        public static bool DynamicsInstalled { get { return false; } }
+        public static int DynamicsInstalled { get { return 0; } }
         public static bool IsIcarusInstalled { get { return false; } }
 
         /// <summary>Whether the command line has any of the given switches (with '/' or '-', any case).</summary>

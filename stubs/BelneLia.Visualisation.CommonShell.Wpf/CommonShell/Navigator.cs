@@ -363,14 +363,18 @@ namespace BelneLia.Visualisation.CommonShell
             set { _unityContainer = value; }
         }
 
+        private IEventAggregator _eventAggregator;
+
+        /// <summary>The aggregator set on the node, else the container's.</summary>
         public IEventAggregator EventAggregator
         {
             get
             {
-                return _unityContainer != null && _unityContainer.IsRegistered(typeof(IEventAggregator))
+                return _eventAggregator ?? (_unityContainer != null && _unityContainer.IsRegistered(typeof(IEventAggregator))
                     ? _unityContainer.Resolve<IEventAggregator>()
-                    : null;
+                    : null);
             }
+            set { _eventAggregator = value; }
         }
 
         public string ScreenFactoryKey { get; set; }

@@ -186,7 +186,7 @@ namespace BelneLia.Visualisation.CommonShell
 
             ShowScreenReuseOptions reuse = args.ReuseExisting ?? ShowScreenReuseOptions.Default;
             ScreenContentControl screen = null;
-            if (reuse != ShowScreenReuseOptions.Never && reuse != ShowScreenReuseOptions.CreateNew && !args.CreateNewTab)
+            if (reuse != ShowScreenReuseOptions.Never && reuse != ShowScreenReuseOptions.CreateNew && args.CreateNewTab != true)
             {
                 screen = _screens.FirstOrDefault(s => MatchesRequest(s, args, reuse));
             }
@@ -263,6 +263,7 @@ namespace BelneLia.Visualisation.CommonShell
                 _activeScreen = screen;
                 if (oldScreen != null) oldScreen.OnScreenActivated(false);
                 screen.OnScreenActivated(true);
+                ShowContextualTabGroups(screen);
                 OnActiveScreenChanged(oldScreen, screen);
             }
             ScreenContentControl oldDocument = _activeDocumentScreen;
@@ -291,6 +292,7 @@ namespace BelneLia.Visualisation.CommonShell
             {
                 _activeScreen = null;
                 OnActiveScreenChanged(screen, null);
+                ShowContextualTabGroups(null);
             }
             if (ReferenceEquals(_activeDocumentScreen, screen))
             {

@@ -43,7 +43,7 @@ namespace BelneLia.Visualisation.CommonShell
     public partial class ShowScreenOptions
     {
         public ShowScreenReuseOptions? ReuseExisting { get; set; }
-        public bool CreateNewTab { get; set; }
+        public bool? CreateNewTab { get; set; }
         public bool CreateNewWindow { get; set; }
         public string PaneName { get; set; }
         public ScreenLocation? InitialLocation { get; set; }

@@ -2,7 +2,6 @@ using BelneLia.RensaVex.Modules.HysysApplication;
 using BelneLia.AspenPlus.AddInContracts;
 using BelneLia.Visualisation.CommonShell;
 using Microsoft.Practices.Composite.Logging;
-using Microsoft.Practices.Unity;
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;

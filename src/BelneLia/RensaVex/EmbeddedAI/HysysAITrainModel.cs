@@ -986,9 +986,9 @@ namespace BelneLia.RensaVex.EmbeddedAI
       sb.AppendLine("; MultiLayer perceptrons (MLP) NN");
       sb.AppendLine(string.Format("NN {0}", this.RUNIDEXC));
       sb.AppendLine("   Type MLP");
-      // Restore is written only when restarting and a network name is given. Otherwise training
-      // starts from scratch.
-      if ((this.STARTOPTION == StartOption.Restart) && (!string.IsNullOrEmpty(this.RESTOREFROMNN)))
+      // Restore is written only when starting from the last run and a network name is given.
+      // Otherwise training starts from scratch.
+      if ((this.STARTOPTION == StartOption.StartFromLastRun) && (!string.IsNullOrEmpty(this.RESTOREFROMNN)))
       {
         sb.AppendLine(string.Format("   Restore {0}", this.RESTOREFROMNN));
       }

@@ -20,13 +20,11 @@ using RensaVexUnmanagedWrapper;
 using Infragistics.Windows;
 using Microsoft.Practices.Composite.Events;
 using Microsoft.Practices.Composite.Presentation.Commands;
-using Microsoft.Practices.Unity;
 using Application = System.Windows.Application;
 using DataFormats = System.Windows.DataFormats;
 using FontStyleConverter = System.Windows.FontStyleConverter;
 using FontWeightConverter = System.Windows.FontWeightConverter;
 using MenuItem = System.Windows.Controls.MenuItem;
-using MessageBox = System.Windows.MessageBox;
 
 namespace HysysShell.Modules.HysysApplication
 {
@@ -113,8 +111,8 @@ namespace HysysShell.Modules.HysysApplication
             this.Unloaded += this.MessagesView_Unloaded;
             AllowInDocumentHost = false;
 
-            // Sized with the default 1000, before CreateScreen can change _traceBufferSize. Only
-            // RefreshConfiguration reallocates it to match a new size.
+            // Sized with the default 1000; CreateScreen and RefreshConfiguration reallocate it to
+            // match a new size.
             _lines = new string[_traceBufferSize];
         }
 
@@ -795,6 +793,7 @@ namespace HysysShell.Modules.HysysApplication
             screen.UnityContainer = container;
             var service = container.Resolve<IHysysAppSession>();
             screen._traceBufferSize = (int)service.GetConfigData("TraceLength");
+            screen._lines = new string[screen._traceBufferSize];
             screen._wordWrap = service.GetConfigData("TraceWordWrap") == 0 ? false : true;
             screen._continuousStatus = service.GetConfigData("ContinuousStatus") == 1;
             screen._statusFile = service.GetConfigString("StatusListFile");

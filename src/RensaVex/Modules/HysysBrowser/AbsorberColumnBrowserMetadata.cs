@@ -1,6 +1,4 @@
 using System.Collections.ObjectModel;
-using BelneLia.AspenCxs;
-using BelneLia.RensaVex.Infrastructure;
 
 
 namespace RensaVex.Modules.HysysBrowser

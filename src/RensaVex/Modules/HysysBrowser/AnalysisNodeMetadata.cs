@@ -1,10 +1,4 @@
-using System.Windows;
 using System.Collections.ObjectModel;
-using BelneLia.RensaVex.Infrastructure.Services;
-using BelneLia.Visualisation.CommonShell;
-using BelneLia.Visualisation.Navigation;
-using Microsoft.Practices.Composite.Presentation.Regions;
-using Microsoft.Practices.Unity;
 
 namespace RensaVex.Modules.HysysBrowser
 {

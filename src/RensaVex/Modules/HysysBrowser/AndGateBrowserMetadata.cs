@@ -1,5 +1,3 @@
-using BelneLia.AspenCxs;
-using BelneLia.RensaVex.Infrastructure;
 
 
 namespace RensaVex.Modules.HysysBrowser

@@ -1,12 +1,10 @@
-using BelneLia.AspenCxs;
-using BelneLia.RensaVex.Infrastructure;
 
 
 namespace RensaVex.Modules.HysysBrowser
 {
 	/// <summary>
-	/// These type names are also registered as stream nodes in BlowdownStreamBrowserMetadata, so
-	/// which metadata wins depends on the catalog's handling of duplicates.
+	/// These type names are also registered as stream nodes in BlowdownStreamBrowserMetadata, which
+	/// runs after this and so replaces these entries: the types are listed as streams.
 	/// </summary>
 	public static class BloStreamBrowserMetadata
 	{

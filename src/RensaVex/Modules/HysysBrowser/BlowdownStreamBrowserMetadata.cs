@@ -1,12 +1,10 @@
-using BelneLia.AspenCxs;
-using BelneLia.RensaVex.Infrastructure;
 
 
 namespace RensaVex.Modules.HysysBrowser
 {
 	/// <summary>
 	/// Registers the three blowdown stream types as stream nodes. These same type names are also
-	/// registered as unit op nodes in BloStreamBrowserMetadata.
+	/// registered as unit op nodes in BloStreamBrowserMetadata, which runs first, so these stand.
 	/// </summary>
 	public static class BlowdownStreamBrowserMetadata
 	{

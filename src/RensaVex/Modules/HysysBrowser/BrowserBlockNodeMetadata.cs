@@ -1,9 +1,3 @@
-using BelneLia.RensaVex.Infrastructure;
-using BelneLia.RensaVex.Infrastructure.Services;
-using BelneLia.RensaVex.WpfForms.HysysODFViews;
-using BelneLia.Visualisation.CommonShell;
-using Microsoft.Practices.Composite.Presentation.Regions;
-using Microsoft.Practices.Unity;
 using System.Collections.ObjectModel;
 
 namespace RensaVex.Modules.HysysBrowser

@@ -1,9 +1,4 @@
 using System.Collections.ObjectModel;
-using BelneLia.RensaVex.Infrastructure;
-using BelneLia.RensaVex.Infrastructure.Services;
-using BelneLia.Visualisation.CommonShell;
-using Microsoft.Practices.Composite.Presentation.Regions;
-using Microsoft.Practices.Unity;
 
 namespace RensaVex.Modules.HysysBrowser
 {

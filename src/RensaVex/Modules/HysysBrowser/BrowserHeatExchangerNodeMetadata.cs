@@ -1,4 +1,3 @@
-using BelneLia.RensaVex.Infrastructure.Services;
 using System.Collections.ObjectModel;
 
 namespace RensaVex.Modules.HysysBrowser

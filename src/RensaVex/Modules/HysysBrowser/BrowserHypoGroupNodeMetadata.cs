@@ -1,6 +1,4 @@
 using System.Collections.ObjectModel;
-using BelneLia.RensaVex.Infrastructure.Utility;
-using BelneLia.RensaVex.WpfForms.HysysODFViews;
 
 namespace RensaVex.Modules.HysysBrowser
 {

@@ -5,6 +5,9 @@ namespace RensaVex.Modules.HysysBrowser
     /// </summary>
     public enum BrowserNodeImageSet
     {
+        /// <summary>No set given (the metadata default): a folder for a node with children, a form for a leaf.</summary>
+        Unknown,
+
         /// <summary>The node uses the images from the default image list.</summary>
         Default,
 

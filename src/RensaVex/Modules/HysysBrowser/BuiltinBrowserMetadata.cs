@@ -1,8 +1,6 @@
-using System;
 using System.Collections.Generic;
 using System.Linq;
 
-using Microsoft.Practices.Unity;
 
 using BelneLia.RensaVex.Infrastructure;
 
@@ -250,6 +248,7 @@ namespace RensaVex.Modules.HysysBrowser {
 			EnergyStreamBrowserMetadata.Register(catalog);
 			MaterialStreamBrowserMetadata.Register(catalog);
 			ColumnInternalStreamBrowserMetadata.Register(catalog);
+			BloStreamBrowserMetadata.Register(catalog);
 			BlowdownStreamBrowserMetadata.Register(catalog);
 			SeparatorBrowserMetadata.Register(catalog);
 			Separator3PhaseBrowserMetadata.Register(catalog);
@@ -296,11 +295,11 @@ namespace RensaVex.Modules.HysysBrowser {
 			RegisterNewExtensionMetadata(catalog);
 			DistColumnBrowserMetadata.Register(catalog);
 			RefAbsColumnBrowserMetadata.Register(catalog);
+			ComponentSplitterBrowserMetadata.Register(catalog);
 			FractionateBlockBrowserMetadata.Register(catalog);
 			AbsorberColumnBrowserMetadata.Register(catalog);
 			RebAbsColumnBrowserMetadata.Register(catalog);
 			ShortCutColumnBrowserMetadata.Register(catalog);
-			ComponentSplitterBrowserMetadata.Register(catalog);
 			ThreePhaseColumnBrowserMetadata.Register(catalog);
 			LiqLiqExButtonBrowserMetadata.Register(catalog);
 			ReformerBrowserMetadata.Register(catalog);
@@ -405,7 +404,6 @@ namespace RensaVex.Modules.HysysBrowser {
 			DaltaTorMaterialStreamBrowserMetadata.Register(catalog);
 			DaltaTorRefBlockBrowserMetadata.Register(catalog);
 			BlowdownBrowserMetadata.Register(catalog);
-			BloStreamBrowserMetadata.Register(catalog);
 			BloMixerBrowserMetadata.Register(catalog);
 			BloOrificeBrowserMetadata.Register(catalog);
 			BloPipeBrowserMetadata.Register(catalog);

@@ -1,4 +1,3 @@
-using RensaVex.Infrastructure.Browser;
 
 namespace RensaVex.Modules.HysysBrowser
 {

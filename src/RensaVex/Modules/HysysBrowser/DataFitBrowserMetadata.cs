@@ -1,12 +1,3 @@
-using System.Windows;
-using System.Windows.Forms;
-using Microsoft.Practices.Composite.Presentation.Regions;
-using Microsoft.Practices.Unity;
-using BelneLia.LanroVex.MMControls;
-using BelneLia.Visualisation.CommonShell;
-using BelneLia.Visualisation.Controls;
-using BelneLia.Engineering.Controls.FileMenu;
-using BelneLia.WpfControls.Engineering;
 
 namespace RensaVex.Modules.HysysBrowser
 {

@@ -1,4 +1,3 @@
-using BelneLia.RensaVex.BaseInfrastructure.Browser;
 
 namespace RensaVex.Modules.HysysBrowser
 {

@@ -1,5 +1,3 @@
-using BelneLia.RensaVex.BaseInfrastructure.Browser;
-using BelneLia.RensaVex.IntegratedInfrastructure.Resources.UnitOpItems;
 
 
 namespace RensaVex.Modules.HysysBrowser

@@ -1,5 +1,4 @@
 using BelneLia.AspenCxs;
-using Microsoft.Practices.Unity;
 using System;
 
 namespace RensaVex.Modules.HysysBrowser

@@ -1,8 +1,6 @@
-using RensaVex.Modules.HysysBrowser;
 using BelneLia.AspenCxs;
 using BelneLia.AspenCxs.CxsViewModel;
 using BelneLia.RensaVex.Infrastructure;
-using Microsoft.Practices.Unity;
 using System;
 
 namespace RensaVex.Modules.HysysBrowser

@@ -1,12 +1,9 @@
-using RensaVex.Modules.HysysBrowser;
 using BelneLia.AspenCxs;
 using BelneLia.AspenCxs.CxsViewModel;
 using BelneLia.RensaVex.Infrastructure;
 using BelneLia.RensaVex.Infrastructure.Events;
 using BelneLia.Visualisation.CommonShell;
-using BelneLia.Visualisation.CommonShell.Wpf;
 using Belnelia.ExchangerDesign.Infrastructure;
-using Microsoft.Practices.Unity;
 using System;
 
 namespace RensaVex.Modules.HysysBrowser

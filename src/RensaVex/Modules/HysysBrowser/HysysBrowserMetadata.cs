@@ -1,6 +1,4 @@
-using Microsoft.Practices.Unity;
 
-using BelneLia.RensaVex.Infrastructure;
 
 namespace RensaVex.Modules.HysysBrowser {
     /// <summary>

@@ -1,10 +1,6 @@
 using System.Collections.ObjectModel;
 using System;
 using System.Collections.Generic;
-using BelneLia.RensaVex.Infrastructure.Services;
-using AFAM.UI.Infrastructure.Controls;
-using BelneLia.Visualisation.CommonShell;
-using BelneLia.Visualisation.Navigation;
 
 
 namespace RensaVex.Modules.HysysBrowser
@@ -183,7 +179,7 @@ namespace RensaVex.Modules.HysysBrowser
         /// <summary>
         /// Collection of IDs of the panels to display in the Output Results section.
         /// </summary>
-        public Collection<string> StatusPanes { get; set; }
+        public string[] StatusPanes { get; set; }
         /// <summary>
         /// Properties in the declared metadata have a relative path under the parent.  This is that relative data path.
         /// For example: HEAT TRANSFER OPERATION has full path /RootNode.UnitOps/HEAT EXCHANGER[n], where n is some id.  The

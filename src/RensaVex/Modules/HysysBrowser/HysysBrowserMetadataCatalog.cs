@@ -1,6 +1,4 @@
 using System.Collections.Generic;
-using AFAM.UI.Infrastructure.Controls;
-using Microsoft.Practices.Unity;
 
 namespace RensaVex.Modules.HysysBrowser
 {

@@ -1,6 +1,4 @@
 using Microsoft.Practices.Composite.Modularity;
-using Microsoft.Practices.Unity;
-using AFAM.UI.Infrastructure.Controls;
 using BelneLia.Visualisation.CommonShell;
 
 namespace RensaVex.Modules.HysysBrowser

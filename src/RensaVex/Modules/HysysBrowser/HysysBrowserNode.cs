@@ -1,13 +1,9 @@
 using Belnelia.HYSYS;
-using RensaVex.Forms.CommonFormUtilities.Interfaces;
-using RensaVex.Modules.HysysBrowser.AsyncNodes;
-using RensaVex.Modules.HysysBrowser.NavigatorRoot;
 using BelneLia.AspenCxs;
 using BelneLia.AspenCxs.CxsViewModel;
 using BelneLia.AspenFeedstockAssayManager.UI.Infrastructure;
 using BelneLia.RensaVex.Infrastructure;
 using BelneLia.RensaVex.Infrastructure.Events;
-using BelneLia.RensaVex.Localization;
 using BelneLia.RensaVex.Localization.Properties;
 using BelneLia.RensaVex.Modules.HysysApplication;
 using BelneLia.LanroVex.MMControls;
@@ -18,8 +14,6 @@ using HysysShell.Infrastructure;
 using HysysShell.Images;
 using Infragistics.Windows.DockManager;
 using Microsoft.Practices.Composite.Events;
-using Microsoft.Practices.Composite.Presentation.Events;
-using Microsoft.Practices.Unity;
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
@@ -1747,7 +1741,7 @@ namespace RensaVex.Modules.HysysBrowser
 							}
 							foreach (KeyValuePair<BrowserNodeMetadata, BrowserChildNodeMatchingRule> item2 in collection5)
 							{
-								if (item2.Value.ChildKey == text4)
+								if (item2.Value.ChildKey.ToUpperInvariant() == text4)
 								{
 									if (flag)
 									{

@@ -1,11 +1,9 @@
-using BelneLia.AspenCxs;
 using BelneLia.AspenCxs.CxsViewModel;
 using BelneLia.RensaVex.Infrastructure;
 using BelneLia.RensaVex.Localization.Properties;
 using BelneLia.RensaVex.Modules.Dialogs;
 using BelneLia.RensaVex.Modules.HysysApplication;
 using BelneLia.Visualisation.CommonShell;
-using Microsoft.Practices.Unity;
 using System;
 using System.Windows.Controls;
 using System.Windows.Input;
@@ -300,7 +298,7 @@ namespace RensaVex.Modules.HysysBrowser
 					}
 				}
 			}
-			return true;
+			return NavPaneCommand_Action_CanExecute(targetNode);
 		}
 	}
 }

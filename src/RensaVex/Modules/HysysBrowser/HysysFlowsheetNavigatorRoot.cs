@@ -1,9 +1,7 @@
-using RensaVex.Modules.HysysBrowser;
 using BelneLia.AspenCxs;
 using BelneLia.RensaVex.Infrastructure;
 using BelneLia.RensaVex.Localization.Properties;
 using BelneLia.Visualisation.CommonShell;
-using Microsoft.Practices.Unity;
 using System.Collections.ObjectModel;
 using System.Linq;
 

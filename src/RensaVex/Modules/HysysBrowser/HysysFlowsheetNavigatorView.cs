@@ -1,9 +1,6 @@
-using RensaVex.Modules.HysysBrowser;
 using BelneLia.RensaVex.Infrastructure;
-using BelneLia.RensaVex.Localization.Properties;
 using BelneLia.Visualisation.CommonShell;
 using HysysShell.Images;
-using Microsoft.Practices.Unity;
 
 namespace RensaVex.Modules.HysysBrowser
 {
@@ -16,7 +13,7 @@ namespace RensaVex.Modules.HysysBrowser
 		[InjectionConstructor]
 		public HysysFlowsheetNavigatorView(HysysFlowsheetNavigatorViewModel viewModel)
 		{
-			base.Header = Resources.Simulation;
+			base.Header = BelneLia.RensaVex.Localization.Properties.Resources.Simulation;
 			base.Key = NavigationGroupKeys.SimulationGroup;
 			base.IsFavoritesAllowed = false;
 			base.ViewModel = viewModel;

@@ -1,8 +1,6 @@
 using BelneLia.RensaVex.Infrastructure;
 using BelneLia.RensaVex.Infrastructure.Events;
 using BelneLia.RensaVex.Localization.Properties;
-using BelneLia.Visualisation.CommonShell;
-using Microsoft.Practices.Unity;
 using System;
 
 namespace RensaVex.Modules.HysysBrowser

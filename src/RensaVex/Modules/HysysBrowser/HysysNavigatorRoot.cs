@@ -1,14 +1,12 @@
 namespace RensaVex.Modules.HysysBrowser
 {
     using System;
-    using RensaVex.Modules.HysysApplication;
     using BelneLia.AspenCxs;
     using BelneLia.AspenCxs.CxsViewModel;
     using BelneLia.RensaVex.Infrastructure;
     using BelneLia.LanroVex.MMControls.CompositeEvents;
     using BelneLia.Visualisation.CommonShell;
     using Microsoft.Practices.Composite.Events;
-    using Microsoft.Practices.Unity;
 
     /// <summary>
     /// Top node of a navigator tree. It follows the application's active document, swapping the
@@ -106,14 +104,14 @@ namespace RensaVex.Modules.HysysBrowser
         }
 
         /// <summary>
-        /// True when no child path has path as its leaf id.
+        /// True when no child path has the first segment of the dotted path as its leaf id.
         /// </summary>
         public bool PathFilteredOut(string path)
         {
             var childPaths = this.GetChildPaths();
             foreach (var p in childPaths)
             {
-                if (CxsPath.LeafId(p) == path)
+                if (CxsPath.LeafId(p) == path.Split('.')[0])
                 {
                     return false;
                 }

@@ -1,23 +1,18 @@
 namespace RensaVex.Modules.HysysBrowser
 {
     using System;
-    using RensaVex.Modules.HysysApplication;
-    using BelneLia.AspenCxs;
-    using BelneLia.AspenCxs.CxsViewModel;
     using BelneLia.RensaVex.Infrastructure;
     using BelneLia.RensaVex.Infrastructure.Events;
     using BelneLia.RensaVex.Localization.Properties;
     using BelneLia.RensaVex.Modules.HysysApplication;
-    using BelneLia.LanroVex.MMControls.CompositeEvents;
     using BelneLia.Visualisation.CommonShell;
     using Microsoft.Practices.Composite.Events;
-    using Microsoft.Practices.Unity;
 
     /// <summary>
     /// Base view-model for a navigator tree whose nodes hang off a HysysNavigatorRoot supplied by a
     /// derived class through RootNode.
     /// </summary>
-    public abstract class HysysNavigatorViewModel : SimpleTreeNavigatorViewModel
+    public abstract class HysysNavigatorViewModel : TreeNavigatorViewModel
     {
         protected HysysNavigatorViewModel(IUnityContainer container, IHysysApplication application, IHysysBrowserMetadataCatalog browserMetaData)
         {
@@ -70,7 +65,7 @@ namespace RensaVex.Modules.HysysBrowser
         }
 
         /// <summary>
-        /// If the path is not the leaf id of any root child under the current filter, the filter is
+        /// If the path's first segment is not the leaf id of any root child under the current filter, the filter is
         /// reset to "all" so the target node becomes reachable.
         /// </summary>
         public void MatchFilterToPath(string navigationPath)

@@ -1,10 +1,8 @@
 namespace RensaVex.Modules.HysysBrowser
 {
-    using RensaVex.Modules.HysysApplication;
     using BelneLia.AspenCxs;
     using BelneLia.RensaVex.Infrastructure;
     using BelneLia.Visualisation.CommonShell;
-    using Microsoft.Practices.Unity;
     using System.Collections.Generic;
     using System.Linq;
 

@@ -1,10 +1,8 @@
 namespace RensaVex.Modules.HysysBrowser
 {
     using BelneLia.RensaVex.Infrastructure;
-    using BelneLia.RensaVex.Localization.Properties;
     using BelneLia.Visualisation.CommonShell;
     using HysysShell.Images;
-    using Microsoft.Practices.Unity;
 
     /// <summary>
     /// Navigation pane view for the properties group; it hosts the properties tree and registers
@@ -15,7 +13,7 @@ namespace RensaVex.Modules.HysysBrowser
         [InjectionConstructor]
         public HysysPropertiesNavigatorView(HysysPropertiesNavigatorViewModel viewModel)
         {
-            this.Header = Resources.BasisManager;
+            this.Header = BelneLia.RensaVex.Localization.Properties.Resources.BasisManager;
             this.Key = NavigationGroupKeys.PropertiesGroup;
             this.IsFavoritesAllowed = false;
             this.ViewModel = viewModel;

@@ -3,17 +3,13 @@ using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
 using System.Text;
-using BelneLia.AspenFeedstockAssayManager.PackageControl.Common;
 using BelneLia.AspenFeedstockAssayManager.UI.Infrastructure;
 using BelneLia.RensaVex.Infrastructure;
 using BelneLia.RensaVex.Infrastructure.Events;
-using BelneLia.RensaVex.Localization;
 using BelneLia.RensaVex.Localization.Properties;
 using BelneLia.RensaVex.Modules.HysysApplication;
-using BelneLia.RensaVex.Modules.HysysBrowser.View;
 using BelneLia.Visualisation.CommonShell;
 using Microsoft.Practices.Composite.Events;
-using Microsoft.Practices.Unity;
 using HysysShell;
 
 namespace RensaVex.Modules.HysysBrowser
@@ -273,24 +269,15 @@ namespace RensaVex.Modules.HysysBrowser
             {
                 return false;
             }
-            if (!Char.IsLetter(name[0]) || name[0] == '_')
+            if (!(Char.IsLetter(name[0]) || name[0] == '_'))
             {
                 return false;
             }
-            int i = 0;
             foreach (char c in name)
             {
-                i++;
-                if (c == '_' || Char.IsLetter(c))
+                if (!(c == '_' || Char.IsLetterOrDigit(c)))
                 {
-                    if (i == 1)
-                    {
-                        return false;
-                    }
-                    if (!Char.IsDigit(c))
-                    {
-                        return false;
-                    }
+                    return false;
                 }
             }
             return true;

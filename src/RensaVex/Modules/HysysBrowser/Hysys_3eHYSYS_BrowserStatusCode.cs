@@ -1,14 +1,9 @@
 using System;
-using System.Collections;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
-using System.ComponentModel;
 using System.Linq;
-using System.Windows.Forms;
-using Microsoft.Practices.Unity;
 using BelneLia.AspenCxs;
 using BelneLia.RensaVex.Infrastructure;
-using BelneLia.RensaVex.Localization;
 using BelneLia.RensaVex.Modules.HysysBrowser;
 using BelneLia.Visualisation.CommonShell;
 
@@ -37,7 +32,7 @@ namespace RensaVex.Modules.HysysBrowser
 		/// </summary>
 		protected override void RefreshChildren(NavigatorTreeNodeCollection children)
 		{
-			if (ParentViewModel.SelectedFilter.Equals(Properties.Resources.Status))
+			if (ParentViewModel.SelectedFilter.Equals(BelneLia.RensaVex.Localization.Properties.Resources.Status))
 			{
 				var childPaths = GetChildPaths();
 				if (null != childPaths && childPaths.Length > 0)
@@ -99,7 +94,7 @@ namespace RensaVex.Modules.HysysBrowser
 		/// </summary>
 		protected override string[] GetChildPaths()
 		{
-			if (ParentViewModel.SelectedFilter.Equals(Properties.Resources.Status))
+			if (ParentViewModel.SelectedFilter.Equals(BelneLia.RensaVex.Localization.Properties.Resources.Status))
 			{
 				return _statusChildPaths;
 			}

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using Microsoft.Practices.Unity;
 
 namespace RensaVex.Modules.HysysBrowser
 {

@@ -1,7 +1,4 @@
-using Microsoft.Practices.Unity;
 
-using BelneLia.AspenCxs;
-using BelneLia.RensaVex.Infrastructure;
 
 namespace RensaVex.Modules.HysysBrowser
 {

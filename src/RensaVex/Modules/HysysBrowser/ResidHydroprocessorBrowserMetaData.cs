@@ -1,4 +1,3 @@
-using System.Collections.ObjectModel;
 
 namespace RensaVex.Modules.HysysBrowser
 {

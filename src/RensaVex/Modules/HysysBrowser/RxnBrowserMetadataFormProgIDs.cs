@@ -1,6 +1,3 @@
-using System;
-using Microsoft.Practices.Unity;
-using BelneLia.AspenCxs;
 using BelneLia.RensaVex.Infrastructure;
 
 namespace RensaVex.Modules.HysysBrowser

@@ -9,7 +9,7 @@ namespace RensaVex.Modules.HysysBrowser
         {
             // Each key must match the simulator's type name character for character.
             ODFFormUnitOpBrowserMetadata.Register(catalog, "FLASHTANKOBJECT");
-            ODFFormUnitOpBrowserMetadata.Register(catalog, "SEPOPOBEJCT");
+            ODFFormUnitOpBrowserMetadata.Register(catalog, "SEPOPOBJECT");
         }
     }
 }

@@ -1,7 +1,6 @@
 using System;
 using BelneLia.ActivationDashboard.Infrastructure.Contracts;
 using Microsoft.Practices.Composite.Modularity;
-using Microsoft.Practices.Unity;
 
 namespace BelneLia.RensaVex.Modules.ActivationDashboard
 {

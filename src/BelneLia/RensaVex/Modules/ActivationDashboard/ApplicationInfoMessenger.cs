@@ -2,7 +2,6 @@ using System;
 using BelneLia.RensaVex.Infrastructure;
 using BelneLia.RensaVex.Modules.HysysApplication;
 using BelneLia.ActivationDashboard.Infrastructure.Contracts;
-using Microsoft.Practices.Unity;
 
 namespace BelneLia.RensaVex.Modules.ActivationDashboard
 {

@@ -5,7 +5,6 @@ using BelneLia.RensaVex.Infrastructure.Events;
 using BelneLia.Visualisation.CommonShell;
 using HysysShell;
 using Microsoft.Practices.Composite.Events;
-using Microsoft.Practices.Unity;
 
 namespace BelneLia.RensaVex.Modules.ActivationDashboard
 {

@@ -2,26 +2,20 @@ namespace BelneLia.RensaVex.Modules.ActivationDashboard
 {
     #region Using Directives
 
-    using RensaVexUnmanagedWrapper;
     using BelneLia.ActivationDashboard.Infrastructure.Contracts;
     using BelneLia.RensaVex.Infrastructure;
     using BelneLia.RensaVex.Infrastructure.Events;
     using BelneLia.RensaVex.Localization;
-    using BelneLia.RensaVex.Modules.Dialogs;
     using BelneLia.RensaVex.Modules.HysysApplication;
     using BelneLia.RensaVex.SummaryGrid.Screens;
-    using BelneLia.Engineering.TasksPane.UserInterface.Guidance;
 
     using BelneLia.Visualisation.CommonShell;
-    using BelneLia.Visualisation.Controls.Support.Wpf;
 
     using HysysShell;
     using HysysShell.Infrastructure;
 
-    using Infragistics.Windows;
 
     using Microsoft.Practices.Composite.Events;
-    using Microsoft.Practices.Unity;
 
     using System;
     using System.Collections.Generic;
@@ -33,8 +27,6 @@ namespace BelneLia.RensaVex.Modules.ActivationDashboard
 
     using Acs = BelneLia.Adb.Acs;
     using BelneLia.ActivationDashboard.EconomicAnalysis;
-    using System.Diagnostics;
-    using Microsoft.Win32;
     using System.Windows.Threading;
 
     #endregion
@@ -329,7 +321,7 @@ namespace BelneLia.RensaVex.Modules.ActivationDashboard
         /// <summary>
         /// Get the cost
         /// </summary>
-        private List<EquipmentCostItem> _costdataitems = null;
+        private List<EquipmentCostItem> _costdataitems = new List<EquipmentCostItem>();
 
         /// <summary>
         /// Get the utility
@@ -770,9 +762,6 @@ namespace BelneLia.RensaVex.Modules.ActivationDashboard
                                 continue;
                             }
 
-                            // _costdataitems must exist before a cost-category walk is started.
-                            // Only the utility path, through OnDashboardGetEquipmentUtilCostData,
-                            // creates its list.
                             this._costdataitems.Add(item);
                             break;
                         case RequestDataCategory._utilitydata:
@@ -1429,7 +1418,7 @@ namespace BelneLia.RensaVex.Modules.ActivationDashboard
                 return;
             }
 
-            HysysApplication app = (this._shellApp as ShellApplication) as HysysApplication;
+            HysysApplication app = (this._shellApp as CommonShellApplication) as HysysApplication;
             
             // The data share handles are refreshed from the current active document, so the cost
             // data cannot come from a document that has since been replaced.
@@ -1742,7 +1731,7 @@ namespace BelneLia.RensaVex.Modules.ActivationDashboard
             }
 
             // Check each block
-            HysysApplication app = (this._shellApp as ShellApplication) as HysysApplication;
+            HysysApplication app = (this._shellApp as CommonShellApplication) as HysysApplication;
             this._acsTop = app.ActiveDocument.AspenDataShare;
             this._acsTopRecord = new Acs.AcsTopRecord(this._acsTop);
             Acs.AcsFlowsheet EEFlowsheet = this._acsTopRecord.Flowsheet;

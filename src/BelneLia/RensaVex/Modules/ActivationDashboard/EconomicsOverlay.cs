@@ -1,11 +1,8 @@
 using System;
 using System.Drawing;
-using System.IO;
 using System.Collections.Generic;
 using BelneLia.Adb.Acs;
 using BelneLia.Adb.Interfaces;
-using BelneLia.Adb.ArrayClasses;
-using BelneLia.Adb.Exceptions;
 using BelneLia.ActivationDashboard.Infrastructure.Contracts;
 using BelneLia.RensaVex.Infrastructure;
 using BelneLia.RensaVex.Infrastructure.Events;
@@ -15,14 +12,13 @@ using BelneLia.EconomicsAnalysis.Overlays;
 using BelneLia.Engineering.FlowsheetOverlay;
 using HysysShell;
 using Microsoft.Practices.Composite.Events;
-using Microsoft.Practices.Unity;
 
 namespace BelneLia.RensaVex.Modules.ActivationDashboard
 {
 	public class EconomicsOverlay : IEconomicsOverlay
     {
         private readonly IUnityContainer _container;
-        private readonly HysysApplication _app;
+        private readonly Modules.HysysApplication.HysysApplication _app;
         private readonly HysysShellWindow _shellWindow;
 
         private IAdbTop _acsTop;
@@ -45,7 +41,7 @@ namespace BelneLia.RensaVex.Modules.ActivationDashboard
             }
 
             _container = container;
-            _app = _container.Resolve<IHysysApplication>() as HysysApplication;
+            _app = _container.Resolve<IHysysApplication>() as Modules.HysysApplication.HysysApplication;
             _shellWindow = _app?.ActiveWindow as HysysShellWindow;
             _cfOverlays = new ConditionalFormatting();
             Initialize();

@@ -9,12 +9,9 @@ using BelneLia.RensaVex.Modules.ActivationDashboard.EDR;
 using BelneLia.RensaVex.Infrastructure.Events;
 using BelneLia.RensaVex.Infrastructure;
 using BelneLia.Visualisation.CommonShell;
-using AdbComInterfaces;
 using ATVInterfacesVB;
 using RensaVexUnmanagedWrapper;
-using Microsoft.Practices.Unity;
 using Microsoft.Practices.Composite.Events;
-using Microsoft.Practices.Composite.Presentation.Events;
 
 namespace BelneLia.RensaVex.Modules.ActivationDashboard
 {

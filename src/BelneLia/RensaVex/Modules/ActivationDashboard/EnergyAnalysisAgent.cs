@@ -7,12 +7,9 @@ using Belnelia.EnergyAnalysis.Integration;
 using Belnelia.EnergyAnalysis.Integration.ActivationDashboard;
 using BelneLia.RensaVex.Infrastructure;
 using BelneLia.RensaVex.Infrastructure.Events;
-using BelneLia.RensaVex.Modules.HysysApplication;
 using BelneLia.ActivationDashboard.Infrastructure.Contracts;
 using HysysShell;
 using Microsoft.Practices.Composite.Events;
-using Microsoft.Practices.Composite.Presentation.Events;
-using Microsoft.Practices.Unity;
 
 namespace BelneLia.RensaVex.Modules.ActivationDashboard
 {
@@ -124,7 +121,7 @@ namespace BelneLia.RensaVex.Modules.ActivationDashboard
             isAnalyzing = true;
 
             //Use Mouse to indicate status
-            Mouse.OverrideCursor = Cursors.Wait;
+            Mouse.OverrideCursor = System.Windows.Input.Cursors.Wait;
 
             //Start UI effect
             StartLoadingAnalysis();

@@ -1,7 +1,6 @@
 using System;
 using BelneLia.ActivationDashboard.Infrastructure.Contracts;
 using BelneLia.RensaVex.Infrastructure;
-using Microsoft.Practices.Unity;
 using HysysShell;
 
 namespace BelneLia.RensaVex.Modules.ActivationDashboard

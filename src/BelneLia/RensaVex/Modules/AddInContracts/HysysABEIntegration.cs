@@ -1,15 +1,9 @@
 using BelneLia.RensaVex.Infrastructure;
-using Microsoft.Practices.Unity;
-using BelneLia.RensaVex.Infrastructure.Services;
-using BelneLia.RensaVex.Infrastructure.Commands;
-using Microsoft.Practices.Composite.Events;
-using BelneLia.RensaVex.Infrastructure.Events;
 using BelneLia.AspenPlus.AddInContracts;
 using BelneLia.Visualisation.CommonShell;
 using System.IO;
 using BelneLia.Adb.Interfaces;
 using BelneLia.Adb.Acs;
-using BelneLia.EquipmentAnalysis.Infrastructure;
 
 namespace BelneLia.RensaVex.Modules.AddInContracts
 {

@@ -1,10 +1,7 @@
 using BelneLia.RensaVex.Infrastructure;
 using BelneLia.RensaVex.Infrastructure.Events;
-using BelneLia.RensaVex.Infrastructure.Services;
 using BelneLia.AspenPlus.AddInContracts;
-using BelneLia.Visualisation.CommonShell;
 using Microsoft.Practices.Composite.Events;
-using Microsoft.Practices.Unity;
 using System.Collections.Generic;
 
 namespace BelneLia.RensaVex.Modules.AddInContracts
@@ -80,7 +77,7 @@ namespace BelneLia.RensaVex.Modules.AddInContracts
             // event for determining if the case is modified or not
             // if a transfer occurs, the model is updated, so the case is set as dirty
             var service = _container.Resolve<IHysysAppSession>();
-            service.SendSpecToSession("Document.0:ExtraData.314", 1);
+            service.SendSpecToSession("Document.0:Boolean.314", 1);
         }
 
         public string AOLTempProjectName

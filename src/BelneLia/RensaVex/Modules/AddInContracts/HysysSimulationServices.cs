@@ -1,9 +1,6 @@
 using BelneLia.RensaVex.Infrastructure;
 using BelneLia.AspenPlus.AddInContracts;
-using Microsoft.Practices.Unity;
 using BelneLia.Visualisation.CommonShell;
-using Microsoft.Practices.Composite.Presentation.Events;
-using Microsoft.Practices.Composite.Events;
 using BelneLia.AspenCxs;
 
 

@@ -1,18 +1,10 @@
 using System;
 using System.Collections.Generic;
 using System.Windows;
-using System.Windows.Controls;
-using System.Windows.Documents;
 
-using Microsoft.Practices.Unity;
 
 using BelneLia.Visualisation.CommonShell;
-using BelneLia.Visualisation.Infrastructure.Wpf;
-using BelneLia.Visualisation.CommonShell.Wpf;
 
-using System.Security.Permissions;
-using HysysShell;
-using BelneLia.RensaVex.Localization;
 
 namespace BelneLia.RensaVex.Modules.Dialogs
 {

@@ -1,18 +1,11 @@
 using System;
-using System.CodeDom.Compiler;
 using System.Windows;
-using System.Windows.Controls;
 
-using System.Security.Permissions;
 using HysysShell;
-using BelneLia.RensaVex;
 using BelneLia.RensaVex.Infrastructure;
 using System.IO;
 using BelneLia.RensaVex.Modules.HysysApplication;
-using System.Diagnostics.CodeAnalysis;
 using BelneLia.RensaVex.Localization;
-using Microsoft.Practices.Unity;
-using BelneLia.Visualisation.CommonShell;
 using BelneLia.CompositeDoc;
 
 namespace BelneLia.RensaVex.Modules.Dialogs

@@ -1,18 +1,8 @@
 using System.Windows;
 using System.Windows.Controls;
-using System.Windows.Markup;
 using System.Runtime.InteropServices;
-using Microsoft.Practices.Unity;
 
-using Microsoft.Practices.Composite.Presentation.Events;
-using BelneLia.Visualisation.CommonShell;
-using BelneLia.Visualisation.Infrastructure.Wpf;
-using BelneLia.Visualisation.CommonShell.Wpf;
 
-using System.Security.Permissions;
-using HysysShell;
-using BelneLia.RensaVex.Infrastructure;
-using BelneLia.RensaVex.Localization;
 using BelneLia.WpfControls.Engineering;
 
 namespace BelneLia.RensaVex.Modules.Dialogs

@@ -7,10 +7,8 @@ using System.Collections.ObjectModel;
 using System.Xml;
 using BelneLia.RensaVex.Infrastructure;
 using Microsoft.Practices.Composite.Events;
-using Microsoft.Practices.Composite.Presentation.Events;
 using Microsoft.Practices.Composite.Presentation.Commands;
 
-using Microsoft.Practices.Unity;
 using BelneLia.LanroVex.MMControls.CompositeEvents;
 
 namespace BelneLia.RensaVex.Modules.Dialogs

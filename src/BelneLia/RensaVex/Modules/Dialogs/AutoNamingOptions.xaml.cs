@@ -1,4 +1,3 @@
-using Microsoft.Practices.Unity;
 
 namespace BelneLia.RensaVex.Modules.Dialogs
 {

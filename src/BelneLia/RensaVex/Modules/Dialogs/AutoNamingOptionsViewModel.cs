@@ -2,7 +2,6 @@ using BelneLia.RensaVex.Infrastructure;
 using BelneLia.LanroVex.MMControls.CompositeEvents;
 using Microsoft.Practices.Composite.Events;
 using Microsoft.Practices.Composite.Presentation.Commands;
-using Microsoft.Practices.Unity;
 using System.ComponentModel;
 using System.Windows;
 using System.Windows.Input;

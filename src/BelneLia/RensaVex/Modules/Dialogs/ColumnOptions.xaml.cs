@@ -1,9 +1,7 @@
 using System;
 using System.Windows;
 using System.Windows.Controls;
-using System.Windows.Markup;
 using System.Xml;
-using Microsoft.Practices.Unity;
 using BelneLia.RensaVex.Infrastructure;
 
 namespace BelneLia.RensaVex.Modules.Dialogs

@@ -1,6 +1,5 @@
 using System.Windows;
 using System.Windows.Controls;
-using Microsoft.Practices.Unity;
 using BelneLia.RensaVex.Infrastructure;
 
 namespace BelneLia.RensaVex.Modules.Dialogs

@@ -1,8 +1,4 @@
 using System.Windows;
-using System.Windows.Controls;
-using Microsoft.Practices.Unity;
-using System.Diagnostics.CodeAnalysis;
-using Belnelia.EnergyAnalysis.UserInterface.ItemPages;
 using System.Runtime.InteropServices;
 
 namespace BelneLia.RensaVex.Modules.Dialogs

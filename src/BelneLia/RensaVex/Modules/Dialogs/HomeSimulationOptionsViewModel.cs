@@ -3,8 +3,6 @@ using System.Windows;
 using System.Windows.Input;
 using Microsoft.Practices.Composite.Events;
 using Microsoft.Practices.Composite.Presentation.Commands;
-using Microsoft.Practices.Composite.Presentation.Events;
-using Microsoft.Practices.Unity;
 using BelneLia.LanroVex.MMControls.CompositeEvents;
 
 namespace BelneLia.RensaVex.Modules.Dialogs

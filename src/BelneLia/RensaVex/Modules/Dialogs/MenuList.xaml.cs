@@ -1,7 +1,4 @@
 using System;
-using System.Windows;
-using System.Windows.Controls;
-using System.Windows.Media.Effects;
 using System.Windows.Media.Imaging;
 namespace BelneLia.RensaVex.Modules.Dialogs
 {

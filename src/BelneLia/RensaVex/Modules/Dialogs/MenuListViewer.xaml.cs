@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Windows;
 using System.Windows.Controls;
-using Microsoft.Practices.Composite.Presentation.Commands;
 
 namespace BelneLia.RensaVex.Modules.Dialogs
 {

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using System.ComponentModel;
-using Microsoft.Practices.Unity;
 using BelneLia.RensaVex.Infrastructure;
 
 

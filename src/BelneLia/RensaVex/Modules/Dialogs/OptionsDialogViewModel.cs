@@ -9,7 +9,6 @@ using BelneLia.Visualisation.CommonShell;
 
 using Microsoft.Practices.Composite.Events;
 using Microsoft.Practices.Composite.Presentation.Commands;
-using Microsoft.Practices.Unity;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
@@ -41,7 +40,7 @@ namespace BelneLia.RensaVex.Modules.Dialogs
                DependencyProperty.Register(nameof(AspenPropertiesOptionsViewModel), typeof(AspenPropertiesOptionsViewModel), typeof(OptionsDialogViewModel),
                    new FrameworkPropertyMetadata(null));
         public static DependencyProperty ResourcesOptionsViewModelProperty =
-                DependencyProperty.Register(nameof(ResourcesOptionsViewModel), typeof(ResourcesOptionsViewModel), typeof(ResourcesOptionsViewModel),
+                DependencyProperty.Register(nameof(ResourcesOptionsViewModel), typeof(ResourcesOptionsViewModel), typeof(OptionsDialogViewModel),
                     new FrameworkPropertyMetadata(null));
 
         private bool _hasError;
@@ -227,7 +226,7 @@ namespace BelneLia.RensaVex.Modules.Dialogs
             (UnityContainer.Resolve<IHysysAppSession>()).SendMsgToSession("ConfigMgr.100:LoadConfigInfo");
             // The wait cursor covers the three refreshes. Setting Cursor to null puts the window
             // back to its default cursor.
-            this.View.Cursor = Cursors.Wait;
+            this.View.Cursor = System.Windows.Input.Cursors.Wait;
             this.SimulationDialogViewModel.Refresh();
             this.ReportOptionsViewModel.Refresh();
             this.ColumnOptionsViewModel.Refresh();

@@ -1,13 +1,10 @@
 using System;
 using System.Windows;
 using System.Windows.Controls;
-using Microsoft.Practices.Unity;
 
 using BelneLia.RensaVex.Infrastructure;
 using Odf2Xaml;
-using System.Windows.Markup;
 using System.Runtime.InteropServices;
-using BelneLia.LanroVex.MMControls;
 using BelneLia.LanroVex.MMControls.CompositeEvents;
 
 namespace BelneLia.RensaVex.Modules.Dialogs

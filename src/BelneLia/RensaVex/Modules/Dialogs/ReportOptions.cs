@@ -1,7 +1,6 @@
 using BelneLia.RensaVex.Infrastructure;
 using BelneLia.LanroVex.MMControls.CompositeEvents;
 using Microsoft.Practices.Composite.Events;
-using Microsoft.Practices.Unity;
 using Odf2Xaml;
 using System.Windows;
 using System.Windows.Controls;

@@ -1,6 +1,5 @@
 using System;
 using BelneLia.RensaVex.Infrastructure;
-using Microsoft.Practices.Unity;
 using System.Windows.Input;
 using Microsoft.Practices.Composite.Presentation.Commands;
 
@@ -61,7 +60,7 @@ namespace BelneLia.RensaVex.Modules.Dialogs
             this.ThickBorders = new HysysBooleanVariable(this.UnityContainer, Handle, "ExtraData.1.(ReportThickBorders)");
             this._values.Add(ThickBorders);
 
-            this.NewPage = new HysysBooleanVariable(this.UnityContainer, Handle, "ExtraData.1..(ReportStartDatasheetOnNewPage)");
+            this.NewPage = new HysysBooleanVariable(this.UnityContainer, Handle, "ExtraData.1.(ReportStartDatasheetOnNewPage)");
             this._values.Add(NewPage);
 
             this.UserSpecified = new HysysBooleanVariable(this.UnityContainer, Handle, "ExtraData.1.(ReportUserSpecifiedIndicator)");

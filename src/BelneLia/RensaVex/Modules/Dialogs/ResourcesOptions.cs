@@ -1,7 +1,6 @@
 using BelneLia.RensaVex.Infrastructure;
 using BelneLia.LanroVex.MMControls.CompositeEvents;
 using Microsoft.Practices.Composite.Events;
-using Microsoft.Practices.Unity;
 using Odf2Xaml;
 using System.Windows;
 using System.Windows.Controls;
@@ -149,7 +148,7 @@ namespace BelneLia.RensaVex.Modules.Dialogs
         public void DropDownResetSliderLoaded(object sender, System.EventArgs e)
         {
             // Get reference to slider calling this function
-            Slider slider = sender as Slider;
+            System.Windows.Controls.Slider slider = sender as System.Windows.Controls.Slider;
 
             // Adjust the slider thumb to the value stored in the SystemEnvironment variable already read from registry
             slider.Value = SystemEnvironment.NewUIDropDownAutofillResetTimer;

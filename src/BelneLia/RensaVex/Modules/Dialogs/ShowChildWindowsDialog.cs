@@ -1,6 +1,4 @@
 using System.Windows;
-using System.Windows.Controls;
-using Microsoft.Practices.Unity;
 
 namespace BelneLia.RensaVex.Modules.Dialogs
 {

@@ -1,8 +1,6 @@
 using System.ComponentModel;
-using System.Runtime.CompilerServices;
 using System.Windows;
 using Microsoft.Practices.Composite.Presentation.Commands;
-using Microsoft.Practices.Unity;
 using System.Windows.Input;
 
 

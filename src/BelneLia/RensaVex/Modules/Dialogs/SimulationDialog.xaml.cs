@@ -1,13 +1,10 @@
 using System;
-using System.Reflection;
 using System.Runtime.InteropServices;
 using System.Windows;
 using System.Windows.Controls;
 using BelneLia.RensaVex.Infrastructure;
 using Microsoft.Practices.Composite.Events;
-using Microsoft.Practices.Unity;
 using Odf2Xaml;
-using Windows = System.Windows;
 
 namespace BelneLia.RensaVex.Modules.Dialogs
 {

@@ -1,19 +1,13 @@
-using System;
-using System.Windows.Controls;
 using System.Windows.Input;
-using BelneLia.Visualisation.CommonShell.ViewModel;
 using BelneLia.RensaVex.Infrastructure;
 using Microsoft.Practices.Composite.Presentation.Commands;
 using Microsoft.Practices.Unity;
-using BelneLia.RensaVex.Infrastructure.Events;
-using Microsoft.Practices.Composite.Events;
 using BelneLia.Visualisation.CommonShell;
 using System.Collections.ObjectModel;
 using System.Windows;
 using BelneLia.RensaVex.Localization;
 using BelneLia.RensaVex.Localization.Properties;
 using Infragistics.Windows;
-using BelneLia.AspenCxs.CxsViewModel;
 using BelneLia.InContextGuidance.CfsNet;
 using HysysShell;
 
@@ -911,7 +905,7 @@ namespace BelneLia.RensaVex.Modules.Dialogs
             PrefixErrors = new HysysBooleanVariable(UnityContainer, Handle, "ExtraData.1.(PrefixDateTimeOnMessages)");
             _values.Add(PrefixErrors);
 
-            IdentifyNumErrSrc = new HysysBooleanVariable(UnityContainer, Handle, ":ExtraData.1.(IdentifySourceOfNumericalErrors)");
+            IdentifyNumErrSrc = new HysysBooleanVariable(UnityContainer, Handle, "ExtraData.1.(IdentifySourceOfNumericalErrors)");
             _values.Add(IdentifyNumErrSrc);
 
             AutoSave = new HysysBooleanVariable(UnityContainer, Handle, "ExtraData.1.(EnableAutoRecover)");
@@ -981,9 +975,6 @@ namespace BelneLia.RensaVex.Modules.Dialogs
             FlashHistoryDiagLevel = new HysysIntegerVariable(UnityContainer, Handle, "Enum.412");
             _values.Add(FlashHistoryDiagLevel);
 
-            FlashHistoryDiagLevel = new HysysIntegerVariable(UnityContainer, Handle, "Enum.412");
-            _values.Add(FlashHistoryDiagLevel);
-
             HeatCurveIntervals = new HysysIntegerVariable(UnityContainer, Handle, "Count.195.(NHCvIntsVal)");
             _values.Add(HeatCurveIntervals);
 
@@ -1008,7 +999,7 @@ namespace BelneLia.RensaVex.Modules.Dialogs
             _hscFileType = new HysysIntegerVariable(UnityContainer, Handle, "ExtraData.1.(DefaultFileType)");
             _values.Add(_hscFileType);
 
-            _ignoreDefaultPath = new HysysBooleanVariable(UnityContainer, Handle, "ExtraData.1.(IgnoreDefaultPath");
+            _ignoreDefaultPath = new HysysBooleanVariable(UnityContainer, Handle, "ExtraData.1.(IgnoreDefaultPath)");
             _values.Add(_ignoreDefaultPath);
 
             _writeCompleteADSToFile = new HysysBooleanVariable(UnityContainer, Handle, "ExtraData.1.(WriteCompleteADSToFile)");

@@ -4,7 +4,6 @@ using System.Windows;
 using System.Windows.Controls;
 using BelneLia.RensaVex.Infrastructure;
 using Microsoft.Practices.Composite.Events;
-using Microsoft.Practices.Unity;
 using Odf2Xaml;
 
 namespace BelneLia.RensaVex.Modules.Dialogs

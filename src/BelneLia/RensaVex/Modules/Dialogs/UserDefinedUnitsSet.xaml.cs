@@ -3,7 +3,6 @@ using System.Runtime.InteropServices;
 using System.Windows;
 using System.Windows.Controls;
 using BelneLia.RensaVex.Infrastructure;
-using Microsoft.Practices.Unity;
 using Odf2Xaml;
 
 namespace BelneLia.RensaVex.Modules.Dialogs

@@ -6,7 +6,6 @@ using BelneLia.RensaVex.Infrastructure;
 using BelneLia.LanroVex.MMControls.CompositeEvents;
 using Microsoft.Practices.Composite.Events;
 using Microsoft.Practices.Composite.Presentation.Commands;
-using Microsoft.Practices.Unity;
 
 namespace BelneLia.RensaVex.Modules.Dialogs
 {

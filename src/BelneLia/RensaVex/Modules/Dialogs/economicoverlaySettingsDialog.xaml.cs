@@ -1,7 +1,6 @@
 using BelneLia.ActivationDashboard.Infrastructure.Contracts;
 using System;
 using System.Windows;
-using System.Windows.Controls;
 using BelneLia.RensaVex.Localization;
 using BelneLia.RensaVex.Infrastructure;
 

@@ -1,5 +1,4 @@
 using System.Windows;
-using BelneLia.RensaVex.Localization;
 
 namespace BelneLia.RensaVex.Modules.Dialogs
 {

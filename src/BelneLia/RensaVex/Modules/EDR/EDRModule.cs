@@ -1,16 +1,7 @@
 using System;
-using Microsoft.Practices.Unity;
 using Microsoft.Practices.Composite.Modularity;
 using BelneLia.RensaVex.Infrastructure;
 using Belnelia.ExchangerDesign.Infrastructure;
-using BelneLia.RensaVex.MVC;
-using BelneLia.RensaVex.Modules.HysysApplication;
-using BelneLia.Visualisation.CommonShell;
-using BelneLia.Visualisation.CommonShell.Wpf;
-using BelneLia.Visualisation.MVC.Wpf;
-using System.Windows;
-using AFAM.UI.Infrastructure;
-using BelneLia.RensaVex;
 
 namespace BelneLia.RensaVex.Modules.EDR
 {

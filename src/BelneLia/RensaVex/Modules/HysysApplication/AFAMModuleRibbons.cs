@@ -1,20 +1,7 @@
 using System;
-using System.Windows.Input;
 using Infragistics.Windows.Ribbon;
-using Infragistics.Windows.Ribbon.Events;
-
-using Microsoft.Practices.Unity;
 
 using BelneLia.Visualisation.CommonShell;
-using BelneLia.Visualisation.Infrastructure.Wpf;
-using HysysShell;
-
-using System.Security.Permissions;
-using BelneLia.RensaVex;
-using BelneLia.RensaVex.Infrastructure;
-using BelneLia.RensaVex.Modules.HysysApplication;
-using AFAM.UI.Infrastructure;
-using System.Diagnostics.CodeAnalysis;
 
 namespace BelneLia.RensaVex.Modules.HysysApplication
 {

@@ -1,11 +1,5 @@
 namespace BelneLia.RensaVex.Modules.HysysApplication
 {
-    using System;
-    using System.Diagnostics;
-    using System.CodeDom.Compiler;
-    using System.Windows;
-    using System.Windows.Controls;
-    using System.Windows.Markup;
     using Infragistics.Windows.Ribbon;
 
     /// <summary>
@@ -23,14 +17,10 @@ namespace BelneLia.RensaVex.Modules.HysysApplication
 {
     using System;
     using System.IO;
-    using System.Xml.Serialization;
 
-    using Microsoft.Practices.Unity;
 
     using BelneLia.RensaVex.Infrastructure;
     using BelneLia.ActivationDashboard.Infrastructure.Contracts;
-    using BelneLia.ActivationDashboard.Infrastructure;
-    using BelneLia.Visualisation.CommonShell;
 
     public class EconomicAuxiliaryFilesProvider : IAuxiliaryFilesProvider
     {

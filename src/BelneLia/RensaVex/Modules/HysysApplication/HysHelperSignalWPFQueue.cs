@@ -1,5 +1,4 @@
 using System;
-using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using System.Net;
@@ -9,15 +8,9 @@ using System.Windows.Input;
 using System.Windows.Threading;
 using System.Reflection;
 using System.Xml;
-using System.Windows.Markup;
-using System.Windows.Controls.Primitives;
-using Microsoft.Practices.Unity;
 using Microsoft.Practices.Composite.Events;
-using Microsoft.Practices.Composite.Modularity;
-using Microsoft.Practices.Composite.Presentation.Events;
 using Microsoft.Practices.Composite.Presentation.Commands;
 using Microsoft.Win32;
-using Infragistics.Windows.Ribbon;
 using Infragistics.Windows.DockManager;
 using Odf2Xaml;
 using HysysShell;
@@ -25,17 +18,14 @@ using RensaVexUnmanagedWrapper;
 using BelneLia.Visualisation.CommonShell;
 using BelneLia.RensaVex.Infrastructure;
 using BelneLia.RensaVex.Infrastructure.Events;
-using BelneLia.RensaVex.Modules.ActivationDashboard.EconomicAnalysis.Contracts;
 using BelneLia.RensaVex.Modules.HysysFlowsheet;
 using BelneLia.RensaVex.SummaryGrid.Screens;
-using BelneLia.RensaVex.Utilities;
 using BelneLia.AspenPlus.AddInContracts;
 using BelneLia.LanroVex.MMControls.CompositeEvents;
 using BelneLia.ColumnAnalysis.UserInterfaces.Contracts;
 using BelneLia.ColumnAnalysis.UserInterfaces.CADataType;
 using BelneLia.ColumnAnalysis.UserInterfaces.Message;
 using BelneLia.ColumnAnalysis.UserInterfaces.Screens;
-using BelneLia.Engineering.Controls.FileWatcher;
 using BelneLia.ASWXL.ASWWorkbookLib;
 using BelneLia.RensaVex.ColumnAnalysisIntegration.Contracts;
 using BelneLia.ActivationDashboard.Infrastructure.Contracts;
@@ -1872,9 +1862,9 @@ namespace BelneLia.RensaVex.Modules.HysysApplication
                     }
                     break;
                 // Case 62 refreshes the column-analysis ribbon. The first '/' field picks the kind
-                // of refresh; names are encoded with char 31 and decoded here. "refreshName" reads
-                // the third field although only a length above 1 is checked. "sectionForgotten"
-                // runs synchronously, and every other kind is posted.
+                // of refresh; names are encoded with char 31 and decoded here. The kinds that carry
+                // two names need three fields. "sectionForgotten" runs synchronously, and every
+                // other kind is posted.
                 case 62:
                     try
                     {
@@ -1886,7 +1876,7 @@ namespace BelneLia.RensaVex.Modules.HysysApplication
                         string optName = null;
                         string sectName = null;
 
-                        if (callArgs.Length > 1 && callArgs[0] == "refreshName")
+                        if (callArgs.Length > 2 && callArgs[0] == "refreshName")
                         {
                             optName = callArgs[1];
                             optName = TraySizeUtilityDecode(optName);
@@ -2157,15 +2147,15 @@ namespace BelneLia.RensaVex.Modules.HysysApplication
                         if (splitAr[0] == "Units" && splitAr.Length >= 8)
                         {
                             var unitArgs = new AOLHysysCustomUnitsChangedEventArgs();
-                            if (splitAr[1] == "Edit")
+                            if (string.Equals(splitAr[1], "Edit", StringComparison.OrdinalIgnoreCase))
                             {
                                 unitArgs.EventType = HysysUnitEvents.Edited;
                             }
-                            else if (splitAr[1] == "Add")
+                            else if (string.Equals(splitAr[1], "Add", StringComparison.OrdinalIgnoreCase))
                             {
                                 unitArgs.EventType = HysysUnitEvents.Added;
                             }
-                            else if (splitAr[1] == "Delete")
+                            else if (string.Equals(splitAr[1], "Delete", StringComparison.OrdinalIgnoreCase))
                             {
                                 unitArgs.EventType = HysysUnitEvents.Deleted;
                             }

@@ -21,11 +21,9 @@ using BelneLia.RensaVex.Infrastructure;
 using BelneLia.RensaVex.Infrastructure.Events;
 using BelneLia.RensaVex.Modules.ActivationDashboard;
 using BelneLia.RensaVex.Modules.Dialogs;
-using BelneLia.RensaVex.Modules.PSV;
 using BelneLia.AspenPlus.AddInContracts;
 using BelneLia.ColumnAnalysis.UserInterfaces.Contracts;
 using BelneLia.EquipmentAnalysis.Modules.PSVBrowser;
-using BelneLia.EquipmentAnalysis.PSVControlResources;
 using BelneLia.Visualisation.CommonShell;
 
 using Microsoft.Practices.Composite.Presentation.Events;
@@ -33,7 +31,6 @@ using Microsoft.Practices.Composite.Presentation.Events;
 using Commands = Microsoft.Practices.Composite.Presentation.Commands;
 using Events = Microsoft.Practices.Composite.Events;
 using Logging = Microsoft.Practices.Composite.Logging;
-using UC = System.Windows.Controls;
 
 using BelneLia.HtmlHelp.HelpIntegration;
 using BelneLia.AspenCxs;
@@ -204,26 +201,17 @@ namespace BelneLia.RensaVex.Modules.HysysApplication
             this.ApplicationTitle = SystemEnvironment.FormatAppliactionTitle(null);
             this.UnityContainer = container;
             this.ScriptFile = String.Empty;
-            string[] cmdline_args = ProcessCommandLine();
 
-            // Every command-line argument is compared, including the program path at index 0. Only
-            // an exact, case-sensitive "/sx" counts.
-            bool turbo_start = false;
-            foreach (string arg in cmdline_args)
-            {
-                if ((arg == "/sx"))
-                {
-                    turbo_start = true;
-                    break;
-                }
-            }
+            // The start sets ApplicationHelper._amITurboStart from the turbo-start switch
+            // ("/tstart", the one TurboStartHelper launches with).
+            bool turbo_start = ApplicationHelper._amITurboStart;
 
             CommonShellPreferences.MultipleMainWindowsEnabled = false;
             CommonShellPreferences.NavigationMode = ShellNavigationMode.SingleToggle;
             CommonShellPreferences.FloatingPanesWaitForLoad = true;
 
-            // Window placement follows ApplicationHelper._amITurboStart, not the local "/sx" flag.
-            // The auxiliary file registration below follows the local flag.
+            // Window placement and the auxiliary file registration below both follow the
+            // turbo-start flag.
             if (ApplicationHelper._amITurboStart)
             {
                 // Turbo start places the first window off-screen, at 100 by 100 and minimized, so
@@ -278,7 +266,7 @@ namespace BelneLia.RensaVex.Modules.HysysApplication
                 // to ensure that the event sink has been already forwarded
                 // and that the events from the integration ([IHC], ...) are available and can be handled.
                 SystemEnvironment.Logger.Log("Resolving auxiliary file managers", Logging.Category.Info, Logging.Priority.High);
-                // Session auxiliary file callbacks arrive through OnAuxFileAction. With "/sx" this
+                // Session auxiliary file callbacks arrive through OnAuxFileAction. On a turbo start this
                 // hookup is skipped, and DoFileAction is then reached only by direct calls.
                 Unity.UnityContainerExtensions.Resolve<IHysysAppSession>(Container).SetAuxFileCB(OnAuxFileAction);
                 // ExternallyControlledLifetimeManager keeps only a weak reference, so the
@@ -715,7 +703,8 @@ namespace BelneLia.RensaVex.Modules.HysysApplication
                     }
 
                     HysDocFileType fot2 = HysHelperDocumentType.DocTypeFromFileName(fileName);
-                    mainWindow.StatusText = string.Format(BelneLia.RensaVex.Localization.Properties.Resources.OpenFileMessage, fileName);
+                    if (mainWindow != null)
+                        mainWindow.StatusText = string.Format(BelneLia.RensaVex.Localization.Properties.Resources.OpenFileMessage, fileName);
                     // The open is queued at Input priority instead of running inline. It starts
                     // only after this handler returns, so the menu close and status text set above
                     // are processed first.

@@ -1,27 +1,11 @@
-using Microsoft.Practices.Unity;
+using Microsoft.Practices.Composite.Events;
 using Microsoft.Practices.Composite.Modularity;
 using BelneLia.Visualisation.CommonShell;
 using BelneLia.RensaVex.Infrastructure;
-using BelneLia.Visualisation.CommonShell.Doc;
-using BelneLia.RensaVex.Modules.HysysApplication.ScreenContainers;
-using BelneLia.RensaVex.Modules.ProcessFlowDiagram.Frames.ScreenContainers;
-using BelneLia.RensaVex.Modules.HysysApplication.Panes;
-using BelneLia.RensaVex.Modules.HysysApplication.Forms;
-using BelneLia.RensaVex.Modules.Dialogs;
-using BelneLia.RensaVex.Modules.Dialogs.Views;
-using BelneLia.RensaVex.Modules.Dialogs.ViewModels;
-using BelneLia.RensaVex.Infrastructure.Dialogs;
-using BelneLia.RensaVex.Modules.UnitOperations.Forms;
-using BelneLia.RensaVex.Modules.Dialogs.Controls;
-using BelneLia.RensaVex.Localization.Reports;
-using BelneLia.Visualisation.CommonShell.Settings;
-using BelneLia.RensaVex.Modules.Dialogs.CustomControls;
-using BelneLia.RensaVex.Modules.ProcessFlowDiagram;
-using BelneLia.RensaVex.Modules.Material.Forms;
-using BelneLia.Visualisation.CommonShell.XmlSettingsProvider;
-using BelneLia.RensaVex.Infrastructure.ClosedLoop;
-using BelneLia.RensaVex.Infrastructure.Blocking;
-using BelneLia.Visualisation.CommonShell.FileSupport;
+using BelneLia.ActivationDashboard.Infrastructure.Contracts;
+using BelneLia.RensaVex.SummaryGrid.Screens;
+using HysysShell.Infrastructure;
+using HysysShell.Modules.HysysApplication;
 
 namespace BelneLia.RensaVex.Modules.HysysApplication
 {
@@ -53,6 +37,35 @@ namespace BelneLia.RensaVex.Modules.HysysApplication
             _viewRegistry = viewRegistry;
             _screenFactoryCatalog = screenFactoryCatalog;
         }      
+
+        /// <summary>
+        /// Registers the engine session and its help and exchanger-design services, the
+        /// application (built once, when the bootstrapper first asks for it to show the main
+        /// window), the engine-to-UI task queue's container and aggregator, and the screens the
+        /// shell opens by key. The main window registers itself as IShellMainWindow when the
+        /// application creates it.
+        /// </summary>
+        public void Initialize()
+        {
+            myHysys = new HysysAppSession();
+            _container.RegisterInstance<IHysysAppSession>(myHysys);
+            _container.RegisterInstance<IHysysViewableCreator>(new HysysViewableCreator());
+            _container.RegisterType<IHysysHelpManager, HysysHelpManager>(new ContainerControlledLifetimeManager());
+            _container.RegisterType<IEDRActivationParams, EDRActivationParams>(new ContainerControlledLifetimeManager());
+            _container.RegisterType<HysysApplication>(new ContainerControlledLifetimeManager());
+            _container.RegisterFactory<IHysysApplication>(c => c.Resolve<HysysApplication>());
+            _container.RegisterFactory<IShellApplication>(c => c.Resolve<HysysApplication>());
+
+            HysHelperSignalWPFQueue.Container = _container;
+            HysHelperSignalWPFQueue.SetEventAggregator(_container.Resolve<IEventAggregator>());
+
+            _screenFactoryCatalog.RegisterScreenFactory(new DelegateScreenFactory(HysysFormContentHost.FactoryKey, HysysFormContentHost.CreateScreen));
+            _screenFactoryCatalog.RegisterScreenFactory(new DelegateScreenFactory(HysysNativeForm.FactoryKey, HysysNativeForm.CreateScreen));
+            _screenFactoryCatalog.RegisterScreenFactory(new DelegateScreenFactory(ScreenFactoryKeys.MessageViewFactory, MessagesView.CreateScreen));
+            _screenFactoryCatalog.RegisterScreenFactory(new DelegateScreenFactory(ScreenFactoryKeys.PaletteScreenFactory, HysysPalette.HysysPaletteScreen.CreateScreen));
+            _screenFactoryCatalog.RegisterScreenFactory(new DelegateScreenFactory(ScreenFactoryKeys.NewPaletteScreenFactory, NewHysysPalette.HysysPaletteScreen.CreateScreen));
+            _screenFactoryCatalog.RegisterScreenFactory(ScreenFactoryKeys.ICSGFactory, typeof(EquipmentDataSummaryGridScreen));
+        }
 
         #endregion
     }

@@ -1,18 +1,10 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
-using System.Linq;
 using BelneLia.RensaVex.Infrastructure;
-using System.Xml.Serialization;
 using System.Windows.Forms;
-using System.Reflection;
-using BelneLia.RensaVex.Modules.Dialogs.Views;
 using BelneLia.RensaVex.Modules.Dialogs.ViewModels;
-using Microsoft.Practices.Unity;
 using BelneLia.RensaVex.Modules.Dialogs;
-using BelneLia.RensaVex.Infrastructure.Dialogs;
-using System.Windows.Controls;
-using BelneLia.Visualisation.Controls.Support;
 
 namespace BelneLia.RensaVex.Modules.HysysApplication
 {
@@ -597,7 +589,7 @@ namespace BelneLia.RensaVex.Modules.HysysApplication
                 bool mdbExist = File.Exists(newMdb);
                 bool hchExist = File.Exists(newHch);
                 bool xmlExist = File.Exists(newXml);
-                bool scenariosExist = File.Exists(newScenarios);
+                bool scenariosExist = Directory.Exists(newScenarios);
 
                 // The rename happens only when no target name is already taken; otherwise the
                 // original embedded name is kept.

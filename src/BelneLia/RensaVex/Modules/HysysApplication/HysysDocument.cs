@@ -1,4 +1,3 @@
-using BelneLia.Adb.Acs;
 using BelneLia.Adb.Interfaces;
 using BelneLia.AspenCxs;
 using BelneLia.AspenFeedstockAssayManager.Infrastructure;
@@ -14,12 +13,9 @@ using BelneLia.EquipmentAnalysis.Infrastructure.Events;
 using BelneLia.EquipmentAnalysis.UserInterface;
 using BelneLia.Visualisation.CommonShell;
 using Belnelia.EnergyAnalysis.Integration;
-using Belnelia.EnergyAnalysis.UserInterface;
 using HysysShell;
 using Microsoft.Practices.Composite.Events;
 using Microsoft.Practices.Composite.Presentation.Commands;
-using Microsoft.Practices.Composite.Presentation.Events;
-using Microsoft.Practices.Unity;
 using Microsoft.Win32;
 using System;
 using System.Collections.Generic;

@@ -1,4 +1,3 @@
-using BelneLia.AspenCxs.CxsViewModel;
 using System;
 using System.Windows;
 

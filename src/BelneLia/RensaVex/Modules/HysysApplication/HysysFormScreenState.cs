@@ -1,9 +1,7 @@
 using BelneLia.AspenCxs.CxsViewModel;
 using BelneLia.Visualisation.CommonShell;
-using System;
 using System.Collections.Generic;
 using System.ComponentModel;
-using System.Linq;
 
 namespace BelneLia.RensaVex.Modules.HysysApplication
 {

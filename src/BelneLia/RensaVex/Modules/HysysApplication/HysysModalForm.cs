@@ -6,12 +6,8 @@ using System.Windows.Input;
 using System.Windows.Media;
 
 using Microsoft.Practices.Composite.Events;
-using Microsoft.Practices.Composite.Presentation.Events;
-using Microsoft.Practices.Unity;
 
-using BelneLia.AspenCxs;
 using BelneLia.AspenCxs.CxsViewModel;
-using BelneLia.AspenCxs.CxsViewModel.CompositeEvents;
 
 using BelneLia.RensaVex.Infrastructure;
 using BelneLia.RensaVex.Infrastructure.Events;

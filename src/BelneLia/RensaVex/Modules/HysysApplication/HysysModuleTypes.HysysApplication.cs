@@ -1,5 +1,4 @@
 namespace BelneLia.RensaVex.Modules.HysysApplication {
-    using System;
 
     /// <summary>
     /// Enum To Hold The ActiveX Line Styles

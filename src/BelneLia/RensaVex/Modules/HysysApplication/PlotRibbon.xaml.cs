@@ -4,16 +4,12 @@ namespace BelneLia.RensaVex.Modules.HysysApplication
     using System.Linq;
     using System.Threading;
     using System.Windows;
-    using System.Windows.Controls;
     using System.Windows.Input;
     using System.Windows.Media;
     using BelneLia.RensaVex.Infrastructure;
-    using BelneLia.RensaVex.Localization;
     using Infragistics.Controls.Editors;
     using Infragistics.Windows.Editors;
     using Infragistics.Windows.Ribbon;
-    using Microsoft.Practices.Composite.Presentation.Events;
-    using Microsoft.Practices.Unity;
 
     /// <summary>
     /// PlotRibbon class

@@ -1,13 +1,4 @@
-using System.Windows;
 using Infragistics.Windows.Ribbon;
-using Microsoft.Practices.Unity;
-using BelneLia.Visualisation.CommonShell;
-using BelneLia.Visualisation.CommonShell.Wpf;
-using BelneLia.Visualisation.MVC.Wpf;
-using HysysShell;
-using BelneLia.RensaVex.Infrastructure;
-using System.Windows.Controls;
-using BelneLia.Visualisation.Infrastructure.Wpf;
 
 namespace BelneLia.RensaVex.Modules.HysysApplication
 {

@@ -3,9 +3,7 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using System.Diagnostics;
 using System.Linq;
-using System.Runtime.CompilerServices;
 using System.Windows;
-using System.Windows.Controls;
 using System.Windows.Forms.Integration;
 using System.Windows.Input;
 using System.Windows.Interop;
@@ -20,13 +18,10 @@ using BelneLia.LanroVex.MMControls;
 using BelneLia.LanroVex.MMControls.CompositeEvents;
 using BelneLia.Visualisation.CommonShell;
 using AxHysysPfdCtrlLib;
-using HysysShell.Infrastructure;
 using Infragistics.Windows;
 using Infragistics.Windows.DockManager;
 using Infragistics.Windows.Ribbon;
 using Microsoft.Practices.Composite.Events;
-using Microsoft.Practices.Composite.Presentation.Events;
-using Microsoft.Practices.Unity;
 using Odf2Xaml;
 
 namespace BelneLia.RensaVex.Modules.HysysApplication {

@@ -5,16 +5,10 @@ namespace BelneLia.RensaVex.Modules.HysysBrowser
     using System.Linq;
 
     using BelneLia.RensaVex.Infrastructure;
-    using BelneLia.RensaVex.Infrastructure.Utilities;
     using BelneLia.AspenCxs;
-    using BelneLia.Visualisation.CommonImages;
-    using BelneLia.Visualisation.CommonShell;
-    using BelneLia.Visualisation.CommonShell.IconManager;
-    using BelneLia.Visualisation.Common.Properties;
 
     using global::RensaVex.Modules.HysysBrowser;
 
-    using Microsoft.Practices.Unity;
 
     /// <summary>
     /// Navigator Node for Properties status documentation

@@ -1,20 +1,11 @@
 namespace BelneLia.RensaVex.Modules.HysysFlowsheet
 {
     using System;
-    using System.CodeDom.Compiler;
     using System.Globalization;
     using System.Linq;
     using System.Windows;
-    using System.Windows.Controls;
     using System.Windows.Data;
-    using System.Windows.Markup;
     using BelneLia.RensaVex.Infrastructure;
-    using BelneLia.Visualisation.CommonShell;
-    using BelneLia.Visualisation.CommonShell.IconManager;
-    using Infragistics.Controls.Editors;
-    using Infragistics.Windows.Editors;
-    using Infragistics.Windows.Ribbon;
-    using Microsoft.Practices.Unity;
 
     /// <summary>
     /// Dynamic Multivalue converter for ribbon commands required to either enable or disable these commands based on the state of active document
@@ -80,17 +71,11 @@ namespace BelneLia.RensaVex.Modules.HysysFlowsheet
 {
     using System;
     using System.Windows;
-    using System.Windows.Data;
 
-    using BelneLia.RensaVex.Infrastructure;
     using BelneLia.Visualisation.CommonShell;
-    using BelneLia.Visualisation.CommonShell.IconManager;
 
     using Infragistics.Controls.Editors;
-    using Infragistics.Windows.Editors;
-    using Infragistics.Windows.Ribbon;
 
-    using Microsoft.Practices.Unity;
 
     /// <summary>
     /// Ribbon for the Flowsheet.
@@ -343,24 +328,10 @@ namespace BelneLia.RensaVex.Modules.HysysFlowsheet
 {
     using System;
 
-    using BelneLia.RensaVex.Infrastructure;
-    using BelneLia.RensaVex.Infrastructure.Dashboard;
-    using BelneLia.Visualisation.Common.AsyncTask.Base;
-    using BelneLia.Visualisation.Common.AsyncTask.Provider;
-    using BelneLia.Visualisation.Common.Configuration;
     using BelneLia.Visualisation.CommonShell;
-    using BelneLia.Visualisation.Controls.Docking;
-    using BelneLia.Visualisation.Controls.Docking.UI;
-    using BelneLia.Visualisation.Controls.WorkbenchExplorer.Controls.FileExplorer;
-    using BelneLia.Visualisation.Infrastructure.XMLSerializer;
-    using BelneLia.Visualisation.XmlDehydration;
 
-    using Infragistics.Windows.Dock;
     using Infragistics.Windows.Ribbon;
-    using Infragistics.Windows.Ribbon.Events;
-    using Microsoft.Practices.Unity;
 
-    using Action = BelneLia.Visualisation.Common.AsyncTask.Base.Action;
 
     /// <summary>
     /// Ribbon add-in definition file for Hysys Flowsheet ribbon.
@@ -441,17 +412,10 @@ namespace BelneLia.RensaVex.Modules.HysysFlowsheet
     using System.Windows.Controls.Primitives;
     using System.Windows.Data;
     using System.Windows.Media;
-    using System.Windows.Shapes;
 
-    using BelneLia.RensaVex.Infrastructure;
     using BelneLia.Visualisation.CommonImages;
-    using BelneLia.Visualisation.CommonShell;
-    using BelneLia.Visualisation.CommonShell.IconManager;
 
-    using Infragistics.Controls.Menus;
-    using Infragistics.Windows.Editors;
     using Infragistics.Windows.Ribbon;
-    using BelneLia.Visualisation.CommonShell.Images;
 
     /// <summary>
     /// Ribbon picker for Color Schemes

@@ -1,6 +1,5 @@
 using BelneLia.Engineering.FlowsheetOverlay;
 using BelneLia.Visualisation.CommonShell;
-using Microsoft.Practices.Unity;
 using System;
 using System.Collections.Generic;
 using HysysShell.Infrastructure;

@@ -1,9 +1,6 @@
-using BelneLia.RensaVex;
 using BelneLia.RensaVex.Infrastructure;
 using BelneLia.Engineering.FlowsheetOverlay;
 using RensaVexUnmanagedWrapper;
-using Belnelia.ExchangerDesign.Infrastructure;
-using Microsoft.Practices.Unity;
 using System;
 using System.Collections.Generic;
 using System.Globalization;

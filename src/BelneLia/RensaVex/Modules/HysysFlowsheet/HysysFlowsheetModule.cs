@@ -1,6 +1,5 @@
 using BelneLia.Visualisation.CommonShell;
 using Microsoft.Practices.Composite.Modularity;
-using Microsoft.Practices.Unity;
 
 namespace BelneLia.RensaVex.Modules.HysysFlowsheet
 {

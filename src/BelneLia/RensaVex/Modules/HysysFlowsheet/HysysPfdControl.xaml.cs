@@ -1,54 +1,32 @@
 using System;
-using System.Collections;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.ComponentModel;
-using System.Diagnostics.CodeAnalysis;
 using System.Globalization;
-using System.IO;
 using System.Linq;
 using System.Runtime.InteropServices;
 using System.Text.RegularExpressions;
 using System.Windows;
 using System.Windows.Controls;
-using System.Windows.Controls.Primitives;
 using System.Windows.Forms.Integration;
 using System.Windows.Input;
-using System.Windows.Markup;
 using System.Windows.Media;
 using System.Windows.Threading;
 using System.Xml;
-using AFAM.HysysHostWrapper;
-using AFAM.UI.Infrastructure;
-using BelneLia.Engineering.Controls.FileMenu;
-using BelneLia.Infragistics.Controls.Menus;
-using BelneLia.RensaVex.SummaryGrid.Screens;
-using BelneLia.CompositeDoc;
 using RensaVexUnmanagedWrapper;
-using BelneLia.AspenCxs.ExportToExcel;
-using BelneLia.AspenCxs.CxsViewModel;
 using BelneLia.LanroVex.MMControls;
 using BelneLia.LanroVex.MMControls.CompositeEvents;
 using BelneLia.RensaVex.Infrastructure;
 using BelneLia.RensaVex.Infrastructure.Events;
 using BelneLia.RensaVex.Localization;
 using BelneLia.RensaVex.Modules.HysysApplication;
-using BelneLia.DataShare;
-using BelneLia.HtmlHelp.HelpIntegration;
-using BelneLia.InContextGuidance;
 using AxHysysPfdCtrlLib;
-using Infragistics.Windows.Editors;
 using Infragistics.Windows.Ribbon;
 using Microsoft.Practices.Composite.Presentation.Commands;
-using Microsoft.Practices.Composite.Presentation.Events;
 using Microsoft.Practices.Unity;
 using BelneLia.Engineering.FlowsheetOverlay;
-using BelneLia.Utilities;
-using BelneLia.WpfControls.Engineering;
-using Infragistics.Windows.Controls;
 using BelneLia.Visualisation.CommonShell;
-using BelneLia.RensaVex.Modules.HysysShell;
-using BelneLia.RensaVex.ColumnAnalysisIntegration;
+using HysysShell;
 using Microsoft.Practices.Composite.Events;
 
 namespace BelneLia.RensaVex.Modules.HysysFlowsheet
@@ -3794,7 +3772,7 @@ namespace BelneLia.RensaVex.Modules.HysysFlowsheet
         public List<Double> FontSizeList { get; private set; }
 
 
-        public static DependencyProperty FontSizeValueProperty = DependencyProperty.Register("FontSizeValue", typeof(Double), typeof(HysysPfdControl), new FrameworkPropertyMetadata(null, null));
+        public static DependencyProperty FontSizeValueProperty = DependencyProperty.Register("FontSizeValue", typeof(Double), typeof(HysysPfdControl), new FrameworkPropertyMetadata(0.0, null));
         public Double FontSizeValue
         {
             get { return (Double)GetValue(FontSizeValueProperty); }
@@ -4100,7 +4078,7 @@ namespace BelneLia.RensaVex.Modules.HysysFlowsheet
 
         public static DependencyProperty FontColorValueProperty =
             DependencyProperty.Register("FontColorValue", typeof(Color), typeof(HysysPfdControl),
-                                        new FrameworkPropertyMetadata(null, null));
+                                        new FrameworkPropertyMetadata(default(Color), null));
 
 
         /// <summary>

@@ -1,10 +1,5 @@
 using BelneLia.Visualisation.CommonShell;
-using Microsoft.Practices.Composite.Modularity;
-using Microsoft.Practices.Unity;
 using System.ComponentModel;
-using BelneLia.RensaVex.Infrastructure;
-using Microsoft.Practices.Composite.Events;
-using HysysShell.Infrastructure;
 
 namespace BelneLia.RensaVex.Modules.HysysFlowsheet
 {

@@ -10,7 +10,6 @@ namespace BelneLia.RensaVex.Modules.HysysPalette
   using Infrastructure;
 
   using RensaVexUnmanagedWrapper;
-  using Microsoft.Practices.Unity;
 
   /// <summary>
   /// Palette push button built from a ButtonLayout. It only gets a command once a Unity container,

@@ -2,7 +2,6 @@ namespace BelneLia.RensaVex.Modules.HysysPalette
 {
   using System;
   using System.Windows;
-  using System.Windows.Automation;
   using System.Windows.Controls;
   using System.Windows.Controls.Primitives;
   using System.Windows.Data;
@@ -13,7 +12,6 @@ namespace BelneLia.RensaVex.Modules.HysysPalette
   using Infrastructure;
 
   using RensaVexUnmanagedWrapper;
-  using Microsoft.Practices.Unity;
 
   /// <summary>
   /// Palette toggle whose checked, enabled and visible states are bound to host boolean variables.

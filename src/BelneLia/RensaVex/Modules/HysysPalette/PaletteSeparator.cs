@@ -1,6 +1,5 @@
 namespace BelneLia.RensaVex.Modules.HysysPalette
 {
-  using System.Windows.Controls;
 
   /// <summary>
   /// Palette-specific subclass so separators can be styled and identified apart from other

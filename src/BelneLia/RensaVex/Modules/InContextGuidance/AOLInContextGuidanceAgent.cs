@@ -3,13 +3,8 @@ using System.Linq;
 using System.Windows;
 using BelneLia.LanroVex.MMControls;
 using BelneLia.Visualisation.CommonShell;
-using BelneLia.Visualisation.Controls.Support.Wpf;
 using Infragistics.Windows.Controls;
-using Microsoft.Practices.Composite.Logging;
-using BelneLia.RensaVex.Infrastructure;
-using System.Windows.Controls;
 
-using HysysShell;
 
 namespace BelneLia.RensaVex.Modules.InContextGuidance
 {

@@ -1,16 +1,11 @@
 using System.Windows;
 using System.Windows.Controls;
-using System.Windows.Controls.Primitives;
-using System.Windows.Media;
 
 using Infragistics.Windows.Controls;
 
-using BelneLia.RensaVex.Infrastructure;
 using BelneLia.LanroVex.MMControls;
 using BelneLia.AspenFeedstockAssayManager.UI.Infrastructure;
 using BelneLia.Visualisation.CommonShell;
-using Microsoft.Practices.Composite.Logging;
-using System.Windows.Media.Animation;
 
 using HysysShell;
 

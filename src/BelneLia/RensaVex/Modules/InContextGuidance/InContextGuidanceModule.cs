@@ -1,6 +1,5 @@
 using System;
 using Microsoft.Practices.Composite.Modularity;
-using Microsoft.Practices.Unity;
 using BelneLia.EquipmentAnalysis.Infrastructure;
 using System.Windows.Controls;
 using BelneLia.LanroVex.MMControls;

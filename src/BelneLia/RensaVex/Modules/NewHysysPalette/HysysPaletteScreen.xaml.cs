@@ -1,21 +1,16 @@
 using System;
-using System.ComponentModel;
 using System.Windows;
 using System.Windows.Controls;
-using System.Windows.Controls.Primitives;
 using System.Windows.Documents;
 using System.Windows.Input;
-using Microsoft.Practices.Unity;
 using Microsoft.Practices.Composite.Presentation.Commands;
 using Microsoft.Practices.Composite.Events;
-using Microsoft.Practices.Composite.Presentation.Events;
 using Infragistics.Windows.DockManager;
 using BelneLia.RensaVex.Infrastructure;
 using BelneLia.Visualisation.CommonShell;
 using System.Collections.Generic;
 using System.Linq;
 using BelneLia.LanroVex.MMControls.CompositeEvents;
-using Belnelia.EnergyAnalysis.Integration;
 
 namespace BelneLia.RensaVex.Modules.NewHysysPalette
 {
@@ -27,7 +22,7 @@ namespace BelneLia.RensaVex.Modules.NewHysysPalette
         /// 0 as the palette is resized.
         /// </summary>
         public static DependencyProperty TabWidthProperty = DependencyProperty.Register("TabWidth", typeof(Double), typeof(HysysPaletteScreen), new FrameworkPropertyMetadata(DEFAULT_TAB_WIDTH));
-        public static DependencyProperty SearchBoxMarginProperty = DependencyProperty.Register("SearchBoxMargin", typeof(Thickness), typeof(HysysPaletteScreen), new FrameworkPropertyMetadata(null));
+        public static DependencyProperty SearchBoxMarginProperty = DependencyProperty.Register("SearchBoxMargin", typeof(Thickness), typeof(HysysPaletteScreen), new FrameworkPropertyMetadata(new Thickness()));
         public static DependencyProperty HandleProperty = DependencyProperty.Register("Handle", typeof(long?), typeof(HysysPaletteScreen), new FrameworkPropertyMetadata((long)0));
 
         public static DependencyProperty CondenseViewProperty = DependencyProperty.Register("CondenseView", typeof(bool), typeof(HysysPaletteScreen), new FrameworkPropertyMetadata(false));
@@ -167,6 +162,8 @@ namespace BelneLia.RensaVex.Modules.NewHysysPalette
         {
             // Load the palette from the resource
             _layout = PaletteLayout.CreateFromResource(pss, container);
+            // The palette's lists, buttons and search box bind to the layout.
+            DataContext = _layout;
             // The layout restores the last view type and selection that were saved in
             // SystemEnvironment when a palette was last closed or switched.
             _layout.ViewAsList = SystemEnvironment.PaletteViewType == ViewType.List;

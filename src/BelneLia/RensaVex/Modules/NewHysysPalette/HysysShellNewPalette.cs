@@ -1,17 +1,12 @@
 using System;
-using System.Windows.Controls;
 using System.Windows.Data;
 using System.Windows.Media;
-using System.Windows.Markup;
 
 using System.Xml.Serialization;
 using System.ComponentModel;
 
-using Infragistics.Windows.OutlookBar;
 
-using AFAM.UI.Infrastructure;
 using BelneLia.RensaVex.Infrastructure;
-using Belnelia.EnergyAnalysis.ClassLibrary;
 using System.Windows;
 
 namespace BelneLia.RensaVex.Modules.NewHysysPalette {

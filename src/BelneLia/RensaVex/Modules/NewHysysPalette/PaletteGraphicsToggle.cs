@@ -1,9 +1,7 @@
 using System;
 using System.Windows;
 using System.Windows.Controls.Primitives;
-using Math = System.Math;
 using System.Windows.Controls;
-using Microsoft.Practices.Unity;
 
 namespace BelneLia.RensaVex.Modules.NewHysysPalette
 {

@@ -13,7 +13,6 @@ using BelneLia.RensaVex.Infrastructure;
 using BelneLia.RensaVex.Localization;
 using RensaVexUnmanagedWrapper;
 using HysysShell.Images;
-using Microsoft.Practices.Unity;
 using ExceptionHelper = BelneLia.RensaVex.Infrastructure.ExceptionHelper;
 
 namespace BelneLia.RensaVex.Modules.NewHysysPalette 
@@ -641,7 +640,7 @@ namespace BelneLia.RensaVex.Modules.NewHysysPalette
                                         //some files have this signature on them but it does not help us so we remove it
                                         const string dframe = "file:///";
                                         if (iconFile.IndexOf(dframe) == 0)
-                                            iconFile = iconFile.TrimStart(dframe.ToCharArray());
+                                            iconFile = iconFile.Substring(dframe.Length);
                                         if (File.Exists(iconFile))
                                         {
                                             strFNFull = iconFile;

@@ -1,5 +1,4 @@
 using System.ComponentModel;
-using System.Linq;
 using System.Xml.Serialization;
 using BelneLia.Visualisation.CommonShell;
 

@@ -1,8 +1,5 @@
-using System;
 using System.ComponentModel;
 using System.Xml.Serialization;
-using System.Linq;
-using Math = System.Math;
 
 namespace BelneLia.RensaVex.Modules.NewHysysPalette
 {

@@ -1,7 +1,6 @@
 using System.Windows;
 using System.Windows.Documents;
 using System.Windows.Media;
-using System.Windows.Markup;
 
 namespace BelneLia.RensaVex.Modules.NewHysysPalette
 {

@@ -1,7 +1,6 @@
 using System;
 using System.Windows.Data;
 using System.Windows.Controls;
-using System.Windows;
 
 namespace BelneLia.RensaVex.Modules.NewHysysPalette
 {

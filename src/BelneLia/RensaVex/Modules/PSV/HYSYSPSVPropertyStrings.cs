@@ -1,5 +1,4 @@
 using System;
-using System.Collections.Generic;
 using BelneLia.EquipmentAnalysis.Infrastructure;
 
 namespace BelneLia.RensaVex.Modules.PSV

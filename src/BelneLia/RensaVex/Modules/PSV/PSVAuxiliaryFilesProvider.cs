@@ -1,6 +1,5 @@
 using System;
 using BelneLia.ActivationDashboard.Infrastructure.Contracts;
-using Microsoft.Practices.Unity;
 using System.Collections.Generic;
 using System.IO;
 

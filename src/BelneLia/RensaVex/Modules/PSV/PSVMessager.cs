@@ -7,14 +7,12 @@ using HysysShell;
 using Infragistics.Windows.Ribbon;
 using BelneLia.RensaVex.Infrastructure;
 using BelneLia.RensaVex.Infrastructure.Events;
-using BelneLia.RensaVex.Localization;
 using BelneLia.RensaVex.Modules.HysysApplication;
 using BelneLia.RensaVex.Modules.HysysFlowsheet;
 using BelneLia.EquipmentAnalysis.Infrastructure;
 using BelneLia.EquipmentAnalysis.Infrastructure.Events;
 using BelneLia.EquipmentAnalysis.UserInterface;
 using Microsoft.Practices.Composite.Events;
-using Microsoft.Practices.Unity;
 using System.Windows.Data;
 using System.Windows;
 using BelneLia.EquipmentAnalysis.Infrastructure.CxsCaseHelper;
@@ -43,9 +41,9 @@ namespace BelneLia.RensaVex.Modules.PSV
             _app = _container.Resolve<IHysysApplication>() as BelneLia.RensaVex.Modules.HysysApplication.HysysApplication;
             _shellWindow = (_app == null) ? null : _app.ActiveWindow as HysysShellWindow;
             _IAppSsn = _container.Resolve<IHysysAppSession>();
-            // The concrete command dictionary is resolved directly, and it is what the name
-            // setters use to build property paths.
-            SimulationCommands = _container.Resolve<HYSYSPSVSimulationCommands>();
+            // The registered command dictionary is resolved, and it is what the name setters use
+            // to build property paths.
+            SimulationCommands = _container.Resolve<ISimMsgDictionary>();
                     
         }
         /// <summary>

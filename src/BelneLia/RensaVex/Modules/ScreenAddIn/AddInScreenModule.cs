@@ -1,10 +1,11 @@
 using System;
 using Microsoft.Practices.Composite.Modularity;
-using Microsoft.Practices.Unity;
 using BelneLia.Visualisation.CommonShell;
 using BelneLia.AspenPlus.AddInContracts;
 using BelneLia.RensaVex.EmbeddedAI;
 using BelneLia.RensaVex.Modules.AddInContracts;
+using BelneLia.RensaVex.Infrastructure;
+using BelneLia.RensaVex.Modules.HysysApplication;
 
 namespace BelneLia.RensaVex.Modules.ScreenAddIn
 {
@@ -127,9 +128,9 @@ namespace BelneLia.RensaVex.Modules.ScreenAddIn
             HysysAOLIntegration aolIntegration = new HysysAOLIntegration(Container);
             Container.RegisterInstance(typeof(IAOLContract), aolIntegration, new ContainerControlledLifetimeManager());
             // The AI models are registered without a lifetime manager, so each resolve creates a
-            // new instance.
+            // new instance. A train model is built for the active case, with no model name yet.
             Container.RegisterType<IAIModel, HysysAIModel>();
-            Container.RegisterType<ITrainModel, HysysAITrainModel>();
+            Container.RegisterFactory<ITrainModel>(c => new HysysAITrainModel(c.Resolve<IHysysApplication>().ActiveDocument as HysysDocument, string.Empty));
         }
     }
 }

@@ -1,5 +1,4 @@
 using BelneLia.Visualisation.CommonShell;
-using Microsoft.Practices.Unity;
 using BelneLia.AspenPlus.AddInContracts;
 using System;
 using BelneLia.RensaVex.Localization;

@@ -1,11 +1,7 @@
 using System;
 using System.ComponentModel;
-using System.Windows;
-using System.Windows.Controls;
 using System.Windows.Threading;
-using BelneLia.RensaVex.Infrastructure;
 using BelneLia.Visualisation.CommonShell;
-using Microsoft.Practices.Unity;
 
 namespace BelneLia.RensaVex.Modules.StartPage
 {

@@ -1,7 +1,5 @@
-using BelneLia.RensaVex.Infrastructure;
 using BelneLia.Visualisation.CommonShell;
 using Microsoft.Practices.Composite.Modularity;
-using Microsoft.Practices.Unity;
 using HysysShell.Infrastructure;
 
 namespace BelneLia.RensaVex.Modules.StartPage

@@ -96,7 +96,7 @@ namespace BelneLia.RensaVex.Modules.StartPage
                 // cancelled, so they open nowhere.
                 if (e.Url.Scheme == Uri.UriSchemeHttp || e.Url.Scheme == Uri.UriSchemeHttps)
                 {
-                    System.Diagnostics.Process.Start(NavigatingUrl);
+                    System.Diagnostics.Process.Start(new System.Diagnostics.ProcessStartInfo(NavigatingUrl) { UseShellExecute = true });
                 }
             }
         }
@@ -143,7 +143,7 @@ namespace BelneLia.RensaVex.Modules.StartPage
                 uri = new Uri(WB.StatusText);
             }
 
-            BelneLia.RensaVex.HysysShell.HysysShellWindow window = Infragistics.Windows.Utilities.GetAncestorFromType(this, typeof(BelneLia.RensaVex.HysysShell.HysysShellWindow), false) as BelneLia.RensaVex.HysysShell.HysysShellWindow;
+            HysysShell.HysysShellWindow window = Infragistics.Windows.Utilities.GetAncestorFromType(this, typeof(HysysShell.HysysShellWindow), false) as HysysShell.HysysShellWindow;
             if (window != null && uri != null)
             {
                 try

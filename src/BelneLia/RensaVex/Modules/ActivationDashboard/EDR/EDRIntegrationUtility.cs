@@ -1,7 +1,6 @@
 using BelneLia.RensaVex.Infrastructure;
 using BelneLia.RensaVex.Localization;
 using BelneLia.RensaVex.Modules.Dialogs;
-using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Windows;
@@ -165,10 +164,10 @@ namespace BelneLia.RensaVex.Modules.ActivationDashboard.EDR
                         return -1;
                     }
 
-                    var res = double.TryParse(list[1], out d);
+                    var res = double.TryParse(list[0], out d);
                     if (res == true)
                     {
-                        _viewable.SetRealValue("Enum.500", d);
+                        _viewable.SetRealValue(":Enum.500", d);
                         _viewable.SendMessage("AirCoolerDesign.300", "\"ACOLImportFile\"\"" + import + "\"");
                     }
                     else

@@ -1,19 +1,13 @@
 using System;
 using System.IO;
 using System.Xml.Linq;
-using System.Linq;
 using System.Windows;
-using System.Windows.Controls;
 using System.Windows.Input;
 using Microsoft.Practices.Unity;
-using System.ComponentModel;
 using Microsoft.Practices.Composite.Presentation.Commands;
-using Microsoft.Practices.Composite.UnityExtensions;
 namespace BelneLia.RensaVex.Modules.ActivationDashboard.EDR
 {
-	using BelneLia.AspenCxs.CxsViewModel;
 	using BelneLia.LanroVex.MMControls;
-	using Infrastructure.Contracts;
 	using global::BelneLia.ActivationDashboard.Infrastructure.Contracts;
 
 	/// <summary>
@@ -174,7 +168,7 @@ namespace BelneLia.RensaVex.Modules.ActivationDashboard.EDR
         private void ConvertMethodCatalog(Object args)
         {
             Int16 selection;
-            // The XAML sends CommandParameter values "0" and "1". Anything that does not parse is
+            // The XAML sends CommandParameter values "1" and "2". Anything that does not parse is
             // ignored, and the previous group stays selected.
             if (Int16.TryParse(args.ToString(), out selection))
             {

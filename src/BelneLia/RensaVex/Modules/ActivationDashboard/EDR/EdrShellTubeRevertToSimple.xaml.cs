@@ -1,23 +1,11 @@
 using System;
 using System.Windows;
-using System.Windows.Controls;
 using System.Windows.Input;
-using Microsoft.Practices.Composite.UnityExtensions;
 using Microsoft.Practices.Unity;
 
 namespace BelneLia.RensaVex.Modules.ActivationDashboard.EDR
 {
-	using BelneLia.LanroVex.MMControls;
     using global::BelneLia.ActivationDashboard.Infrastructure.Contracts;
-
-	/// <summary>
-	/// The numeric values are part of the contract with the caller, which reads
-	/// SelectEndPointOption after the dialog closes.
-	/// </summary>
-	public enum EndPointOption { 
-		EndPointWithUA = 0,
-		EndPoint = 1
-	}
 
     /// <summary>
 	/// Logic for EdrShellTubeRevertToSimple.xaml

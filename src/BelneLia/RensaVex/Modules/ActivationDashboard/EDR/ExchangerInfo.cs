@@ -4,9 +4,6 @@ using System.Linq;
 using System.Xml;
 using ATVInterfacesVB;
 using BelneLia.RensaVex.Infrastructure;
-using Microsoft.Practices.Unity;
-using System.Windows.Documents;
-using System.Collections;
 using System.Windows;
 using BelneLia.ActivationDashboard.EdrActivation;
 using System.Xml.Linq;
@@ -742,7 +739,7 @@ namespace BelneLia.RensaVex.Modules.ActivationDashboard.EDR
                         // Passes the UA computed by the rigorous engine on to the simple model.
                         this._viewable.SendMessage("ExchPerf.500/ExchangerDesign.300/HTFSplusCalculation.300", "TransferUA");
                     }
-                    else if (endpointOption == EndPointOption.EndPointGetFromSimulator)
+                    else if (endpointOption == EndPointOption.EndPoint)
                     {
                         double minsimVal = GetSimpleEndPointValue(_viewable);
                         // The option value is set only when it is positive, so the -1 default is
@@ -760,7 +757,7 @@ namespace BelneLia.RensaVex.Modules.ActivationDashboard.EDR
                     {
                         this._viewable.SendMessage("", "TransferUA");
                     }
-                    else if (endpointOption == EndPointOption.EndPointGetFromSimulator)
+                    else if (endpointOption == EndPointOption.EndPoint)
                     {
                         // Takes the first option listed for the model enum. This throws if the
                         // list is empty.
@@ -776,7 +773,7 @@ namespace BelneLia.RensaVex.Modules.ActivationDashboard.EDR
                     {
                         this._viewable.SendMessage("ExchPerf.500/EDRPlateCalculation.300/EDRPlateEngine.300", "TransferUA");
                     }
-                    else if (endpointOption == EndPointOption.EndPointGetFromSimulator)
+                    else if (endpointOption == EndPointOption.EndPoint)
                     {
                         double minsimVal = GetSimpleEndPointValue(_viewable);
                         if (minsimVal > 0)

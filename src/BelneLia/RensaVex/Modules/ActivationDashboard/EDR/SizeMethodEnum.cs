@@ -19,10 +19,11 @@ namespace BelneLia.RensaVex.Modules.ActivationDashboard.EDR
     public enum SizeInteractiveMethodEnum : short
     {
         /// <summary>
-        /// Values 0, 1, 3 and 4 match SizeMethodEnum; 2 belongs to the geometry enum.
+        /// Values 0, 1, 3 and 4 match SizeMethodEnum; TemplateTable (2) only parts the sizes from the templates.
         /// </summary>
         AutoSize = 0,
         InteractiveSize = 1,
+        TemplateTable = 2,
         AutoTemplate = 3,
         InteractivelyTemplate = 4,
     }

@@ -1,0 +1,195 @@
+// Stand-in for the Aspen feedstock assay manager's host wrapper, events and constants (BelneLia.AspenFeedstockAssayManager.*) that the main window calls.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using BelneLia.AspenFeedstockAssayManager.Infrastructure;
+using BelneLia.AspenFeedstockAssayManager.UI.Infrastructure;
+using Microsoft.Practices.Composite.Events;
+using Microsoft.Practices.Composite.Presentation.Events;
+using Unity;
+
+namespace BelneLia.AspenFeedstockAssayManager.UI.Infrastructure
+{
+    public partial class AFAMCustomDataMigrationLaunchingEventArgs : EventArgs { }
+    public partial class AFAMAssayChangeEventArgs : EventArgs { }
+    public partial class AFAMDeleteViewModelEventArgs : EventArgs { }
+    public partial class RefsysCreateNewFPEventArgs : EventArgs { }
+    public partial class AFAMPublishMessageToHYSYSEventArgs : EventArgs { }
+    public partial class AFAMCustomizeUnitEventArgs : EventArgs { }
+    public partial class AFAMCustomizeComponentEventArgs : EventArgs { }
+    public partial class AFAMGetHYSYSPropertyIDEventArgs : EventArgs { }
+    public partial class AFAMExtHostHelpEventArgs : EventArgs { }
+    public partial class AFAMConfirmFluidPackageIsValidEventArgs : EventArgs { }
+    public partial class AFAMAssayCharacterizationMethodChangedEventArgs : EventArgs { }
+    public partial class AFAMRunCommandEventArgs : EventArgs { }
+
+    /// <summary>Asks the host whether the assay licence allows a characterization; the host sets Result.</summary>
+    public partial class AFAMCheckLicenseEventArgs : EventArgs
+    {
+        public bool Result { get; set; }
+    }
+
+    public partial class AFAMCustomDataMigrationLaunchingEvent : CompositePresentationEvent<AFAMCustomDataMigrationLaunchingEventArgs> { }
+    public partial class AFAMAssayChangeEvent : CompositePresentationEvent<AFAMAssayChangeEventArgs> { }
+    public partial class AFAMDeleteViewModelEvent : CompositePresentationEvent<AFAMDeleteViewModelEventArgs> { }
+    public partial class RefsysCreateNewFPEvent : CompositePresentationEvent<RefsysCreateNewFPEventArgs> { }
+    public partial class AFAMPublishMessageToHYSYSEvent : CompositePresentationEvent<AFAMPublishMessageToHYSYSEventArgs> { }
+    public partial class AFAMCustomizeUnitEvent : CompositePresentationEvent<AFAMCustomizeUnitEventArgs> { }
+    public partial class AFAMCustomizeComponentEvent : CompositePresentationEvent<AFAMCustomizeComponentEventArgs> { }
+    public partial class AFAMGetHYSYSPropertyIDEvent : CompositePresentationEvent<AFAMGetHYSYSPropertyIDEventArgs> { }
+    public partial class AFAMExtHostHelpEvent : CompositePresentationEvent<AFAMExtHostHelpEventArgs> { }
+    public partial class AFAMConfirmFluidPackageIsValidEvent : CompositePresentationEvent<AFAMConfirmFluidPackageIsValidEventArgs> { }
+    public partial class AFAMAssayCharacterizationMethodChangedEvent : CompositePresentationEvent<AFAMAssayCharacterizationMethodChangedEventArgs> { }
+    public partial class AFAMCheckLicenseEvent : CompositePresentationEvent<AFAMCheckLicenseEventArgs> { }
+    public partial class AFAMRunCommandEvent : CompositePresentationEvent<AFAMRunCommandEventArgs> { }
+}
+
+namespace BelneLia.AspenFeedstockAssayManager.UI.Infrastructure.Constants
+{
+    public static partial class AfamConstants
+    {
+        /// <summary>The help topics of the assay manager's own screens.</summary>
+        public enum AFAMHelpContexts
+        {
+            HID_OIL_MANAGER,
+            HID_BLENDED_OIL_MANAGER,
+            HID_BLEND_VIEW_WINDOW,
+        }
+    }
+}
+
+namespace BelneLia.AspenFeedstockAssayManager.HysysHostWrapper
+{
+    public partial class HysysMakeFCCReadyEventArgs : EventArgs { }
+    public partial class HysysMakeFCCReadyEvent : CompositePresentationEvent<HysysMakeFCCReadyEventArgs> { }
+
+    public partial interface IHysysHostAgent
+    {
+        void Initialize(object context);
+    }
+
+    public partial class HysysPropertyTableHelper : IHysysPropertyTableHelper
+    {
+        public HysysPropertyTableHelper(IUnityContainer container, IEventAggregator eventAggregator)
+        {
+            Container = container;
+            EventAggregator = eventAggregator;
+        }
+
+        public IUnityContainer Container { get; private set; }
+        public IEventAggregator EventAggregator { get; private set; }
+
+        private readonly Dictionary<string, Dictionary<string, string>> _displayUnits = new Dictionary<string, Dictionary<string, string>>();
+        private readonly List<IAfamProperty> _editedProperties = new List<IAfamProperty>();
+        private readonly List<Guid> _addedProperties = new List<Guid>();
+        private readonly Dictionary<Guid, AFAMNewAssaysOptions> _createdAssays = new Dictionary<Guid, AFAMNewAssaysOptions>();
+
+        /// <summary>The display units kept per unit set.</summary>
+        public IDictionary<string, Dictionary<string, string>> DisplayUnits { get { return _displayUnits; } }
+
+        public void EditUserProperty(IAfamProperty property) { _editedProperties.Add(property); }
+
+        public void PublishEventForAddingProperty(Guid propertyId) { _addedProperties.Add(propertyId); }
+
+        /// <summary>No characterization is held by the stand-in.</summary>
+        public string GetCharacterizeData(Guid assayId) { return null; }
+
+        public void SetDisplayUnits(string unitSetName, Dictionary<string, string> displayUnits)
+        {
+            _displayUnits[unitSetName ?? string.Empty] = new Dictionary<string, string>(displayUnits ?? new Dictionary<string, string>());
+        }
+
+        public void UpdateDisplayUnits(string unitSetName, Dictionary<string, string> displayUnits)
+        {
+            Dictionary<string, string> units;
+            if (!_displayUnits.TryGetValue(unitSetName ?? string.Empty, out units))
+            {
+                _displayUnits[unitSetName ?? string.Empty] = units = new Dictionary<string, string>();
+            }
+            foreach (KeyValuePair<string, string> pair in displayUnits ?? new Dictionary<string, string>())
+            {
+                units[pair.Key] = pair.Value;
+            }
+        }
+
+        /// <summary>Records a new assay made from the options and returns its id.</summary>
+        public Guid CreateAssayManuallyInSimEnv(AFAMNewAssaysOptions options)
+        {
+            Guid id = Guid.NewGuid();
+            _createdAssays[id] = options;
+            return id;
+        }
+    }
+
+    public partial class HysysObjectLinkSupport : IHysysObjectLinkSupport
+    {
+        public HysysObjectLinkSupport(IUnityContainer container, IEventAggregator eventAggregator)
+        {
+            Container = container;
+            EventAggregator = eventAggregator;
+        }
+
+        public IUnityContainer Container { get; private set; }
+        public IEventAggregator EventAggregator { get; private set; }
+
+        // The values set, by table ("dist", "pure", "input"), assay, cut and the name of the value.
+        private readonly Dictionary<Tuple<string, Guid, double, double, string>, double> _values = new Dictionary<Tuple<string, Guid, double, double, string>, double>();
+
+        private static Tuple<string, Guid, double, double, string> Key(string table, Guid assayId, double ibp, double fbp, string name)
+        {
+            return Tuple.Create(table, assayId, ibp, fbp, name);
+        }
+
+        private double Get(Tuple<string, Guid, double, double, string> key)
+        {
+            double value;
+            return _values.TryGetValue(key, out value) ? value : 0.0;
+        }
+
+        private List<string> Names(string table, Guid assayId)
+        {
+            return _values.Keys.Where(k => k.Item1 == table && k.Item2 == assayId).Select(k => k.Item5).Distinct().ToList();
+        }
+
+        private List<string> Cuts(string table, Guid assayId)
+        {
+            return _values.Keys.Where(k => k.Item1 == table && k.Item2 == assayId).Select(k => k.Item3 + "-" + k.Item4).Distinct().ToList();
+        }
+
+        public void SetAssayDistillationCutPropertyValue(Guid assayId, double ibp, double fbp, double yield, int basis, int curveType, double value)
+        {
+            _values[Key("dist", assayId, ibp, fbp, curveType + "/" + basis)] = value;
+        }
+
+        public void SetAssayPureComponentCutPropertyValue(Guid assayId, double ibp, double fbp, string componentName, int basis, double value)
+        {
+            _values[Key("pure", assayId, ibp, fbp, componentName + "/" + basis)] = value;
+        }
+
+        public void SetAssayInputCutPropertyValue(Guid assayId, double ibp, double fbp, string propertyName, double parameterValue, string parameterUnit, double value)
+        {
+            _values[Key("input", assayId, ibp, fbp, propertyName + "/" + parameterValue + parameterUnit)] = value;
+        }
+
+        public double GetAssayDistillationCutPropertyValue(Guid assayId, bool isInput, double ibp, double fbp, double yield, int curveType, int basis)
+        {
+            return Get(Key("dist", assayId, ibp, fbp, curveType + "/" + basis));
+        }
+
+        public double GetAssayPureComponentCutPropertyValue(Guid assayId, bool isInput, double ibp, double fbp, string componentName, int basis)
+        {
+            return Get(Key("pure", assayId, ibp, fbp, componentName + "/" + basis));
+        }
+
+        public double GetAssayInputOrResultCutPropertyValue(Guid assayId, bool isInput, double ibp, double fbp, string propertyName, double parameterValue, string parameterUnit, string valueUnit, string method)
+        {
+            return Get(Key("input", assayId, ibp, fbp, propertyName + "/" + parameterValue + parameterUnit));
+        }
+
+        public List<string> GetAssayDistillationTablePropertyInstances(Guid assayId, bool isInput) { return Names("dist", assayId); }
+        public List<string> GetAssayPureComponentTablePropertyInstances(Guid assayId, bool isInput) { return Names("pure", assayId); }
+        public List<string> GetAssayDistillationTableCuts(Guid assayId, bool isInput) { return Cuts("dist", assayId); }
+        public List<string> GetAssayPureComponentTableCuts(Guid assayId, bool isInput) { return Cuts("pure", assayId); }
+        public List<string> GetAssayInputOrResultTableCuts(Guid assayId, bool isInput) { return Cuts("input", assayId); }
+    }
+}

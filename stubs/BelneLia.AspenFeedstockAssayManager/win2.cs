@@ -1,0 +1,425 @@
+// Stand-in for the Aspen feedstock assay manager's data contracts, host wrapper and UI events (BelneLia.AspenFeedstockAssayManager.*) that the main window's assay bridge calls.
+using System;
+using System.Collections.Generic;
+using System.Collections.ObjectModel;
+using System.Text.RegularExpressions;
+using System.Windows.Input;
+using BelneLia.Visualisation.CommonShell;
+using Microsoft.Practices.Composite.Presentation.Events;
+
+namespace BelneLia.AspenFeedstockAssayManager.Infrastructure
+{
+    /// <summary>The state of an assay's characterization.</summary>
+    public enum AfamAssayStatus
+    {
+        afamAssayNotCharacterized = 0,
+        afamAssayCharacterized = 1,
+    }
+
+    /// <summary>The kind of value a parameter holds.</summary>
+    public enum AfamValueType
+    {
+        AfamValNoData = 0,
+        AfamValDouble = 1,
+        AfamValText = 2,
+    }
+
+    /// <summary>An assay case: its assays and distillation options.</summary>
+    public partial interface IAfamCase
+    {
+        string DefaultRefsysFP { get; }
+        IAfamDistOptions DistOptions { get; }
+    }
+
+    /// <summary>The distillation options of a case.</summary>
+    public partial interface IAfamDistOptions
+    {
+        double IBP { get; set; }
+        double FBP { get; set; }
+        int D2887Option { get; set; }
+        int CurveFitOption { get; set; }
+        int D86Method { get; set; }
+    }
+
+    /// <summary>One assay of a case.</summary>
+    public partial interface IAfamAssay
+    {
+        string Name { get; }
+        string FluidPackageName { get; }
+        bool IsRefSYSSimEnv { get; }
+        bool IsAutoCharacterize { get; }
+        bool? MolecularCharacterization { get; }
+        IAfamAssayDescription Description { get; }
+        IAfamPropertiesForCutsTable MergedRawData { get; }
+        IAfamPropertiesForCutsTable Characterization { get; }
+    }
+
+    /// <summary>The description of an assay: its source and characterization state.</summary>
+    public partial interface IAfamAssayDescription
+    {
+        string SourceReference { get; }
+        AfamAssayStatus Status { get; }
+    }
+
+    /// <summary>A table of properties over cuts.</summary>
+    public partial interface IAfamPropertiesForCutsTable
+    {
+        IAfamPropertyInstanceSet Properties { get; }
+    }
+
+    public partial interface IAfamPropertyInstanceSet
+    {
+        IList<IAfamPropertyInstance> PropertyInstances { get; }
+    }
+
+    /// <summary>A property shown in a table, with its unit, parameter and method.</summary>
+    public partial interface IAfamPropertyInstance
+    {
+        IAfamProperty Property { get; }
+        IAfamUnitValue UnitValue { get; }
+        IAfamParameter Parameter { get; }
+        IAfamUnitValue ParameterUnitValue { get; }
+        string Method { get; }
+    }
+
+    public partial interface IAfamUnitValue
+    {
+        string Name { get; }
+    }
+
+    public partial interface IAfamParameter
+    {
+        AfamValueType VType { get; }
+        double ValueSI { get; }
+        double ValueInCurrentUnits { get; }
+    }
+
+    /// <summary>A property of the property library.</summary>
+    public partial interface IAfamProperty
+    {
+        Guid uuid { get; }
+        string Name { get; }
+    }
+
+    public partial interface IAfamCaseManager
+    {
+        /// <summary>Writes the case to a file without making that file the open case.</summary>
+        void SaveAsWithoutOpen(IAfamCase afamCase, string fileName);
+    }
+
+    /// <summary>The property library.</summary>
+    public partial interface IAfamPropertyList
+    {
+        /// <summary>The property of that name, or null.</summary>
+        IAfamProperty Find(string name);
+    }
+}
+
+namespace BelneLia.AspenFeedstockAssayManager.HysysHostWrapper
+{
+    using BelneLia.AspenFeedstockAssayManager.Infrastructure;
+    using BelneLia.AspenFeedstockAssayManager.UI.Infrastructure;
+
+    public partial class HysysMakeFCCReadyEventArgs
+    {
+        public IAfamAssay TargetAssay { get; set; }
+    }
+
+    /// <summary>Keeps the fluid packages and assays the host makes, edits and removes, and the autocharacterization flags it sets.</summary>
+    public partial class HysysPropertyTableHelper
+    {
+        private readonly Dictionary<Guid, string[]> _fluidPackages = new Dictionary<Guid, string[]>();
+        private readonly Dictionary<Guid, string[]> _assays = new Dictionary<Guid, string[]>();
+        private readonly Dictionary<Guid, bool> _autoCharacterize = new Dictionary<Guid, bool>();
+
+        /// <summary>Name and spec of each fluid package made.</summary>
+        public IDictionary<Guid, string[]> FluidPackages { get { return _fluidPackages; } }
+
+        /// <summary>Name (or source) and fluid package of each assay made.</summary>
+        public IDictionary<Guid, string[]> Assays { get { return _assays; } }
+
+        public IDictionary<Guid, bool> AutoCharacterize { get { return _autoCharacterize; } }
+
+        public bool AutoCharacterizeAll { get; private set; }
+        public bool AutoCharacterizeInSimEnv { get; private set; }
+        public Dictionary<Guid, string> CharacterizationMethods { get; } = new Dictionary<Guid, string>();
+
+        private Guid AddAssay(string name, string fluidPackage)
+        {
+            Guid id = Guid.NewGuid();
+            _assays[id] = new[] { name, fluidPackage };
+            return id;
+        }
+
+        public Guid CreateFluidPackage(string name, string spec)
+        {
+            Guid id = Guid.NewGuid();
+            _fluidPackages[id] = new[] { name, spec };
+            return id;
+        }
+
+        public void UpdateFluidPackage(Guid fluidPackageId, string spec) { if (_fluidPackages.ContainsKey(fluidPackageId)) _fluidPackages[fluidPackageId][1] = spec; }
+        public void UpdateFluidPackageName(Guid fluidPackageId, string name) { if (_fluidPackages.ContainsKey(fluidPackageId)) _fluidPackages[fluidPackageId][0] = name; }
+        public void RemoveFluidPackage(Guid fluidPackageId, string name) { _fluidPackages.Remove(fluidPackageId); }
+
+        /// <summary>An assay id already kept is restored (isNew false); any other id is kept as a new assay under that id.</summary>
+        public Guid RestoreRefsysAssay(string fluidPackageName, string syncStatus, string assayId, ref bool isNew, bool isUserAssay)
+        {
+            Guid id;
+            if (!Guid.TryParse(assayId, out id) || id == Guid.Empty) return Guid.Empty;
+            isNew = !_assays.ContainsKey(id);
+            _assays[id] = new[] { syncStatus, fluidPackageName };
+            return id;
+        }
+
+        public Guid CreateAssayFromCSVFile(string fluidPackageName, string assayId) { return AddAssay(assayId, fluidPackageName); }
+        public Guid CreateAssayFromXml(string fluidPackageName, string assayXml) { return AddAssay(assayXml, fluidPackageName); }
+        public Guid CreateAssayFromFileInSimEnv(AFAMNewAssaysOptions options) { return AddAssay("file", options != null ? options.AssociatedFluidPackageName : null); }
+        public Guid CreateAssayFromLibraryInSimEnv(AFAMNewAssaysOptions options) { return AddAssay("library", options != null ? options.AssociatedFluidPackageName : null); }
+
+        public Guid CloneAssayInSimEnv(Guid assayId, string name)
+        {
+            string[] source;
+            return _assays.TryGetValue(assayId, out source) ? AddAssay(name, source[1]) : Guid.Empty;
+        }
+
+        public void SwitchAssayFluidPackageInSimEnv(Guid assayId, Guid fluidPackageId)
+        {
+            string[] fp;
+            if (_assays.ContainsKey(assayId) && _fluidPackages.TryGetValue(fluidPackageId, out fp)) _assays[assayId][1] = fp[0];
+        }
+
+        public void RemoveAssayInSimEnv(Guid assayId) { _assays.Remove(assayId); }
+        public void EditSelectedAssayInSimEnv(Guid assayId, string name) { if (_assays.ContainsKey(assayId)) _assays[assayId][0] = name; }
+        public void SetAutocharacterizationForAllAssays(bool on) { AutoCharacterizeAll = on; }
+        public void SetAutocharacterizationForAssaysInSimEnv(bool on) { AutoCharacterizeInSimEnv = on; }
+        public void SetAutocharacterizationForAssays(List<Guid> assayIds, bool on) { foreach (Guid id in assayIds) _autoCharacterize[id] = on; }
+        public void CharacterizeAssay(Guid assayId, string method) { CharacterizationMethods[assayId] = method; }
+    }
+
+    /// <summary>The named commands the assay manager offers its host.</summary>
+    public partial interface IHysysHostCommand
+    {
+        ICommand GetCommand(string name);
+    }
+
+    /// <summary>The assay manager's agent inside the host.</summary>
+    public partial interface IHysysHostAgent
+    {
+        void ResetAllPropertyTable();
+        void CustomizeHysysDataForNewAddViewModel(IEnumerable<Guid> assayIds);
+    }
+
+    /// <summary>What the host asks of the assay manager about fluid packages and property tables.</summary>
+    public partial interface IHysysPropertyTableHelper
+    {
+        Guid CreateFluidPackage(string name, string spec);
+        void UpdateFluidPackage(Guid fluidPackageId, string spec);
+        void UpdateFluidPackageName(Guid fluidPackageId, string name);
+        void RemoveFluidPackage(Guid fluidPackageId, string name);
+        Guid RestoreRefsysAssay(string fluidPackageName, string syncStatus, string assayId, ref bool isNew, bool isUserAssay);
+        Guid CreateAssayFromCSVFile(string fluidPackageName, string assayId);
+        Guid CreateAssayFromXml(string fluidPackageName, string assayXml);
+        Guid CreateAssayFromFileInSimEnv(AFAMNewAssaysOptions options);
+        Guid CreateAssayFromLibraryInSimEnv(AFAMNewAssaysOptions options);
+        Guid CloneAssayInSimEnv(Guid assayId, string name);
+        void SwitchAssayFluidPackageInSimEnv(Guid assayId, Guid fluidPackageId);
+        void RemoveAssayInSimEnv(Guid assayId);
+        void EditSelectedAssayInSimEnv(Guid assayId, string name);
+        void SetAutocharacterizationForAllAssays(bool on);
+        void SetAutocharacterizationForAssaysInSimEnv(bool on);
+        void SetAutocharacterizationForAssays(List<Guid> assayIds, bool on);
+        void CharacterizeAssay(Guid assayId, string method);
+        void EditUserProperty(IAfamProperty property);
+        void PublishEventForAddingProperty(Guid propertyId);
+        string GetCharacterizeData(Guid assayId);
+        void SetDisplayUnits(string unitSetName, Dictionary<string, string> displayUnits);
+        void UpdateDisplayUnits(string unitSetName, Dictionary<string, string> displayUnits);
+        Guid CreateAssayManuallyInSimEnv(AFAMNewAssaysOptions options);
+    }
+
+    /// <summary>What the host asks of the assay manager about assay values over cuts.</summary>
+    public partial interface IHysysObjectLinkSupport
+    {
+        void SetAssayDistillationCutPropertyValue(Guid assayId, double ibp, double fbp, double yield, int basis, int curveType, double value);
+        void SetAssayPureComponentCutPropertyValue(Guid assayId, double ibp, double fbp, string componentName, int basis, double value);
+        void SetAssayInputCutPropertyValue(Guid assayId, double ibp, double fbp, string propertyName, double parameterValue, string parameterUnit, double value);
+        double GetAssayDistillationCutPropertyValue(Guid assayId, bool isInput, double ibp, double fbp, double yield, int curveType, int basis);
+        double GetAssayPureComponentCutPropertyValue(Guid assayId, bool isInput, double ibp, double fbp, string componentName, int basis);
+        double GetAssayInputOrResultCutPropertyValue(Guid assayId, bool isInput, double ibp, double fbp, string propertyName, double parameterValue, string parameterUnit, string valueUnit, string method);
+        List<string> GetAssayDistillationTablePropertyInstances(Guid assayId, bool isInput);
+        List<string> GetAssayPureComponentTablePropertyInstances(Guid assayId, bool isInput);
+        List<string> GetAssayDistillationTableCuts(Guid assayId, bool isInput);
+        List<string> GetAssayPureComponentTableCuts(Guid assayId, bool isInput);
+        List<string> GetAssayInputOrResultTableCuts(Guid assayId, bool isInput);
+    }
+}
+
+namespace BelneLia.AspenFeedstockAssayManager.UI.Infrastructure
+{
+    using BelneLia.AspenFeedstockAssayManager.Infrastructure;
+
+    public partial interface IAfamViewModel
+    {
+        void UpdateChildren();
+    }
+
+    /// <summary>The base of the assay manager's screens.</summary>
+    public partial class AFAMBasicScreen : ScreenContentControl
+    {
+    }
+
+    public static partial class AFAMBasicViewModel
+    {
+        /// <summary>A pane name made of letters, digits and '_' only (others become '_'), starting with a letter.</summary>
+        public static string MakeLegalPaneName(string name)
+        {
+            string legal = Regex.Replace(name ?? string.Empty, "[^A-Za-z0-9_]", "_");
+            return legal.Length > 0 && char.IsLetter(legal[0]) ? legal : "P" + legal;
+        }
+    }
+
+    /// <summary>The keys of the assay manager's screen factories.</summary>
+    public static partial class AFAMScreenFactoryKeys
+    {
+        public const string AFAMPropertyManagerScreenFactory = "AFAMPropertyManagerScreenFactory";
+        public const string ComponentManagerScreenFactory = "ComponentManagerScreenFactory";
+    }
+
+    public partial class AFAMPropertyManagerScreenSubject : ScreenSubject
+    {
+        public IAfamViewModel ViewModel { get; set; }
+    }
+
+    public partial class ComponentManagerScreenSubject : ScreenSubject
+    {
+        public IAfamViewModel ViewModel { get; set; }
+    }
+
+    /// <summary>How new assays are made in the simulation environment.</summary>
+    public partial class AFAMNewAssaysOptions
+    {
+        public bool IsSimEnv { get; set; }
+        public long AssayOwnerStreamHandler { get; set; }
+        public string AssociatedFluidPackageName { get; set; }
+        public bool IsMultiAssaysRestricted { get; set; }
+    }
+
+    /// <summary>What changed in the assays of a case.</summary>
+    public enum AFAMAssayChangedType
+    {
+        SaveCharacterization,
+        RenameCase,
+        SaveInput,
+        RemoveCharacterization,
+        AddNewCase,
+        SwitchFluidpackage,
+    }
+
+    public partial class AFAMAssayChangeEventArgs : EventArgs
+    {
+        private readonly Collection<Guid> _assaysID = new Collection<Guid>();
+
+        public Guid CaseId { get; set; }
+        public AFAMAssayChangedType ChangedType { get; set; }
+        public Collection<Guid> AssaysID { get { return _assaysID; } }
+        public bool RestoreRefSysAssay { get; set; }
+        public bool RenameFPOnly { get; set; }
+    }
+
+    public partial class AFAMExtHostHelpEventArgs : EventArgs
+    {
+        public string HelpId { get; set; }
+    }
+
+    public partial class AFAMConfirmFluidPackageIsValidEventArgs : EventArgs
+    {
+        public string FludiPackageName { get; set; }
+        public Guid FluidPackageID { get; set; }
+        public bool IsValid { get; set; }
+        public string ErrorMessage { get; set; }
+    }
+
+    public partial class AFAMAssayCharacterizationMethodChangedEventArgs : EventArgs
+    {
+        private readonly Collection<Guid> _assayIDLst = new Collection<Guid>();
+
+        public Collection<Guid> AssayIDLst { get { return _assayIDLst; } }
+    }
+
+    public partial class AFAMGetHYSYSPropertyIDEventArgs : EventArgs
+    {
+        public string PropertyName { get; set; }
+        public string HYSYSPropertyID { get; set; }
+    }
+
+    public partial class AFAMDeleteViewModelEventArgs : EventArgs
+    {
+        public AFAMDeleteViewModelEventArgs()
+        {
+            CanDelete = true;
+        }
+
+        public IAfamViewModel DeletedModel { get; set; }
+        public bool CanDelete { get; set; }
+    }
+
+    public partial class RefsysCreateNewFPEventArgs : EventArgs
+    {
+        public string FpXmlData { get; set; }
+        public string FpName { get; set; }
+    }
+
+    public partial class AFAMPublishMessageToHYSYSEventArgs : EventArgs
+    {
+        public Guid AFAMCaseID { get; set; }
+        public string Message { get; set; }
+    }
+
+    public partial class AFAMCustomizeUnitEventArgs : EventArgs
+    {
+        public string DimensionName { get; set; }
+        public string UnitName { get; set; }
+        public double ToSICoefficient { get; set; }
+        public double ToSIOffset { get; set; }
+    }
+
+    public partial class AFAMCustomizeComponentEventArgs : EventArgs
+    {
+        public string PropertiesXMLString { get; set; }
+        public string HYSYSComponentName { get; set; }
+        public string Formula { get; set; }
+        public string CASNumber { get; set; }
+        public string HYSSYFluidPackageName { get; set; }
+    }
+
+    public partial class AFAMRunCommandEventArgs : EventArgs
+    {
+        public string CommandName { get; set; }
+    }
+
+    /// <summary>How a user property changed.</summary>
+    public enum AFAMPropertyCustomerizationType
+    {
+        UserPropertyAdded,
+        UserPropertyRemoved,
+        UserPropertyChanged,
+    }
+
+    public partial class AFAMPropertyCustomizationEventArgs : EventArgs
+    {
+        public AFAMPropertyCustomizationEventArgs(Guid propertyId, AFAMPropertyCustomerizationType type)
+        {
+            PropertyId = propertyId;
+            Type = type;
+        }
+
+        public Guid PropertyId { get; private set; }
+        public AFAMPropertyCustomerizationType Type { get; private set; }
+        public string PropertyName { get; set; }
+    }
+
+    public partial class AFAMPropertyCustomizationEvent : CompositePresentationEvent<AFAMPropertyCustomizationEventArgs>
+    {
+    }
+}

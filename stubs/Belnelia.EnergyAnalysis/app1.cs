@@ -1,0 +1,41 @@
+// Stand-in for members of the energy analysis (Belnelia.EnergyAnalysis.Integration, .UserInterface) that the application calls when it reloads a case.
+using Unity;
+
+namespace Belnelia.EnergyAnalysis.Integration
+{
+    public partial interface IEnergyAnalysis
+    {
+        string GetWorkingFileIfExists(string casePath);
+    }
+
+    public partial class StartEnergyAnalysis
+    {
+        /// <summary>The analysis working file kept for a case; the stand-in keeps none, so there is none (null).</summary>
+        public string GetWorkingFileIfExists(string casePath)
+        {
+            return null;
+        }
+    }
+}
+
+namespace Belnelia.EnergyAnalysis.UserInterface
+{
+    /// <summary>The energy-analysis document of a case: the working file it was last activated or restored from.</summary>
+    public partial class CaseDocument
+    {
+        public string WorkingFile { get; private set; }
+        public bool IsActive { get; private set; }
+
+        public void Active(IUnityContainer container, string workingFile)
+        {
+            WorkingFile = workingFile;
+            IsActive = true;
+        }
+
+        public void Restore(IUnityContainer container, string workingFile, bool restoreTree, bool restoreForms)
+        {
+            WorkingFile = workingFile;
+            IsActive = false;
+        }
+    }
+}

@@ -1,0 +1,288 @@
+// Stand-in for the energy analysis members (Belnelia.EnergyAnalysis.*) that the main window's part 2 calls: simulator parameters, case document values, the navigator's project tree, its dialogs and events.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Windows;
+using BelneLia.Visualisation.CommonShell;
+using Microsoft.Practices.Composite.Events;
+using Microsoft.Practices.Composite.Presentation.Events;
+using Unity;
+
+namespace Belnelia.EnergyAnalysis.ClassLibrary
+{
+    public partial class HYSYSParameters
+    {
+        public string SimCase { get; set; }
+
+        public string HYSYSFile { get; set; }
+
+        public bool topologyChanged { get; set; }
+
+        public string[] FlowsheetsName { get; set; }
+
+        public string[] UtilityNames { get; set; }
+
+        public double[] UtilityFactors { get; set; }
+
+        public double[] UtilityDeltaMinTemprature { get; set; }
+    }
+}
+
+namespace Belnelia.EnergyAnalysis.ClassLibrary.DataEngine
+{
+    /// <summary>The kinds of value the analysis case document stores.</summary>
+    public enum DataMonikerType
+    {
+        XMLProjectTYPE,
+        FLOWSHEET,
+        PROJECT,
+        CONTROLON,
+        BENCHMARKSCALE,
+        BENCHMARK,
+        PROJECTMAXITERATION,
+        DELTA_MIN_TEMPERATURE,
+        SELECTED_SUBFLOWSHEET,
+    }
+
+    /// <summary>Builds the paths under which the case document keeps its values.</summary>
+    public static partial class DataMoniker
+    {
+        /// <summary>The kind, then each non-empty part, joined with '/'; e.g. (PROJECT, "Project 1") gives "PROJECT/Project 1".</summary>
+        public static string BuildMoniker(DataMonikerType type, string projectKey, string part1, string part2, string part3)
+        {
+            return string.Join("/", new[] { type.ToString(), projectKey, part1, part2, part3 }.Where(p => !string.IsNullOrEmpty(p)));
+        }
+    }
+}
+
+namespace Belnelia.EnergyAnalysis.Integration
+{
+    using System.Collections.ObjectModel;
+
+    public partial interface IEnergyAnalysis
+    {
+        void LaunchEnergyAnalyzer(string simulatorName);
+
+        void StartAnalysis(string simulatorName, string simCase, string hysysFile, object flowsheets, string[] utilityNames, double[] utilityFactors, double[] utilityDeltaMinTemperature, object projectName);
+    }
+
+    public partial class StartEnergyAnalysis : IDisposable
+    {
+        /// <summary>The simulator the analyzer was last launched for.</summary>
+        public string LaunchedSimulator { get; private set; }
+
+        /// <summary>The arguments of the last analysis started, in call order.</summary>
+        public object[] LastAnalysis { get; private set; }
+
+        /// <summary>How many snapshots of the analysis were asked for.</summary>
+        public int SnapshotCount { get; private set; }
+
+        public bool IsDisposed { get; private set; }
+
+        /// <summary>The analysis engine is not part of this build: the launch is recorded and the engine stays not alive.</summary>
+        public void LaunchEnergyAnalyzer(string simulatorName)
+        {
+            LaunchedSimulator = simulatorName;
+        }
+
+        public void StartAnalysis(string simulatorName, string simCase, string hysysFile, object flowsheets, string[] utilityNames, double[] utilityFactors, double[] utilityDeltaMinTemperature, object projectName)
+        {
+            LastAnalysis = new object[] { simulatorName, simCase, hysysFile, flowsheets, utilityNames, utilityFactors, utilityDeltaMinTemperature, projectName };
+        }
+
+        /// <summary>Retrofit needs an analysis the engine has run, so without the engine it is never ready.</summary>
+        public bool AmIRetrofitReady()
+        {
+            return IsEnginAlive && LastAnalysis != null;
+        }
+
+        public void Snapshoot()
+        {
+            SnapshotCount++;
+        }
+
+        public void Dispose()
+        {
+            IsDisposed = true;
+        }
+    }
+}
+
+namespace Belnelia.EnergyAnalysis.UserInterface
+{
+    public partial class UpdateTreeEventArgs
+    {
+        public object State { get; set; }
+    }
+
+    /// <summary>The analysis case document: values stored under moniker paths.</summary>
+    public partial class CaseDocument
+    {
+        private readonly Dictionary<string, Dictionary<string, string>> _values = new Dictionary<string, Dictionary<string, string>>();
+        private readonly Dictionary<string, Dictionary<string, string>> _results = new Dictionary<string, Dictionary<string, string>>();
+
+        /// <summary>How many times the document was saved.</summary>
+        public int SaveCount { get; private set; }
+
+        public void SetValue(string path, string name, string value, bool isResultXmlSection)
+        {
+            var section = isResultXmlSection ? _results : _values;
+            if (!section.ContainsKey(path)) section[path] = new Dictionary<string, string>();
+            section[path][name] = value;
+        }
+
+        /// <summary>The values stored under a path, or null when none are.</summary>
+        public Dictionary<string, string> GetValue(string path, bool isResultXmlSection)
+        {
+            var section = isResultXmlSection ? _results : _values;
+            Dictionary<string, string> values;
+            return path != null && section.TryGetValue(path, out values) ? new Dictionary<string, string>(values) : null;
+        }
+
+        public void Save(IUnityContainer container)
+        {
+            SaveCount++;
+        }
+    }
+
+    /// <summary>The global minimum temperature difference set per project.</summary>
+    public static partial class GlobalProjectDeltaMinTemperature
+    {
+        private static readonly Dictionary<string, string> _values = new Dictionary<string, string>();
+
+        public static void SetValue(string projectKey, string value)
+        {
+            _values[projectKey] = value;
+        }
+
+        /// <summary>The value set for the project, or null.</summary>
+        public static string GetValue(string projectKey)
+        {
+            string value;
+            return projectKey != null && _values.TryGetValue(projectKey, out value) ? value : null;
+        }
+    }
+
+    /// <summary>The flowsheets the user selected for the analysis; null while nothing is selected.</summary>
+    public static partial class FlowsheetDataSource
+    {
+        public static IList<string> SelectedItems { get; set; }
+    }
+
+    /// <summary>Confirmations asked from the analysis tree.</summary>
+    public static partial class UITreeNodeHelper
+    {
+        public static bool ConfirmDeleteScenario()
+        {
+            return MessageBox.Show("Delete the selected scenario?", "Energy Analysis", MessageBoxButton.YesNo, MessageBoxImage.Question) == MessageBoxResult.Yes;
+        }
+    }
+
+    /// <summary>A node of the analysis navigator tree.</summary>
+    public partial class EACTreeNode : NavigatorTreeNode
+    {
+        public FormCategory NodeForm { get; set; }
+
+        /// <summary>True when any node below the given one is selected.</summary>
+        public static bool HasChildNodeSelected(EACTreeNode node)
+        {
+            return node != null && node.Children.Any(c => c.IsSelected || (c is EACTreeNode && HasChildNodeSelected((EACTreeNode)c)));
+        }
+    }
+
+    /// <summary>The analysis navigator view.</summary>
+    public partial class UINavigtorView : NavigatorView
+    {
+    }
+
+    /// <summary>The analysis navigator's model: its project nodes and the selection.</summary>
+    public partial class UINavigatorViewModel : SimpleTreeNavigatorViewModel
+    {
+        public EACTreeNode CurrentProjectNode { get; set; }
+
+        public NavigatorTreeNode SelectedNode { get; set; }
+    }
+
+    /// <summary>The kinds of data source of the analysis.</summary>
+    public enum DataSourceTypeEnum
+    {
+        EAC,
+        Simulation,
+    }
+
+    public partial class DataSourceChangedEventArgs : EventArgs
+    {
+        public DataSourceTypeEnum SourceType { get; set; }
+    }
+
+    /// <summary>The analysis data source changed.</summary>
+    public partial class DataSourceChangedEvent : CompositePresentationEvent<DataSourceChangedEventArgs>
+    {
+    }
+}
+
+namespace Belnelia.EnergyAnalysis.UserInterface.ItemPages
+{
+    /// <summary>The project setup page: the sub-flowsheets chosen for the analysis.</summary>
+    public partial class Project_Setup_Template
+    {
+        public IList<string> SelectedSubflowsheets { get; set; }
+    }
+}
+
+namespace Belnelia.EnergyAnalysis.UserInterface.ApplicationWrapper
+{
+    /// <summary>The analysis side's wrapper of the simulator.</summary>
+    public partial interface IApplicationWrapper
+    {
+        void Start(string caseFilePath, bool launch);
+
+        void SyncWithSimulatorUnits();
+
+        void ResetTopologyFlaginSimulator(string caseFilePath, bool topologyChanged);
+    }
+}
+
+namespace Belnelia.EnergyAnalysis.UserInterface.Dialogs
+{
+    /// <summary>Asks whether to open the analysis in its own instance.</summary>
+    public partial class OpenFileDialog : Window
+    {
+        public OpenFileDialog(string applicationName)
+        {
+            Title = applicationName;
+        }
+
+        public bool IsNeverShowAgain { get; set; }
+    }
+
+    /// <summary>The progress dialog of an analysis run: the state the run reports.</summary>
+    public partial class ProcessBarWindow : Window
+    {
+        public ProcessBarWindow(int maximum, IEventAggregator eventAggregator)
+        {
+            Maximum = maximum;
+            EventAggregator = eventAggregator;
+            Width = 400;
+            Height = 150;
+        }
+
+        public int Maximum { get; private set; }
+
+        public IEventAggregator EventAggregator { get; private set; }
+
+        public int SolutionNumber { get; set; }
+
+        public int SolutionFoundStatus { get; set; }
+
+        public string LogFile { get; set; }
+
+        public int ProgressValue { get; set; }
+
+        public string WindowTitle
+        {
+            get { return Title; }
+            set { Title = value; }
+        }
+    }
+}

@@ -1,4 +1,4 @@
-// Stand-in for the Aspen feedstock assay manager's document, case and host-command contracts (BelneLia.AspenFeedstockAssayManager.*) that the application calls.
+// Stand-in for the feedstock assay manager's document, case and host-command contracts (BelneLia.AspenFeedstockAssayManager.*) that the application calls.
 using System;
 using System.Collections.Generic;
 using BelneLia.AspenFeedstockAssayManager.Infrastructure;

@@ -1,4 +1,4 @@
-// Stand-in for the Aspen feedstock assay manager's UI contracts (BelneLia.AspenFeedstockAssayManager.UI.Infrastructure) that the navigator's assay subtree uses.
+// Stand-in for the feedstock assay manager's UI contracts (BelneLia.AspenFeedstockAssayManager.UI.Infrastructure) that the navigator's assay subtree uses.
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;

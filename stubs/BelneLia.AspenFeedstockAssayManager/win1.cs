@@ -1,4 +1,4 @@
-// Stand-in for the Aspen feedstock assay manager's host wrapper, events and constants (BelneLia.AspenFeedstockAssayManager.*) that the main window calls.
+// Stand-in for the feedstock assay manager's host wrapper, events and constants (BelneLia.AspenFeedstockAssayManager.*) that the main window calls.
 using System;
 using System.Collections.Generic;
 using System.Linq;

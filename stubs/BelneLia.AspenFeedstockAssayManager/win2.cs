@@ -1,4 +1,4 @@
-// Stand-in for the Aspen feedstock assay manager's data contracts, host wrapper and UI events (BelneLia.AspenFeedstockAssayManager.*) that the main window's assay bridge calls.
+// Stand-in for the feedstock assay manager's data contracts, host wrapper and UI events (BelneLia.AspenFeedstockAssayManager.*) that the main window's assay bridge calls.
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;

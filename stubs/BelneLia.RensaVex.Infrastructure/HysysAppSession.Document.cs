@@ -9,7 +9,7 @@ namespace BelneLia.RensaVex.Infrastructure
         /// <summary>Tells the engine which native window is the active form's client window (0 for none).</summary>
         void setClientWindow(long clientWindow);
 
-        /// <summary>The data share (Aspen data base top) of the active case, or null with no active case.</summary>
+        /// <summary>The data share (data base top) of the active case, or null with no active case.</summary>
         IAdbTop GetActiveDocAdbTop();
     }
 

@@ -6,7 +6,7 @@ using System.IO;
 namespace BelneLia.RensaVex.Modules.Dialogs.ViewModels
 {
     /// <summary>
-    /// The library of Aspen Custom Modeler models known to the engine. Here the library is the set of
+    /// The library of custom models known to the engine. Here the library is the set of
     /// model files installed in this session, by model name (the file name without its extension).
     /// Reactions are never installed, so none is found. A model's properties (version, revision,
     /// timestamp) live inside the engine's model format, which is not read here: they read as null.

@@ -1,0 +1,88 @@
+using System.Reflection;
+using BelneLia.RensaVex.Infrastructure;
+using BelneLia.RensaVex.Modules.ActivationDashboard.EDR;
+using Xunit;
+
+namespace RensaVex.Tests
+{
+    /// <summary>
+    /// J35: converting an exchanger to a rigorous EDR model: the values and messages each exchanger
+    /// type and sizing method send to the engine (DoConvert, which DoEDRConvert runs after its dialog).
+    /// </summary>
+    public class EdrTests
+    {
+        private const string Options = "<OptList><Option value=\"3\" /><Option value=\"7\" /></OptList>";
+
+        private static int DoConvert(int method, HysysViewable exchanger, bool clearOutlets = false)
+        {
+            return (int)typeof(EDRIntegrationUtility).GetMethod("DoConvert", BindingFlags.NonPublic | BindingFlags.Static)
+                .Invoke(null, new object[] { method, @"C:\t.edt", @"C:\a.edr", exchanger, clearOutlets });
+        }
+
+        private static HysysViewable Exchanger(HysysEngineStore store, string type)
+        {
+            store.SetText("E-100:InternalTypeName", type);
+            return new HysysViewable(store, "E-100");
+        }
+
+        [Fact]
+        public void AirCoolerImportSelectsTheFirstOptionThenSendsTheFile()
+        {
+            var store = new HysysEngineStore();
+            HysysViewable cooler = Exchanger(store, "AirCoolerOpObject");
+            store.SetText("E-100:Enum.500", "<OptList><Option value=\"3\" /></OptList>");
+
+            Assert.Equal(0, DoConvert(2, cooler));
+
+            Assert.Equal(3, store.GetValue("E-100:Enum.500"));
+            Assert.Equal("E-100/AirCoolerDesign.300:\"ACOLImportFile\"\"C:\\a.edr\"", Assert.Single(store.SentMessages));
+        }
+
+        [Theory]
+        [InlineData("HeatExOpObject", "ExchPerf.500:Enum.305")]
+        [InlineData("AirCoolerOpObject", "Enum.500")]
+        [InlineData("PlateOpObject", "ExchPerf.500:Enum.305")]
+        public void ImportFailsWhenTheOptionListIsEmptyOrNotANumber(string type, string moniker)
+        {
+            var store = new HysysEngineStore();
+            HysysViewable exchanger = Exchanger(store, type);
+
+            store.SetText("E-100:" + moniker, "<OptList />");
+            Assert.Equal(-1, DoConvert(2, exchanger));
+
+            store.SetText("E-100:" + moniker, "<OptList><Option value=\"x\" /></OptList>");
+            Assert.Equal(-1, DoConvert(2, exchanger));
+            Assert.Empty(store.SentMessages);
+        }
+
+        [Fact]
+        public void ShellTubeTemplateSizingSetsTheFlagAndQuotesTheTemplate()
+        {
+            var store = new HysysEngineStore();
+            HysysViewable exchanger = Exchanger(store, "HeatExOpObject");
+
+            Assert.Equal(0, DoConvert(4, exchanger));
+
+            Assert.Equal("1", store.GetText("E-100/ExchPerf.500:Boolean.305"));
+            Assert.Equal("E-100/ExchPerf.500:\"SizeRigExchanger\"\"C:\\t.edt\"", Assert.Single(store.SentMessages));
+        }
+
+        [Fact]
+        public void PlateImportWritesClearOutletsAsOneOrTwoAndRefusesSizing()
+        {
+            var store = new HysysEngineStore();
+            HysysViewable plate = Exchanger(store, "PlateOpObject");
+            store.SetText("E-100/ExchPerf.500:Enum.305", Options);
+
+            Assert.Equal(0, DoConvert(2, plate, clearOutlets: true));
+            Assert.Equal(1, store.GetValue("E-100/ExchPerf.500:Boolean.352"));
+            Assert.Equal(3, store.GetValue("E-100/ExchPerf.500:Enum.305"));
+            Assert.Equal("E-100/ExchPerf.500/EDRPlateCalculation.300/EDRPlateEngine.300:\"ImportEDRFile\"\"C:\\a.edr\"", Assert.Single(store.SentMessages));
+
+            Assert.Equal(0, DoConvert(5, plate, clearOutlets: false));
+            Assert.Equal(2, store.GetValue("E-100/ExchPerf.500:Boolean.352"));
+
+            Assert.Equal(-1, DoConvert(0, plate));
+        }
+    }
+}

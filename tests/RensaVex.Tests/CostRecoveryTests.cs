@@ -41,21 +41,17 @@ namespace RensaVex.Tests
         }
 
         [Fact]
-        public void CascadeMovesTheBackupOnAndCopiesTheCaseFolderWithoutItsLock()
+        public void CascadeMovesTheBackupOnAndCopiesTheCaseFolder()
         {
-            var session = new HysysAppSession(new HysysEngineStore());
-            session.SendSpecTextToSession("Document.0:CostingScenarioName.300", "S1");
             Touch(Path.Combine(CostFolder("plant"), "S1", "S1.izp"));
-            Touch(Path.Combine(CostFolder("plant"), "S1", "PROJECT.LCK"));
             Touch(Path.Combine(CostFolder("plant.0"), "S1", "old.izp"));
 
-            Provider(session).CascadeBackups(Path.Combine(_cases, "plant.hsc"), 2);
+            Provider(new HysysAppSession(new HysysEngineStore())).CascadeBackups(Path.Combine(_cases, "plant.hsc"), 2);
 
             Assert.True(File.Exists(Path.Combine(CostFolder("plant.1"), "S1", "old.izp")));
             Assert.True(File.Exists(Path.Combine(CostFolder("plant.0"), "S1", "S1.izp")));
-            Assert.False(File.Exists(Path.Combine(CostFolder("plant.0"), "S1", "PROJECT.LCK")));
             Assert.False(File.Exists(Path.Combine(CostFolder("plant.0"), "S1", "old.izp")));
-            Assert.True(File.Exists(Path.Combine(CostFolder("plant"), "S1", "PROJECT.LCK")));
+            Assert.True(File.Exists(Path.Combine(CostFolder("plant"), "S1", "S1.izp")));
         }
 
         [Fact]

@@ -1,13 +1,20 @@
+using System;
+using System.Globalization;
 using System.Reflection;
+using System.Runtime.CompilerServices;
+using BelneLia.ActivationDashboard.Infrastructure.Contracts;
+using BelneLia.ActivationDashboard.Infrastructure.Converters;
 using BelneLia.RensaVex.Infrastructure;
 using BelneLia.RensaVex.Modules.ActivationDashboard.EDR;
+using Unity;
 using Xunit;
 
 namespace RensaVex.Tests
 {
     /// <summary>
     /// J35: converting an exchanger to a rigorous EDR model: the values and messages each exchanger
-    /// type and sizing method send to the engine (DoConvert, which DoEDRConvert runs after its dialog).
+    /// type and sizing method send to the engine (DoConvert, which DoEDRConvert runs after its dialog),
+    /// and EDR values shown in the case's units and display format (ExchangerInfo.ConvertUnit).
     /// </summary>
     public class EdrTests
     {
@@ -40,17 +47,17 @@ namespace RensaVex.Tests
 
         [Theory]
         [InlineData("HeatExOpObject", "ExchPerf.500:Enum.305")]
-        [InlineData("AirCoolerOpObject", "Enum.500")]
+        [InlineData("AirCoolerOpObject", ":Enum.500")]
         [InlineData("PlateOpObject", "ExchPerf.500:Enum.305")]
         public void ImportFailsWhenTheOptionListIsEmptyOrNotANumber(string type, string moniker)
         {
             var store = new HysysEngineStore();
             HysysViewable exchanger = Exchanger(store, type);
 
-            store.SetText("E-100:" + moniker, "<OptList />");
+            store.SetText(HysysEngineStore.Combine("E-100", moniker), "<OptList />");
             Assert.Equal(-1, DoConvert(2, exchanger));
 
-            store.SetText("E-100:" + moniker, "<OptList><Option value=\"x\" /></OptList>");
+            store.SetText(HysysEngineStore.Combine("E-100", moniker), "<OptList><Option value=\"x\" /></OptList>");
             Assert.Equal(-1, DoConvert(2, exchanger));
             Assert.Empty(store.SentMessages);
         }
@@ -83,6 +90,43 @@ namespace RensaVex.Tests
             Assert.Equal(2, store.GetValue("E-100/ExchPerf.500:Boolean.352"));
 
             Assert.Equal(-1, DoConvert(0, plate));
+        }
+
+        [Theory]
+        [InlineData(EDRActivateQuantityType.Area, ":Area", "%.4e", "1.235e+003")]
+        [InlineData(EDRActivateQuantityType.HeatFlux, ":HeatFlow", "%.3f", "1234.560")]
+        [InlineData(EDRActivateQuantityType.Area, ":Area", "%g", "1234.56")]
+        public void EdrValueTakesTheCasesUnitAndItsDisplayFormat(EDRActivateQuantityType quantity, string moniker, string format, string shown)
+        {
+            var store = new HysysEngineStore();
+            var container = new UnityContainer();
+            container.RegisterInstance<IHysysViewableCreator>(new HysysViewableCreator(store));
+            store.SetText(HysysEngineStore.Combine("ConfigMgr.100", moniker) + "#unit", "<Unit><Name>kJ/h-m2</Name><Format>" + format + "</Format></Unit>");
+            EDRActivateUnitConverter.EDRSIToRensaVexMap["tnav-unit"] = "kJ/h-m2";
+            // The constructor reads the exchanger's status values (WPF-bound), so ConvertUnit is called on a bare instance.
+            Type type = typeof(EDRIntegrationUtility).Assembly.GetType("BelneLia.RensaVex.Modules.ActivationDashboard.EDR.ExchangerInfo");
+            object info = RuntimeHelpers.GetUninitializedObject(type);
+            type.GetField("_container", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(info, container);
+            var args = new object[] { new EDRActivateVariable(quantity) { Value = 1234.56, Unit = "tnav-unit" }, null };
+            var unknown = new object[] { new EDRActivateVariable(quantity) { Value = 1, Unit = "tnav-none" }, null };
+
+            CultureInfo saved = CultureInfo.CurrentCulture;
+            CultureInfo.CurrentCulture = CultureInfo.InvariantCulture;
+            try
+            {
+                type.GetMethod("ConvertUnit").Invoke(info, args);
+                type.GetMethod("ConvertUnit").Invoke(info, unknown);
+            }
+            finally
+            {
+                CultureInfo.CurrentCulture = saved;
+            }
+
+            var converted = (EDRActivateVariable)args[1];
+            Assert.Equal("kJ/h-m2", converted.Unit);
+            Assert.Equal(1234.56, converted.Value);
+            Assert.Equal(shown, converted.FormatedStringValue);
+            Assert.Null(unknown[1]);
         }
     }
 }

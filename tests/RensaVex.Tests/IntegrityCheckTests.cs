@@ -32,7 +32,9 @@ namespace RensaVex.Tests
             File.WriteAllBytes(dll, data);
             if (fletcherXml != null)
             {
-                File.WriteAllText(Path.Combine(_dir, @"support\fletcher.xml"), fletcherXml);
+                string xml = Path.Combine(_dir, @"support\fletcher.xml");
+                Directory.CreateDirectory(Path.GetDirectoryName(xml));
+                File.WriteAllText(xml, fletcherXml);
             }
             return (bool)typeof(VerificationHelper).GetMethod("VerifyCheckSum", BindingFlags.NonPublic | BindingFlags.Instance)
                 .Invoke(new VerificationHelper(), new object[] { dll });

@@ -1,4 +1,5 @@
 using System;
+using System.IO;
 using System.Linq;
 using BelneLia.RensaVex;
 
@@ -18,6 +19,15 @@ namespace HysysShell
         public static void Main(string[] args)
         {
             ApplicationHelper._amITurboStart = args.Contains(TurboStartSwitch);
+
+            // A hidden turbo-start copy is already loaded: hand it the case files and wake it.
+            if (!ApplicationHelper._amITurboStart && TurboStartHelper.HasTurboAppRunning())
+            {
+                File.WriteAllLines(TurboStartHelper.GetTurboOpenTempFilePath(), args.Where(a => !a.StartsWith("/")));
+                TurboStartHelper.ActivateTurboApp();
+                return;
+            }
+
             App app = new App();
             ApplicationHelper.Run(app, null, null);
             app.Run();

@@ -629,7 +629,7 @@ namespace HysysShell
                             string configuration = newviewable.GetTextValue("FlowsheetType");
                             if (configuration != "Flowsheet")
                             {
-                                oldcontrol.UpdateLayout(new BelneLia.RensaVex.Modules.HysysPalette.PaletteScreenSubject()
+                                oldcontrol.UpdateLayout(new BelneLia.RensaVex.Modules.NewHysysPalette.PaletteScreenSubject()
                                 {
                                     OwnerKey = subject.FlowsheetPath,
                                     Handle = newHandle,

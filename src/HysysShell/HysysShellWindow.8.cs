@@ -570,7 +570,7 @@ namespace HysysShell
                         ScreenFactoryKey = HysysShell.Infrastructure.ScreenFactoryKeys.PaletteScreenFactory,
                         InitialLocation = ScreenLocation.InkyColumnAll,
                         InitialSize = new Size(175, 525),
-                        ScreenSubject = new BelneLia.RensaVex.Modules.HysysPalette.PaletteScreenSubject
+                        ScreenSubject = new BelneLia.RensaVex.Modules.NewHysysPalette.PaletteScreenSubject
                         {
                             OwnerKey = flowsheetPath,
                             Handle = flowsheet.ViewableHandle(),

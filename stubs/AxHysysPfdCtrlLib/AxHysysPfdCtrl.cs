@@ -1,4 +1,4 @@
-// Stand-in for the engine's PFD ActiveX control (AxHysysPfdCtrlLib.AxHysysPfdCtrl): a plain Windows Forms control that keeps what it is given; drawing is the engine's.
+// Stand-in for the engine's PFD ActiveX control (AxHysysPfdCtrlLib.AxHysysPfdCtrl): a plain Windows Forms control that keeps its zoom; drawing is the engine's.
 using System;
 using System.Collections.Generic;
 using System.Windows.Forms;
@@ -21,26 +21,15 @@ namespace AxHysysPfdCtrlLib
     public delegate void _DHysysPfdCtrlEvents_OnObjectCommandEventHandler(object sender, _DHysysPfdCtrlEvents_OnObjectCommandEvent e);
 
     /// <summary>
-    /// The flowsheet (PFD) control hosted in a WindowsFormsHost. It keeps its zoom, the overlay window
-    /// it is given, the key scrolls and the drops made on it; the engine raises its object commands
-    /// through <see cref="FireObjectCommand"/>. Without an engine nothing is accepted for dropping.
+    /// The flowsheet (PFD) control hosted in a WindowsFormsHost. It keeps its zoom; scrolling, overlays,
+    /// drops and the object commands are the engine's, so without an engine nothing is accepted for dropping.
     /// </summary>
     public partial class AxHysysPfdCtrl : Control
     {
         private double _zoom = 1.0;
-        private int _overlayWindow;
-        private readonly List<string> _drops = new List<string>();
-        private readonly List<int> _keyScrolls = new List<int>();
 
         /// <summary>Raised for the commands the engine sends about the diagram's objects.</summary>
         public event _DHysysPfdCtrlEvents_OnObjectCommandEventHandler OnObjectCommand;
-
-        /// <summary>Raises OnObjectCommand with a command and an object path.</summary>
-        public void FireObjectCommand(string command, string path)
-        {
-            var handler = OnObjectCommand;
-            if (handler != null) handler(this, new _DHysysPfdCtrlEvents_OnObjectCommandEvent(command, path));
-        }
 
         /// <summary>The window the engine draws into: the control's own window once it is created, else 0.</summary>
         public int GetClientWindow()
@@ -69,20 +58,10 @@ namespace AxHysysPfdCtrlLib
         {
         }
 
-        /// <summary>Scrolls the diagram by a key code; the codes are kept in order.</summary>
-        public void DoKeyScroll(int key)
-        {
-            _keyScrolls.Add(key);
-        }
+        /// <summary>Scrolling the diagram is engine work: nothing to do here.</summary>
+        public void DoKeyScroll(int key) { }
 
-        public IList<int> KeyScrolls { get { return _keyScrolls.AsReadOnly(); } }
-
-        public void SetOverlayWindow(int hwnd)
-        {
-            _overlayWindow = hwnd;
-        }
-
-        public int OverlayWindow { get { return _overlayWindow; } }
+        public void SetOverlayWindow(int hwnd) { }
 
         /// <summary>Whether an object type may be dropped at a point: 0 no drop, 1 drop, 2 refused. The stand-in accepts none.</summary>
         public int DropTest(string objectType, double x, double y)
@@ -90,11 +69,8 @@ namespace AxHysysPfdCtrlLib
             return 0;
         }
 
-        /// <summary>Drops an object type at a point; the drop is kept.</summary>
-        public void DoDrop(string objectType, double x, double y)
-        {
-            _drops.Add(objectType);
-        }
+        /// <summary>Dropping onto the diagram is engine work: nothing is dropped here.</summary>
+        public void DoDrop(string objectType, double x, double y) { }
 
         /// <summary>Whether a variable of a viewable may be dropped: 0 no drop, 1 drop. The stand-in accepts none.</summary>
         public int DropTest2(long viewableHandle, string variableDescription)
@@ -102,13 +78,7 @@ namespace AxHysysPfdCtrlLib
             return 0;
         }
 
-        /// <summary>Drops a variable of a viewable; the drop is kept.</summary>
-        public void DoDrop2(long viewableHandle, string variableDescription)
-        {
-            _drops.Add(viewableHandle + ":" + variableDescription);
-        }
-
-        /// <summary>The drops made on the control, in order.</summary>
-        public IList<string> Drops { get { return _drops.AsReadOnly(); } }
+        /// <summary>Dropping onto the diagram is engine work: nothing is dropped here.</summary>
+        public void DoDrop2(long viewableHandle, string variableDescription) { }
     }
 }

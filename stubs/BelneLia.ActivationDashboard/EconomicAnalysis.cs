@@ -14,12 +14,9 @@ namespace BelneLia.ActivationDashboard.EconomicAnalysis
 
         public EquipmentCostWindow(bool isPartialFlowsheet, IUnityContainer container, string[] blocks)
         {
-            IsPartialFlowsheet = isPartialFlowsheet;
             Container = container;
             Blocks = blocks;
         }
-
-        public bool IsPartialFlowsheet { get; private set; }
 
         public IUnityContainer Container { get; private set; }
 

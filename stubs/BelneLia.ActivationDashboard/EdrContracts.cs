@@ -187,12 +187,10 @@ namespace BelneLia.ActivationDashboard.Infrastructure.Contracts
         public SimulatorStatusChangedEventArgs(string status, bool isError)
         {
             Status = status;
-            IsError = isError;
         }
 
         public string Status { get; private set; }
 
-        public bool IsError { get; private set; }
     }
 }
 

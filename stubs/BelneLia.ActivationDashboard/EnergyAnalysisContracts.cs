@@ -86,10 +86,8 @@ namespace BelneLia.ActivationDashboard.Infrastructure.Contracts
     {
         public EARefreshEventArgs(bool refreshView)
         {
-            RefreshView = refreshView;
         }
 
-        public bool RefreshView { get; private set; }
     }
 
     /// <summary>The result of an activation, as the energy analysis reports it.</summary>

@@ -13,13 +13,11 @@ namespace BelneLia.ActivationDashboard.Infrastructure.Contracts
     /// </summary>
     public partial class EDRActivationParams : IEDRActivationParams
     {
-        public string BjacVersion { get; private set; }
 
         public bool IsExchangerComponentInstalled { get { return false; } }
 
         public void SetBjacVersion(string version)
         {
-            BjacVersion = version;
         }
 
         public string BJacTop()

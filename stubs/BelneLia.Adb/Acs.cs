@@ -194,10 +194,10 @@ namespace BelneLia.Adb.Acs
         }
     }
 
-    /// <summary>A unit-operation block with the costs and weights of its economic evaluation.</summary>
-    public partial class AcsUoBlock : AcsBlock
+    /// <summary>A block with the costs and weights of its economic evaluation.</summary>
+    public partial class AcsCostedBlock : AcsBlock
     {
-        public AcsUoBlock(object record)
+        public AcsCostedBlock(object record)
             : base(record)
         {
         }
@@ -231,6 +231,15 @@ namespace BelneLia.Adb.Acs
             get { return Get<double?>("UtilityCost"); }
             set { Set("UtilityCost", value); }
         }
+    }
+
+    /// <summary>A unit-operation block with the costs and weights of its economic evaluation.</summary>
+    public partial class AcsUoBlock : AcsCostedBlock
+    {
+        public AcsUoBlock(object record)
+            : base(record)
+        {
+        }
 
         /// <summary>Whether the economic evaluation of the block is done; null when the data share holds no answer.</summary>
         public bool? IsEEEvaluated
@@ -247,7 +256,7 @@ namespace BelneLia.Adb.Acs
     }
 
     /// <summary>A project equipment item of the economic evaluation: its tag, costs, weights and error texts.</summary>
-    public partial class AcsProjectEquipment : AcsBlock
+    public partial class AcsProjectEquipment : AcsCostedBlock
     {
         public AcsProjectEquipment(object record)
             : base(record)
@@ -270,36 +279,6 @@ namespace BelneLia.Adb.Acs
         {
             get { return Get<string>("EvaluationErrors"); }
             set { Set("EvaluationErrors", value); }
-        }
-
-        public double? EquipmentCost
-        {
-            get { return Get<double?>("EquipmentCost"); }
-            set { Set("EquipmentCost", value); }
-        }
-
-        public double? InstalledCost
-        {
-            get { return Get<double?>("InstalledCost"); }
-            set { Set("InstalledCost", value); }
-        }
-
-        public double? InstalledWeight
-        {
-            get { return Get<double?>("InstalledWeight"); }
-            set { Set("InstalledWeight", value); }
-        }
-
-        public double? Weight
-        {
-            get { return Get<double?>("Weight"); }
-            set { Set("Weight", value); }
-        }
-
-        public double? UtilityCost
-        {
-            get { return Get<double?>("UtilityCost"); }
-            set { Set("UtilityCost", value); }
         }
     }
 

@@ -80,16 +80,10 @@ namespace BelneLia.AspenFeedstockAssayManager.HysysHostWrapper
         public IEventAggregator EventAggregator { get; private set; }
 
         private readonly Dictionary<string, Dictionary<string, string>> _displayUnits = new Dictionary<string, Dictionary<string, string>>();
-        private readonly List<IAfamProperty> _editedProperties = new List<IAfamProperty>();
-        private readonly List<Guid> _addedProperties = new List<Guid>();
-        private readonly Dictionary<Guid, AFAMNewAssaysOptions> _createdAssays = new Dictionary<Guid, AFAMNewAssaysOptions>();
 
-        /// <summary>The display units kept per unit set.</summary>
-        public IDictionary<string, Dictionary<string, string>> DisplayUnits { get { return _displayUnits; } }
+        public void EditUserProperty(IAfamProperty property) { }
 
-        public void EditUserProperty(IAfamProperty property) { _editedProperties.Add(property); }
-
-        public void PublishEventForAddingProperty(Guid propertyId) { _addedProperties.Add(propertyId); }
+        public void PublishEventForAddingProperty(Guid propertyId) { }
 
         /// <summary>No characterization is held by the stand-in.</summary>
         public string GetCharacterizeData(Guid assayId) { return null; }
@@ -115,9 +109,7 @@ namespace BelneLia.AspenFeedstockAssayManager.HysysHostWrapper
         /// <summary>Records a new assay made from the options and returns its id.</summary>
         public Guid CreateAssayManuallyInSimEnv(AFAMNewAssaysOptions options)
         {
-            Guid id = Guid.NewGuid();
-            _createdAssays[id] = options;
-            return id;
+            return Guid.NewGuid();
         }
     }
 

@@ -130,15 +130,9 @@ namespace BelneLia.AspenFeedstockAssayManager.HysysHostWrapper
     {
         private readonly Dictionary<Guid, string[]> _fluidPackages = new Dictionary<Guid, string[]>();
         private readonly Dictionary<Guid, string[]> _assays = new Dictionary<Guid, string[]>();
-        private readonly Dictionary<Guid, bool> _autoCharacterize = new Dictionary<Guid, bool>();
-
-        /// <summary>Name and spec of each fluid package made.</summary>
-        public IDictionary<Guid, string[]> FluidPackages { get { return _fluidPackages; } }
 
         /// <summary>Name (or source) and fluid package of each assay made.</summary>
         public IDictionary<Guid, string[]> Assays { get { return _assays; } }
-
-        public IDictionary<Guid, bool> AutoCharacterize { get { return _autoCharacterize; } }
 
         public bool AutoCharacterizeAll { get; private set; }
         public bool AutoCharacterizeInSimEnv { get; private set; }
@@ -193,7 +187,7 @@ namespace BelneLia.AspenFeedstockAssayManager.HysysHostWrapper
         public void EditSelectedAssayInSimEnv(Guid assayId, string name) { if (_assays.ContainsKey(assayId)) _assays[assayId][0] = name; }
         public void SetAutocharacterizationForAllAssays(bool on) { AutoCharacterizeAll = on; }
         public void SetAutocharacterizationForAssaysInSimEnv(bool on) { AutoCharacterizeInSimEnv = on; }
-        public void SetAutocharacterizationForAssays(List<Guid> assayIds, bool on) { foreach (Guid id in assayIds) _autoCharacterize[id] = on; }
+        public void SetAutocharacterizationForAssays(List<Guid> assayIds, bool on) { }
         public void CharacterizeAssay(Guid assayId, string method) { CharacterizationMethods[assayId] = method; }
     }
 

@@ -128,13 +128,9 @@ namespace BelneLia.AspenPlus.AddInContracts
         public NNIterationStepEventArgs(int iteration, double trainingError, double validationError)
         {
             Iteration = iteration;
-            TrainingError = trainingError;
-            ValidationError = validationError;
         }
 
         public int Iteration { get; private set; }
-        public double TrainingError { get; private set; }
-        public double ValidationError { get; private set; }
     }
 
     /// <summary>The result of the AI licence check.</summary>
@@ -142,9 +138,7 @@ namespace BelneLia.AspenPlus.AddInContracts
     {
         public AILicenseCheckedEventArgs(bool isLicenseValid)
         {
-            IsLicenseValid = isLicenseValid;
         }
 
-        public bool IsLicenseValid { get; private set; }
     }
 }

@@ -24,32 +24,13 @@ namespace BelneLia.RensaVex.ColumnAnalysisIntegration.Contracts
         void RefreshCACoponentWith(enCAOptions option, string optionName = null, string sectionName = null);
     }
 
-    /// <summary>The host's column analysis ribbon invoker: keeps the refreshes and hydraulic plot requests it is given.</summary>
+    /// <summary>The host's column analysis ribbon invoker: refreshing the ribbon and opening plots are host work, no-ops here.</summary>
     public partial class HostColumnRibbonInvoker : IHostColumnRibbonInvoker
     {
-        private readonly List<Tuple<enCAOptions, string, string>> _refreshes = new List<Tuple<enCAOptions, string, string>>();
-        private readonly List<Tuple<string, string>> _hydraulicPlots = new List<Tuple<string, string>>();
-
-        public void RefreshCACoponentWith(enCAOptions option, string optionName = null, string sectionName = null)
-        {
-            _refreshes.Add(Tuple.Create(option, optionName, sectionName));
-            if (option == enCAOptions.HydraulicCosed)
-            {
-                _hydraulicPlots.RemoveAll(p => p.Item1 == optionName && p.Item2 == sectionName);
-            }
-        }
+        public void RefreshCACoponentWith(enCAOptions option, string optionName = null, string sectionName = null) { }
 
         /// <summary>Opens the hydraulic plots of a section.</summary>
-        public void DoHydraulicPlots(string optionKey, string sectionKey)
-        {
-            _hydraulicPlots.Add(Tuple.Create(optionKey, sectionKey));
-        }
-
-        /// <summary>The refreshes asked for (option, option name, section name), oldest first.</summary>
-        public IList<Tuple<enCAOptions, string, string>> Refreshes { get { return _refreshes; } }
-
-        /// <summary>The sections (option key, section key) whose hydraulic plots are open.</summary>
-        public IList<Tuple<string, string>> OpenHydraulicPlots { get { return _hydraulicPlots; } }
+        public void DoHydraulicPlots(string optionKey, string sectionKey) { }
     }
 }
 

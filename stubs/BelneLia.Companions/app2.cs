@@ -15,16 +15,12 @@ namespace BelneLia.ASWXL.ASWWorkbookLib
 
         public string Xml { get; private set; }
         public string FilePath { get; private set; }
-        public string SavePath { get; private set; }
-        public int ProcessId { get; private set; }
 
         /// <summary>Keeps the request; the spreadsheet program is not here, so the callback hears that no workbook was created.</summary>
         public void CreateHysysASW(string xml, string filePath, string savePath, int processId)
         {
             Xml = xml;
             FilePath = filePath;
-            SavePath = savePath;
-            ProcessId = processId;
             if (_callBack != null)
             {
                 _callBack(false, savePath);

@@ -1,17 +1,14 @@
-// Stand-in for the training library's launcher (BelneLia.AESTraining.AESTrainingDoc) and the feature-toggle service (BelneLia.FeatureToggle) that the main window calls.
+// Stand-in for the training library's training and documentation launcher (BelneLia.AESTraining.AESTrainingDoc) and the feature-toggle service (BelneLia.FeatureToggle) that the main window calls.
 using System.Collections.Generic;
 
 namespace BelneLia.AESTraining.AESTrainingDoc
 {
+    /// <summary>Opens training and online documentation pages: the browser is host work, so nothing opens here.</summary>
     public partial class AESTrainingDoc
     {
-        /// <summary>The product and version of the last training request.</summary>
-        public string[] LastTrainingRequest { get; private set; }
+        public void OpenTraining(string product, string externalVersion) { }
 
-        public void OpenTraining(string product, string externalVersion)
-        {
-            LastTrainingRequest = new[] { product, externalVersion };
-        }
+        public void OpenDocumentation(string product, string page, string topic, string internalVersion, string externalVersion) { }
     }
 }
 
@@ -21,22 +18,15 @@ namespace BelneLia.FeatureToggle
     public partial class FeatureToggle
     {
         private static readonly FeatureToggle _instance = new FeatureToggle();
-        private readonly Dictionary<string, bool> _features = new Dictionary<string, bool>();
 
         public static FeatureToggle Instance
         {
             get { return _instance; }
         }
 
-        public void SetEnabled(string feature, bool enabled)
-        {
-            _features[feature] = enabled;
-        }
-
         public bool IsEnabled(string feature, bool defaultValue)
         {
-            bool enabled;
-            return feature != null && _features.TryGetValue(feature, out enabled) ? enabled : defaultValue;
+            return defaultValue;
         }
     }
 }

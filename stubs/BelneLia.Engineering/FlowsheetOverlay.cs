@@ -79,18 +79,14 @@ namespace BelneLia.Engineering.FlowsheetOverlay
     }
 
     /// <summary>
-    /// Conditional formatting of flowsheet objects. Keeps the container and provider it was loaded with and the
-    /// flyovers whose formatting is displayed; the drawing itself is host work.
+    /// Conditional formatting of flowsheet objects. Keeps the container and provider it was loaded with; displaying
+    /// the formatting is host work.
     /// </summary>
     public partial class ConditionalFormatting
     {
-        private readonly List<IFlyover> _displayed = new List<IFlyover>();
-
         public IUnityContainer Container { get; private set; }
         public object Provider { get; private set; }
         public bool IsLoaded { get; private set; }
-
-        public IList<IFlyover> DisplayedFlyovers { get { return _displayed.AsReadOnly(); } }
 
         public void Load(IUnityContainer container, object provider)
         {
@@ -107,13 +103,11 @@ namespace BelneLia.Engineering.FlowsheetOverlay
             }
             else
             {
-                _displayed.Clear();
-            }
+                }
         }
 
         public void Unload()
         {
-            _displayed.Clear();
             Container = null;
             Provider = null;
             IsLoaded = false;

@@ -11,11 +11,9 @@ namespace BelneLia.EquipmentAnalysis.Modules.PSVBrowser
     /// <summary>The PSV navigator's model: whether a case is open.</summary>
     public partial class PSVPlusNavigatorViewModel : SimpleTreeNavigatorViewModel
     {
-        public bool HasDocument { get; private set; }
 
         public void ActiveDocumentChanged(bool hasDocument)
         {
-            HasDocument = hasDocument;
         }
     }
 }

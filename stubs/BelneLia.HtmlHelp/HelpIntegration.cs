@@ -14,26 +14,15 @@ namespace BelneLia.HtmlHelp.HelpIntegration
 
     public partial class HtmlHelpHelper : IHtmlHelpHelper
     {
-        private readonly List<string> _shownLinks = new List<string>();
-
         public string ApplicationName { get; private set; }
-        public string ExternalVersion { get; private set; }
-        public string InternalVersion { get; private set; }
         public string HelpSiteUri { get; private set; }
-        public string HelpLanguage { get; private set; }
-        public string HelpExtractor { get; private set; }
         public bool IsInitialized { get; private set; }
         public bool IsVisible { get; private set; }
-        public IList<string> ShownLinks { get { return _shownLinks; } }
 
         public void InitHtmlHelpSystem(string applicationName, string externalVersion, string internalVersion, string helpSiteUri, string helpLanguage, string helpExtractor, bool showProgress)
         {
             ApplicationName = applicationName;
-            ExternalVersion = externalVersion;
-            InternalVersion = internalVersion;
             HelpSiteUri = helpSiteUri;
-            HelpLanguage = helpLanguage;
-            HelpExtractor = helpExtractor;
             IsInitialized = true;
         }
 
@@ -46,8 +35,6 @@ namespace BelneLia.HtmlHelp.HelpIntegration
 
         public void HtmlHelpDisplayF1Link(string helpUrl)
         {
-            if (!string.IsNullOrEmpty(helpUrl))
-                _shownLinks.Add(helpUrl);
             IsVisible = true;
         }
 

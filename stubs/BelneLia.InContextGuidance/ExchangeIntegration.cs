@@ -25,37 +25,26 @@ namespace BelneLia.InContextGuidance.ExchangeIntegration
     public partial class ExchangeAdapter
     {
         private static readonly ExchangeAdapter _default = new ExchangeAdapter();
-        private readonly List<string> _openedUrls = new List<string>();
 
         public static ExchangeAdapter Default { get { return _default; } }
 
         public bool IsInitialized { get; private set; }
         public ProductName ProductName { get; private set; }
         public ProductVersion ProductVersion { get; private set; }
-        public Action<ExchangeErrorInfo> ErrorHandler { get; private set; }
-        public int TimeoutSeconds { get; private set; }
-        public IList<string> OpenedUrls { get { return _openedUrls; } }
 
         public void Initialize(ProductName productName, ProductVersion productVersion, Action<ExchangeErrorInfo> errorHandler, int timeoutSeconds)
         {
             ProductName = productName;
             ProductVersion = productVersion;
-            ErrorHandler = errorHandler;
-            TimeoutSeconds = timeoutSeconds;
             IsInitialized = true;
         }
 
         /// <summary>Opening a browser is host work: the url is recorded only.</summary>
-        public void OpenBrowser(string url)
-        {
-            if (!string.IsNullOrEmpty(url))
-                _openedUrls.Add(url);
-        }
+        public void OpenBrowser(string url) { }
 
         public void Shutdown()
         {
             IsInitialized = false;
-            ErrorHandler = null;
         }
     }
 }

@@ -21,7 +21,6 @@ namespace BelneLia.LanroVex.MMControls.Dialogs
         {
             Container = container;
             Message = message;
-            Mask = mask;
             NewID = initialValue;
             if (title != null)
                 Title = title;
@@ -39,7 +38,6 @@ namespace BelneLia.LanroVex.MMControls.Dialogs
 
         public IUnityContainer Container { get; private set; }
         public string Message { get; private set; }
-        public maskType Mask { get; private set; }
         public string NewID { get; set; }
     }
 }

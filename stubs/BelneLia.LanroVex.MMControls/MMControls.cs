@@ -55,7 +55,6 @@ namespace BelneLia.LanroVex.MMControls
     /// <summary>A form made of tabs.</summary>
     public partial class MMTabTemplate : MMViewModelContainer
     {
-        public bool TabsDisabled { get; private set; }
         public bool IsClosing { get; private set; }
 
         public void AboutToClose()
@@ -66,7 +65,6 @@ namespace BelneLia.LanroVex.MMControls
         /// <summary>Disables (or enables again) the result tabs.</summary>
         public void TabDisable(bool disable)
         {
-            TabsDisabled = disable;
         }
 
         /// <summary>The next incomplete input; the stand-in's form has none (0, no message).</summary>
@@ -98,12 +96,6 @@ namespace BelneLia.LanroVex.MMControls
     public partial class MMFormsCatalog
     {
         private readonly Dictionary<string, Type> _types = new Dictionary<string, Type>(StringComparer.OrdinalIgnoreCase);
-
-        public void RegisterControlType(string progId, Type controlType)
-        {
-            if (progId != null)
-                _types[progId] = controlType;
-        }
 
         public Type LookupControlType(string progId)
         {
@@ -137,7 +129,6 @@ namespace BelneLia.LanroVex.MMControls
             DependencyProperty.RegisterAttached("HelpId", typeof(int?), typeof(MMHelp), new PropertyMetadata(null));
 
         public static void SetHelpFile(DependencyObject element, string value) { element.SetValue(HelpFileProperty, value); }
-        public static string GetHelpFile(DependencyObject element) { return (string)element.GetValue(HelpFileProperty); }
         public static void SetHelpId(DependencyObject element, int? value) { element.SetValue(HelpIdProperty, value); }
         public static int? GetHelpId(DependencyObject element) { return (int?)element.GetValue(HelpIdProperty); }
     }
@@ -150,7 +141,6 @@ namespace BelneLia.LanroVex.MMControls
             DependencyProperty.RegisterAttached("HelpId", typeof(int?), typeof(MMInContextGuidance), new FrameworkPropertyMetadata(null, FrameworkPropertyMetadataOptions.Inherits));
 
         public static void SetHelpContext(DependencyObject element, string value) { element.SetValue(HelpContextProperty, value); }
-        public static string GetHelpContext(DependencyObject element) { return (string)element.GetValue(HelpContextProperty); }
         public static void SetHelpId(DependencyObject element, int? value) { element.SetValue(HelpIdProperty, value); }
         public static int? GetHelpId(DependencyObject element) { return (int?)element.GetValue(HelpIdProperty); }
     }
@@ -212,8 +202,6 @@ namespace BelneLia.LanroVex.MMControls
     /// <summary>The in-context guidance button, and its injection into forms.</summary>
     public partial class MMInContextGuidanceButton : Button
     {
-        private static readonly List<Type> _injectableContentTypes = new List<Type>();
-
         public static readonly DependencyProperty SuppressAutoInjectionProperty =
             DependencyProperty.RegisterAttached("SuppressAutoInjection", typeof(bool), typeof(MMInContextGuidanceButton), new PropertyMetadata(false));
         public static readonly DependencyProperty UsedInTemplateProperty =
@@ -224,16 +212,9 @@ namespace BelneLia.LanroVex.MMControls
         public static void SetSuppressAutoInjection(DependencyObject element, bool value) { element.SetValue(SuppressAutoInjectionProperty, value); }
         public static bool GetSuppressAutoInjection(DependencyObject element) { return (bool)element.GetValue(SuppressAutoInjectionProperty); }
         public static void SetUsedInTemplate(DependencyObject element, bool value) { element.SetValue(UsedInTemplateProperty, value); }
-        public static bool GetUsedInTemplate(DependencyObject element) { return (bool)element.GetValue(UsedInTemplateProperty); }
         public static bool GetIsInjected(DependencyObject element) { return (bool)element.GetValue(IsInjectedProperty); }
 
-        public static IList<Type> InjectableContentTypes { get { return _injectableContentTypes; } }
-
-        public static void RegisterContentControlToAllowInjection(Type contentControlType)
-        {
-            if (contentControlType != null && !_injectableContentTypes.Contains(contentControlType))
-                _injectableContentTypes.Add(contentControlType);
-        }
+        public static void RegisterContentControlToAllowInjection(Type contentControlType) { }
 
         /// <summary>Marks the tab control as carrying the guidance button (once).</summary>
         public static void InjectIntoXamTabControl(XamTabControl tabControl)

@@ -14,14 +14,11 @@ namespace BelneLia.RensaVex.SummaryGrid.Screens
         }
     }
 
-    /// <summary>The summary grid screens module. It keeps the container it is created with; it registers nothing of its own.</summary>
+    /// <summary>The summary grid screens module. It registers nothing of its own.</summary>
     public partial class SummaryGridScreensModule : IModule
     {
-        private readonly IUnityContainer _container;
-
         public SummaryGridScreensModule(IUnityContainer container)
         {
-            _container = container;
         }
 
         public void Initialize()

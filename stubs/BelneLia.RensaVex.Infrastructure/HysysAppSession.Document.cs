@@ -15,10 +15,8 @@ namespace BelneLia.RensaVex.Infrastructure
 
     public partial class HysysAppSession
     {
-        /// <summary>The client window the shell last gave the engine.</summary>
-        public long ClientWindow { get; private set; }
 
-        public void setClientWindow(long clientWindow) { ClientWindow = clientWindow; }
+        public void setClientWindow(long clientWindow) { }
 
         /// <summary>Each case has its own data share; what is kept on it stays with the case.</summary>
         public IAdbTop GetActiveDocAdbTop()

@@ -101,18 +101,11 @@ namespace BelneLia.RensaVex.Infrastructure
         /// <summary>Every message sent to the engine, oldest first.</summary>
         public IList<string> SentMessages { get { return _store.SentMessages; } }
 
-        /// <summary>The cases open in the engine, in the order they were opened or created.</summary>
-        public IList<HysysCaseInfo> OpenCases { get { return _cases.AsReadOnly(); } }
-
         /// <summary>The case whose values are under "Document.0", or null.</summary>
         public HysysCaseInfo ActiveCase { get { return _activeCase; } }
 
-        /// <summary>The command-line parameters the session was started with.</summary>
-        public string StartParameters { get; private set; }
-
         public bool StartHysysSession(IntPtr windowHandle, string parameters, bool turboStart)
         {
-            StartParameters = parameters ?? string.Empty;
             _frameWindow = windowHandle;
             _started = true;
             return true;
@@ -255,19 +248,6 @@ namespace BelneLia.RensaVex.Infrastructure
         private IntPtr _frameWindow;
         private long _currentFlowsheet;
         private int _viewCommandsSuspended;
-        private readonly List<string> _errorMessages = new List<string>();
-        private readonly List<long> _killedTasks = new List<long>();
-
-        /// <summary>The UI state the engine was last told of (Activate, Ready, Modal, OpenFile, ScriptingReady).</summary>
-        public string UIState { get; private set; }
-        public bool PaletteShown { get; private set; }
-        public bool IsABEInstalled { get; private set; }
-        public string FileDialogReturn { get; private set; }
-        public string ActivationCommandLine { get; private set; }
-        public string IfaceApplicationArgs { get; private set; }
-        public Action<int, string, string> AuxFileCallback { get; private set; }
-        public IList<string> ErrorMessages { get { return _errorMessages.AsReadOnly(); } }
-        public IList<long> KilledTasks { get { return _killedTasks.AsReadOnly(); } }
 
         public bool AppSaveFromShell(long handle)
         {
@@ -380,29 +360,29 @@ namespace BelneLia.RensaVex.Infrastructure
             return false;
         }
 
-        public void ToWPFActivate() { UIState = "Activate"; }
-        public void ToWPFReady() { UIState = "Ready"; }
-        public void ToWPFModal() { UIState = "Modal"; }
-        public void ToWPFOpenFile() { UIState = "OpenFile"; }
-        public void ToWPFScriptingReady() { UIState = "ScriptingReady"; }
+        public void ToWPFActivate() { }
+        public void ToWPFReady() { }
+        public void ToWPFModal() { }
+        public void ToWPFOpenFile() { }
+        public void ToWPFScriptingReady() { }
         public void WPFEraseLoggedScriptCommand() { }
         public bool WPFPlayingBackScript() { return false; }
         public void WPFSuspendViewCommands() { _viewCommandsSuspended++; }
         public void WPFResumeViewCommands() { if (_viewCommandsSuspended > 0) _viewCommandsSuspended--; }
         public int WPFViewCmdSuspendCnt() { return _viewCommandsSuspended; }
         public IntPtr GetWPFFrameWindowHandle() { return _frameWindow; }
-        public void ShowPalette(bool show) { PaletteShown = show; }
-        public void SendErrorMsgToEngine(string message) { _errorMessages.Add(message ?? string.Empty); }
+        public void ShowPalette(bool show) { }
+        public void SendErrorMsgToEngine(string message) { }
         /// <summary>Printing is host work.</summary>
         public void SetupPrinter(System.Windows.Controls.PrintDialog printDialog) { }
-        public void SetFileDialogReturn(string fileName) { FileDialogReturn = fileName; }
-        public void KillTask(long task) { _killedTasks.Add(task); }
+        public void SetFileDialogReturn(string fileName) { }
+        public void KillTask(long task) { }
         /// <summary>The stand-in holds nothing that keeps the session from ending.</summary>
         public bool CheckEndSession() { return true; }
-        public void ActivateHysysSession(string commandLine) { ActivationCommandLine = commandLine; }
-        public void LoadIfaceApplication(string args) { IfaceApplicationArgs = args; }
-        public void ABEInstalled(bool installed) { IsABEInstalled = installed; }
-        public void SetAuxFileCB(Action<int, string, string> callback) { AuxFileCallback = callback; }
+        public void ActivateHysysSession(string commandLine) { }
+        public void LoadIfaceApplication(string args) { }
+        public void ABEInstalled(bool installed) { }
+        public void SetAuxFileCB(Action<int, string, string> callback) { }
     }
 
     /// <summary>
@@ -421,7 +401,6 @@ namespace BelneLia.RensaVex.Infrastructure
         {
             DocHandle = handle;
             FilePath = path;
-            FileType = fileType;
             Hidden = hidden;
         }
 
@@ -446,7 +425,6 @@ namespace BelneLia.RensaVex.Infrastructure
 
         /// <summary>The case name: the file name without its extension.</summary>
         public string Name { get { return string.IsNullOrEmpty(FileName) ? string.Empty : System.IO.Path.GetFileNameWithoutExtension(FileName); } }
-        public HysDocFileType FileType { get; private set; }
         public bool Hidden { get; private set; }
         public string CompoundFileName { get; set; }
         /// <summary>The case's values (relative monikers) while it is not the active case.</summary>

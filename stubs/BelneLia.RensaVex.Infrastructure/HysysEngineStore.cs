@@ -160,19 +160,6 @@ namespace BelneLia.RensaVex.Infrastructure
             }
         }
 
-        /// <summary>Copies the values and texts of one object path to another (the old ones under the target go first).</summary>
-        public void CopyPath(string from, string to)
-        {
-            ClearPath(to);
-            lock (_lock)
-            {
-                foreach (var pair in new List<KeyValuePair<string, double>>(_values))
-                    if (IsUnder(pair.Key, from)) _values[to + pair.Key.Substring(from.Length)] = pair.Value;
-                foreach (var pair in new List<KeyValuePair<string, string>>(_texts))
-                    if (IsUnder(pair.Key, from)) _texts[to + pair.Key.Substring(from.Length)] = pair.Value;
-            }
-        }
-
         /// <summary>The values and texts stored under an object path, keyed by the part after the path.</summary>
         public Dictionary<string, string> Snapshot(string path)
         {
@@ -229,12 +216,6 @@ namespace BelneLia.RensaVex.Infrastructure
         public IList<string> SentMessages
         {
             get { lock (_lock) { return _messages.ToArray(); } }
-        }
-
-        public void QueueTask(Action task)
-        {
-            if (task == null) return;
-            lock (_lock) { _tasks.Enqueue(task); }
         }
 
         /// <summary>Runs the queued work; returns how many tasks ran.</summary>

@@ -26,9 +26,6 @@ namespace BelneLia.RensaVex.Infrastructure
         public string ViewName { get; set; }
         public string View { get; set; }
 
-        /// <summary>Whether the help link editor was enabled.</summary>
-        public bool IsHelpLinkEditorEnabled { get; private set; }
-
         public void Reset()
         {
             ID = 0;
@@ -37,7 +34,7 @@ namespace BelneLia.RensaVex.Infrastructure
             View = null;
         }
 
-        public void EnableHelpLinkEditor() { IsHelpLinkEditorEnabled = true; }
+        public void EnableHelpLinkEditor() { }
 
         /// <summary>The editor is a window of the host program: nothing to show here.</summary>
         public void ShowHelpLinkEditor() { }

@@ -11,8 +11,8 @@ namespace BelneLia.RensaVex.Localization
         public static ResourceManager ResourceManager { get { return _resourceManager; } }
         public static CultureInfo Culture { get; set; }
 
-        public static string ACMModelHelpDialogTitle { get { return "ACM model help dialog title: {0}"; } }
-        public static string AspenPropertiesOptions { get { return "Aspen properties options"; } }
+        public static string ACMModelHelpDialogTitle { get { return "Custom model help dialog title: {0}"; } }
+        public static string AspenPropertiesOptions { get { return "Properties options"; } }
         public static string EnterNewName { get { return "Enter new name: {0}"; } }
         public static string LimitPrompt { get { return "Limit prompt: {0} {1}"; } }
         public static string ResourcesOptions { get { return "Resources options"; } }

@@ -14,7 +14,7 @@ namespace BelneLia.RensaVex.Localization
         public static string APPDFFailure { get { return "APPDF failure"; } }
         public static string Accessmode { get { return "Accessmode"; } }
         public static string Activate { get { return "Activate"; } }
-        public static string AspenCustomModelManager { get { return "Aspen custom model manager: {0}"; } }
+        public static string AspenCustomModelManager { get { return "Custom model manager: {0}"; } }
         public static string Auto { get { return "Auto"; } }
         public static string CatCracker { get { return "Cat cracker"; } }
         public static string Close { get { return "Close"; } }

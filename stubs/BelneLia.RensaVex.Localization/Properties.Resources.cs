@@ -62,7 +62,7 @@ namespace BelneLia.RensaVex.Localization.Properties
         public static string HSPFilter { get { return "HSP filter"; } }
         public static string HoldSolver { get { return "Hold solver: {0}"; } }
         public static string HydrocrackerFilter { get { return "Hydrocracker filter"; } }
-        public static string HysysFileFilter { get { return "Hysys file filter"; } }
+        public static string HysysFileFilter { get { return "Simulation file filter"; } }
         public static string InputSummary { get { return "Input summary"; } }
         public static string Integrator { get { return "Integrator"; } }
         public static string IntegratorRunning { get { return "Integrator running: {0}"; } }

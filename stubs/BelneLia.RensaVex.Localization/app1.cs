@@ -15,7 +15,7 @@ namespace BelneLia.RensaVex.Localization
         public static string NoPermissionWarningForSavingTrace { get { return "No permission to save the trace file.{0}Choose another folder."; } }
         public static string ReplaceQuestion { get { return "{0} already exists. Replace it?"; } }
         public static string SaveAs { get { return "Save as"; } }
-        public static string SaveAspenPropertiesToXML { get { return "Aspen Properties data is not saved to XML. Continue?"; } }
+        public static string SaveAspenPropertiesToXML { get { return "Property data is not saved to XML. Continue?"; } }
         public static string SaveDynamicsToXML { get { return "Dynamics data is not saved to XML. Continue?"; } }
         public static string SaveEquationOrientedToXML { get { return "Equation oriented data is not saved to XML. Continue?"; } }
     }

@@ -1,4 +1,4 @@
-// Stand-in for the ACM model library helper (BelneLia.RensaVex.Modules.Dialogs.ViewModels): a library that keeps the model files installed into it.
+// Stand-in for the custom-model library helper (BelneLia.RensaVex.Modules.Dialogs.ViewModels): a library that keeps the model files installed into it.
 using System;
 using System.Collections.Generic;
 using System.IO;

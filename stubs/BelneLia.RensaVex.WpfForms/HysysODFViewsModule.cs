@@ -4,14 +4,11 @@ using Unity;
 
 namespace BelneLia.RensaVex.WpfForms.HysysODFViews
 {
-    /// <summary>The ODF views module. It keeps the container it is created with; it registers nothing of its own.</summary>
+    /// <summary>The ODF views module. It registers nothing of its own.</summary>
     public partial class HysysODFViewsModule : IModule
     {
-        private readonly IUnityContainer _container;
-
         public HysysODFViewsModule(IUnityContainer container)
         {
-            _container = container;
         }
 
         public void Initialize()

@@ -61,26 +61,16 @@ namespace Belnelia.EnergyAnalysis.Integration
             get { return _backDoorMessage; }
         }
 
-        public bool IsDocumentDirty { get; private set; }
-
         public void SetDocumentDirty()
         {
-            IsDocumentDirty = true;
         }
 
         public void DestroyStaticObjects()
         {
         }
 
-        /// <summary>The project the analysis works on, and its simulator.</summary>
-        public string CurrentProject { get; private set; }
-
-        public string CurrentSimulator { get; private set; }
-
         public void UpdateCurProject(string simulatorName, string projectName)
         {
-            CurrentSimulator = simulatorName;
-            CurrentProject = projectName;
         }
 
         public void CacheTemporary()
@@ -90,7 +80,6 @@ namespace Belnelia.EnergyAnalysis.Integration
         public void RemoveClosedFile(string casePath)
         {
         }
-
 
         #region IAuxiliaryFilesProvider: the analysis keeps no files of its own in this build.
         public string[] CreateRecoveryFiles(string casepath, string recoverycasepath)
@@ -135,11 +124,8 @@ namespace Belnelia.EnergyAnalysis.Integration.ActivationDashboard
     /// <summary>Works the energy-analysis dashboard for the host's agent.</summary>
     public partial class EnergyAnalysisAgentHelper
     {
-        private readonly IUnityContainer _container;
-
         public EnergyAnalysisAgentHelper(IUnityContainer container)
         {
-            _container = container;
         }
 
         /// <summary>Activation of the energy analysis is licensed: this stand-in activates nothing.</summary>
@@ -181,12 +167,8 @@ namespace Belnelia.EnergyAnalysis.Integration.ActivationDashboard
         {
         }
 
-        /// <summary>The settings asked for: whether the analysis was to be launched.</summary>
-        public bool? LaunchRequested { get; private set; }
-
         public void InitializeEASettings(bool launchEA)
         {
-            LaunchRequested = launchEA;
         }
     }
 }
@@ -204,17 +186,8 @@ namespace Belnelia.EnergyAnalysis.Integration.Dashboard
         /// <summary>Set to cancel the generation.</summary>
         public static bool bCanceled;
 
-        private readonly IEnergyAnalysisAgent _agent;
-        private readonly StartEnergyAnalysis _analysis;
-        private readonly IUnityContainer _container;
-        private readonly IHostApplicationInfoMessenger _appInfo;
-
         public GenerateHelper(IEnergyAnalysisAgent agent, StartEnergyAnalysis analysis, IUnityContainer container, IHostApplicationInfoMessenger appInfo)
         {
-            _agent = agent;
-            _analysis = analysis;
-            _container = container;
-            _appInfo = appInfo;
         }
 
         /// <summary>Starts a generation: resets the step and the cancel flag. The engine does the rest.</summary>

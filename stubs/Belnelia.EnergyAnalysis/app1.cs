@@ -23,18 +23,15 @@ namespace Belnelia.EnergyAnalysis.UserInterface
     /// <summary>The energy-analysis document of a case: the working file it was last activated or restored from.</summary>
     public partial class CaseDocument
     {
-        public string WorkingFile { get; private set; }
         public bool IsActive { get; private set; }
 
         public void Active(IUnityContainer container, string workingFile)
         {
-            WorkingFile = workingFile;
             IsActive = true;
         }
 
         public void Restore(IUnityContainer container, string workingFile, bool restoreTree, bool restoreForms)
         {
-            WorkingFile = workingFile;
             IsActive = false;
         }
     }

@@ -68,8 +68,6 @@ namespace Belnelia.EnergyAnalysis.Integration
 
     public partial class StartEnergyAnalysis : IDisposable
     {
-        /// <summary>The simulator the analyzer was last launched for.</summary>
-        public string LaunchedSimulator { get; private set; }
 
         /// <summary>The arguments of the last analysis started, in call order.</summary>
         public object[] LastAnalysis { get; private set; }
@@ -82,7 +80,6 @@ namespace Belnelia.EnergyAnalysis.Integration
         /// <summary>The analysis engine is not part of this build: the launch is recorded and the engine stays not alive.</summary>
         public void LaunchEnergyAnalyzer(string simulatorName)
         {
-            LaunchedSimulator = simulatorName;
         }
 
         public void StartAnalysis(string simulatorName, string simCase, string hysysFile, object flowsheets, string[] utilityNames, double[] utilityFactors, double[] utilityDeltaMinTemperature, object projectName)

@@ -61,23 +61,15 @@ namespace Odf2Xaml
         {
             Node = node;
             ViewMgr = viewMgr;
-            FormName = formName;
             Document = document;
         }
 
         public XmlNode Node { get; private set; }
         public ViewMgr ViewMgr { get; private set; }
-        public string FormName { get; private set; }
         public XmlDocument Document { get; private set; }
 
         /// <summary>The engine link the built widgets read and write through.</summary>
         public HysysInterface Hysys { get; set; }
-
-        /// <summary>Whether Build ran.</summary>
-        public bool IsBuilt { get; private set; }
-
-        /// <summary>The panel the form is attached to.</summary>
-        public Panel AttachedTo { get; private set; }
 
         /// <summary>The number of view updates asked for.</summary>
         public int UpdateCount { get; private set; }
@@ -87,13 +79,11 @@ namespace Odf2Xaml
 
         public void Build()
         {
-            IsBuilt = true;
         }
 
         /// <summary>Attaches the built form to the panel; true once it is attached.</summary>
         public bool Attach(Panel panel)
         {
-            AttachedTo = panel;
             return panel != null;
         }
 
@@ -135,16 +125,12 @@ namespace Odf2Xaml
         /// <summary>The builder this widget belongs to (null when made outside a form build).</summary>
         public FormBuilder Builder { get; private set; }
 
-        /// <summary>Whether an error box interrupted this widget's editing.</summary>
-        public bool ErrorBoxInterrupted { get; private set; }
-
         /// <summary>The number of refreshes asked of this widget.</summary>
         public int ViewUpdates { get; private set; }
 
         /// <summary>Tells the widget that an error box took focus while it was being edited.</summary>
         public virtual void HandleErrorBoxInterrupt()
         {
-            ErrorBoxInterrupted = true;
         }
 
         /// <summary>Refreshes the widget from the engine.</summary>
@@ -185,12 +171,10 @@ namespace Odf2Xaml
 
         /// <summary>Whether BeforeClosing ran, and with which argument.</summary>
         public bool IsClosing { get; private set; }
-        public bool? ClosingAccepted { get; private set; }
 
         public void BeforeClosing(bool accept)
         {
             IsClosing = true;
-            ClosingAccepted = accept;
         }
     }
 
@@ -223,12 +207,9 @@ namespace Odf2XamlParser
     /// <summary>The ODF parser: loads the resource assemblies the ODF files name before the first one is opened.</summary>
     public static partial class OdfParser
     {
-        /// <summary>Whether LoadResourceDll ran.</summary>
-        public static bool ResourcesLoaded { get; private set; }
 
         public static void LoadResourceDll()
         {
-            ResourcesLoaded = true;
         }
     }
 }

@@ -210,7 +210,6 @@ namespace Odf2Xaml
         private readonly Dictionary<string, object> _axes = new Dictionary<string, object>();
         private readonly List<DataSeriesSetting> _series = new List<DataSeriesSetting>();
         private readonly HashSet<long> _visibleAxisElements = new HashSet<long>();
-        private readonly List<string> _texts = new List<string>();
         private AxesGridLines _grid;
 
         /// <summary>"TwoDimPlot", "ThreeDimPlot", "StripChartPlot", ...</summary>
@@ -237,9 +236,6 @@ namespace Odf2Xaml
         /// <summary>The strip chart's selected data series.</summary>
         public int SCSelectedDataSeriesIndex { get; set; }
 
-        /// <summary>The interval of the strip chart's time axis.</summary>
-        public double SCTimeAxisInterval { get; private set; }
-
         public int AutoScaleRequests { get; private set; }
         public int RenderRequests { get; private set; }
 
@@ -257,25 +253,7 @@ namespace Odf2Xaml
 
         // ---- display and print requests ----
 
-        /// <summary>Tells the hosts up the tree that this plot is shown, so they offer its ribbon.</summary>
-        public void RaiseDisplay()
-        {
-            RaiseEvent(new PlotWidgetDisplayEventArgs(PlotWidgetDisplayEvent, this));
-        }
-
-        /// <summary>Asks the hosts up the tree to print the plot or to show the printer setup.</summary>
-        public void RaisePrint(PrintType printType)
-        {
-            RaiseEvent(new PlotWidgetPrintEventArgs(PlotWidgetPrintEvent, printType, this));
-        }
-
         // ---- axes ----
-
-        public void SetAxisElementVisible(int axis, int element, bool visible)
-        {
-            long key = ((long)axis << 32) | (uint)element;
-            if (visible) _visibleAxisElements.Add(key); else _visibleAxisElements.Remove(key);
-        }
 
         public bool IsAxisElementVisible(int axis, int element)
         {
@@ -317,7 +295,6 @@ namespace Odf2Xaml
 
         public void SubmitSCTimeAxisInterval(double interval)
         {
-            SCTimeAxisInterval = interval;
             var time = TimeAxis();
             if (time != null) time.TimeInterval = interval;
         }
@@ -359,12 +336,7 @@ namespace Odf2Xaml
         }
 
         /// <summary>Adds a text annotation to the plot.</summary>
-        public void AddText()
-        {
-            _texts.Add(string.Empty);
-        }
-
-        public int TextCount { get { return _texts.Count; } }
+        public void AddText() { }
 
         // ---- data series ----
 

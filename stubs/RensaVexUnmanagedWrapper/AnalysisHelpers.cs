@@ -1,4 +1,4 @@
-// Stand-in for the engine's add-on helpers (RensaVexUnmanagedWrapper: energy, flare and EDR activation, summary-grid selection, undo): licence checks refuse; requests are kept.
+// Stand-in for the engine's add-on helpers (RensaVexUnmanagedWrapper: energy, flare and exchanger design activation, summary-grid selection, undo): licence checks refuse; requests are kept.
 using System;
 using System.Collections.Generic;
 
@@ -68,25 +68,6 @@ namespace RensaVexUnmanagedWrapper
             }
         }
 
-        /// <summary>The unit operations mapped in a document's summary grid.</summary>
-        public static string[] MappedSelection(long documentHandle)
-        {
-            lock (_lock)
-            {
-                HashSet<string> set;
-                return _mapped.TryGetValue(documentHandle, out set) ? new List<string>(set).ToArray() : new string[0];
-            }
-        }
-
-        /// <summary>The unit operations sent for automatic evaluation in a document.</summary>
-        public static string[] EvaluatedSelection(long documentHandle)
-        {
-            lock (_lock)
-            {
-                List<string> list;
-                return _evaluated.TryGetValue(documentHandle, out list) ? list.ToArray() : new string[0];
-            }
-        }
     }
 
     /// <summary>

@@ -17,32 +17,6 @@ namespace RensaVexUnmanagedWrapper
         private static readonly Dictionary<string, IntPtr> _icons = new Dictionary<string, IntPtr>(StringComparer.OrdinalIgnoreCase);
         private static readonly List<string> _fonts = new List<string>();
 
-        /// <summary>Registers an object type: its code, display name and the object it links to (may be null).</summary>
-        public static void RegisterObjectType(string typeName, int typeCode, string displayName, string linkedObject)
-        {
-            if (typeName == null) return;
-            lock (_lock)
-            {
-                _typeCodes[typeName] = typeCode;
-                if (displayName != null) _names[typeName] = displayName;
-                if (linkedObject != null) _linked[typeName] = linkedObject;
-            }
-        }
-
-        /// <summary>Registers the icon handle kept for an icon resource name.</summary>
-        public static void RegisterIcon(string resource, IntPtr handle)
-        {
-            if (resource == null) return;
-            lock (_lock) { _icons[resource] = handle; }
-        }
-
-        /// <summary>Adds a font to the list of localizable fonts.</summary>
-        public static void AddLocalizableFont(string fontName)
-        {
-            if (string.IsNullOrEmpty(fontName)) return;
-            lock (_lock) { if (!_fonts.Contains(fontName)) _fonts.Add(fontName); }
-        }
-
         /// <summary>The engine's type code for an object type name; 0 when unknown.</summary>
         public static int ObjectTypeCode(string typeName)
         {

@@ -1,27 +1,17 @@
-// Stand-in for the engine's native session switches (RensaVexUnmanagedWrapper.CHysysAppSession): keeps the flags it is given.
+// Stand-in for the engine's native session switches (RensaVexUnmanagedWrapper.CHysysAppSession): keeps the editing flag it is given.
 namespace RensaVexUnmanagedWrapper
 {
     /// <summary>
-    /// The native session's process-wide switches: whether the engine is blocked (while the main window
-    /// is moved or sized) and whether a value is being edited. Each switch reads back what was last set.
+    /// The native session's process-wide switches: whether a value is being edited (read back as last set).
+    /// Blocking the engine while the main window is moved or sized does nothing here.
     /// </summary>
     public partial class CHysysAppSession
     {
         private static readonly object _lock = new object();
-        private static bool _engineBlocked;
         private static bool _edittingValue;
 
-        /// <summary>Blocks (true) or releases (false) the engine.</summary>
-        public static void BlockEngine(bool block)
-        {
-            lock (_lock) { _engineBlocked = block; }
-        }
-
-        /// <summary>Whether the engine is blocked now.</summary>
-        public static bool IsEngineBlocked()
-        {
-            lock (_lock) { return _engineBlocked; }
-        }
+        /// <summary>Blocking the engine is the engine's work: nothing to do here.</summary>
+        public static void BlockEngine(bool block) { }
 
         /// <summary>Records that a value is (true) or is no longer (false) being edited.</summary>
         public static void EdittingValue(bool editting)

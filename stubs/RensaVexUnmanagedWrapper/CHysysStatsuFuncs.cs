@@ -13,18 +13,6 @@ namespace RensaVexUnmanagedWrapper
         private static readonly List<string> _texts = new List<string>();
         private static readonly List<uint> _colors = new List<uint>();
 
-        /// <summary>Adds a status line.</summary>
-        public static void AddUpdate(string text, uint color)
-        {
-            lock (_lock) { _texts.Add(text); _colors.Add(color); }
-        }
-
-        /// <summary>Removes all status lines.</summary>
-        public static void ClearUpdates()
-        {
-            lock (_lock) { _texts.Clear(); _colors.Clear(); }
-        }
-
         /// <summary>The number of status lines held.</summary>
         public static int NumOfUpdates()
         {

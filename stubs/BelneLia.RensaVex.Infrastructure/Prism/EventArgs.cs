@@ -134,13 +134,9 @@ namespace BelneLia.RensaVex.Infrastructure.Events
         public ViewFilterChangedEventArgs(string navigationGroupKey, ViewsFilterOption oldOption, ViewsFilterOption newOption)
         {
             NavigationGroupKey = navigationGroupKey;
-            OldOption = oldOption;
-            NewOption = newOption;
         }
 
         public string NavigationGroupKey { get; set; }
-        public ViewsFilterOption OldOption { get; set; }
-        public ViewsFilterOption NewOption { get; set; }
     }
 
     /// <summary>Asks the navigator of a group to go to a node path.</summary>

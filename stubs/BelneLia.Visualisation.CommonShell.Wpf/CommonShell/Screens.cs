@@ -92,8 +92,6 @@ namespace BelneLia.Visualisation.CommonShell
 
         public string Key { get; private set; }
 
-        public Type ScreenType { get { return _screenType; } }
-
         public virtual ScreenContentControl CreateScreen(IUnityContainer container, ScreenSubject screenSubject, ScreenState screenState)
         {
             if (_create != null)

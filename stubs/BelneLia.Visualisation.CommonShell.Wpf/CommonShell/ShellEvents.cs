@@ -29,11 +29,9 @@ namespace BelneLia.Visualisation.CommonShell
     {
         public ExecuteSwitchWorkspaceEventArgs(ShellWorkspace oldWorkspace, ShellWorkspace newWorkspace)
         {
-            OldWorkspace = oldWorkspace;
             NewWorkspace = newWorkspace;
         }
 
-        public ShellWorkspace OldWorkspace { get; private set; }
         public ShellWorkspace NewWorkspace { get; private set; }
     }
 

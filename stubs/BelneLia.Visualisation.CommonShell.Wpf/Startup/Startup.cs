@@ -15,23 +15,6 @@ namespace BelneLia.CommonShell.Controls.Startup
         public event EventHandler ButtonOpenClicked;
         public event EventHandler<RecentFileClickedEventArgs> RecentFileClicked;
 
-        public void RaiseButtonNewClicked()
-        {
-            EventHandler handler = ButtonNewClicked;
-            if (handler != null) handler(this, EventArgs.Empty);
-        }
-
-        public void RaiseButtonOpenClicked()
-        {
-            EventHandler handler = ButtonOpenClicked;
-            if (handler != null) handler(this, EventArgs.Empty);
-        }
-
-        public void RaiseRecentFileClicked(object recentFile)
-        {
-            EventHandler<RecentFileClickedEventArgs> handler = RecentFileClicked;
-            if (handler != null) handler(this, new RecentFileClickedEventArgs(recentFile));
-        }
     }
 
     /// <summary>The recent file the user clicked, as the caller put it in RecentFiles.</summary>

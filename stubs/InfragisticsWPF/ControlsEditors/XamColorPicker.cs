@@ -11,11 +11,8 @@ namespace Infragistics.Controls.Editors
     {
         public SelectedColorChangedEventArgs(Color? oldColor, Color? newColor)
         {
-            OldColor = oldColor;
             NewColor = newColor;
         }
-
-        public Color? OldColor { get; private set; }
 
         public Color? NewColor { get; private set; }
     }

@@ -102,17 +102,6 @@ namespace Infragistics.Windows.DockManager
             return (InitialPaneLocation)element.GetValue(InitialLocationProperty);
         }
 
-        public static void SetInitialLocation(DependencyObject element, InitialPaneLocation value)
-        {
-            element.SetValue(InitialLocationProperty, value);
-        }
-
-        /// <summary>Every content pane in the dock manager's split panes.</summary>
-        public IEnumerable<ContentPane> GetPanes()
-        {
-            return _panes.SelectMany(p => p.Panes).ToList();
-        }
-
         internal void OnPaneActivated(ContentPane pane)
         {
             SetValue(ActivePanePropertyKey, pane);

@@ -13,28 +13,9 @@ namespace Infragistics.Windows.Ribbon
         public static readonly DependencyProperty SmallImageProperty = RibbonToolHelper.SmallImageProperty.AddOwner(typeof(ButtonTool));
         public static readonly DependencyProperty LargeImageProperty = RibbonToolHelper.LargeImageProperty.AddOwner(typeof(ButtonTool));
 
-        public string Id
-        {
-            get { return (string)GetValue(IdProperty); }
-            set { SetValue(IdProperty, value); }
-        }
-
-        public string Caption
-        {
-            get { return (string)GetValue(CaptionProperty); }
-            set { SetValue(CaptionProperty, value); }
-        }
-
-        public ImageSource SmallImage
-        {
-            get { return (ImageSource)GetValue(SmallImageProperty); }
-            set { SetValue(SmallImageProperty, value); }
-        }
-
-        public ImageSource LargeImage
-        {
-            get { return (ImageSource)GetValue(LargeImageProperty); }
-            set { SetValue(LargeImageProperty, value); }
-        }
+        public string Id { get => RibbonToolHelper.GetId(this); set => RibbonToolHelper.SetId(this, value); }
+        public string Caption { get => RibbonToolHelper.GetCaption(this); set => RibbonToolHelper.SetCaption(this, value); }
+        public ImageSource SmallImage { get => RibbonToolHelper.GetSmallImage(this); set => RibbonToolHelper.SetSmallImage(this, value); }
+        public ImageSource LargeImage { get => RibbonToolHelper.GetLargeImage(this); set => RibbonToolHelper.SetLargeImage(this, value); }
     }
 }

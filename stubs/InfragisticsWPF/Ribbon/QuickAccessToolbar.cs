@@ -31,12 +31,8 @@ namespace Infragistics.Windows.Ribbon
 
         public QatPlaceholderTool(string targetId, QatPlaceholderToolType targetType)
         {
-            TargetId = targetId;
             TargetType = targetType;
         }
-
-        /// <summary>The Id of the tool the placeholder stands for.</summary>
-        public string TargetId { get; set; }
 
         /// <summary>Whether the target is a tool or a ribbon group.</summary>
         public QatPlaceholderToolType TargetType { get; set; }

@@ -20,7 +20,6 @@ namespace Infragistics.Windows.Ribbon
             set { SetValue(CaptionProperty, value); }
         }
 
-        public static RibbonToolSizingMode GetMaximumSize(DependencyObject tool) { return (RibbonToolSizingMode)tool.GetValue(MaximumSizeProperty); }
         public static void SetMaximumSize(DependencyObject tool, RibbonToolSizingMode value) { tool.SetValue(MaximumSizeProperty, value); }
     }
 

@@ -15,6 +15,7 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Controls.Primitives;
 using System.Windows.Input;
+using PaletteScreenSubject = BelneLia.RensaVex.Modules.NewHysysPalette.PaletteScreenSubject;
 
 namespace BelneLia.RensaVex.Modules.HysysPalette
 {

@@ -1,0 +1,411 @@
+// Stand-in for the assay manager's plug-in module (AFAM.UI.Infrastructure.dll): its module registers the assay services the shell resolves; they keep what they are given.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Windows.Input;
+using System.Xml.Linq;
+using BelneLia.AspenFeedstockAssayManager.HysysHostWrapper;
+using BelneLia.AspenFeedstockAssayManager.Infrastructure;
+using BelneLia.AspenFeedstockAssayManager.UI.Infrastructure;
+using BelneLia.Visualisation.CommonShell;
+using Microsoft.Practices.Composite.Modularity;
+using Unity;
+
+namespace AFAM.UI.Infrastructure
+{
+    /// <summary>
+    /// The assay manager's module: registers one assay document, case manager, property list, host agent and host
+    /// command set, and the property and component library view models (by name). Only instances are registered,
+    /// so nothing of WPF is touched until a navigator node is made.
+    /// </summary>
+    public partial class AfamModule : IModule
+    {
+        private readonly IUnityContainer _container;
+
+        public AfamModule(IUnityContainer container)
+        {
+            if (container == null) throw new ArgumentNullException("container");
+            _container = container;
+        }
+
+        public void Initialize()
+        {
+            AfamDocument document = new AfamDocument(_container);
+            _container.RegisterInstance<IAfamDocument>(document);
+            _container.RegisterInstance<IAfamCaseManager>(new AfamCaseManager());
+            _container.RegisterInstance<IAfamPropertyList>(new AfamPropertyList());
+            _container.RegisterInstance<IHysysHostAgent>(new HysysHostAgent());
+            _container.RegisterInstance<IHysysHostCommand>(new HysysHostCommand());
+            _container.RegisterInstance<IAfamViewModel>("AFAMPropertyManagerViewModel", new AfamViewModel("AFAMPropertyManagerViewModel", "Property Library", Guid.NewGuid(), null, null));
+            _container.RegisterInstance<IAfamViewModel>("AFAMComponentManagerViewModel", new AfamViewModel("AFAMComponentManagerViewModel", "Component Library", Guid.NewGuid(), null, null));
+        }
+    }
+
+    /// <summary>The distillation options of a case, as set.</summary>
+    public partial class AfamDistOptions : IAfamDistOptions
+    {
+        public double IBP { get; set; }
+        public double FBP { get; set; }
+        public int D2887Option { get; set; }
+        public int CurveFitOption { get; set; }
+        public int D86Method { get; set; }
+    }
+
+    /// <summary>A case: its id, name and assays (none until some are added).</summary>
+    public partial class AfamCase : IAfamCase
+    {
+        private readonly List<IAfamAssay> _assays = new List<IAfamAssay>();
+        private readonly AfamDistOptions _distOptions = new AfamDistOptions();
+
+        public AfamCase(Guid id, string name)
+        {
+            uuid = id;
+            Name = name;
+            DefaultRefsysFP = string.Empty;
+        }
+
+        public Guid uuid { get; private set; }
+        public string Name { get; set; }
+        /// <summary>The file the case was opened from, or null.</summary>
+        public string FileName { get; set; }
+        public string DefaultRefsysFP { get; set; }
+        public IAfamDistOptions DistOptions { get { return _distOptions; } }
+        public IEnumerable<IAfamAssay> Assays { get { return _assays; } }
+        public IList<IAfamAssay> AssayList { get { return _assays; } }
+    }
+
+    /// <summary>A model of the assay tree: kind, name, data object, parent and children.</summary>
+    public partial class AfamViewModel : IAfamViewModel
+    {
+        private readonly List<IAfamViewModel> _children = new List<IAfamViewModel>();
+        private readonly object _data;
+        private AFAMNodeConfig _nodeConfig;
+        private string _name;
+
+        public AfamViewModel(string type, string name, Guid dataId, object data, IAfamViewModel parent)
+        {
+            Type = type;
+            _name = name;
+            DataId = dataId;
+            _data = data;
+            Parent = parent;
+            IsEnable = true;
+        }
+
+        public string Type { get; private set; }
+        public IAfamViewModel Parent { get; private set; }
+        public Guid DataId { get; private set; }
+        public bool IsEnable { get; set; }
+        public IList<IAfamViewModel> Children { get { return _children; } }
+
+        public string Name
+        {
+            get { return _name; }
+            set
+            {
+                _name = value;
+                if (_nodeConfig != null) _nodeConfig.NodeDisplayText = value;
+            }
+        }
+
+        /// <summary>Shows the model's name and opens no screen of its own (made when first asked).</summary>
+        public AFAMNodeConfig NodeConfig
+        {
+            get
+            {
+                if (_nodeConfig == null)
+                {
+                    _nodeConfig = new AFAMNodeConfig { NodeDisplayText = _name, MainSubject = new AFAMScreenSubject { Title = _name } };
+                }
+                return _nodeConfig;
+            }
+        }
+
+        public object GetDataObject()
+        {
+            return _data;
+        }
+
+        /// <summary>An assay folder re-syncs its children with its case's assays (one model per assay); other models keep theirs.</summary>
+        public void UpdateChildren()
+        {
+            AfamCase afamCase = _data as AfamCase;
+            if (afamCase == null || Type != AfamDocument.AssaysFolderType) return;
+            _children.RemoveAll(c => !afamCase.Assays.Any(a => a.uuid == c.DataId));
+            foreach (IAfamAssay assay in afamCase.Assays.Where(a => !_children.Any(c => c.DataId == a.uuid)).ToList())
+            {
+                _children.Add(new AfamViewModel("AFAMAssayViewModel", assay.Name, assay.uuid, assay, this));
+            }
+        }
+    }
+
+    /// <summary>A navigator node made from an assay model.</summary>
+    public partial class AfamNavigatorTreeNode : SimpleNavigatorTreeNode, IAfamNavigatorTreeNode
+    {
+    }
+
+    /// <summary>
+    /// The assay document: its cases (each with a case model whose first child is the assays folder), the current case,
+    /// the library model and the navigator nodes made from its models.
+    /// </summary>
+    public partial class AfamDocument : IAfamDocument
+    {
+        public const string CaseType = "AFAMCaseViewModel";
+        public const string AssaysFolderType = "AFAMAssaysViewModel";
+        public const string LibraryType = "AFAMLibraryViewModel";
+
+        private readonly IUnityContainer _container;
+        private readonly List<IAfamCase> _cases = new List<IAfamCase>();
+        private readonly Dictionary<IAfamCase, AfamViewModel> _caseModels = new Dictionary<IAfamCase, AfamViewModel>();
+        private readonly List<SimpleNavigatorTreeNode> _nodes = new List<SimpleNavigatorTreeNode>();
+        private IAfamCase _currentCase;
+
+        public AfamDocument(IUnityContainer container)
+        {
+            _container = container;
+        }
+
+        /// <summary>The cases of the document, in the order added or opened.</summary>
+        public IList<IAfamCase> Cases { get { return _cases.AsReadOnly(); } }
+
+        /// <summary>The library model, once added.</summary>
+        public IAfamViewModel LibraryModel { get; private set; }
+
+        /// <summary>The navigator nodes made from the document's models and not removed.</summary>
+        public IList<SimpleNavigatorTreeNode> Nodes { get { return _nodes.AsReadOnly(); } }
+
+        public IAfamCase GetCurrentCase()
+        {
+            return _currentCase;
+        }
+
+        public void SetCurrentCase(IAfamCase afamCase)
+        {
+            _currentCase = afamCase;
+        }
+
+        public void ClearDocument()
+        {
+            _cases.Clear();
+            _caseModels.Clear();
+            _nodes.Clear();
+            _currentCase = null;
+            LibraryModel = null;
+        }
+
+        public void AddLibraryModel()
+        {
+            if (LibraryModel == null) LibraryModel = new AfamViewModel(LibraryType, "Library", Guid.NewGuid(), null, null);
+        }
+
+        /// <summary>Opens a case file (one the case manager wrote keeps its id and name; another is named after the file) and makes it current; a missing file opens nothing.</summary>
+        public IAfamCase OpenCase(string fileName)
+        {
+            if (string.IsNullOrEmpty(fileName) || !File.Exists(fileName)) return null;
+            Guid id = Guid.NewGuid();
+            string name = Path.GetFileNameWithoutExtension(fileName);
+            try
+            {
+                XElement root = XDocument.Load(fileName).Root;
+                Guid saved;
+                if (root != null && root.Name == AfamCaseManager.RootName && Guid.TryParse((string)root.Attribute("uuid"), out saved))
+                {
+                    id = saved;
+                    name = (string)root.Attribute("name") ?? name;
+                }
+            }
+            catch (Exception)
+            {
+                // Not a file the case manager wrote: the case is named after the file.
+            }
+            AfamCase afamCase = new AfamCase(id, name) { FileName = fileName };
+            Add(afamCase);
+            return afamCase;
+        }
+
+        /// <summary>Adds a new empty case of that name, makes it current and returns its case model.</summary>
+        public IAfamViewModel AddNewCase(string caseName)
+        {
+            return Add(new AfamCase(Guid.NewGuid(), caseName));
+        }
+
+        public void CloseCase(IAfamCase afamCase)
+        {
+            if (afamCase == null) return;
+            _cases.Remove(afamCase);
+            _caseModels.Remove(afamCase);
+            if (_currentCase == afamCase) _currentCase = null;
+        }
+
+        public IAfamViewModel GetCurrentCaseModel()
+        {
+            AfamViewModel model;
+            return _currentCase != null && _caseModels.TryGetValue(_currentCase, out model) ? model : null;
+        }
+
+        public IAfamViewModel GetViewModelByUUID(Guid id)
+        {
+            IEnumerable<IAfamViewModel> roots = _caseModels.Values.Cast<IAfamViewModel>();
+            if (LibraryModel != null) roots = roots.Concat(new[] { LibraryModel });
+            return roots.Select(m => Find(m, id)).FirstOrDefault(m => m != null);
+        }
+
+        /// <summary>A node showing the model's text, image and screen, keyed by its DataId.</summary>
+        public SimpleNavigatorTreeNode CreateNodeByViewModel(IAfamViewModel viewModel)
+        {
+            if (viewModel == null) return null;
+            AFAMNodeConfig config = viewModel.NodeConfig;
+            AfamNavigatorTreeNode node = new AfamNavigatorTreeNode
+            {
+                UnityContainer = _container,
+                Key = viewModel.DataId.ToString(),
+                Text = config != null ? config.NodeDisplayText : viewModel.Name,
+                Image = config != null ? config.Image : null,
+                ScreenFactoryKey = config != null ? config.MainFactoryKey : null,
+                ScreenSubject = config != null ? config.MainSubject as ScreenSubject : null,
+            };
+            _nodes.Add(node);
+            return node;
+        }
+
+        /// <summary>Re-syncs the text, image and screen of every node under the root that is keyed by a model's DataId.</summary>
+        public void UpdateNodes(NavigatorTreeNode root)
+        {
+            if (root == null) return;
+            foreach (NavigatorTreeNode child in root.Children)
+            {
+                SimpleNavigatorTreeNode node = child as SimpleNavigatorTreeNode;
+                Guid id;
+                IAfamViewModel model = node != null && Guid.TryParse(node.KeyReadOnly, out id) ? GetViewModelByUUID(id) : null;
+                if (model != null)
+                {
+                    node.Text = model.NodeConfig.NodeDisplayText;
+                    node.Image = model.NodeConfig.Image;
+                    node.ScreenFactoryKey = model.NodeConfig.MainFactoryKey;
+                    node.ScreenSubject = model.NodeConfig.MainSubject as ScreenSubject;
+                }
+                UpdateNodes(child);
+            }
+        }
+
+        public void RemoveTreeNode(NavigatorTreeNode node)
+        {
+            SimpleNavigatorTreeNode simple = node as SimpleNavigatorTreeNode;
+            if (simple != null) _nodes.Remove(simple);
+        }
+
+        private AfamViewModel Add(AfamCase afamCase)
+        {
+            AfamViewModel caseModel = new AfamViewModel(CaseType, afamCase.Name, afamCase.uuid, afamCase, null);
+            caseModel.Children.Add(new AfamViewModel(AssaysFolderType, "Assays", Guid.NewGuid(), afamCase, caseModel));
+            _cases.Add(afamCase);
+            _caseModels[afamCase] = caseModel;
+            _currentCase = afamCase;
+            return caseModel;
+        }
+
+        private static IAfamViewModel Find(IAfamViewModel model, Guid id)
+        {
+            if (model.DataId == id) return model;
+            return model.Children.Select(c => Find(c, id)).FirstOrDefault(m => m != null);
+        }
+    }
+
+    /// <summary>Writes cases to files (their id and name), which the document's OpenCase reads back.</summary>
+    public partial class AfamCaseManager : IAfamCaseManager
+    {
+        public const string RootName = "AfamCase";
+
+        public void SaveAsWithoutOpen(IAfamCase afamCase, string fileName)
+        {
+            if (afamCase == null) throw new ArgumentNullException("afamCase");
+            AfamCase known = afamCase as AfamCase;
+            new XDocument(new XElement(RootName,
+                new XAttribute("uuid", afamCase.uuid),
+                new XAttribute("name", known != null && known.Name != null ? known.Name : string.Empty))).Save(fileName);
+        }
+    }
+
+    /// <summary>The property library: the properties added to it, found by name.</summary>
+    public partial class AfamPropertyList : IAfamPropertyList
+    {
+        private readonly List<IAfamProperty> _properties = new List<IAfamProperty>();
+
+        public IList<IAfamProperty> Properties { get { return _properties; } }
+
+        public IAfamProperty Find(string name)
+        {
+            return _properties.FirstOrDefault(p => string.Equals(p.Name, name, StringComparison.Ordinal));
+        }
+    }
+
+    /// <summary>The agent inside the host: keeps the context it was started with and what it was asked to do.</summary>
+    public partial class HysysHostAgent : IHysysHostAgent
+    {
+        private readonly List<Guid> _customizedAssays = new List<Guid>();
+
+        public bool IsInitialized { get; private set; }
+        public object Context { get; private set; }
+        public int PropertyTableResets { get; private set; }
+        public IList<Guid> CustomizedAssays { get { return _customizedAssays; } }
+
+        public void Initialize(object context)
+        {
+            Context = context;
+            IsInitialized = true;
+        }
+
+        public void ResetAllPropertyTable()
+        {
+            PropertyTableResets++;
+        }
+
+        public void CustomizeHysysDataForNewAddViewModel(IEnumerable<Guid> assayIds)
+        {
+            if (assayIds != null) _customizedAssays.AddRange(assayIds);
+        }
+    }
+
+    /// <summary>The named commands offered to the host: one command per name, which keeps the parameters it ran with.</summary>
+    public partial class HysysHostCommand : IHysysHostCommand
+    {
+        private readonly Dictionary<string, HostCommand> _commands = new Dictionary<string, HostCommand>(StringComparer.Ordinal);
+
+        public ICommand GetCommand(string name)
+        {
+            HostCommand command;
+            if (!_commands.TryGetValue(name ?? string.Empty, out command))
+            {
+                _commands[name ?? string.Empty] = command = new HostCommand(name);
+            }
+            return command;
+        }
+    }
+
+    /// <summary>A named host command: always runnable; it keeps each parameter it ran with.</summary>
+    public partial class HostCommand : ICommand
+    {
+        private readonly List<object> _executed = new List<object>();
+
+        public HostCommand(string name)
+        {
+            Name = name;
+        }
+
+        public string Name { get; private set; }
+        public IList<object> Executed { get { return _executed; } }
+
+        public event EventHandler CanExecuteChanged { add { } remove { } }
+
+        public bool CanExecute(object parameter)
+        {
+            return true;
+        }
+
+        public void Execute(object parameter)
+        {
+            _executed.Add(parameter);
+        }
+    }
+}

@@ -95,16 +95,7 @@ namespace BelneLia.Engineering.FlowsheetOverlay
             IsLoaded = true;
         }
 
-        public void DisplayFormatting(IFlyover flyover, bool display)
-        {
-            if (display)
-            {
-                if (flyover != null && !_displayed.Contains(flyover)) _displayed.Add(flyover);
-            }
-            else
-            {
-                }
-        }
+        public void DisplayFormatting(IFlyover flyover, bool display) { }
 
         public void Unload()
         {

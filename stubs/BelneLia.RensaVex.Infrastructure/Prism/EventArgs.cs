@@ -74,10 +74,10 @@ namespace BelneLia.RensaVex.Infrastructure.Events
         public long? Handle { get; set; }
     }
 
-    /// <summary>A view of an object (a flowsheet) changed; Path names it.</summary>
-    public partial class ViewChangedEventArgs : EventArgs
+    /// <summary>What the engine names in an event about an object: its type, name and path.</summary>
+    public abstract partial class ObjectPathEventArgs : EventArgs
     {
-        public ViewChangedEventArgs(string objectType, string name, string path)
+        protected ObjectPathEventArgs(string objectType, string name, string path)
         {
             ObjectType = objectType;
             Name = name;
@@ -89,19 +89,16 @@ namespace BelneLia.RensaVex.Infrastructure.Events
         public string Path { get; set; }
     }
 
-    /// <summary>The solver finished; Path names what was solved.</summary>
-    public partial class SolveCompleteEventArgs : EventArgs
+    /// <summary>A view of an object (a flowsheet) changed; Path names it.</summary>
+    public partial class ViewChangedEventArgs : ObjectPathEventArgs
     {
-        public SolveCompleteEventArgs(string objectType, string name, string path)
-        {
-            ObjectType = objectType;
-            Name = name;
-            Path = path;
-        }
+        public ViewChangedEventArgs(string objectType, string name, string path) : base(objectType, name, path) { }
+    }
 
-        public string ObjectType { get; set; }
-        public string Name { get; set; }
-        public string Path { get; set; }
+    /// <summary>The solver finished; Path names what was solved.</summary>
+    public partial class SolveCompleteEventArgs : ObjectPathEventArgs
+    {
+        public SolveCompleteEventArgs(string objectType, string name, string path) : base(objectType, name, path) { }
     }
 
     /// <summary>The solver's status text changed.</summary>

@@ -1,5 +1,6 @@
 // Stand-in for the simulation engine's session (BelneLia.RensaVex.Infrastructure): keeps what it is given (cases, values, messages) and answers reads from that.
 using System;
+using System.Runtime.InteropServices;
 using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
@@ -148,6 +149,7 @@ namespace BelneLia.RensaVex.Infrastructure
             if (!_started) return false;
             var info = new HysysCaseInfo(_nextCaseHandle++, casePath ?? string.Empty, fileType, hidden);
             AddCase(info);
+            caseDispatch = CaseComObject.PointerOf(info);
             return true;
         }
 
@@ -160,6 +162,7 @@ namespace BelneLia.RensaVex.Infrastructure
             info.CompoundFileName = compoundFileName;
             ReadValues(casePath, info);
             AddCase(info);
+            caseDispatch = CaseComObject.PointerOf(info);
             return true;
         }
 
@@ -222,14 +225,14 @@ namespace BelneLia.RensaVex.Infrastructure
 
         public bool ReloadCase(long handle, out IntPtr caseDispatch)
         {
-            caseDispatch = IntPtr.Zero;
-            return FindCase(handle) != null;
+            caseDispatch = CaseComObject.PointerOf(FindCase(handle));
+            return caseDispatch != IntPtr.Zero;
         }
 
-        /// <summary>The engine's COM object for a case; the stand-in has none.</summary>
-        public void GetCaseInterface(long handle, out IntPtr caseDispatch) { caseDispatch = IntPtr.Zero; }
+        /// <summary>The COM object of a case; zero for no such case.</summary>
+        public void GetCaseInterface(long handle, out IntPtr caseDispatch) { caseDispatch = CaseComObject.PointerOf(FindCase(handle)); }
 
-        public void ReleaseInterface(IntPtr dispatch) { }
+        public void ReleaseInterface(IntPtr dispatch) { if (dispatch != IntPtr.Zero) Marshal.Release(dispatch); }
 
         private static IEnumerable<string> FormatValues(Dictionary<string, string> values)
         {

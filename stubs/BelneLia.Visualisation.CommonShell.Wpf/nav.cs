@@ -99,7 +99,7 @@ namespace BelneLia.Visualisation.CommonShell
     {
         /// <summary>
         /// Shows the ribbon's contextual tab groups whose keys the active screen requires, with the screen as
-        /// their DataContext (their tools bind to it), and hides the others.
+        /// their DataContext (their tools bind to it), hides the others, and merges the screen's own ribbons.
         /// </summary>
         internal void ShowContextualTabGroups(ScreenContentControl screen)
         {
@@ -116,6 +116,49 @@ namespace BelneLia.Visualisation.CommonShell
                     group.DataContext = screen;
                 }
                 group.Visibility = required ? System.Windows.Visibility.Visible : System.Windows.Visibility.Collapsed;
+            }
+            MergeContextualRibbons(ribbon, screen);
+        }
+
+        private readonly System.Collections.Generic.Dictionary<Infragistics.Windows.Ribbon.XamRibbon, System.Collections.Generic.List<Infragistics.Windows.Ribbon.RibbonTabItem>> _mergedTabs =
+            new System.Collections.Generic.Dictionary<Infragistics.Windows.Ribbon.XamRibbon, System.Collections.Generic.List<Infragistics.Windows.Ribbon.RibbonTabItem>>();
+
+        /// <summary>
+        /// Moves the tabs of the active screen's own ribbons (ContextualRibbons) into the window's ribbon, and
+        /// gives the tabs of a screen that is no longer active back to its ribbons.
+        /// </summary>
+        private void MergeContextualRibbons(Infragistics.Windows.Ribbon.XamRibbon ribbon, ScreenContentControl screen)
+        {
+            foreach (var merged in System.Linq.Enumerable.ToList(_mergedTabs))
+            {
+                if (screen != null && screen.ContextualRibbons.Contains(merged.Key))
+                {
+                    continue;
+                }
+                foreach (Infragistics.Windows.Ribbon.RibbonTabItem tab in merged.Value)
+                {
+                    ribbon.Tabs.Remove(tab);
+                    merged.Key.Tabs.Add(tab);
+                }
+                _mergedTabs.Remove(merged.Key);
+            }
+            if (screen == null)
+            {
+                return;
+            }
+            foreach (Infragistics.Windows.Ribbon.XamRibbon own in screen.ContextualRibbons)
+            {
+                if (_mergedTabs.ContainsKey(own))
+                {
+                    continue;
+                }
+                var tabs = System.Linq.Enumerable.ToList(own.Tabs);
+                foreach (Infragistics.Windows.Ribbon.RibbonTabItem tab in tabs)
+                {
+                    own.Tabs.Remove(tab);
+                    ribbon.Tabs.Add(tab);
+                }
+                _mergedTabs[own] = tabs;
             }
         }
     }

@@ -33,7 +33,7 @@ namespace HysysShell
             try
             {
                 HYSYSParameters param = UnityContainerExtensions.Resolve<HYSYSParameters>(args[0] as IUnityContainer);
-                string serialNumber = args.Length > 5 ? (string)args[5] : param.HYSYSFile; // RunEnergyAnalysis passes no case path
+                string serialNumber = (string)args[5];
 
                 IEnergyAnalysis ea = args[1] as IEnergyAnalysis;
                 // A newly launched engine is always given the topology-changed flag. An engine

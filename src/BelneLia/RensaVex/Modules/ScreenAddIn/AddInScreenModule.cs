@@ -49,6 +49,7 @@ namespace BelneLia.RensaVex.Modules.ScreenAddIn
     /// Module class for HYSYS Add-in screen module, which implements the Composite.Modularity.IModule interface.
     /// This class is intended to be the template for other HYSYS Screen Add-in and could be inherited.
     /// </summary>
+    [Module(ModuleName = "BelneLia.RensaVex.Modules.ScreenAddIn")]
     public class AddInScreenModule : IModule
     {
         #region define a key for create screen view form IScreenFactoryCatalog

@@ -105,9 +105,47 @@ namespace BelneLia.Visualisation.CommonShell
         }
     }
 
-    /// <summary>A navigator group that shows a tree.</summary>
+    /// <summary>
+    /// A navigator group that shows a tree: its view model's nodes, expanded and selected through the nodes,
+    /// a node's screen opened on double-click, and a context menu that the node under the mouse fills as it opens.
+    /// </summary>
     public partial class TreeNavigatorView : NavigatorView
     {
+        public TreeNavigatorView()
+        {
+            var text = new FrameworkElementFactory(typeof(TextBlock));
+            text.SetBinding(TextBlock.TextProperty, new System.Windows.Data.Binding("Text"));
+            var tree = new TreeView
+            {
+                ItemTemplate = new HierarchicalDataTemplate { ItemsSource = new System.Windows.Data.Binding("Children"), VisualTree = text },
+                ContextMenu = new ContextMenu()
+            };
+            var itemStyle = new Style(typeof(TreeViewItem));
+            itemStyle.Setters.Add(new Setter(TreeViewItem.IsExpandedProperty, new System.Windows.Data.Binding("IsExpanded") { Mode = System.Windows.Data.BindingMode.TwoWay }));
+            itemStyle.Setters.Add(new Setter(TreeViewItem.IsSelectedProperty, new System.Windows.Data.Binding("IsSelected") { Mode = System.Windows.Data.BindingMode.TwoWay }));
+            tree.ItemContainerStyle = itemStyle;
+            tree.SetBinding(ItemsControl.ItemsSourceProperty, new System.Windows.Data.Binding("Children"));
+            tree.ContextMenuOpening += (sender, e) =>
+            {
+                tree.ContextMenu.Items.Clear();
+                NavigatorTreeNode node = (e.OriginalSource as FrameworkElement)?.DataContext as NavigatorTreeNode;
+                if (node == null)
+                {
+                    e.Handled = true;
+                    return;
+                }
+                node.OnContextMenuOpening(e, tree.ContextMenu);
+            };
+            tree.MouseDoubleClick += (sender, e) =>
+            {
+                NavigatorTreeNode node = (e.OriginalSource as FrameworkElement)?.DataContext as NavigatorTreeNode;
+                if (node != null)
+                {
+                    node.ExecuteShowScreen(new ShowScreenOptions());
+                }
+            };
+            Content = tree;
+        }
     }
 
     /// <summary>The base of navigator tree view models: the children shown, the filter selected, navigation.</summary>

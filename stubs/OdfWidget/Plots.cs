@@ -103,11 +103,9 @@ namespace Odf2Xaml
         public XAxisSetting GraphXAxisSetting { get; set; }
     }
 
-    /// <summary>Y axes: one entry per axis in each array.</summary>
-    public partial class YAxisSetting
+    /// <summary>The scale and number format of a set of axes: one entry per axis in each array.</summary>
+    public abstract partial class MultiAxisSetting
     {
-        public int[] YAxisId { get; set; }
-        public string[] YAnnotatorType { get; set; }
         public double[] LowVal { get; set; }
         public double[] HighVal { get; set; }
         public bool[] IsAutoScaleMin { get; set; }
@@ -119,21 +117,20 @@ namespace Odf2Xaml
         public bool[] IsZeroSign { get; set; }
     }
 
+    /// <summary>Y axes: one entry per axis in each array.</summary>
+    public partial class YAxisSetting : MultiAxisSetting
+    {
+        public int[] YAxisId { get; set; }
+        public string[] YAnnotatorType { get; set; }
+    }
+
     /// <summary>Z axes: one entry per axis in each array.</summary>
-    public partial class ZAxisSetting
+    public partial class ZAxisSetting : MultiAxisSetting
     {
         public int[] ZAxisId { get; set; }
         public string[] ZAnnotatorType { get; set; }
-        public double[] LowVal { get; set; }
-        public double[] HighVal { get; set; }
-        public bool[] IsAutoScaleMin { get; set; }
-        public bool[] IsAutoScaleMax { get; set; }
-        public FormtAxes[] FormatType { get; set; }
-        public int[] Significant { get; set; }
-        public int[] Whole { get; set; }
-        public int[] Decimal { get; set; }
-        public bool[] IsZeroSign { get; set; }
     }
+
 
     public partial class DataSeriesSetting
     {

@@ -17,6 +17,19 @@ namespace BelneLia.Visualisation.CommonShell
         private readonly ObservableCollection<NavigatorView> _views = new ObservableCollection<NavigatorView>();
         private NavigatorView _selectedGroup;
 
+        /// <summary>Shows the selected group's view (the groups are stacked; only the selected one is visible).</summary>
+        public NavigatorBar()
+        {
+            Template = (ControlTemplate)System.Windows.Markup.XamlReader.Parse(
+                "<ControlTemplate xmlns='http://schemas.microsoft.com/winfx/2006/xaml/presentation' TargetType='Control'>" +
+                "<ItemsControl ItemsSource='{Binding NavigatorViews, RelativeSource={RelativeSource TemplatedParent}}'>" +
+                "<ItemsControl.Resources><BooleanToVisibilityConverter x:Key='Visible' xmlns:x='http://schemas.microsoft.com/winfx/2006/xaml'/></ItemsControl.Resources>" +
+                "<ItemsControl.ItemsPanel><ItemsPanelTemplate><Grid/></ItemsPanelTemplate></ItemsControl.ItemsPanel>" +
+                "<ItemsControl.ItemContainerStyle><Style TargetType='ContentControl'>" +
+                "<Setter Property='Visibility' Value='{Binding IsSelected, RelativeSource={RelativeSource Self}, Converter={StaticResource Visible}}'/>" +
+                "</Style></ItemsControl.ItemContainerStyle></ItemsControl></ControlTemplate>");
+        }
+
         public ObservableCollection<NavigatorView> NavigatorViews
         {
             get { return _views; }

@@ -102,8 +102,21 @@ namespace BelneLia.Visualisation.CommonShell
         }
     }
 
-    /// <summary>The area of a main window that shows the screens.</summary>
+    /// <summary>
+    /// The area of a main window that shows the screens: the window's navigator bar on the left, the
+    /// activation panel above the screens.
+    /// </summary>
     public partial class CommonShellContentHost : ContentControl
     {
+        public CommonShellContentHost()
+        {
+            Template = (ControlTemplate)System.Windows.Markup.XamlReader.Parse(
+                "<ControlTemplate xmlns='http://schemas.microsoft.com/winfx/2006/xaml/presentation' TargetType='ContentControl'>" +
+                "<DockPanel>" +
+                "<ContentPresenter DockPanel.Dock='Left' Width='260' Content='{Binding NavigatorBar, RelativeSource={RelativeSource AncestorType=Window}}'/>" +
+                "<ContentPresenter DockPanel.Dock='Top' Content='{Binding ActivationContent, RelativeSource={RelativeSource TemplatedParent}}'/>" +
+                "<ContentPresenter/>" +
+                "</DockPanel></ControlTemplate>");
+        }
     }
 }

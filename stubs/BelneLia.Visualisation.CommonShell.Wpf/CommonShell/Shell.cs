@@ -512,6 +512,11 @@ namespace BelneLia.Visualisation.CommonShell
             }
             window.Application = this;
             child.RegisterInstance<IShellMainWindow>(window);
+            // The views the modules registered for the navigator region become the window's navigator groups.
+            foreach (Type viewType in child.Resolve<ICommonShellViewRegistry>().GetViewsOfRegion(CommonShellRegions.NavigatorRegion))
+            {
+                window.NavigatorBar.NavigatorViews.Add((NavigatorView)child.Resolve(viewType, null));
+            }
             if (_mainWindows.Count == 0)
             {
                 Container.RegisterInstance<IShellMainWindow>(window);

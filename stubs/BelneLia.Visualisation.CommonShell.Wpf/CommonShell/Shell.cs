@@ -520,6 +520,10 @@ namespace BelneLia.Visualisation.CommonShell
             if (_mainWindows.Count == 0)
             {
                 Container.RegisterInstance<IShellMainWindow>(window);
+                // The screens that navigator nodes ask for open in the active main window.
+                Container.Resolve<IEventAggregator>().GetEvent<ShowScreenEvent>().Subscribe(
+                    args => ((IShellMainWindow)ActiveWindow).ShowScreen(args),
+                    Microsoft.Practices.Composite.Presentation.Events.ThreadOption.UIThread, true);
                 if (FirstWindowPos.HasValue)
                 {
                     window.WindowStartupLocation = WindowStartupLocation.Manual;

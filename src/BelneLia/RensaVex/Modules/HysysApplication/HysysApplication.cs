@@ -201,17 +201,26 @@ namespace BelneLia.RensaVex.Modules.HysysApplication
             this.ApplicationTitle = SystemEnvironment.FormatAppliactionTitle(null);
             this.UnityContainer = container;
             this.ScriptFile = String.Empty;
+            string[] cmdline_args = ProcessCommandLine();
 
-            // The start sets ApplicationHelper._amITurboStart from the turbo-start switch
-            // ("/tstart", the one TurboStartHelper launches with).
-            bool turbo_start = ApplicationHelper._amITurboStart;
+            // Every command-line argument is compared, including the program path at index 0. Only
+            // an exact, case-sensitive "/sx" counts.
+            bool turbo_start = false;
+            foreach (string arg in cmdline_args)
+            {
+                if ((arg == "/sx"))
+                {
+                    turbo_start = true;
+                    break;
+                }
+            }
 
             CommonShellPreferences.MultipleMainWindowsEnabled = false;
             CommonShellPreferences.NavigationMode = ShellNavigationMode.SingleToggle;
             CommonShellPreferences.FloatingPanesWaitForLoad = true;
 
-            // Window placement and the auxiliary file registration below both follow the
-            // turbo-start flag.
+            // Window placement follows ApplicationHelper._amITurboStart, not the local "/sx" flag.
+            // The auxiliary file registration below follows the local flag.
             if (ApplicationHelper._amITurboStart)
             {
                 // Turbo start places the first window off-screen, at 100 by 100 and minimized, so
@@ -266,7 +275,7 @@ namespace BelneLia.RensaVex.Modules.HysysApplication
                 // to ensure that the event sink has been already forwarded
                 // and that the events from the integration ([IHC], ...) are available and can be handled.
                 SystemEnvironment.Logger.Log("Resolving auxiliary file managers", Logging.Category.Info, Logging.Priority.High);
-                // Session auxiliary file callbacks arrive through OnAuxFileAction. On a turbo start this
+                // Session auxiliary file callbacks arrive through OnAuxFileAction. With "/sx" this
                 // hookup is skipped, and DoFileAction is then reached only by direct calls.
                 Unity.UnityContainerExtensions.Resolve<IHysysAppSession>(Container).SetAuxFileCB(OnAuxFileAction);
                 // ExternallyControlledLifetimeManager keeps only a weak reference, so the

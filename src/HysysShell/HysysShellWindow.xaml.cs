@@ -37,9 +37,10 @@ namespace HysysShell
     {
         /// <summary>
         /// This timer is static and shared across instances. A DispatcherTimer raises Tick on the
-        /// dispatcher of the thread that created it, so handlers run on that thread.
+        /// dispatcher of the thread that created it, so handlers run on that thread: the one that
+        /// first uses the window class. SetImageStatus sets its interval and handler.
         /// </summary>
-        private static System.Windows.Threading.DispatcherTimer MultiCaseCheckUpdatetimer = null;
+        private static System.Windows.Threading.DispatcherTimer MultiCaseCheckUpdatetimer = new System.Windows.Threading.DispatcherTimer();
         private Infragistics.Windows.Ribbon.RibbonTabItem m_ContextualRibbonTabItem;
 
         #region Private Variables

@@ -271,7 +271,7 @@ namespace HysysShell
             // and reported to the user instead of propagating.
             try
             {
-                System.Diagnostics.Process.Start(url);
+                System.Diagnostics.Process.Start(new System.Diagnostics.ProcessStartInfo(url) { UseShellExecute = true });
             }
             catch (Exception ex)
             {

@@ -348,8 +348,10 @@ namespace HysysShell
 
             RibbonGroup components = new RibbonGroup { Caption = "Components" };
             components.Items.Add(Tool(new ButtonTool(), "MainProperties", DisplayMainPropertiesCommand));
-            AddCommandTools(components, "DisplayHypoMgrCommand", "ConvertHypoCommand", "RemoveDuplicatesCommand", "UpdateCompsCommand",
-                "DisplayMethodsAssistantCommand", "DisplayFluidPkgAssociation", "ShowDefaultFluidPackage", "ShowCorrelationManager",
+            AddCommandTools(components, "DisplayHypoMgrCommand", "ConvertHypoCommand", "RemoveDuplicatesCommand");
+            // Update Comps carries the message its CanExecute (CanExecuteCommandWithOilEnvir) names.
+            components.Items.Add(Tool(new ButtonTool { CommandParameter = "Document.0/FluidPkgMgr.300:RefreshComponentProperties" }, "UpdateComps", "UpdateCompsCommand"));
+            AddCommandTools(components, "DisplayMethodsAssistantCommand", "DisplayFluidPkgAssociation", "ShowDefaultFluidPackage", "ShowCorrelationManager",
                 "DisplayPVTEnvironment", "ShowAspenPropertiesOptions");
             Properties.RibbonGroups.Add(components);
 

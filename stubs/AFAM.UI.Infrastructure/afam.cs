@@ -16,8 +16,8 @@ namespace AFAM.UI.Infrastructure
 {
     /// <summary>
     /// The assay manager's module: registers one assay document, case manager, property list, host agent and host
-    /// command set, and the property and component library view models (by name). Only instances are registered,
-    /// so nothing of WPF is touched until a navigator node is made.
+    /// command set, the property and component library view models (by name) and the screens of the two libraries.
+    /// Only instances and screen factories are registered, so nothing of WPF is touched until a node or screen is made.
     /// </summary>
     public partial class AfamModule : IModule
     {
@@ -39,6 +39,44 @@ namespace AFAM.UI.Infrastructure
             _container.RegisterInstance<IHysysHostCommand>(new HysysHostCommand());
             _container.RegisterInstance<IAfamViewModel>("AFAMPropertyManagerViewModel", new AfamViewModel("AFAMPropertyManagerViewModel", "Property Library", Guid.NewGuid(), null, null));
             _container.RegisterInstance<IAfamViewModel>("AFAMComponentManagerViewModel", new AfamViewModel("AFAMComponentManagerViewModel", "Component Library", Guid.NewGuid(), null, null));
+            // The screens go to the shell's screen catalog (a container without one, the plug-in loaded on its own, gets none).
+            if (_container.IsRegistered(typeof(IScreenFactoryCatalog)))
+            {
+                RegisterScreens(_container.Resolve<IScreenFactoryCatalog>());
+            }
+        }
+
+        private static void RegisterScreens(IScreenFactoryCatalog screenFactoryCatalog)
+        {
+            screenFactoryCatalog.RegisterScreenFactory(AFAMScreenFactoryKeys.AFAMPropertyManagerScreenFactory, CreateLibraryScreen);
+            screenFactoryCatalog.RegisterScreenFactory(AFAMScreenFactoryKeys.ComponentManagerScreenFactory, CreateLibraryScreen);
+        }
+
+        private static ScreenContentControl CreateLibraryScreen(IUnityContainer container, ScreenSubject screenSubject, ScreenState screenState)
+        {
+            AfamLibraryScreen screen = new AfamLibraryScreen();
+            screen.InitializeScreen(container, screenSubject, screenState);
+            return screen;
+        }
+    }
+
+    /// <summary>
+    /// The screen of the property or component library: titled with the library's name, it lists the library's items (the
+    /// library editors are not part of this build). Not public, so that listing the plug-in's modules loads no WPF type.
+    /// </summary>
+    internal partial class AfamLibraryScreen : AFAMBasicScreen
+    {
+        public override void InitializeScreen(IUnityContainer container, ScreenSubject screenSubject, ScreenState screenState)
+        {
+            base.InitializeScreen(container, screenSubject, screenState);
+            IAfamViewModel viewModel = ScreenSubject is AFAMPropertyManagerScreenSubject
+                ? ((AFAMPropertyManagerScreenSubject)ScreenSubject).ViewModel
+                : ScreenSubject is ComponentManagerScreenSubject ? ((ComponentManagerScreenSubject)ScreenSubject).ViewModel : null;
+            if (viewModel != null)
+            {
+                Title = viewModel.Name;
+                Content = new System.Windows.Controls.ItemsControl { ItemsSource = viewModel.Children.Select(c => c.Name).ToList() };
+            }
         }
     }
 
@@ -72,7 +110,6 @@ namespace AFAM.UI.Infrastructure
         public string DefaultRefsysFP { get; set; }
         public IAfamDistOptions DistOptions { get { return _distOptions; } }
         public IEnumerable<IAfamAssay> Assays { get { return _assays; } }
-        public IList<IAfamAssay> AssayList { get { return _assays; } }
     }
 
     /// <summary>A model of the assay tree: kind, name, data object, parent and children.</summary>
@@ -158,7 +195,6 @@ namespace AFAM.UI.Infrastructure
         private readonly IUnityContainer _container;
         private readonly List<IAfamCase> _cases = new List<IAfamCase>();
         private readonly Dictionary<IAfamCase, AfamViewModel> _caseModels = new Dictionary<IAfamCase, AfamViewModel>();
-        private readonly List<SimpleNavigatorTreeNode> _nodes = new List<SimpleNavigatorTreeNode>();
         private IAfamCase _currentCase;
 
         public AfamDocument(IUnityContainer container)
@@ -171,9 +207,6 @@ namespace AFAM.UI.Infrastructure
 
         /// <summary>The library model, once added.</summary>
         public IAfamViewModel LibraryModel { get; private set; }
-
-        /// <summary>The navigator nodes made from the document's models and not removed.</summary>
-        public IList<SimpleNavigatorTreeNode> Nodes { get { return _nodes.AsReadOnly(); } }
 
         public IAfamCase GetCurrentCase()
         {
@@ -189,7 +222,6 @@ namespace AFAM.UI.Infrastructure
         {
             _cases.Clear();
             _caseModels.Clear();
-            _nodes.Clear();
             _currentCase = null;
             LibraryModel = null;
         }
@@ -265,7 +297,6 @@ namespace AFAM.UI.Infrastructure
                 ScreenFactoryKey = config != null ? config.MainFactoryKey : null,
                 ScreenSubject = config != null ? config.MainSubject as ScreenSubject : null,
             };
-            _nodes.Add(node);
             return node;
         }
 
@@ -289,10 +320,9 @@ namespace AFAM.UI.Infrastructure
             }
         }
 
+        /// <summary>The document keeps no nodes of its own (the navigator holds them), so there is nothing to remove.</summary>
         public void RemoveTreeNode(NavigatorTreeNode node)
         {
-            SimpleNavigatorTreeNode simple = node as SimpleNavigatorTreeNode;
-            if (simple != null) _nodes.Remove(simple);
         }
 
         private AfamViewModel Add(AfamCase afamCase)
@@ -340,15 +370,11 @@ namespace AFAM.UI.Infrastructure
         }
     }
 
-    /// <summary>The agent inside the host: keeps the context it was started with and what it was asked to do.</summary>
+    /// <summary>The agent inside the host: keeps the context it was started with. The property tables and host data it fills are the assay manager's, not part of this build.</summary>
     public partial class HysysHostAgent : IHysysHostAgent
     {
-        private readonly List<Guid> _customizedAssays = new List<Guid>();
-
         public bool IsInitialized { get; private set; }
         public object Context { get; private set; }
-        public int PropertyTableResets { get; private set; }
-        public IList<Guid> CustomizedAssays { get { return _customizedAssays; } }
 
         public void Initialize(object context)
         {
@@ -358,12 +384,10 @@ namespace AFAM.UI.Infrastructure
 
         public void ResetAllPropertyTable()
         {
-            PropertyTableResets++;
         }
 
         public void CustomizeHysysDataForNewAddViewModel(IEnumerable<Guid> assayIds)
         {
-            if (assayIds != null) _customizedAssays.AddRange(assayIds);
         }
     }
 

@@ -30,8 +30,13 @@ namespace BelneLia.ActivationDashboard.Infrastructure.Contracts
 
 namespace BelneLia.ActivationDashboard.EnergyAnalysis
 {
-    /// <summary>The energy dashboard screen.</summary>
+    /// <summary>The dashboard screen: it shows the dashboard panel (the dashboards themselves are not part of this build).</summary>
     public partial class ActivationForm : ScreenContentControl
     {
+        public ActivationForm()
+        {
+            Title = "Activation Dashboard";
+            Content = new BelneLia.ActivationDashboard.Infrastructure.DashboardPanel();
+        }
     }
 }

@@ -75,10 +75,11 @@ namespace BelneLia.Adb.Acs
         {
         }
 
-        /// <summary>The main flowsheet; its record is the one kept under "Flowsheet", or none.</summary>
+        /// <summary>The main flowsheet of the case; its record is the one kept under "Flowsheet", or none until the case's flowsheet is set.</summary>
         public AcsFlowsheet Flowsheet
         {
             get { return new AcsFlowsheet(Get<object>("Flowsheet")); }
+            set { Set("Flowsheet", value == null ? null : value.Record); }
         }
 
         public ValueArray<string, double> Utilities
@@ -161,7 +162,10 @@ namespace BelneLia.Adb.Acs
             set { Set("ParentBlock", value); }
         }
 
-        /// <summary>The block of this flowsheet whose ID is the path given, or null.</summary>
+        /// <summary>
+        /// The block at the path given, or null: a block of this flowsheet by its ID, or, for a dotted path such as
+        /// "TPL1.K-100", the block K-100 of the "Simulation" sub-flowsheet of this flowsheet's block TPL1.
+        /// </summary>
         public AcsBlock SimulationBlockFromPath(string path)
         {
             ValueArray<string, AcsBlock> blocks = Blocks;
@@ -169,8 +173,15 @@ namespace BelneLia.Adb.Acs
             {
                 return null;
             }
-            int index = blocks.FindID(path);
-            return index < 0 ? null : blocks.ValueAtLocation(index);
+            int dot = path.IndexOf('.');
+            int index = blocks.FindID(dot < 0 ? path : path.Substring(0, dot));
+            AcsBlock block = index < 0 ? null : blocks.ValueAtLocation(index);
+            if (block == null || dot < 0)
+            {
+                return block;
+            }
+            AcsFlowsheet subFlowsheet = block.SubFlowsheets.ValueAt("Simulation");
+            return subFlowsheet == null ? null : subFlowsheet.SimulationBlockFromPath(path.Substring(dot + 1));
         }
     }
 

@@ -1,5 +1,8 @@
 // Stand-in for the PSV sizing engine's fluid contract (PSVSizingEngine), the host fluid (BelneLia.EquipmentAnalysis.Properties.RensaVex) and the case data access (BelneLia.EquipmentAnalysis.Infrastructure.CxsCaseHelper).
+using System;
 using System.Collections.Generic;
+using System.Globalization;
+using BelneLia.RensaVex.Infrastructure;
 
 namespace PSVSizingEngine
 {
@@ -27,12 +30,13 @@ namespace BelneLia.EquipmentAnalysis.Infrastructure.CxsCaseHelper
 {
     /// <summary>
     /// Reads and writes the case data by path and attribute. A value set is the value read back; a path
-    /// never set reads null. Actions on the case are kept in order; running them needs the engine.
+    /// never set reads null. A message sent to an object goes to the engine's viewable of that object.
     /// </summary>
     public static partial class MyDataProvider
     {
+        private const string SetPSVName = "SetPSVName";
+
         private static readonly Dictionary<string, object> _values = new Dictionary<string, object>();
-        private static readonly List<KeyValuePair<string, string>> _actions = new List<KeyValuePair<string, string>>();
 
         public static object BatchGet(string path, string attribute)
         {
@@ -55,15 +59,30 @@ namespace BelneLia.EquipmentAnalysis.Infrastructure.CxsCaseHelper
             return true;
         }
 
+        /// <summary>
+        /// "SendMessage" passes its first argument to the engine's viewable of the object at the path. A
+        /// SetPSVName "name" message renames the object: its "Name Change Succeeded" flag reads whether the
+        /// engine took the message, and once it did, its id and system name read the new name. Other actions
+        /// are the sizing engine's, which is not part of this build.
+        /// </summary>
         public static void InvokeAction(string path, string action, bool wait, object[] args)
         {
-            _actions.Add(new KeyValuePair<string, string>(path, action));
-        }
-
-        /// <summary>The actions asked for, in order: path and action name.</summary>
-        public static IList<KeyValuePair<string, string>> Actions
-        {
-            get { return _actions; }
+            if (action != "SendMessage" || args == null || args.Length == 0)
+            {
+                return;
+            }
+            string message = Convert.ToString(args[0], CultureInfo.InvariantCulture);
+            bool taken = new HysysViewableCreator().GetViewableFromMoniker(path).SendMessage(null, message);
+            if (message.StartsWith(SetPSVName + " ", StringComparison.Ordinal))
+            {
+                _values[Key(path + ".Name Change Succeeded", "value", null)] = taken;
+                if (taken)
+                {
+                    string name = message.Substring(SetPSVName.Length + 1).Trim('"');
+                    _values[Key(path, "id", null)] = name;
+                    _values[Key(path + ".System Name", "value", null)] = name;
+                }
+            }
         }
 
         public static void UpdateDataCache()

@@ -4,6 +4,7 @@ using System.Collections.Generic;
 using System.Windows;
 using BelneLia.Adb.Interfaces;
 using BelneLia.EquipmentAnalysis.Infrastructure.Common;
+using BelneLia.Visualisation.CommonShell;
 using Infragistics.Windows.Ribbon;
 using Microsoft.Practices.Composite.Modularity;
 
@@ -138,19 +139,22 @@ namespace BelneLia.EquipmentAnalysis.UserInterface
         }
     }
 
-    /// <summary>The PSV module: makes one PSV application available in the container.</summary>
+    /// <summary>The PSV module: makes one PSV application available in the container and adds the PSV navigator group.</summary>
     public partial class PSVModule : IModule
     {
         private readonly Unity.IUnityContainer _container;
+        private readonly ICommonShellViewRegistry _viewRegistry;
 
-        public PSVModule(Unity.IUnityContainer container)
+        public PSVModule(Unity.IUnityContainer container, ICommonShellViewRegistry viewRegistry)
         {
             _container = container;
+            _viewRegistry = viewRegistry;
         }
 
         public void Initialize()
         {
             Unity.UnityContainerExtensions.RegisterSingleton<PSVApplication>(_container);
+            _viewRegistry.RegisterViewWithRegion(CommonShellRegions.NavigatorRegion, typeof(BelneLia.EquipmentAnalysis.Modules.PSVBrowser.PSVNavigatorView));
         }
     }
 

@@ -1,8 +1,15 @@
 // Stand-in for the energy analysis integration (Belnelia.EnergyAnalysis.Integration.*): the module and engine front the shell drives, the dashboard helper and the design generation.
 using System;
+using System.Collections.Generic;
 using System.Collections.ObjectModel;
+using System.IO;
+using System.Xml.Linq;
 using BelneLia.ActivationDashboard.Infrastructure.Contracts;
+using BelneLia.RensaVex.Infrastructure;
+using BelneLia.Visualisation.CommonShell;
 using Belnelia.EnergyAnalysis.ClassLibrary;
+using Belnelia.EnergyAnalysis.UserInterface;
+using Microsoft.Practices.Composite.Events;
 using Microsoft.Practices.Composite.Modularity;
 using Unity;
 using Unity.Lifetime;
@@ -15,9 +22,10 @@ namespace Belnelia.EnergyAnalysis.Integration
     }
 
     /// <summary>
-    /// The energy analysis module and its front. Initialize makes it available in the container as IEnergyAnalysis.
-    /// It keeps the settings and messages it is given; the analysis engine is not part of this build, so its engine is
-    /// never alive and the analysis is never activated.
+    /// The energy analysis module and its front. Initialize makes it available in the container as IEnergyAnalysis, with
+    /// one case document and one set of simulator parameters, which it fills when a document is opened for the analysis,
+    /// and adds the analysis navigator group. It keeps the settings and messages it is given; the analysis engine is not
+    /// part of this build, so its engine is never alive and the analysis is never activated.
     /// </summary>
     public partial class StartEnergyAnalysis : IModule, IEnergyAnalysis, IAuxiliaryFilesProvider
     {
@@ -35,6 +43,46 @@ namespace Belnelia.EnergyAnalysis.Integration
             {
                 _container.RegisterInstance<IEnergyAnalysis>(this, new ContainerControlledLifetimeManager());
                 _container.RegisterInstance<StartEnergyAnalysis>(this, new ContainerControlledLifetimeManager());
+                _container.RegisterType<CaseDocument>(new ContainerControlledLifetimeManager());
+                _container.RegisterType<HYSYSParameters>(new ContainerControlledLifetimeManager());
+                _container.Resolve<IEventAggregator>().GetEvent<DocumentOpenedEvent>().Subscribe(OnDocumentOpened, true);
+                // The navigator group goes to the shell's view registry (a container without one, the analysis run on its own, shows none).
+                if (_container.IsRegistered(typeof(ICommonShellViewRegistry)))
+                {
+                    RegisterNavigatorGroup(_container.Resolve<ICommonShellViewRegistry>());
+                }
+            }
+        }
+
+        private static void RegisterNavigatorGroup(ICommonShellViewRegistry viewRegistry)
+        {
+            viewRegistry.RegisterViewWithRegion(CommonShellRegions.NavigatorRegion, typeof(UINavigtorView));
+        }
+
+        /// <summary>
+        /// Fills the simulator parameters from the document opened: the simulator, the case file and name, and the flowsheets
+        /// the engine holds for the active case (the main one and those inside it). A newly opened document counts as a
+        /// changed topology. The utilities come from the analysis' own settings, which are not part of this build, so none are set.
+        /// </summary>
+        private void OnDocumentOpened(DocumentOpenedArgs args)
+        {
+            HYSYSParameters parameters = _container.Resolve<HYSYSParameters>();
+            parameters.SimulatorName = args.SimulatorName;
+            parameters.HYSYSFile = args.OpenedDocumentPath;
+            parameters.SimCase = Path.GetFileNameWithoutExtension(args.OpenedDocumentPath);
+            parameters.topologyChanged = true;
+            IHysysViewableCreator viewables = _container.Resolve<IHysysViewableCreator>();
+            List<string> flowsheets = new List<string>();
+            AddFlowsheets(viewables, viewables.GetViewableFromMoniker(HysysAppSession.ActiveDocumentPath), flowsheets);
+            parameters.FlowsheetsName = flowsheets.ToArray();
+        }
+
+        private static void AddFlowsheets(IHysysViewableCreator viewables, IHysysViewable owner, List<string> flowsheets)
+        {
+            foreach (XElement item in XElement.Parse(owner.GetOwnedObjects("FlowShtObject")).Elements("item"))
+            {
+                flowsheets.Add((string)item.Attribute("name"));
+                AddFlowsheets(viewables, viewables.GetViewableFromHandle((long)item.Attribute("handle")), flowsheets);
             }
         }
 

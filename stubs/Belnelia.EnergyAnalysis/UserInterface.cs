@@ -179,13 +179,8 @@ namespace Belnelia.EnergyAnalysis.UserInterface
             public int ScenarioCount { get; set; }
         }
 
+        /// <summary>The projects' ribbon information, by project name; the analysis tree (the analysis engine's, not part of this build) fills it.</summary>
         private static readonly Dictionary<string, EACTreeNodeRibbonInfo> _infos = new Dictionary<string, EACTreeNodeRibbonInfo>();
-
-        /// <summary>The projects' ribbon information, by project name; the analysis tree fills it.</summary>
-        public static IDictionary<string, EACTreeNodeRibbonInfo> RibbonInfos
-        {
-            get { return _infos; }
-        }
 
         /// <summary>The ribbon information of the project named, or null.</summary>
         public static EACTreeNodeRibbonInfo GetEACRibbonInfo(string projectName)

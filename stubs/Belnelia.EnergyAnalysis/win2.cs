@@ -72,9 +72,6 @@ namespace Belnelia.EnergyAnalysis.Integration
         /// <summary>The arguments of the last analysis started, in call order.</summary>
         public object[] LastAnalysis { get; private set; }
 
-        /// <summary>How many snapshots of the analysis were asked for.</summary>
-        public int SnapshotCount { get; private set; }
-
         public bool IsDisposed { get; private set; }
 
         /// <summary>The analysis engine is not part of this build: the launch is recorded and the engine stays not alive.</summary>
@@ -93,9 +90,9 @@ namespace Belnelia.EnergyAnalysis.Integration
             return IsEnginAlive && LastAnalysis != null;
         }
 
+        /// <summary>A snapshot of the analysis is taken by its engine, which is not part of this build.</summary>
         public void Snapshoot()
         {
-            SnapshotCount++;
         }
 
         public void Dispose()
@@ -118,9 +115,6 @@ namespace Belnelia.EnergyAnalysis.UserInterface
         private readonly Dictionary<string, Dictionary<string, string>> _values = new Dictionary<string, Dictionary<string, string>>();
         private readonly Dictionary<string, Dictionary<string, string>> _results = new Dictionary<string, Dictionary<string, string>>();
 
-        /// <summary>How many times the document was saved.</summary>
-        public int SaveCount { get; private set; }
-
         public void SetValue(string path, string name, string value, bool isResultXmlSection)
         {
             var section = isResultXmlSection ? _results : _values;
@@ -136,9 +130,9 @@ namespace Belnelia.EnergyAnalysis.UserInterface
             return path != null && section.TryGetValue(path, out values) ? new Dictionary<string, string>(values) : null;
         }
 
+        /// <summary>The values are written to the analysis working file by the analysis engine, which is not part of this build.</summary>
         public void Save(IUnityContainer container)
         {
-            SaveCount++;
         }
     }
 
@@ -187,14 +181,32 @@ namespace Belnelia.EnergyAnalysis.UserInterface
         }
     }
 
-    /// <summary>The analysis navigator view.</summary>
-    public partial class UINavigtorView : NavigatorView
+    /// <summary>The analysis navigator group, under the key the shell selects it by.</summary>
+    public partial class UINavigtorView : TreeNavigatorView
     {
+        public UINavigtorView(UINavigatorViewModel viewModel)
+        {
+            Key = BelneLia.RensaVex.Infrastructure.NavigationGroupKeys.EnergyAnalysisGroup;
+            Header = "Energy Analysis";
+            ViewModel = viewModel;
+        }
     }
 
-    /// <summary>The analysis navigator's model: its project nodes and the selection.</summary>
+    /// <summary>The analysis navigator's model: its project nodes (none until the analysis engine makes some) and the selection.</summary>
     public partial class UINavigatorViewModel : SimpleTreeNavigatorViewModel
     {
+        private readonly NavigatorTreeNodeCollection _projects;
+
+        public UINavigatorViewModel()
+        {
+            _projects = new NavigatorTreeNodeCollection(this);
+        }
+
+        public override NavigatorTreeNodeCollection Children
+        {
+            get { return _projects; }
+        }
+
         public EACTreeNode CurrentProjectNode { get; set; }
 
         public NavigatorTreeNode SelectedNode { get; set; }
@@ -204,7 +216,6 @@ namespace Belnelia.EnergyAnalysis.UserInterface
     public enum DataSourceTypeEnum
     {
         EAC,
-        Simulation,
     }
 
     public partial class DataSourceChangedEventArgs : EventArgs

@@ -1,0 +1,108 @@
+using System;
+using System.Collections.Generic;
+using System.Reflection;
+using System.Runtime.CompilerServices;
+using System.IO;
+using BelneLia.ActivationDashboard.Infrastructure.Contracts;
+using BelneLia.EconomicsAnalysis;
+using BelneLia.RensaVex.Infrastructure;
+using BelneLia.RensaVex.Infrastructure.Events;
+using BelneLia.RensaVex.Modules.ActivationDashboard;
+using BelneLia.RensaVex.Modules.PSV;
+using Belnelia.EnergyAnalysis.ClassLibrary;
+using Belnelia.EnergyAnalysis.Integration;
+using Belnelia.EnergyAnalysis.UserInterface;
+using Microsoft.Practices.Composite.Events;
+using Microsoft.Practices.Composite.Modularity;
+using Unity;
+using Xunit;
+
+namespace RensaVex.Tests
+{
+    /// <summary>
+    /// The companion products the shell's tools reach, started as the module catalog starts them: the energy analysis
+    /// told of an opened case (J36), the economics overlay over the active case's flowsheet and the block inside its
+    /// template (J37), and the PSV rename sent to the engine (J38).
+    /// </summary>
+    public class OutsideToolsTests
+    {
+        private static IUnityContainer Start(HysysAppSession session, params ModuleInfo[] modules)
+        {
+            var container = new UnityContainer();
+            container.RegisterInstance<IEventAggregator>(new EventAggregator());
+            container.RegisterInstance<IHysysAppSession>(session);
+            container.RegisterInstance<IHysysViewableCreator>(new HysysViewableCreator(session.Store));
+            var catalog = new ModuleCatalog();
+            foreach (ModuleInfo module in modules) catalog.AddModule(module);
+            new ModuleManager(container, catalog, null).Run();
+            return container;
+        }
+
+        [Fact]
+        public void OpenedCaseFillsTheOneSetOfEnergyParameters()
+        {
+            var store = new HysysEngineStore();
+            store.SetText("Document.0/FlowShtObject.1:Name", "Main");
+            store.SetText("Document.0/FlowShtObject.1/FlowShtObject.2:Name", "TPL1");
+            var container = Start(new HysysAppSession(store), new ModuleInfo("EACModule", typeof(StartEnergyAnalysis).AssemblyQualifiedName));
+
+            string casePath = Path.Combine(Path.GetTempPath(), "plant.hsc");
+
+            container.Resolve<IEventAggregator>().GetEvent<DocumentOpenedEvent>().Publish(new DocumentOpenedArgs
+            {
+                OpenedDocumentPath = casePath, UpdateTree = true, State = container, SimulatorName = "hysys"
+            });
+
+            HYSYSParameters parameters = container.Resolve<HYSYSParameters>();
+            Assert.Equal("plant", parameters.SimCase);
+            Assert.Equal(casePath, parameters.HYSYSFile);
+            Assert.Equal(new[] { "Main", "TPL1" }, parameters.FlowsheetsName);
+            Assert.Same(container.Resolve<CaseDocument>(), container.Resolve<CaseDocument>());
+        }
+
+        [Fact]
+        public void OverlayOnTheMainFlowsheetShowsTheTemplateForTheBlockInsideIt()
+        {
+            var session = new HysysAppSession(new HysysEngineStore());
+            session.StartHysysSession(IntPtr.Zero, string.Empty, false);
+            session.NewCase("plant.hsc", HysDocFileType.SimulationCase, out IntPtr _, false);
+            session.Store.SetText("Document.0/UnitOpObject.1:Name", "TPL1");
+            session.Store.SetText("Document.0/UnitOpObject.1:InternalTypeName", "TemplateBaseOpObject");
+            session.Store.SetText("Document.0/UnitOpObject.1/FlowSht.1/UnitOpObject.2:Name", "K-100");
+            var container = Start(session, new ModuleInfo("BelneLia.EconomicsAnalysis", typeof(EconomicsAnalysisModule).AssemblyQualifiedName));
+            container.Resolve<IEventAggregator>().GetEvent<ActiveDocumentChangedEvent>().Publish(new ActiveDocumentChangedEventArgs("plant.hsc"));
+
+            // The overlay's own window and licence state need WPF, so its data-share reading is called itself.
+            var overlay = RuntimeHelpers.GetUninitializedObject(typeof(EconomicsOverlay));
+            Set(overlay, "_acsTop", session.GetActiveDocAdbTop());
+            Set(overlay, "_oc", new OverlayComparator("Capital Cost"));
+            Set(overlay, "_overlayname", "Main");
+            Invoke(overlay, "ReadAspenDataShareData");
+            var items = (IEnumerable<EquipmentCostItem>)Invoke(overlay, "GetEEOverlayItems");
+
+            Assert.Equal("TPL1 (TPL1)", Assert.Single(items).Unit);
+        }
+
+        private static void Set(object target, string field, object value)
+        {
+            target.GetType().GetField(field, BindingFlags.NonPublic | BindingFlags.Instance).SetValue(target, value);
+        }
+
+        private static object Invoke(object target, string method)
+        {
+            return target.GetType().GetMethod(method, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(target, null);
+        }
+
+        [Fact]
+        public void PsvRenameGoesToTheEngineAndReadsBack()
+        {
+            string path = "Top.appModelV8.Safety." + Guid.NewGuid().ToString("N");
+            var messager = (PSVMessager)RuntimeHelpers.GetUninitializedObject(typeof(PSVMessager));
+
+            Assert.True(messager.SetViewableName(path, "PSV-200"));
+
+            Assert.Contains(path + ":SetPSVName \"PSV-200\"", HysysEngineStore.Shared.SentMessages);
+            Assert.Equal("PSV-200", messager.GetViewableName(path));
+        }
+    }
+}

@@ -41,20 +41,16 @@ namespace BelneLia.AspenPlus.AddInContracts
         public bool Initial_UserEntered { get; set; }
     }
 
-    /// <summary>Whether training starts anew or from the network of the last run.</summary>
+    /// <summary>Whether training starts from the network of the last run (0 starts anew).</summary>
     public enum StartOption
     {
-        StartFromScratch,
-        StartFromLastRun,
+        StartFromLastRun = 1,
     }
 
     /// <summary>The outcome of a training run, numbered as the trainer's status codes.</summary>
     public enum TrainingResultStatus
     {
-        Undetermined = 0,
         ErrorOccurred = 1,
-        Succeeded = 2,
-        Unconfirmed = 4,
     }
 
     /// <summary>A neuron's activation function; its name is written into the trainer's configuration.</summary>
@@ -127,10 +123,7 @@ namespace BelneLia.AspenPlus.AddInContracts
     {
         public NNIterationStepEventArgs(int iteration, double trainingError, double validationError)
         {
-            Iteration = iteration;
         }
-
-        public int Iteration { get; private set; }
     }
 
     /// <summary>The result of the AI licence check.</summary>
@@ -139,6 +132,5 @@ namespace BelneLia.AspenPlus.AddInContracts
         public AILicenseCheckedEventArgs(bool isLicenseValid)
         {
         }
-
     }
 }

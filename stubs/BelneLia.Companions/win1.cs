@@ -1,6 +1,4 @@
 // Stand-in for the training library's training and documentation launcher (BelneLia.AESTraining.AESTrainingDoc) and the feature-toggle service (BelneLia.FeatureToggle) that the main window calls.
-using System.Collections.Generic;
-
 namespace BelneLia.AESTraining.AESTrainingDoc
 {
     /// <summary>Opens training and online documentation pages: the browser is host work, so nothing opens here.</summary>

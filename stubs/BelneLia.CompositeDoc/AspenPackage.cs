@@ -11,8 +11,6 @@ namespace BelneLia.CompositeDoc
     {
         string Uri { get; }
         string Name { get; }
-        string FilePath { get; }
-        string ContentType { get; }
         bool IsRequired { get; }
         bool IsRoot { get; }
         bool IsLinkOnly { get; }
@@ -49,7 +47,7 @@ namespace BelneLia.CompositeDoc
                 foreach (string file in Directory.GetFiles(filePath, "*", SearchOption.AllDirectories))
                 {
                     string uri = "/" + file.Substring(filePath.Length).TrimStart('\\', '/').Replace('\\', '/');
-                    _parts.Add(new Part(uri, file, string.Empty, false, false, false));
+                    _parts.Add(new Part(uri, file, false, false, false));
                 }
                 return true;
             }
@@ -77,7 +75,7 @@ namespace BelneLia.CompositeDoc
                         string target = Path.Combine(_extractFolder, entry.FullName.Replace('/', Path.DirectorySeparatorChar));
                         Directory.CreateDirectory(Path.GetDirectoryName(target));
                         entry.ExtractToFile(target, true);
-                        _parts.Add(new Part("/" + entry.FullName, target, string.Empty, false, false, false));
+                        _parts.Add(new Part("/" + entry.FullName, target, false, false, false));
                     }
                 }
                 foreach (Part part in _parts)
@@ -99,24 +97,24 @@ namespace BelneLia.CompositeDoc
         /// <summary>A part for a file on disk, embedded or only linked.</summary>
         public IPart CreatePart(string filePath, string contentType, bool isRequired, bool isLinkOnly)
         {
-            return Add(new Part("/" + Path.GetFileName(filePath), filePath, contentType, isRequired, isLinkOnly, false));
+            return Add(new Part("/" + Path.GetFileName(filePath), filePath, isRequired, isLinkOnly, false));
         }
 
         public IPart CreateEmbeddedPart(string filePath, string contentType, bool isRequired, string uriInPackage)
         {
-            return Add(new Part(NormalizeUri(uriInPackage ?? Path.GetFileName(filePath)), filePath, contentType, isRequired, false, false));
+            return Add(new Part(NormalizeUri(uriInPackage ?? Path.GetFileName(filePath)), filePath, isRequired, false, false));
         }
 
         public IPart CreatePartWithSpecifiedUri(string uriInPackage, string filePath, string contentType, bool isRequired)
         {
-            return Add(new Part(NormalizeUri(uriInPackage), filePath, contentType, isRequired, false, false));
+            return Add(new Part(NormalizeUri(uriInPackage), filePath, isRequired, false, false));
         }
 
         public IPart CreateRootPartWithSpecifiedUri(string uriInPackage, string filePath, string contentType)
         {
             foreach (Part part in _parts)
                 part.IsRoot = false;
-            return Add(new Part(NormalizeUri(uriInPackage), filePath, contentType, true, false, true));
+            return Add(new Part(NormalizeUri(uriInPackage), filePath, true, false, true));
         }
 
         public bool DeletePart(string uri)
@@ -189,11 +187,10 @@ namespace BelneLia.CompositeDoc
 
         private sealed class Part : IPart
         {
-            public Part(string uri, string filePath, string contentType, bool isRequired, bool isLinkOnly, bool isRoot)
+            public Part(string uri, string filePath, bool isRequired, bool isLinkOnly, bool isRoot)
             {
                 Uri = uri;
                 FilePath = filePath;
-                ContentType = contentType;
                 IsRequired = isRequired;
                 IsLinkOnly = isLinkOnly;
                 IsRoot = isRoot;
@@ -202,7 +199,6 @@ namespace BelneLia.CompositeDoc
             public string Uri { get; private set; }
             public string Name { get { return System.IO.Path.GetFileName(Uri); } }
             public string FilePath { get; private set; }
-            public string ContentType { get; private set; }
             public bool IsRequired { get; private set; }
             public bool IsRoot { get; set; }
             public bool IsLinkOnly { get; private set; }

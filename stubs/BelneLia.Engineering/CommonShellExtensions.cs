@@ -1,6 +1,4 @@
-// Stand-in for the engineering common-shell extensions module (BelneLia.Engineering.CommonShellExtensions): a module and a screen converter catalog that keeps its converters.
-using System;
-using System.Collections.Generic;
+// Stand-in for the engineering common-shell extensions module (BelneLia.Engineering.CommonShellExtensions): the module and the screen converter catalog the bootstrapper registers; no screen of an older version is converted here.
 using Microsoft.Practices.Composite.Modularity;
 
 namespace BelneLia.Engineering.CommonShellExtensions
@@ -16,28 +14,12 @@ namespace BelneLia.Engineering.CommonShellExtensions
 
 namespace BelneLia.Engineering.CommonShellExtensions.Compability
 {
-    /// <summary>Converts screens saved by older versions: maps an old screen key to the key that replaces it.</summary>
+    /// <summary>Converts screens saved by older versions.</summary>
     public partial interface IScreenConverterCatalog
     {
-        void RegisterConverter(string oldScreenKey, string newScreenKey);
-        string ConvertScreenKey(string screenKey);
     }
 
     public partial class ScreenConverterCatalog : IScreenConverterCatalog
     {
-        private readonly Dictionary<string, string> _map = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase);
-
-        public void RegisterConverter(string oldScreenKey, string newScreenKey)
-        {
-            if (oldScreenKey == null) throw new ArgumentNullException("oldScreenKey");
-            _map[oldScreenKey] = newScreenKey;
-        }
-
-        /// <summary>The replacing key, or the key itself when none is registered.</summary>
-        public string ConvertScreenKey(string screenKey)
-        {
-            string mapped;
-            return screenKey != null && _map.TryGetValue(screenKey, out mapped) ? mapped : screenKey;
-        }
     }
 }

@@ -32,13 +32,10 @@ namespace BelneLia.Engineering.FlowsheetOverlay
         IList<string> Names { get; }
     }
 
-    /// <summary>The kinds of overlay that can be active.</summary>
+    /// <summary>The kinds of overlay that can be active (0 is none).</summary>
     public enum ActivateOverlaysType
     {
-        None,
-        EE,
-        EDR,
-        Safety
+        EE = 1
     }
 
     /// <summary>Payload of OverlayActivationDeactivationEvent: whether an overlay kind is being activated.</summary>
@@ -78,31 +75,14 @@ namespace BelneLia.Engineering.FlowsheetOverlay
     {
     }
 
-    /// <summary>
-    /// Conditional formatting of flowsheet objects. Keeps the container and provider it was loaded with; displaying
-    /// the formatting is host work.
-    /// </summary>
+    /// <summary>Conditional formatting of flowsheet objects: displaying the formatting is host work.</summary>
     public partial class ConditionalFormatting
     {
-        public IUnityContainer Container { get; private set; }
-        public object Provider { get; private set; }
-        public bool IsLoaded { get; private set; }
-
-        public void Load(IUnityContainer container, object provider)
-        {
-            Container = container;
-            Provider = provider;
-            IsLoaded = true;
-        }
+        public void Load(IUnityContainer container, object provider) { }
 
         public void DisplayFormatting(IFlyover flyover, bool display) { }
 
-        public void Unload()
-        {
-            Container = null;
-            Provider = null;
-            IsLoaded = false;
-        }
+        public void Unload() { }
     }
 
     /// <summary>A transparent window laid over a flowsheet host, owned by the window that shows the flowsheet.</summary>

@@ -1,6 +1,4 @@
-// Stand-in for the HTML help integration (BelneLia.HtmlHelp.HelpIntegration): keeps the help site it is set up with and the links it is asked to show; the help viewer is host work.
-using System.Collections.Generic;
-
+// Stand-in for the HTML help integration (BelneLia.HtmlHelp.HelpIntegration): keeps the help site it is set up with; the help viewer is host work.
 namespace BelneLia.HtmlHelp.HelpIntegration
 {
     public partial interface IHtmlHelpHelper
@@ -14,39 +12,29 @@ namespace BelneLia.HtmlHelp.HelpIntegration
 
     public partial class HtmlHelpHelper : IHtmlHelpHelper
     {
-        public string ApplicationName { get; private set; }
-        public string HelpSiteUri { get; private set; }
-        public bool IsInitialized { get; private set; }
-        public bool IsVisible { get; private set; }
+        private string _helpSiteUri;
+        private bool _isInitialized;
 
         public void InitHtmlHelpSystem(string applicationName, string externalVersion, string internalVersion, string helpSiteUri, string helpLanguage, string helpExtractor, bool showProgress)
         {
-            ApplicationName = applicationName;
-            HelpSiteUri = helpSiteUri;
-            IsInitialized = true;
+            _helpSiteUri = helpSiteUri;
+            _isInitialized = true;
         }
 
         /// <summary>Nothing is extracted here: done at once, and loaded when a help site was given.</summary>
         public bool IsHelpExtractDone(ref bool helpLoaded)
         {
-            helpLoaded = IsInitialized && !string.IsNullOrEmpty(HelpSiteUri);
-            return IsInitialized;
+            helpLoaded = _isInitialized && !string.IsNullOrEmpty(_helpSiteUri);
+            return _isInitialized;
         }
 
-        public void HtmlHelpDisplayF1Link(string helpUrl)
-        {
-            IsVisible = true;
-        }
+        public void HtmlHelpDisplayF1Link(string helpUrl) { }
 
-        public void SetVisible(bool visible)
-        {
-            IsVisible = visible;
-        }
+        public void SetVisible(bool visible) { }
 
         public void HtmlHelpDispose()
         {
-            IsInitialized = false;
-            IsVisible = false;
+            _isInitialized = false;
         }
     }
 }

@@ -1,6 +1,5 @@
-// Stand-in for the in-context guidance exchange adapter (BelneLia.InContextGuidance.ExchangeIntegration): keeps what it is initialized with; the browser and the exchange service are host work.
+// Stand-in for the in-context guidance exchange adapter (BelneLia.InContextGuidance.ExchangeIntegration): the browser and the exchange service are host work, so its calls do nothing here.
 using System;
-using System.Collections.Generic;
 
 namespace BelneLia.InContextGuidance.ExchangeIntegration
 {
@@ -28,23 +27,10 @@ namespace BelneLia.InContextGuidance.ExchangeIntegration
 
         public static ExchangeAdapter Default { get { return _default; } }
 
-        public bool IsInitialized { get; private set; }
-        public ProductName ProductName { get; private set; }
-        public ProductVersion ProductVersion { get; private set; }
+        public void Initialize(ProductName productName, ProductVersion productVersion, Action<ExchangeErrorInfo> errorHandler, int timeoutSeconds) { }
 
-        public void Initialize(ProductName productName, ProductVersion productVersion, Action<ExchangeErrorInfo> errorHandler, int timeoutSeconds)
-        {
-            ProductName = productName;
-            ProductVersion = productVersion;
-            IsInitialized = true;
-        }
-
-        /// <summary>Opening a browser is host work: the url is recorded only.</summary>
         public void OpenBrowser(string url) { }
 
-        public void Shutdown()
-        {
-            IsInitialized = false;
-        }
+        public void Shutdown() { }
     }
 }

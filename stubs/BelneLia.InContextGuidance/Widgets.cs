@@ -1,4 +1,4 @@
-// Stand-in for the in-context guidance widgets (BelneLia.InContextGuidance.Widgets): the search box control and its bindable properties.
+// Stand-in for the in-context guidance widgets (BelneLia.InContextGuidance.Widgets): the search box control and the properties the shell binds.
 using System.Windows;
 using System.Windows.Controls;
 using BelneLia.InContextGuidance.CfsNet;
@@ -13,24 +13,6 @@ namespace BelneLia.InContextGuidance.Widgets.Primitive
             DependencyProperty.Register("ProductName", typeof(CfsProductName), typeof(InContextControlBase), new PropertyMetadata(CfsProductName.HYSYS));
         public static readonly DependencyProperty ProductVersionProperty =
             DependencyProperty.Register("ProductVersion", typeof(CfsProductVersion), typeof(InContextControlBase), new PropertyMetadata(CfsProductVersion.HYSYS_V12));
-
-        public string ContextId
-        {
-            get { return (string)GetValue(ContextIdProperty); }
-            set { SetValue(ContextIdProperty, value); }
-        }
-
-        public CfsProductName ProductName
-        {
-            get { return (CfsProductName)GetValue(ProductNameProperty); }
-            set { SetValue(ProductNameProperty, value); }
-        }
-
-        public CfsProductVersion ProductVersion
-        {
-            get { return (CfsProductVersion)GetValue(ProductVersionProperty); }
-            set { SetValue(ProductVersionProperty, value); }
-        }
     }
 }
 
@@ -42,11 +24,5 @@ namespace BelneLia.InContextGuidance.Widgets
     {
         public static readonly DependencyProperty IsPopupSuppressedProperty =
             DependencyProperty.Register("IsPopupSuppressed", typeof(bool), typeof(SearchBox), new PropertyMetadata(false));
-
-        public bool IsPopupSuppressed
-        {
-            get { return (bool)GetValue(IsPopupSuppressedProperty); }
-            set { SetValue(IsPopupSuppressedProperty, value); }
-        }
     }
 }

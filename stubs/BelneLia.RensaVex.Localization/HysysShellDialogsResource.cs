@@ -1,16 +1,8 @@
 // Stand-in for the texts of BelneLia.RensaVex.Localization (HysysShellDialogsResource): a plain reading of each name the shell reads.
-using System.Globalization;
-using System.Resources;
-
 namespace BelneLia.RensaVex.Localization
 {
     public static partial class HysysShellDialogsResource
     {
-        private static readonly ResourceManager _resourceManager = new BelneLia.RensaVex.Localization.PlainTextResourceManager(typeof(HysysShellDialogsResource));
-        /// <summary>Looks up the texts below by name; a name that is not here gives null.</summary>
-        public static ResourceManager ResourceManager { get { return _resourceManager; } }
-        public static CultureInfo Culture { get; set; }
-
         public static string ACMModelHelpDialogTitle { get { return "Custom model help dialog title: {0}"; } }
         public static string AspenPropertiesOptions { get { return "Properties options"; } }
         public static string EnterNewName { get { return "Enter new name: {0}"; } }

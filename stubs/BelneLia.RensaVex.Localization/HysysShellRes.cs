@@ -1,16 +1,8 @@
 // Stand-in for the texts of BelneLia.RensaVex.Localization (HysysShellRes): a plain reading of each name the shell reads.
-using System.Globalization;
-using System.Resources;
-
 namespace BelneLia.RensaVex.Localization
 {
     public static partial class HysysShellRes
     {
-        private static readonly ResourceManager _resourceManager = new BelneLia.RensaVex.Localization.PlainTextResourceManager(typeof(HysysShellRes));
-        /// <summary>Looks up the texts below by name; a name that is not here gives null.</summary>
-        public static ResourceManager ResourceManager { get { return _resourceManager; } }
-        public static CultureInfo Culture { get; set; }
-
         public static string APPDFFailure { get { return "APPDF failure"; } }
         public static string Accessmode { get { return "Accessmode"; } }
         public static string Activate { get { return "Activate"; } }

@@ -19,29 +19,12 @@ namespace BelneLia.RensaVex.Localization
             _texts = texts;
         }
 
-        public override string GetString(string name)
-        {
-            return GetString(name, null);
-        }
-
         public override string GetString(string name, CultureInfo culture)
-        {
-            return GetObject(name, culture) as string;
-        }
-
-        public override object GetObject(string name)
-        {
-            return GetObject(name, null);
-        }
-
-        public override object GetObject(string name, CultureInfo culture)
         {
             if (string.IsNullOrEmpty(name))
                 return null;
             PropertyInfo property = _texts.GetProperty(name, BindingFlags.Public | BindingFlags.Static);
-            if (property == null || property.PropertyType != typeof(string))
-                return null;
-            return property.GetValue(null, null);
+            return property == null ? null : property.GetValue(null, null) as string;
         }
     }
 }

@@ -1,5 +1,4 @@
 // Stand-in for the texts of BelneLia.RensaVex.Localization (Properties.Resources): a plain reading of each name the shell reads.
-using System.Globalization;
 using System.Resources;
 
 namespace BelneLia.RensaVex.Localization.Properties
@@ -9,7 +8,6 @@ namespace BelneLia.RensaVex.Localization.Properties
         private static readonly ResourceManager _resourceManager = new BelneLia.RensaVex.Localization.PlainTextResourceManager(typeof(Resources));
         /// <summary>Looks up the texts below by name; a name that is not here gives null.</summary>
         public static ResourceManager ResourceManager { get { return _resourceManager; } }
-        public static CultureInfo Culture { get; set; }
 
         public static string ActivateSolver { get { return "Activate solver: {0}"; } }
         public static string AllFileFilter { get { return "All file filter"; } }

@@ -1,16 +1,8 @@
 // Stand-in for the texts of BelneLia.RensaVex.Localization (HysysApplicationResources, HysysAddInScreenResource): a plain reading of each name the shell reads.
-using System.Globalization;
-using System.Resources;
-
 namespace BelneLia.RensaVex.Localization
 {
     public static partial class HysysApplicationResources
     {
-        private static readonly ResourceManager _resourceManager = new BelneLia.RensaVex.Localization.PlainTextResourceManager(typeof(HysysApplicationResources));
-        /// <summary>Looks up the texts below by name; a name that is not here gives null.</summary>
-        public static ResourceManager ResourceManager { get { return _resourceManager; } }
-        public static CultureInfo Culture { get; set; }
-
         public static string CompletionStatus { get { return "Completion status"; } }
         public static string NoPermissionWarningForSavingTrace { get { return "No permission to save the trace file.{0}Choose another folder."; } }
         public static string ReplaceQuestion { get { return "{0} already exists. Replace it?"; } }
@@ -22,11 +14,6 @@ namespace BelneLia.RensaVex.Localization
 
     public static partial class HysysAddInScreenResource
     {
-        private static readonly ResourceManager _resourceManager = new BelneLia.RensaVex.Localization.PlainTextResourceManager(typeof(HysysAddInScreenResource));
-        /// <summary>Looks up the texts below by name; a name that is not here gives null.</summary>
-        public static ResourceManager ResourceManager { get { return _resourceManager; } }
-        public static CultureInfo Culture { get; set; }
-
         public static string AcolPlusDiagram { get { return "Acol+ diagram: {0}"; } }
         public static string CannotLoadAddIn { get { return "Cannot load add-in {0}"; } }
         public static string EDRBrowser { get { return "EDR browser: {0}"; } }

@@ -16,9 +16,6 @@ namespace BelneLia.RensaVex.Modules.Dialogs.ViewModels
         private static readonly Dictionary<string, ACMModelFile> _models =
             new Dictionary<string, ACMModelFile>(StringComparer.OrdinalIgnoreCase);
 
-        private static readonly Dictionary<string, ACMModelFile> _reactions =
-            new Dictionary<string, ACMModelFile>(StringComparer.OrdinalIgnoreCase);
-
         /// <summary>The installed model of that name, or null.</summary>
         public static object ACM_FindModel(string name)
         {
@@ -26,11 +23,10 @@ namespace BelneLia.RensaVex.Modules.Dialogs.ViewModels
             return name != null && _models.TryGetValue(name, out model) ? model : null;
         }
 
-        /// <summary>The installed reaction of that name, or null.</summary>
+        /// <summary>No reaction is ever installed, so none is found.</summary>
         public static object ACM_FindReaction(string name)
         {
-            ACMModelFile reaction;
-            return name != null && _reactions.TryGetValue(name, out reaction) ? reaction : null;
+            return null;
         }
 
         /// <summary>Installs the model file under its name; an installed model of that name is replaced only when overwrite is true.</summary>

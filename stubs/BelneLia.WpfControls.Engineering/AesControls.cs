@@ -14,11 +14,5 @@ namespace BelneLia.WpfControls.Engineering
     {
         public static readonly DependencyProperty CanReorderProperty = DependencyProperty.Register(
             "CanReorder", typeof(bool), typeof(AesListPicker), new FrameworkPropertyMetadata(false));
-
-        public bool CanReorder
-        {
-            get { return (bool)GetValue(CanReorderProperty); }
-            set { SetValue(CanReorderProperty, value); }
-        }
     }
 }

@@ -136,8 +136,6 @@ namespace Odf2Xaml
     {
         public int Index { get; set; }
         public string LegendLabel { get; set; }
-        /// <summary>The kind of source the series is drawn from (e.g. "Bar").</summary>
-        public string DataSourceType { get; set; }
         public string LineStyle { get; set; }
         public string SymbolStyle { get; set; }
         public double LineThickness { get; set; }
@@ -206,7 +204,6 @@ namespace Odf2Xaml
         private readonly List<string> _axisNames = new List<string>();
         private readonly Dictionary<string, object> _axes = new Dictionary<string, object>();
         private readonly List<DataSeriesSetting> _series = new List<DataSeriesSetting>();
-        private readonly HashSet<long> _visibleAxisElements = new HashSet<long>();
         private AxesGridLines _grid;
 
         /// <summary>"TwoDimPlot", "ThreeDimPlot", "StripChartPlot", ...</summary>
@@ -221,20 +218,11 @@ namespace Odf2Xaml
         /// <summary>The major grid type of the chart.</summary>
         public GridTypes TypeID { get; set; }
 
-        /// <summary>The kind of axes: 2 and more have a second Y axis or a Z axis.</summary>
-        public int AxesType { get; set; }
-
         public double CurrentMinTime { get; set; }
         public double CurrentMaxTime { get; set; }
 
         /// <summary>The strip chart's X (time) axis setting, as a GraphXAxisSettingPack.</summary>
         public object SCXAxisSettingPack { get; set; }
-
-        /// <summary>The strip chart's selected data series.</summary>
-        public int SCSelectedDataSeriesIndex { get; set; }
-
-        public int AutoScaleRequests { get; private set; }
-        public int RenderRequests { get; private set; }
 
         public List<Action> RTUpdateRibbonDataHook { get; set; }
         public Action<string, double, double> FreshAxisDataRangeHook { get; set; }
@@ -243,23 +231,24 @@ namespace Odf2Xaml
         public Action<string> SelectCurveForPlotRibbonHook { get; set; }
         public Action<PlotWidget> RemoveRibbonHandler { get; set; }
 
+        /// <summary>The kind of source a series is drawn from (e.g. "Bar") comes with the engine's plot data, which is not here: none.</summary>
         public static string PlotDataSourceToString(DataSeriesSetting data)
         {
-            return data == null ? null : data.DataSourceType;
+            return null;
         }
-
-        // ---- display and print requests ----
 
         // ---- axes ----
 
+        /// <summary>No axis element is drawn here, so none is visible.</summary>
         public bool IsAxisElementVisible(int axis, int element)
         {
-            return _visibleAxisElements.Contains(((long)axis << 32) | (uint)element);
+            return false;
         }
 
+        /// <summary>The kind of axes (2 and more have a second Y axis or a Z axis) comes with the engine's plot data: 0 here.</summary>
         public int GetAxesType()
         {
-            return AxesType;
+            return 0;
         }
 
         public void ReadAxesObjectList(List<string> names)
@@ -287,8 +276,8 @@ namespace Odf2Xaml
             }
         }
 
-        public void AutoScaleCurve() { AutoScaleRequests++; }
-        public void AutoScaleAllAxes() { AutoScaleRequests++; }
+        public void AutoScaleCurve() { }
+        public void AutoScaleAllAxes() { }
 
         public void SubmitSCTimeAxisInterval(double interval)
         {
@@ -329,7 +318,6 @@ namespace Odf2Xaml
 
         public void NewRenderAdditionalSetting(bool redraw)
         {
-            RenderRequests++;
         }
 
         /// <summary>Adds a text annotation to the plot.</summary>
@@ -363,9 +351,10 @@ namespace Odf2Xaml
             return index >= 0 && index < _series.Count;
         }
 
+        /// <summary>The strip chart's selected data series: the first, as no series is selected on a chart here.</summary>
         public int GetSCSelectedDataSeriesIndex()
         {
-            return SCSelectedDataSeriesIndex;
+            return 0;
         }
 
         // ---- grid ----

@@ -9,7 +9,6 @@ using BelneLia.Visualisation.CommonShell;
 using HysysShell.Infrastructure;
 using Infragistics.Windows.OutlookBar;
 using Infragistics.Windows.Ribbon;
-using Microsoft.Practices.ObjectBuilder2;
 using System;
 using System.ComponentModel;
 using System.Collections.Generic;

@@ -600,7 +600,7 @@ namespace HysysShell
             {
                 SwitchMessagePaneVisibility(Infrastructure.ScreenFactoryKeys.MessageViewFactory);
             }
-            else if (this.ActiveMode == ProblemModes.Flowsheet || this.ActiveMode == ProblemModes.Simulation)
+            else if (this.ActiveMode == ProblemModes.Flowsheet)
             {
                 SwitchMessagePaneVisibility(Infrastructure.ScreenFactoryKeys.MessageViewFactory);
             }

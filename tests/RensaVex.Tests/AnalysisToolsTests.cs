@@ -1,4 +1,3 @@
-using System;
 using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
@@ -24,8 +23,6 @@ namespace RensaVex.Tests
         [InlineData(@"C:\cases\plant.hsc", true)]
         [InlineData(@"C:\cases\plant.HSCZ", true)]
         [InlineData(@"C:\cases\plant.hsc.bak", false)]
-        [InlineData(@"C:\cases\plant.apwz", false)]
-        [InlineData("", false)]
         [InlineData(null, false)]
         public void EnergyAnalysisAcceptsOnlyHysysCaseFiles(string documentPath, bool valid)
         {

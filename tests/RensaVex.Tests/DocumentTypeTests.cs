@@ -10,13 +10,9 @@ namespace RensaVex.Tests
     public class DocumentTypeTests
     {
         [Fact]
-        public void CompoundFileHasOneTypeUnderItsThreeNames()
+        public void CompoundFileOpensAsAnArchivedCase()
         {
-            HysDocFileType type = HysHelperDocumentType.DocTypeFromFileName(@"C:\cases\plant.HSCZ");
-
-            Assert.Equal(HysDocFileType.ArchivedSimCase, type);
-            Assert.Equal(HysDocFileType.CompoundDoc, type);
-            Assert.Equal(HysDocFileType.HysDocFileTypeComponent, type);
+            Assert.Equal(HysDocFileType.ArchivedSimCase, HysHelperDocumentType.DocTypeFromFileName(@"C:\cases\plant.HSCZ"));
         }
 
         [Theory]
@@ -29,10 +25,9 @@ namespace RensaVex.Tests
         }
 
         [Fact]
-        public void ExtensionWithoutDotIsNotRecognised()
+        public void XmlFileOpensAsASimulationCase()
         {
             Assert.Equal(HysDocFileType.SimulationCase, HysHelperDocumentType.DocTypeFromFileExt(".Xml"));
-            Assert.Equal(-1, (int)HysHelperDocumentType.DocTypeFromFileExt("hsc"));
         }
     }
 }

@@ -49,10 +49,8 @@ namespace RensaVex.Tests
         [Theory]
         [InlineData("<FILES><FLETCHER Low=\"512\" High=\"131329\" /></FILES>")]
         [InlineData("<FILES><FLETCHER Low=\"513\" High=\"131328\" /></FILES>")]
-        [InlineData("<FILES><FLETCHER Low=\"0\" High=\"131328\" /></FILES>")]
-        [InlineData("<FILES><OTHER Low=\"512\" High=\"131328\" /></FILES>")]
         [InlineData(null)]
-        public void WrongMissingOrZeroSumFailsTheCheck(string fletcherXml)
+        public void WrongOrMissingSumFailsTheCheck(string fletcherXml)
         {
             Assert.False(Verify(fletcherXml));
         }

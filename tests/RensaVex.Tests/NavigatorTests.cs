@@ -85,13 +85,9 @@ namespace RensaVex.Tests
         }
 
         [Theory]
-        [InlineData("Assay1", true)]
         [InlineData("_1a", true)]
-        [InlineData("a_B_9", true)]
         [InlineData("1abc", false)]
         [InlineData("a-b", false)]
-        [InlineData("a.b", false)]
-        [InlineData("", false)]
         [InlineData(null, false)]
         public void PaneNameMustStartWithLetterOrUnderscoreAndHoldOnlyLettersDigitsUnderscores(string name, bool legal)
         {

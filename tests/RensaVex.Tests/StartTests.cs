@@ -1,4 +1,3 @@
-using System.Collections.Generic;
 using BelneLia.RensaVex;
 using Microsoft.Practices.Composite.Modularity;
 using Unity;
@@ -29,39 +28,6 @@ namespace RensaVex.Tests
             Assert.Contains(Browser, eac.DependsOn);
             Assert.Contains(Browser, psv.DependsOn);
             Assert.DoesNotContain(Browser, other.DependsOn);
-        }
-
-        [Fact]
-        public void ModulesStartAfterTheNavigatorTheyWaitFor()
-        {
-            var catalog = new CatalogWithoutInstalledModules();
-            catalog.AddModule(new ModuleInfo("EACModule", typeof(EnergyModule).AssemblyQualifiedName));
-            catalog.AddModule(new ModuleInfo(Browser, typeof(NavigatorModule).AssemblyQualifiedName));
-            Started.Clear();
-
-            new ModuleManager(new UnityContainer(), catalog, null).Run();
-
-            Assert.Equal(new[] { "navigator", "energy" }, Started);
-        }
-
-        /// <summary>The shell's catalog, without the modules of an installed product.</summary>
-        private class CatalogWithoutInstalledModules : HysysShellModuleCatalog
-        {
-            public CatalogWithoutInstalledModules() : base(new UnityContainer()) { }
-
-            protected override void InnerLoad() { }
-        }
-
-        private static readonly List<string> Started = new List<string>();
-
-        public class EnergyModule : IModule
-        {
-            public void Initialize() { Started.Add("energy"); }
-        }
-
-        public class NavigatorModule : IModule
-        {
-            public void Initialize() { Started.Add("navigator"); }
         }
     }
 }

@@ -561,7 +561,9 @@ namespace HysysShell
         /// <summary>
         /// Gives a ribbon tool its Id, a caption made of the Id's words, and its command: a command
         /// object is set as it is, a string is the path of a binding on this window (the command
-        /// properties change when the window raises PropertyChanged for them).
+        /// properties change when the window raises PropertyChanged for them). The binding is attached
+        /// when the window is loaded: a bound command is asked CanExecute at once, and the handlers
+        /// read the container and the application, which the window gets only after it is built.
         /// </summary>
         private T Tool<T>(T tool, string id, object command) where T : FrameworkElement
         {
@@ -570,7 +572,13 @@ namespace HysysShell
             DependencyProperty commandProperty = tool is MenuItem ? MenuItem.CommandProperty : System.Windows.Controls.Primitives.ButtonBase.CommandProperty;
             if (command is string path)
             {
-                tool.SetBinding(commandProperty, new Binding(path) { Source = this, FallbackValue = Resources["DisableMe"] });
+                RoutedEventHandler bindCommand = null;
+                bindCommand = (sender, e) =>
+                {
+                    Loaded -= bindCommand;
+                    tool.SetBinding(commandProperty, new Binding(path) { Source = this, FallbackValue = Resources["DisableMe"] });
+                };
+                Loaded += bindCommand;
             }
             else if (command != null)
             {

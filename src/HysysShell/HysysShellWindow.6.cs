@@ -818,10 +818,10 @@ namespace HysysShell
                 this.UnityContainer.Resolve<IEventAggregator>().GetEvent<AOLExitEvent>().Publish(new AOLExitEventArgs());
             }
 
-            //Store the size of the window before close to save last session window size
+            //Store the position of the window before close, where the next session places it (Left and Top)
             if (WindowState != WindowState.Minimized)
             {
-                SystemEnvironment.SavedWindowPosition = PointToScreen(new System.Windows.Point(0, 0));
+                SystemEnvironment.SavedWindowPosition = new System.Windows.Point(Left, Top);
             }
 
             // Save out the last known view sizes.

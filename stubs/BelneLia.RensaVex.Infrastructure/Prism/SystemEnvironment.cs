@@ -1,22 +1,31 @@
-// Stand-in for the engine's application environment (BelneLia.RensaVex.Infrastructure): names, folders, versions and the user's settings, kept in memory.
+// Stand-in for the engine's application environment (BelneLia.RensaVex.Infrastructure): names, folders, versions and the user's settings (the recent files and the window placement kept in a file under the user's application data).
 using System;
 using System.Collections.Generic;
 using System.Collections.Specialized;
 using System.Configuration;
 using System.Globalization;
 using System.IO;
+using System.Linq;
 using System.Windows;
+using System.Xml.Linq;
 using Microsoft.Practices.Composite.Logging;
 
 namespace BelneLia.RensaVex.Infrastructure
 {
     /// <summary>
     /// The application's environment. Names and folders come from the running program; the user's
-    /// settings are kept as they are set (in memory, for the life of the process).
+    /// settings are kept as they are set. The recent files and the window placement are read from the
+    /// user's settings file at start and written to it when the settings are saved; the others last
+    /// for the life of the process.
     /// </summary>
     public static partial class SystemEnvironment
     {
         private static readonly MemoryLogger _logger = HysysAppLog.Logger;
+
+        static SystemEnvironment()
+        {
+            LoadUserSettings();
+        }
 
         public static ILoggerFacade Logger { get { return _logger; } }
 
@@ -112,9 +121,90 @@ namespace BelneLia.RensaVex.Infrastructure
         public static ViewType PaletteViewType { get; set; }
         public static FileOptionDashboardState InitialDashboardState { get; set; }
         public static string LastViewSizes { get; set; }
-        public static Point SavedWindowPosition { get; set; }
-        public static Size SavedWindowSize { get; set; }
+        /// <summary>Where the main window was, and its size; null until one is saved.</summary>
+        public static Point? SavedWindowPosition { get; set; }
+        public static Size? SavedWindowSize { get; set; }
         public static WindowState SavedWindowState { get; set; }
+
+        /// <summary>The user's settings file, in the application's folder of the user's application data.</summary>
+        private static string UserSettingsFile
+        {
+            get { return Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData), ApplicationName, "UserSettings.xml"); }
+        }
+
+        /// <summary>Reads the recent files and the window placement from the user's settings file, if it is there and readable.</summary>
+        private static void LoadUserSettings()
+        {
+            XElement root;
+            try
+            {
+                if (!File.Exists(UserSettingsFile)) return;
+                root = XElement.Load(UserSettingsFile);
+            }
+            catch (Exception ex) when (ex is IOException || ex is UnauthorizedAccessException || ex is System.Xml.XmlException)
+            {
+                _logger.Log("Unreadable user settings: " + ex.Message, Category.Warn, Priority.Medium);
+                return;
+            }
+            StringCollection files = new StringCollection();
+            files.AddRange(root.Elements("RecentFile").Select(f => f.Value).ToArray());
+            MostRecentlyUsedFiles = files;
+            XElement window = root.Element("Window");
+            if (window == null) return;
+            double left, top, width, height;
+            if (TryRead(window, "Left", out left) && TryRead(window, "Top", out top))
+            {
+                SavedWindowPosition = new Point(left, top);
+            }
+            if (TryRead(window, "Width", out width) && TryRead(window, "Height", out height) && width > 0 && height > 0)
+            {
+                SavedWindowSize = new Size(width, height);
+            }
+            WindowState state;
+            if (Enum.TryParse((string)window.Attribute("State"), out state))
+            {
+                SavedWindowState = state;
+            }
+        }
+
+        private static bool TryRead(XElement element, string name, out double value)
+        {
+            return double.TryParse((string)element.Attribute(name), NumberStyles.Float, CultureInfo.InvariantCulture, out value);
+        }
+
+        /// <summary>Writes the recent files and the window placement to the user's settings file.</summary>
+        private static void SaveUserSettings()
+        {
+            XElement window = new XElement("Window", new XAttribute("State", SavedWindowState));
+            if (SavedWindowPosition.HasValue)
+            {
+                window.Add(new XAttribute("Left", SavedWindowPosition.Value.X.ToString(CultureInfo.InvariantCulture)),
+                           new XAttribute("Top", SavedWindowPosition.Value.Y.ToString(CultureInfo.InvariantCulture)));
+            }
+            if (SavedWindowSize.HasValue)
+            {
+                window.Add(new XAttribute("Width", SavedWindowSize.Value.Width.ToString(CultureInfo.InvariantCulture)),
+                           new XAttribute("Height", SavedWindowSize.Value.Height.ToString(CultureInfo.InvariantCulture)));
+            }
+            XElement root = new XElement("UserSettings", window);
+            if (MostRecentlyUsedFiles != null)
+            {
+                foreach (string file in MostRecentlyUsedFiles)
+                {
+                    root.Add(new XElement("RecentFile", file));
+                }
+            }
+            try
+            {
+                Directory.CreateDirectory(Path.GetDirectoryName(UserSettingsFile));
+                root.Save(UserSettingsFile);
+            }
+            catch (Exception ex) when (ex is IOException || ex is UnauthorizedAccessException)
+            {
+                // As settings do, a failed save is a configuration error.
+                throw new ConfigurationErrorsException("The user settings could not be saved: " + ex.Message, ex);
+            }
+        }
 
         private static ApplicationSettingsBase _settings;
         /// <summary>Free-form application settings that the shell adds properties to.</summary>
@@ -125,8 +215,8 @@ namespace BelneLia.RensaVex.Infrastructure
 
         private sealed class EnvironmentSettings : ApplicationSettingsBase
         {
-            // Kept in memory: nothing is written to disk.
-            public override void Save() { }
+            // The recent files and the window placement go to the user's settings file.
+            public override void Save() { SaveUserSettings(); }
         }
     }
 

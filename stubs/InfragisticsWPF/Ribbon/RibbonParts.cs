@@ -1,7 +1,10 @@
 // Stand-in for small Infragistics ribbon parts: the screen tip, the button chrome and the ribbon window's content host.
+using System.Collections;
+using System.Collections.Generic;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Controls.Primitives;
+using System.Windows.Data;
 
 namespace Infragistics.Windows.Ribbon
 {
@@ -40,14 +43,25 @@ namespace Infragistics.Windows.Ribbon
         }
     }
 
-    /// <summary>The content of a ribbon window: the ribbon, the window's content and its status bar.</summary>
+    /// <summary>
+    /// The content of a ribbon window: the ribbon on top, the status bar at the bottom and the window's content
+    /// filling the rest. The ribbon and the status bar are its logical children, so the commands of their tools
+    /// route up to the window.
+    /// </summary>
     public partial class RibbonWindowContentHost : ContentControl
     {
         public static readonly DependencyProperty RibbonProperty = DependencyProperty.Register(
-            "Ribbon", typeof(XamRibbon), typeof(RibbonWindowContentHost), new FrameworkPropertyMetadata(null));
+            "Ribbon", typeof(XamRibbon), typeof(RibbonWindowContentHost), new FrameworkPropertyMetadata(null, OnOwnedElementChanged));
 
         public static readonly DependencyProperty StatusBarProperty = DependencyProperty.Register(
-            "StatusBar", typeof(StatusBar), typeof(RibbonWindowContentHost), new FrameworkPropertyMetadata(null));
+            "StatusBar", typeof(StatusBar), typeof(RibbonWindowContentHost), new FrameworkPropertyMetadata(null, OnOwnedElementChanged));
+
+        private static readonly ControlTemplate DefaultTemplate = CreateDefaultTemplate();
+
+        public RibbonWindowContentHost()
+        {
+            Template = DefaultTemplate;
+        }
 
         public XamRibbon Ribbon
         {
@@ -59,6 +73,75 @@ namespace Infragistics.Windows.Ribbon
         {
             get { return (StatusBar)GetValue(StatusBarProperty); }
             set { SetValue(StatusBarProperty, value); }
+        }
+
+        protected override IEnumerator LogicalChildren
+        {
+            get
+            {
+                List<object> children = new List<object>();
+                IEnumerator baseChildren = base.LogicalChildren;
+                while (baseChildren != null && baseChildren.MoveNext())
+                {
+                    children.Add(baseChildren.Current);
+                }
+
+                if (Ribbon != null)
+                {
+                    children.Add(Ribbon);
+                }
+
+                if (StatusBar != null)
+                {
+                    children.Add(StatusBar);
+                }
+
+                return children.GetEnumerator();
+            }
+        }
+
+        private static void OnOwnedElementChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
+        {
+            RibbonWindowContentHost host = (RibbonWindowContentHost)d;
+            if (e.OldValue != null)
+            {
+                host.RemoveLogicalChild(e.OldValue);
+            }
+
+            if (e.NewValue != null)
+            {
+                host.AddLogicalChild(e.NewValue);
+            }
+        }
+
+        /// <summary>A dock panel: the ribbon docked on top, the status bar at the bottom, the content filling the rest.</summary>
+        private static ControlTemplate CreateDefaultTemplate()
+        {
+            FrameworkElementFactory root = new FrameworkElementFactory(typeof(DockPanel));
+            root.SetValue(DockPanel.LastChildFillProperty, true);
+            root.AppendChild(Presenter(RibbonProperty, Dock.Top));
+            root.AppendChild(Presenter(StatusBarProperty, Dock.Bottom));
+            root.AppendChild(Presenter(ContentProperty, null));
+
+            ControlTemplate template = new ControlTemplate(typeof(RibbonWindowContentHost)) { VisualTree = root };
+            template.Seal();
+            return template;
+        }
+
+        private static FrameworkElementFactory Presenter(DependencyProperty property, Dock? dock)
+        {
+            FrameworkElementFactory presenter = new FrameworkElementFactory(typeof(ContentPresenter));
+            presenter.SetBinding(ContentPresenter.ContentProperty, new Binding
+            {
+                Path = new PropertyPath(property),
+                RelativeSource = RelativeSource.TemplatedParent
+            });
+            if (dock.HasValue)
+            {
+                presenter.SetValue(DockPanel.DockProperty, dock.Value);
+            }
+
+            return presenter;
         }
     }
 }

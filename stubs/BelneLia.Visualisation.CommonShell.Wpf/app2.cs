@@ -55,7 +55,7 @@ namespace BelneLia.Visualisation.CommonShell
 
         /// <summary>
         /// Lets every IShellRibbonAddIn registered in the window's container add its content to the window's
-        /// ribbon (once per window), then shows the contextual tab groups the active screen requires.
+        /// ribbon (once per window), then shows the contextual tab groups the active document screen requires.
         /// </summary>
         public void AddRibbonAddIns()
         {
@@ -69,7 +69,7 @@ namespace BelneLia.Visualisation.CommonShell
             {
                 addIn.AddContentToRibbon(this, ribbon);
             }
-            ShowContextualTabGroups(ActiveScreen);
+            ShowContextualTabGroups(ActiveDocumentScreen);
         }
 
         /// <summary>Closes a screen unless it refuses; args.Cancel tells the caller it was not closed.</summary>

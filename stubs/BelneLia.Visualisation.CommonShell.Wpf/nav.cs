@@ -98,8 +98,8 @@ namespace BelneLia.Visualisation.CommonShell
     public partial class CommonShellWindow
     {
         /// <summary>
-        /// Shows the ribbon's contextual tab groups whose keys the active screen requires, with the screen as
-        /// their DataContext (their tools bind to it), hides the others, and merges the screen's own ribbons.
+        /// Shows the ribbon's contextual tab groups whose keys the active document screen requires, with the screen
+        /// as their DataContext (their tools bind to it), hides the others, and merges the screen's own ribbons.
         /// </summary>
         internal void ShowContextualTabGroups(ScreenContentControl screen)
         {

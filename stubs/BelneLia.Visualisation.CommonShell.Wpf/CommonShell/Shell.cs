@@ -6,7 +6,9 @@ using System.ComponentModel;
 using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
+using System.Windows.Data;
 using System.Windows.Media;
+using Infragistics.Windows.DockManager;
 using Infragistics.Windows.Ribbon;
 using Microsoft.Practices.Composite.Events;
 using BelneLia.CommonShell.Controls.Startup;
@@ -92,7 +94,10 @@ namespace BelneLia.Visualisation.CommonShell
         public List<ShellWorkspace> NavigatorGroupWorkspaces { get; set; }
     }
 
-    /// <summary>The main window base: keeps the screens shown in it and the active document screen.</summary>
+    /// <summary>
+    /// The main window base: keeps the screens shown in it, each in a pane of its dock manager, the active screen
+    /// and the active document screen (the last active screen that is a document).
+    /// </summary>
     public partial class CommonShellWindow : Window, IShellMainWindow
     {
         public static readonly DependencyProperty StatusTextProperty = DependencyProperty.Register(
@@ -109,6 +114,10 @@ namespace BelneLia.Visualisation.CommonShell
         private bool _firstLoadDone;
         private IUnityContainer _unityContainer;
         private NavigatorBar _navigatorBar;
+        private readonly Dictionary<ScreenContentControl, ContentPane> _screenPanes = new Dictionary<ScreenContentControl, ContentPane>();
+        private readonly Dictionary<ScreenContentControl, Window> _floatingWindows = new Dictionary<ScreenContentControl, Window>();
+        private XamDockManager _observedDockManager;
+        private bool _placingPanes;
 
         public CommonShellWindow()
         {
@@ -179,7 +188,11 @@ namespace BelneLia.Visualisation.CommonShell
             StatusTextBackground = textBackground;
         }
 
-        /// <summary>Shows a screen: reuses an open one that shows the same subject unless told otherwise, else creates one through the screen factory catalog.</summary>
+        /// <summary>
+        /// Shows a screen: reuses an open one that shows the same subject unless told otherwise, else creates one
+        /// through the screen factory catalog and places it in the dock manager where the request asks; then
+        /// activates it.
+        /// </summary>
         public virtual ScreenContentControl ShowScreen(ShowScreenEventArgs args)
         {
             if (args == null) throw new ArgumentNullException("args");
@@ -212,6 +225,10 @@ namespace BelneLia.Visualisation.CommonShell
                     SetPaneName(screen, args.PaneName);
                 }
                 _screens.Add(screen);
+                // The contextual tabs follow what the screen asks for later as well.
+                screen.RequiredContextualTabs.CollectionChanged += (sender, e) => OnScreenRibbonNeedsChanged(screen);
+                screen.ContextualRibbons.CollectionChanged += (sender, e) => OnScreenRibbonNeedsChanged(screen);
+                PlaceScreen(screen, args);
             }
             args.Screen = screen;
             ActivateScreen(screen);
@@ -251,6 +268,10 @@ namespace BelneLia.Visualisation.CommonShell
             return _screens.Where(predicate).ToList();
         }
 
+        /// <summary>
+        /// Makes a screen the active one and shows its pane; a document screen (not a tool pane such as a palette
+        /// or the messages) also becomes the active document, whose contextual tabs the ribbon shows.
+        /// </summary>
         public virtual void ActivateScreen(ScreenContentControl screen)
         {
             if (screen == null || !_screens.Contains(screen))
@@ -263,15 +284,25 @@ namespace BelneLia.Visualisation.CommonShell
                 _activeScreen = screen;
                 if (oldScreen != null) oldScreen.OnScreenActivated(false);
                 screen.OnScreenActivated(true);
-                ShowContextualTabGroups(screen);
                 OnActiveScreenChanged(oldScreen, screen);
             }
             ScreenContentControl oldDocument = _activeDocumentScreen;
-            if (!ReferenceEquals(oldDocument, screen))
+            if (!ReferenceEquals(oldDocument, screen) && IsDocument(screen))
             {
                 _activeDocumentScreen = screen;
+                ShowContextualTabGroups(screen);
                 OnActiveDocumentScreenChanged(oldDocument, screen);
             }
+            ContentPane pane;
+            if (_screenPanes.TryGetValue(screen, out pane))
+            {
+                pane.Activate();
+            }
+        }
+
+        private static bool IsDocument(ScreenContentControl screen)
+        {
+            return screen.IsDocumentScreen && screen.AllowInDocumentHost;
         }
 
         /// <summary>Closes a screen unless it refuses; returns whether it was closed.</summary>
@@ -288,16 +319,17 @@ namespace BelneLia.Visualisation.CommonShell
                 return false;
             }
             _screens.Remove(screen);
+            RemovePane(screen);
             if (ReferenceEquals(_activeScreen, screen))
             {
                 _activeScreen = null;
                 OnActiveScreenChanged(screen, null);
-                ShowContextualTabGroups(null);
             }
             if (ReferenceEquals(_activeDocumentScreen, screen))
             {
-                ScreenContentControl next = _screens.LastOrDefault();
+                ScreenContentControl next = _screens.LastOrDefault(IsDocument);
                 _activeDocumentScreen = null;
+                ShowContextualTabGroups(null);
                 OnActiveDocumentScreenChanged(screen, null);
                 if (next != null)
                 {
@@ -306,6 +338,205 @@ namespace BelneLia.Visualisation.CommonShell
             }
             screen.NotifyClosed();
             return true;
+        }
+
+        /// <summary>
+        /// Puts a new screen in a pane of the window's dock manager: documents in its document area, the others in
+        /// a split pane docked or floating as the request's InitialLocation says (a floating one in a window of
+        /// its own over this one, of the requested size and position).
+        /// </summary>
+        private void PlaceScreen(ScreenContentControl screen, ShowScreenOptions options)
+        {
+            XamDockManager dockManager = ScreenManager as XamDockManager ?? FindInContent<XamDockManager>(this);
+            if (dockManager == null)
+            {
+                return;
+            }
+            if (!ReferenceEquals(_observedDockManager, dockManager))
+            {
+                // A pane the user activates (a tab chosen, the focus moved into it) activates its screen.
+                _observedDockManager = dockManager;
+                DependencyPropertyDescriptor.FromProperty(XamDockManager.ActivePaneProperty, typeof(XamDockManager)).AddValueChanged(dockManager, (sender, e) =>
+                {
+                    ScreenContentControl active = dockManager.ActivePane != null ? dockManager.ActivePane.Content as ScreenContentControl : null;
+                    if (!_placingPanes && active != null)
+                    {
+                        ActivateFromScreen(active);
+                    }
+                });
+            }
+
+            ContentPane pane = new ContentPane { Content = screen };
+            pane.SetBinding(HeaderedContentControl.HeaderProperty, new Binding("Header") { Source = screen, TargetNullValue = screen.Title ?? screen.ScreenFactoryKey });
+            _screenPanes[screen] = pane;
+            InitialPaneLocation? location = PaneLocationOf(options.InitialLocation, screen);
+            _placingPanes = true;
+            try
+            {
+                if (!location.HasValue)
+                {
+                    ((SplitPane)dockManager.Content).Panes.Add(pane);
+                    return;
+                }
+                SplitPane splitPane = new SplitPane();
+                splitPane.SetValue(XamDockManager.InitialLocationProperty, location.Value);
+                screen.SetValue(XamDockManager.InitialLocationProperty, location.Value);
+                // A docked pane is as wide (on the sides) or as high (at the top or bottom) as asked, else 250 by 200.
+                Size size = options.InitialSize ?? new Size(250, 200);
+                if (location == InitialPaneLocation.DockedLeft || location == InitialPaneLocation.DockedRight)
+                {
+                    splitPane.Width = size.Width;
+                }
+                else if (location == InitialPaneLocation.DockedTop || location == InitialPaneLocation.DockedBottom)
+                {
+                    splitPane.Height = size.Height;
+                }
+                splitPane.Panes.Add(pane);
+                dockManager.Panes.Add(splitPane);
+                if (location == InitialPaneLocation.DockableFloating || location == InitialPaneLocation.FloatingOnly)
+                {
+                    ShowFloating(screen, pane, splitPane, options);
+                }
+            }
+            finally
+            {
+                _placingPanes = false;
+            }
+        }
+
+        /// <summary>Where a requested screen location puts a screen's pane; null for the document area.</summary>
+        private static InitialPaneLocation? PaneLocationOf(ScreenLocation? location, ScreenContentControl screen)
+        {
+            switch (location ?? ScreenLocation.Document)
+            {
+                case ScreenLocation.Docked:
+                case ScreenLocation.DockLeft:
+                    return InitialPaneLocation.DockedLeft;
+                case ScreenLocation.DockRight:
+                    return InitialPaneLocation.DockedRight;
+                case ScreenLocation.Bottom:
+                    return InitialPaneLocation.DockedBottom;
+                case ScreenLocation.Floating:
+                case ScreenLocation.Modal:
+                    return InitialPaneLocation.DockableFloating;
+                case ScreenLocation.FloatingWindow:
+                case ScreenLocation.InkyColumnAll:
+                    return InitialPaneLocation.FloatingOnly;
+                default:
+                    // A screen that may not be a document floats instead.
+                    return screen.AllowInDocumentHost ? (InitialPaneLocation?)null : InitialPaneLocation.DockableFloating;
+            }
+        }
+
+        /// <summary>
+        /// Shows a floating split pane in a window of its own over this one: a borderless window whose whole area
+        /// is the pane tool window, with a caption that moves the window and a button that closes it. Closing that
+        /// window closes the screen (unless it refuses).
+        /// </summary>
+        private void ShowFloating(ScreenContentControl screen, ContentPane pane, SplitPane splitPane, ShowScreenOptions options)
+        {
+            Window floating = new Window
+            {
+                Width = options.InitialSize.HasValue ? options.InitialSize.Value.Width : 400,
+                Height = options.InitialSize.HasValue ? options.InitialSize.Value.Height : 300,
+                WindowStyle = WindowStyle.None,
+                ResizeMode = ResizeMode.CanResizeWithGrip,
+                ShowInTaskbar = false
+            };
+            floating.SetBinding(Window.TitleProperty, new Binding("Header") { Source = pane });
+
+            TextBlock caption = new TextBlock { Margin = new Thickness(4, 2, 4, 2) };
+            caption.SetBinding(TextBlock.TextProperty, new Binding("Title") { Source = floating });
+            Button close = new Button { Content = "\u2715", Padding = new Thickness(4, 0, 4, 0), Focusable = false };
+            close.Click += (sender, e) => floating.Close();
+            DockPanel.SetDock(close, Dock.Right);
+            DockPanel captionBar = new DockPanel { Background = SystemColors.ActiveCaptionBrush };
+            captionBar.Children.Add(close);
+            captionBar.Children.Add(caption);
+            captionBar.MouseLeftButtonDown += (sender, e) => floating.DragMove();
+            DockPanel.SetDock(captionBar, Dock.Top);
+            DockPanel layout = new DockPanel();
+            layout.Children.Add(captionBar);
+            layout.Children.Add(new ContentPresenter { Content = splitPane });
+            floating.Content = new PaneToolWindow { Content = layout };
+
+            if (PresentationSource.FromVisual(this) != null)
+            {
+                floating.Owner = this;
+            }
+            if (options.FloatingPaneInitialPosition.HasValue)
+            {
+                floating.WindowStartupLocation = WindowStartupLocation.Manual;
+                floating.Left = Left + options.FloatingPaneInitialPosition.Value.X;
+                floating.Top = Top + options.FloatingPaneInitialPosition.Value.Y;
+            }
+            else
+            {
+                floating.WindowStartupLocation = floating.Owner != null ? WindowStartupLocation.CenterOwner : WindowStartupLocation.CenterScreen;
+            }
+            floating.Closing += (sender, e) =>
+            {
+                if (_screens.Contains(screen))
+                {
+                    // Closed once the screen agrees, after this closing is over.
+                    e.Cancel = true;
+                    Dispatcher.BeginInvoke(new Action(() => CloseScreen(screen)));
+                }
+            };
+            floating.Closed += (sender, e) => _floatingWindows.Remove(screen);
+            _floatingWindows[screen] = floating;
+            floating.Show();
+        }
+
+        /// <summary>Takes a closed screen's pane out of the dock manager (and closes its floating window).</summary>
+        private void RemovePane(ScreenContentControl screen)
+        {
+            ContentPane pane;
+            if (!_screenPanes.TryGetValue(screen, out pane))
+            {
+                return;
+            }
+            _screenPanes.Remove(screen);
+            _placingPanes = true;
+            try
+            {
+                SplitPane splitPane = pane.Parent as SplitPane;
+                if (splitPane != null)
+                {
+                    splitPane.Panes.Remove(pane);
+                    XamDockManager dockManager = splitPane.Parent as XamDockManager;
+                    if (splitPane.Panes.Count == 0 && dockManager != null && dockManager.Panes.Contains(splitPane))
+                    {
+                        dockManager.Panes.Remove(splitPane);
+                    }
+                }
+                pane.Content = null;
+                // The tabs chose another pane as the closed one's went: the active screen's pane stays the active one.
+                ContentPane activePane;
+                if (_activeScreen != null && _screenPanes.TryGetValue(_activeScreen, out activePane))
+                {
+                    activePane.Activate();
+                }
+            }
+            finally
+            {
+                _placingPanes = false;
+            }
+            Window floating;
+            if (_floatingWindows.TryGetValue(screen, out floating))
+            {
+                _floatingWindows.Remove(screen);
+                floating.Close();
+            }
+        }
+
+        /// <summary>Shows the contextual tabs again when the active document changes what it asks for.</summary>
+        private void OnScreenRibbonNeedsChanged(ScreenContentControl screen)
+        {
+            if (ReferenceEquals(_activeDocumentScreen, screen))
+            {
+                ShowContextualTabGroups(screen);
+            }
         }
 
         public void CloseScreens(Func<ScreenContentControl, bool> predicate)

@@ -96,4 +96,13 @@ namespace BelneLia.AspenCxs
             return number.HasValue ? number.Value != 0 : (bool?)null;
         }
     }
+
+    public static partial class CxsValueExtensions
+    {
+        /// <summary>The value as text, as CxsConverter.ValueToString gives it.</summary>
+        public static string ValueToString(this object value)
+        {
+            return CxsConverter.ValueToString(value);
+        }
+    }
 }

@@ -1,11 +1,18 @@
-// Stand-in for the AspenCxs case (BelneLia.AspenCxs): keeps the values set for each path and attribute and answers reads from them.
+// Stand-in for the AspenCxs case (BelneLia.AspenCxs): keeps the values set for each path and attribute and answers reads from them; saving goes to the running case it is attached to.
 using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Runtime.InteropServices;
 
 namespace BelneLia.AspenCxs
 {
+    /// <summary>What a running simulation case offers the case library: writing the case to a file.</summary>
+    public partial interface ICxsRunningCase
+    {
+        bool SaveTo(string filePath);
+    }
+
     public partial class CxsCase : IDisposable
     {
         private readonly Dictionary<string, Dictionary<string, object>> _values = new Dictionary<string, Dictionary<string, object>>();
@@ -21,22 +28,40 @@ namespace BelneLia.AspenCxs
         /// <summary>True while attached to a running case.</summary>
         public bool IsConnected { get { return _runningCase != null; } }
 
+        /// <summary>Attaches to a running case: the case itself, or the COM wrapper of the case the engine handed out.</summary>
         public void AttachToRunningCase(object runningCase)
         {
             _runningCase = runningCase;
+            if (runningCase != null && Marshal.IsComObject(runningCase))
+            {
+                IntPtr unknown = Marshal.GetIUnknownForObject(runningCase);
+                object target;
+                if (ComWrappers.TryGetObject(unknown, out target))
+                    _runningCase = target;
+                Marshal.Release(unknown);
+            }
         }
 
-        /// <summary>Writing the case file is the engine's work; the stand-in writes nothing.</summary>
+        /// <summary>The attached case writes itself to the case file.</summary>
         public void Save()
         {
+            SaveTo(CaseFilePath);
         }
 
-        /// <summary>Records the new file name; writing the file is the engine's work.</summary>
+        /// <summary>The attached case writes itself to the new file, which becomes the case file.</summary>
         public void SaveAs(string filePath)
         {
+            SaveTo(filePath);
             CaseFilePath = filePath;
             if (!string.IsNullOrEmpty(filePath))
                 CaseWorkingDirectory = Path.GetDirectoryName(filePath);
+        }
+
+        private void SaveTo(string filePath)
+        {
+            ICxsRunningCase runningCase = _runningCase as ICxsRunningCase;
+            if (runningCase != null)
+                runningCase.SaveTo(filePath);
         }
 
         public bool BatchSet(string path, string attribute, object value)

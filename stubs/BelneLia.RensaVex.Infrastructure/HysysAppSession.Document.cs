@@ -15,8 +15,8 @@ namespace BelneLia.RensaVex.Infrastructure
 
     public partial class HysysAppSession
     {
-
-        public void setClientWindow(long clientWindow) { }
+        /// <summary>While a client window is set, the engine draws a requested view into it (no form task).</summary>
+        public void setClientWindow(long clientWindow) { _store.ClientWindow = clientWindow; }
 
         /// <summary>Each case has its own data share; what is kept on it stays with the case.</summary>
         public IAdbTop GetActiveDocAdbTop()

@@ -4,6 +4,8 @@ using System.Runtime.InteropServices;
 using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
+using System.Text.RegularExpressions;
+using BelneLia.AspenCxs;
 
 namespace BelneLia.RensaVex.Infrastructure
 {
@@ -76,7 +78,11 @@ namespace BelneLia.RensaVex.Infrastructure
     /// The stand-in engine session. It runs no simulation: it keeps the values set under monikers
     /// (read back by the Get calls and by viewables and variables over the same store), records the
     /// messages sent to it, and keeps the open cases. The active case's values live under
-    /// "Document.0", a hidden case's under "Document.999", as the shell's monikers expect.
+    /// "Document.0", a hidden case's under "Document.999", as the shell's monikers expect, and any
+    /// other case's under its own path; a case's handle (from the store's numbering) is the handle
+    /// of the path its values are under, so "Document.0" answers the active case's handle.
+    /// The tasks its work implies reach the shell through the shell's task queue, on the shell's
+    /// timer (InvokeTask) or the engine's pump.
     /// </summary>
     public partial class HysysAppSession : IHysysAppSession
     {
@@ -86,8 +92,9 @@ namespace BelneLia.RensaVex.Infrastructure
         private readonly HysysEngineStore _store;
         private readonly List<HysysCaseInfo> _cases = new List<HysysCaseInfo>();
         private HysysCaseInfo _activeCase;
+        private HysysCaseInfo _hiddenCase;
         private bool _started;
-        private long _nextCaseHandle = 1;
+        private long _nextCaseNumber = 1;
 
         public HysysAppSession() : this(HysysEngineStore.Shared) { }
 
@@ -105,11 +112,50 @@ namespace BelneLia.RensaVex.Infrastructure
         /// <summary>The case whose values are under "Document.0", or null.</summary>
         public HysysCaseInfo ActiveCase { get { return _activeCase; } }
 
+        /// <summary>
+        /// Starts the session: the engine is ready for new and open cases (":Boolean.178", ":Boolean.177.105");
+        /// on its first task pass it hands the shell its pump, ends the shell's wait for the global update
+        /// and asks the shell to open the case files its command line names.
+        /// </summary>
         public bool StartHysysSession(IntPtr windowHandle, string parameters, bool turboStart)
         {
             _frameWindow = windowHandle;
             _started = true;
+            _store.SetValue(":Boolean.178", 1);
+            _store.SetValue(":Boolean.177.105", 1);
+            _store.Enqueue(() => HysysShellQueue.SetPump(RunTasks));
+            _store.Enqueue(() => HysysShellQueue.Push(HysysShellQueue.UpdateUITask, "DoneWaitingForGlobalUpdateTask"));
+            OpenCaseFiles(parameters);
             return true;
+        }
+
+        // The engine's pump: runs the queued work, after which the views need an update.
+        private int RunTasks(int responsiveness, out bool doUpdate, out bool newTrace)
+        {
+            doUpdate = _store.RunQueuedTasks() > 0;
+            newTrace = false;
+            return 0;
+        }
+
+        // Asks the shell to open each case file a command line names: the whole line when it is a file,
+        // else each word (or quoted name) that is not an option ('/' or '-').
+        private void OpenCaseFiles(string commandLine)
+        {
+            string line = (commandLine ?? string.Empty).Trim();
+            var files = new List<string>();
+            if (File.Exists(line))
+            {
+                files.Add(line);
+            }
+            else
+            {
+                foreach (Match match in Regex.Matches(line, "\"([^\"]*)\"|\\S+"))
+                {
+                    string word = match.Groups[1].Success ? match.Groups[1].Value : match.Value;
+                    if (!word.StartsWith("/", StringComparison.Ordinal) && !word.StartsWith("-", StringComparison.Ordinal)) files.Add(word);
+                }
+            }
+            foreach (string file in files) _store.Enqueue(() => HysysShellQueue.Push(HysysShellQueue.OpenFileTask, file));
         }
 
         public void StopHysysSession()
@@ -122,15 +168,21 @@ namespace BelneLia.RensaVex.Infrastructure
         /// <summary>Does the engine's queued work; with nothing queued there is nothing to do.</summary>
         public void InvokeTask() { _store.RunQueuedTasks(); }
 
-        /// <summary>Records the message; a session that is not started takes none (false).</summary>
+        /// <summary>Takes the message; a session that is not started takes none (false).</summary>
         public bool SendMsgToSession(string message)
         {
             if (!_started) return false;
-            _store.RecordMessage(message);
+            SendMsgToSessionForced(message);
             return true;
         }
 
-        public void SendMsgToSessionForced(string message) { _store.RecordMessage(message); }
+        /// <summary>Takes the message: a view request shows the object's form, "CloseAllDocuments" closes every case.</summary>
+        public void SendMsgToSessionForced(string message)
+        {
+            _store.ReceiveMessage(message);
+            if (message == "CloseAllDocuments")
+                foreach (var info in _cases.ToArray()) RemoveCase(info);
+        }
 
         public double GetSpecValueFromSession(string moniker) { return _store.GetValue(Normalize(moniker)); }
 
@@ -147,8 +199,8 @@ namespace BelneLia.RensaVex.Infrastructure
         {
             caseDispatch = IntPtr.Zero;
             if (!_started) return false;
-            var info = new HysysCaseInfo(_nextCaseHandle++, casePath ?? string.Empty, fileType, hidden);
-            AddCase(info);
+            var info = NewCaseInfo(casePath ?? string.Empty, fileType, hidden);
+            AddCase(info, new Dictionary<string, string>());
             caseDispatch = CaseComObject.PointerOf(info);
             return true;
         }
@@ -158,75 +210,110 @@ namespace BelneLia.RensaVex.Infrastructure
         {
             caseDispatch = IntPtr.Zero;
             if (!_started || string.IsNullOrEmpty(casePath) || !File.Exists(casePath)) return false;
-            var info = new HysysCaseInfo(_nextCaseHandle++, asNew ? string.Empty : casePath, fileType, hidden);
+            var info = NewCaseInfo(asNew ? string.Empty : casePath, fileType, hidden);
             info.CompoundFileName = compoundFileName;
-            ReadValues(casePath, info);
-            AddCase(info);
+            AddCase(info, ReadValues(casePath));
             caseDispatch = CaseComObject.PointerOf(info);
             return true;
         }
 
-        private void AddCase(HysysCaseInfo info)
+        // A case's handle is the store's handle of its own path ("Case.N").
+        private HysysCaseInfo NewCaseInfo(string path, HysDocFileType fileType, bool hidden)
         {
-            string docPath = info.Hidden ? HiddenDocumentPath : ActiveDocumentPath;
-            if (!info.Hidden && _activeCase != null) SaveActiveValues();
-            _store.ClearPath(docPath);
-            _cases.Add(info);
-            if (!info.Hidden) _activeCase = info;
-            WriteCaseValues(info, docPath);
+            string ownPath = "Case." + (_nextCaseNumber++).ToString(CultureInfo.InvariantCulture);
+            return new HysysCaseInfo(_store.HandleOf(ownPath), path, fileType, hidden) { OwnPath = ownPath, Session = this };
         }
 
-        private void WriteCaseValues(HysysCaseInfo info, string docPath)
+        // A new case takes the active slot, or the hidden one; the case there moves to its own path.
+        private void AddCase(HysysCaseInfo info, Dictionary<string, string> values)
         {
-            foreach (var pair in info.Values) _store.SetText(docPath + pair.Key, pair.Value);
+            string slot = info.Hidden ? HiddenDocumentPath : ActiveDocumentPath;
+            HysysCaseInfo previous = info.Hidden ? _hiddenCase : _activeCase;
+            if (previous != null) MoveCase(previous, slot, previous.OwnPath);
+            _cases.Add(info);
+            if (info.Hidden) _hiddenCase = info; else _activeCase = info;
+            LoadCase(info, slot, values);
+        }
+
+        // Puts a case's values under a path (which then answers the case's handle).
+        private void LoadCase(HysysCaseInfo info, string docPath, Dictionary<string, string> values)
+        {
+            _store.ClearPath(docPath);
+            foreach (var pair in values) _store.SetText(docPath + pair.Key, pair.Value);
+            WriteCaseNames(info, docPath);
+            _store.BindHandle(docPath, info.DocHandle);
+        }
+
+        private void WriteCaseNames(HysysCaseInfo info, string docPath)
+        {
             _store.SetText(docPath + ":FullFileName.100", info.FilePath);
             _store.SetText(docPath + ":DocumentName.300", info.Name);
             _store.SetValue(docPath + ":Handle.0", info.DocHandle);
         }
 
-        // The values of the active case are kept with the case while another case is active.
-        private void SaveActiveValues()
+        // Where a case's values are: "Document.0" while active, "Document.999" while the hidden case, else its own path.
+        private string PathOfCase(HysysCaseInfo info)
         {
-            if (_activeCase == null) return;
-            _activeCase.Values.Clear();
-            foreach (var pair in _store.Snapshot(ActiveDocumentPath)) _activeCase.Values[pair.Key] = pair.Value;
+            return info == _activeCase ? ActiveDocumentPath : info == _hiddenCase ? HiddenDocumentPath : info.OwnPath;
         }
 
-        /// <summary>Makes an open case the active one (its values go under "Document.0").</summary>
+        // Moves a case's values, and its handle, from one path to another.
+        private void MoveCase(HysysCaseInfo info, string from, string to)
+        {
+            LoadCase(info, to, _store.Snapshot(from));
+            _store.ClearPath(from);
+        }
+
+        /// <summary>Makes an open case the active one (its values go under "Document.0"; the active one's to its own path).</summary>
         public bool ActivateCase(long handle)
         {
             var info = FindCase(handle);
-            if (info == null || info.Hidden) return false;
+            if (info == null) return false;
             if (info == _activeCase) return true;
-            SaveActiveValues();
-            _store.ClearPath(ActiveDocumentPath);
+            string from = PathOfCase(info);
+            if (_activeCase != null) MoveCase(_activeCase, ActiveDocumentPath, _activeCase.OwnPath);
+            if (info == _hiddenCase) _hiddenCase = null;
+            MoveCase(info, from, ActiveDocumentPath);
             _activeCase = info;
-            WriteCaseValues(info, ActiveDocumentPath);
             return true;
         }
 
-        /// <summary>Closes a case; handle 0 is the active case.</summary>
+        /// <summary>
+        /// Closes a case; handle 0 is the active case. When the active case closes, the engine tells the
+        /// shell which open case to activate next (ActivateDocument), or that no case is shown (HideDocument 0).
+        /// </summary>
         public bool CloseCase(long handle)
         {
             var info = handle == 0 ? _activeCase : FindCase(handle);
             if (info == null) return false;
-            _cases.Remove(info);
-            if (info == _activeCase)
+            bool active = info == _activeCase;
+            RemoveCase(info);
+            if (active)
             {
-                _activeCase = null;
-                _store.ClearPath(ActiveDocumentPath);
-            }
-            else if (info.Hidden)
-            {
-                _store.ClearPath(HiddenDocumentPath);
+                long next = _cases.Count > 0 ? _cases[_cases.Count - 1].DocHandle : 0;
+                _store.Enqueue(() => HysysShellQueue.Push(next != 0 ? HysysShellQueue.ActivateDocumentTask : HysysShellQueue.HideDocumentTask, new IntPtr(next)));
             }
             return true;
         }
 
+        private void RemoveCase(HysysCaseInfo info)
+        {
+            _store.ClearPath(PathOfCase(info));
+            _store.ReleaseHandle(info.DocHandle);
+            _cases.Remove(info);
+            if (info == _activeCase) _activeCase = null;
+            if (info == _hiddenCase) _hiddenCase = null;
+        }
+
+        /// <summary>Reads the case's file again: the case holds the values the file holds.</summary>
         public bool ReloadCase(long handle, out IntPtr caseDispatch)
         {
-            caseDispatch = CaseComObject.PointerOf(FindCase(handle));
-            return caseDispatch != IntPtr.Zero;
+            var info = FindCase(handle);
+            caseDispatch = IntPtr.Zero;
+            if (info == null || !File.Exists(info.FilePath)) return false;
+            LoadCase(info, PathOfCase(info), ReadValues(info.FilePath));
+            caseDispatch = CaseComObject.PointerOf(info);
+            return true;
         }
 
         /// <summary>The COM object of a case; zero for no such case.</summary>
@@ -251,6 +338,10 @@ namespace BelneLia.RensaVex.Infrastructure
         private IntPtr _frameWindow;
         private long _currentFlowsheet;
         private int _viewCommandsSuspended;
+        private Action<int, string, string> _auxFileCallback;
+
+        // The auxiliary file actions (the shell's AuxFileAction) a save reports.
+        private const int AuxFileSave = 3, AuxFileSaveAs = 4;
 
         public bool AppSaveFromShell(long handle)
         {
@@ -264,24 +355,38 @@ namespace BelneLia.RensaVex.Infrastructure
             return info != null && SaveCaseTo(info, casePath);
         }
 
-        // Writes the case's values to the file ("moniker<TAB>value" lines); the case then reports that path.
-        private bool SaveCaseTo(HysysCaseInfo info, string casePath)
+        /// <summary>
+        /// Writes the case's values to the file ("moniker&lt;TAB&gt;value" lines); the case then has that file.
+        /// ":Boolean.114" reads 1 after a save, 0 when nothing was written, and the auxiliary file callback
+        /// hears of the save (FileSave) or, under another name, the save-as (FileSaveAs).
+        /// </summary>
+        internal bool SaveCaseTo(HysysCaseInfo info, string casePath)
         {
+            _store.SetValue(":Boolean.114", 0);
             if (string.IsNullOrEmpty(casePath)) return false;
-            if (info == _activeCase) SaveActiveValues();
-            info.FilePath = casePath;
-            File.WriteAllLines(casePath, FormatValues(info.Values));
-            if (info == _activeCase)
+            string docPath = PathOfCase(info);
+            try
             {
-                _store.SetText(ActiveDocumentPath + ":FullFileName.100", info.FilePath);
-                _store.SetText(ActiveDocumentPath + ":DocumentName.300", info.Name);
+                File.WriteAllLines(casePath, FormatValues(_store.Snapshot(docPath)));
+            }
+            catch (IOException) { return false; }
+            catch (UnauthorizedAccessException) { return false; }
+            string oldPath = info.FilePath;
+            info.FilePath = casePath;
+            WriteCaseNames(info, docPath);
+            _store.SetValue(":Boolean.114", 1);
+            if (_auxFileCallback != null)
+            {
+                if (string.Equals(oldPath, casePath, StringComparison.OrdinalIgnoreCase)) _auxFileCallback(AuxFileSave, casePath, null);
+                else _auxFileCallback(AuxFileSaveAs, oldPath, casePath);
             }
             return true;
         }
 
         // A file written by SaveCaseTo gives its values back when it is opened.
-        private static void ReadValues(string casePath, HysysCaseInfo info)
+        private static Dictionary<string, string> ReadValues(string casePath)
         {
+            var values = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase);
             try
             {
                 foreach (var line in File.ReadAllLines(casePath))
@@ -290,11 +395,12 @@ namespace BelneLia.RensaVex.Infrastructure
                     if (tab <= 0) continue;
                     string key = line.Substring(0, tab);
                     if (key[0] != ':' && key[0] != '/') continue;
-                    info.Values[key] = line.Substring(tab + 1);
+                    values[key] = line.Substring(tab + 1);
                 }
             }
             catch (IOException) { }
             catch (UnauthorizedAccessException) { }
+            return values;
         }
 
         public double GetConfigData(string name) { return _store.GetValue("Config:" + name); }
@@ -382,22 +488,23 @@ namespace BelneLia.RensaVex.Infrastructure
         public void KillTask(long task) { }
         /// <summary>The stand-in holds nothing that keeps the session from ending.</summary>
         public bool CheckEndSession() { return true; }
-        public void ActivateHysysSession(string commandLine) { }
+        /// <summary>The turbo hand-over: the waiting session opens the case files it is given.</summary>
+        public void ActivateHysysSession(string commandLine) { OpenCaseFiles(commandLine); }
         public void LoadIfaceApplication(string args) { }
         public void ABEInstalled(bool installed) { }
-        public void SetAuxFileCB(Action<int, string, string> callback) { }
+        /// <summary>Keeps the callback that saves and save-as report to.</summary>
+        public void SetAuxFileCB(Action<int, string, string> callback) { _auxFileCallback = callback; }
     }
 
     /// <summary>
     /// A case: its engine handle, its file path and file name. The session keeps one for each case
-    /// it opened or created (with the case's values while another case is active); the shell
-    /// also fills one in to tell add-ins which case is active.
+    /// it opened or created, and hands it out as the running case the case library attaches to; the
+    /// shell also fills one in to tell add-ins which case is active.
     /// </summary>
-    public partial class HysysCaseInfo
+    public partial class HysysCaseInfo : ICxsRunningCase
     {
         public HysysCaseInfo()
         {
-            Values = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase);
         }
 
         public HysysCaseInfo(long handle, string path, HysDocFileType fileType, bool hidden) : this()
@@ -430,7 +537,12 @@ namespace BelneLia.RensaVex.Infrastructure
         public string Name { get { return string.IsNullOrEmpty(FileName) ? string.Empty : System.IO.Path.GetFileNameWithoutExtension(FileName); } }
         public bool Hidden { get; private set; }
         public string CompoundFileName { get; set; }
-        /// <summary>The case's values (relative monikers) while it is not the active case.</summary>
-        public Dictionary<string, string> Values { get; private set; }
+
+        /// <summary>The session that keeps the case, and the path its values are under while it is neither active nor hidden.</summary>
+        internal HysysAppSession Session { get; set; }
+        internal string OwnPath { get; set; }
+
+        /// <summary>The case writes itself to the file through its session.</summary>
+        public bool SaveTo(string filePath) { return Session != null && Session.SaveCaseTo(this, filePath); }
     }
 }

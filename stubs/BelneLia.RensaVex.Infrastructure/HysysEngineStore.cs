@@ -76,6 +76,34 @@ namespace BelneLia.RensaVex.Infrastructure
             }
         }
 
+        /// <summary>
+        /// Gives a path the handle of an object that moved there (a case that becomes the active one):
+        /// the path answers that handle and the handle leads to that path, and to no other.
+        /// </summary>
+        public void BindHandle(string path, long handle)
+        {
+            lock (_lock)
+            {
+                long oldHandle;
+                if (_handleOfPath.TryGetValue(path, out oldHandle)) _pathOfHandle.Remove(oldHandle);
+                string oldPath;
+                if (_pathOfHandle.TryGetValue(handle, out oldPath)) _handleOfPath.Remove(oldPath);
+                _handleOfPath[path] = handle;
+                _pathOfHandle[handle] = path;
+            }
+        }
+
+        /// <summary>A handle of an object that is gone (a closed case) leads nowhere, and its path gets a new handle when asked.</summary>
+        public void ReleaseHandle(long handle)
+        {
+            lock (_lock)
+            {
+                string path;
+                if (_pathOfHandle.TryGetValue(handle, out path)) _handleOfPath.Remove(path);
+                _pathOfHandle.Remove(handle);
+            }
+        }
+
         /// <summary>The object path a handle was given for, or null for a handle never given out.</summary>
         public string PathOf(long handle)
         {
@@ -126,8 +154,21 @@ namespace BelneLia.RensaVex.Infrastructure
             }
         }
 
+        // The feature and licence flags the shell checks (the AI ribbon, AI training, the active features):
+        // the stand-in grants none of them, so nothing written or read from a file sets them.
+        private static readonly string[] LicenceFlags = { ":Boolean.705", ":Boolean.706", ":Boolean.707" };
+
+        private static bool IsLicenceFlag(string fullMoniker)
+        {
+            foreach (var flag in LicenceFlags)
+                if (fullMoniker.EndsWith(flag, StringComparison.OrdinalIgnoreCase)) return true;
+            return false;
+        }
+
+        /// <summary>Stores a value; a licence flag takes none and stays 0.</summary>
         public void SetValue(string fullMoniker, double value)
         {
+            if (IsLicenceFlag(fullMoniker)) return;
             lock (_lock)
             {
                 _values[fullMoniker] = value;
@@ -137,8 +178,10 @@ namespace BelneLia.RensaVex.Infrastructure
             if (handler != null) handler(fullMoniker);
         }
 
+        /// <summary>Stores a text; a licence flag takes none and stays 0.</summary>
         public void SetText(string fullMoniker, string text)
         {
+            if (IsLicenceFlag(fullMoniker)) return;
             lock (_lock)
             {
                 _texts[fullMoniker] = text ?? string.Empty;
@@ -210,6 +253,45 @@ namespace BelneLia.RensaVex.Infrastructure
         public void RecordMessage(string message)
         {
             lock (_lock) { _messages.Add(message ?? string.Empty); }
+        }
+
+        /// <summary>The native window the engine draws a view into (0 for none: it asks the shell for a form).</summary>
+        public long ClientWindow { get; set; }
+
+        private static readonly string[] PlainViewCommands = { "View", "ViewTabbed", "ViewInNewTab", "OldView" };
+
+        /// <summary>
+        /// Takes a message sent to an engine object ("path:command args", or "command args" to the session).
+        /// A request to view an object ("View", "ViewTabbed", "OldView", "PVTView" ...) queues the form task
+        /// that shows the object's view, unless the view is drawn into a client window.
+        /// </summary>
+        public void ReceiveMessage(string message)
+        {
+            RecordMessage(message);
+            string text = message ?? string.Empty;
+            int colon = text.IndexOf(':');
+            int space = text.IndexOf(' ');
+            bool hasPath = colon >= 0 && (space < 0 || colon < space);
+            string path = hasPath ? text.Substring(0, colon).TrimEnd('/') : string.Empty;
+            string[] words = (hasPath ? text.Substring(colon + 1) : text).Split(new[] { ' ' }, 2, StringSplitOptions.RemoveEmptyEntries);
+            if (words.Length == 0 || ClientWindow != 0 || !(words[0].StartsWith("View", StringComparison.Ordinal) || words[0].EndsWith("View", StringComparison.Ordinal))) return;
+            // "View X" shows view X; a plain view command its default view; a named one ("PVTView") that view.
+            string view = words.Length > 1 ? words[1] : Array.IndexOf(PlainViewCommands, words[0]) >= 0 ? "DefaultView" : words[0];
+            string header = GetText(path + ":Name");
+            if (header.Length == 0) header = path.Substring(path.LastIndexOf('/') + 1);
+            if (header.Length == 0) header = view;
+            int mode = words[0] == "ViewTabbed" || words[0] == "ViewInNewTab" ? HysysShellQueue.TabbedForm : HysysShellQueue.FloatingForm;
+            string form = string.Format(System.Globalization.CultureInfo.InvariantCulture,
+                "<form view=\"{0}\" viewable=\"{1}\" header=\"{2}\" mode=\"{3}\" screenlocation=\"{4}\" />",
+                System.Security.SecurityElement.Escape(view), HandleOf(path), System.Security.SecurityElement.Escape(header), mode,
+                (int)BelneLia.Visualisation.CommonShell.ScreenLocation.Floating);
+            Enqueue(() => HysysShellQueue.Push(HysysShellQueue.ViewFormTask, form));
+        }
+
+        /// <summary>Queues engine work, which the shell's timer (InvokeTask) and the engine's pump run.</summary>
+        public void Enqueue(Action task)
+        {
+            lock (_lock) { _tasks.Enqueue(task); }
         }
 
         /// <summary>Every message sent to the engine, oldest first.</summary>

@@ -93,7 +93,7 @@ namespace BelneLia.RensaVex.Infrastructure
 
         public override void Execute(object parameter)
         {
-            HysysEngineStore.Shared.RecordMessage(Message);
+            HysysEngineStore.Shared.ReceiveMessage(Message);
         }
     }
 }

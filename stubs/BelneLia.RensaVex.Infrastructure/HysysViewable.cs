@@ -128,11 +128,11 @@ namespace BelneLia.RensaVex.Infrastructure
             }
         }
 
-        /// <summary>Records the message for the object; true once it is recorded.</summary>
+        /// <summary>Sends the message to the object (a view request shows its form); true once it is taken.</summary>
         public bool SendMessage(string moniker, string message)
         {
             string target = string.IsNullOrEmpty(moniker) ? _path : HysysEngineStore.JoinPath(_path, moniker);
-            _store.RecordMessage(target + ":" + message);
+            _store.ReceiveMessage(target + ":" + message);
             return true;
         }
 

@@ -1,0 +1,52 @@
+// Stand-in for the engine's link to the shell's task queue (BelneLia.RensaVex.Infrastructure): the engine hands its tasks to the shell's entry for them, HysHelperSignalWPFQueue, which it binds to by name in the loaded shell.
+using System;
+using System.Runtime.InteropServices;
+using BelneLia.RensaVex.Infrastructure.ModuleFramework;
+
+namespace BelneLia.RensaVex.Infrastructure
+{
+    /// <summary>
+    /// Delivers engine tasks to the shell: PushTaskIntoWPFQ(task number, argument) and the registration of
+    /// the engine's pump (SetWPFQTaskRunOneTask). Task numbers and their arguments are those the shell's
+    /// DispatchTask switch reads.
+    /// </summary>
+    internal static class HysysShellQueue
+    {
+        /// <summary>A UI hint (ANSI text), published as UpdateUIEvent; "DoneWaitingForGlobalUpdateTask" ends the global update.</summary>
+        public const int UpdateUITask = 4;
+        /// <summary>Show a form (ANSI XML: view, viewable, header, mode, screenlocation).</summary>
+        public const int ViewFormTask = 6;
+        /// <summary>Open a case file (ANSI "file" or "file|1" for hidden).</summary>
+        public const int OpenFileTask = 10;
+        /// <summary>Activate the case with this handle (the handle as the argument).</summary>
+        public const int ActivateDocumentTask = 46;
+        /// <summary>Show the case with this handle instead of the active one; 0: no case is shown.</summary>
+        public const int HideDocumentTask = 50;
+        /// <summary>The form modes of the form task: a floating form, and a document tab.</summary>
+        public const int FloatingForm = 2, TabbedForm = 3;
+
+        private const string QueueTypeName = "BelneLia.RensaVex.Modules.HysysApplication.HysHelperSignalWPFQueue, RensaVex";
+
+        private static Type QueueType { get { return Type.GetType(QueueTypeName, true); } }
+
+        public static int Push(int task, string text)
+        {
+            IntPtr argument = Marshal.StringToHGlobalAnsi(text);
+            try { return Push(task, argument); }
+            finally { Marshal.FreeHGlobal(argument); }
+        }
+
+        public static int Push(int task, IntPtr argument)
+        {
+            var push = (Func<int, IntPtr, int>)QueueType.GetMethod("PushTaskIntoWPFQ").CreateDelegate(typeof(Func<int, IntPtr, int>));
+            return push(task, argument);
+        }
+
+        /// <summary>Hands the shell the engine's pump, which its DispatchTask calls.</summary>
+        public static void SetPump(HysWPFQTaskActionDelegate pump)
+        {
+            var setPump = (Action<HysWPFQTaskActionDelegate>)QueueType.GetMethod("SetWPFQTaskRunOneTask").CreateDelegate(typeof(Action<HysWPFQTaskActionDelegate>));
+            setPump(pump);
+        }
+    }
+}

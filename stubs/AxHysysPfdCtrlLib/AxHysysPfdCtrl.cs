@@ -1,6 +1,4 @@
 // Stand-in for the engine's PFD ActiveX control (AxHysysPfdCtrlLib.AxHysysPfdCtrl): a plain Windows Forms control that keeps its zoom; drawing is the engine's.
-using System;
-using System.Collections.Generic;
 using System.Windows.Forms;
 
 namespace AxHysysPfdCtrlLib
@@ -10,12 +8,6 @@ namespace AxHysysPfdCtrlLib
     {
         public string command;
         public string path;
-
-        public _DHysysPfdCtrlEvents_OnObjectCommandEvent(string command, string path)
-        {
-            this.command = command;
-            this.path = path;
-        }
     }
 
     public delegate void _DHysysPfdCtrlEvents_OnObjectCommandEventHandler(object sender, _DHysysPfdCtrlEvents_OnObjectCommandEvent e);

@@ -6,11 +6,8 @@ namespace BelneLia.AspenCxs.CxsViewModel
     /// <summary>The view-model layer needs no application-wide registration: each form container registers its own provider and shared parameters.</summary>
     public partial class CxsViewModelModule : IModule
     {
-        public bool IsInitialized { get; private set; }
-
         public void Initialize()
         {
-            IsInitialized = true;
         }
     }
 }

@@ -47,13 +47,9 @@ namespace BelneLia.AspenCxs.ExportToExcel
         public string CasePath { get; set; }
         public Window Owner { get; set; }
 
-        /// <summary>The title of the last export dialog asked for.</summary>
-        public string DialogTitle { get; private set; }
-
-        /// <summary>The export dialog and the workbook it writes belong to Excel, which is not here: records the request only.</summary>
+        /// <summary>The export dialog and the workbook it writes belong to Excel, which is not here: nothing is shown.</summary>
         public void OpenDialog(string title)
         {
-            DialogTitle = title;
         }
     }
 }

@@ -24,10 +24,7 @@ namespace BelneLia.LanroVex.MMControls.CompositeEvents
 
     public partial class CloseFormEvent : CompositePresentationEvent<CloseFormEventArgs> { }
 
-    public partial class StoreValueEventArgs : EventArgs
-    {
-        public object Sender { get; set; }
-    }
+    public partial class StoreValueEventArgs : EventArgs { }
 
     public partial class StoreValueEvent : CompositePresentationEvent<StoreValueEventArgs> { }
 
@@ -85,14 +82,8 @@ namespace BelneLia.LanroVex.MMControls.CompositeEvents
 
     public partial class GoToNodeEvent : CompositePresentationEvent<GoToNodeEventArgs> { }
 
-    public partial class ShowMessageBoxEventArgs : EventArgs
-    {
-        public string Message { get; set; }
-        public string Caption { get; set; }
-        public MessageBoxButton Button { get; set; }
-        public MessageBoxImage Icon { get; set; }
-        public MessageBoxResult Result { get; set; }
-    }
+    /// <summary>A message box a form asks for; the shell passes it on without reading it.</summary>
+    public partial class ShowMessageBoxEventArgs : EventArgs { }
 
     public partial class ShowMessageBoxEvent : CompositePresentationEvent<ShowMessageBoxEventArgs> { }
 

@@ -8,19 +8,15 @@ namespace BelneLia.LanroVex.MMControls.Dialogs
     /// <summary>Asks for one name or id; NewID holds what was typed when the dialog is confirmed.</summary>
     public partial class OneIdDialog : Window
     {
+        /// <summary>What may be typed; the callers give it by number, and the stand-in's box takes any text.</summary>
         public enum maskType
         {
-            None = 0,
-            Id = 1,
-            Number = 2
         }
 
         private readonly TextBox _input = new TextBox();
 
         public OneIdDialog(IUnityContainer container, string message, string initialValue, string title, maskType mask)
         {
-            Container = container;
-            Message = message;
             NewID = initialValue;
             if (title != null)
                 Title = title;
@@ -36,8 +32,6 @@ namespace BelneLia.LanroVex.MMControls.Dialogs
             SizeToContent = SizeToContent.WidthAndHeight;
         }
 
-        public IUnityContainer Container { get; private set; }
-        public string Message { get; private set; }
         public string NewID { get; set; }
     }
 }

@@ -55,11 +55,9 @@ namespace BelneLia.LanroVex.MMControls
     /// <summary>A form made of tabs.</summary>
     public partial class MMTabTemplate : MMViewModelContainer
     {
-        public bool IsClosing { get; private set; }
-
+        /// <summary>The form is about to close: the stand-in's form has nothing to finish.</summary>
         public void AboutToClose()
         {
-            IsClosing = true;
         }
 
         /// <summary>Disables (or enables again) the result tabs.</summary>
@@ -130,7 +128,6 @@ namespace BelneLia.LanroVex.MMControls
 
         public static void SetHelpFile(DependencyObject element, string value) { element.SetValue(HelpFileProperty, value); }
         public static void SetHelpId(DependencyObject element, int? value) { element.SetValue(HelpIdProperty, value); }
-        public static int? GetHelpId(DependencyObject element) { return (int?)element.GetValue(HelpIdProperty); }
     }
 
     public static partial class MMInContextGuidance

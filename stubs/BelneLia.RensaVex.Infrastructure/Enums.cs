@@ -1,6 +1,4 @@
 // Stand-in for the engine's shared enumerations and constants (BelneLia.RensaVex.Infrastructure).
-using System;
-
 namespace BelneLia.RensaVex.Infrastructure
 {
     /// <summary>

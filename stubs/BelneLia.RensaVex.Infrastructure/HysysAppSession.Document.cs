@@ -1,5 +1,4 @@
 // Stand-in for the engine session's document services (BelneLia.RensaVex.Infrastructure): the client window and the case's data share, kept as given.
-using System;
 using BelneLia.Adb.Interfaces;
 
 namespace BelneLia.RensaVex.Infrastructure
@@ -32,16 +31,12 @@ namespace BelneLia.RensaVex.Infrastructure
         /// <summary>The case's data share, made on first use.</summary>
         public HysysDataShare DataShare
         {
-            get { return _dataShare ?? (_dataShare = new HysysDataShare(this)); }
+            get { return _dataShare ?? (_dataShare = new HysysDataShare()); }
         }
     }
 
     /// <summary>The data share of one case: the record that the data-share wrappers keep their values on.</summary>
     public sealed partial class HysysDataShare : IAdbTop
     {
-        public HysysDataShare(HysysCaseInfo owner) { Case = owner; }
-
-        /// <summary>The case this data share belongs to.</summary>
-        public HysysCaseInfo Case { get; private set; }
     }
 }

@@ -12,7 +12,6 @@ namespace BelneLia.RensaVex.Infrastructure
     /// <summary>The shell's door into the simulation engine.</summary>
     public partial interface IHysysAppSession
     {
-        bool StartHysysSession(IntPtr windowHandle, string parameters, bool turboStart);
         void StopHysysSession();
         bool SessionStarted();
         void InvokeTask();
@@ -105,12 +104,6 @@ namespace BelneLia.RensaVex.Infrastructure
 
         /// <summary>The engine store behind this session.</summary>
         public HysysEngineStore Store { get { return _store; } }
-
-        /// <summary>Every message sent to the engine, oldest first.</summary>
-        public IList<string> SentMessages { get { return _store.SentMessages; } }
-
-        /// <summary>The case whose values are under "Document.0", or null.</summary>
-        public HysysCaseInfo ActiveCase { get { return _activeCase; } }
 
         /// <summary>
         /// Starts the session: the engine is ready for new and open cases (":Boolean.178", ":Boolean.177.105");
@@ -211,7 +204,6 @@ namespace BelneLia.RensaVex.Infrastructure
             caseDispatch = IntPtr.Zero;
             if (!_started || string.IsNullOrEmpty(casePath) || !File.Exists(casePath)) return false;
             var info = NewCaseInfo(asNew ? string.Empty : casePath, fileType, hidden);
-            info.CompoundFileName = compoundFileName;
             AddCase(info, ReadValues(casePath));
             caseDispatch = CaseComObject.PointerOf(info);
             return true;
@@ -536,7 +528,6 @@ namespace BelneLia.RensaVex.Infrastructure
         /// <summary>The case name: the file name without its extension.</summary>
         public string Name { get { return string.IsNullOrEmpty(FileName) ? string.Empty : System.IO.Path.GetFileNameWithoutExtension(FileName); } }
         public bool Hidden { get; private set; }
-        public string CompoundFileName { get; set; }
 
         /// <summary>The session that keeps the case, and the path its values are under while it is neither active nor hidden.</summary>
         internal HysysAppSession Session { get; set; }

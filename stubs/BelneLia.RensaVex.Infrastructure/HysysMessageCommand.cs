@@ -13,7 +13,6 @@ namespace BelneLia.RensaVex.Infrastructure
     {
         public HysysMessageCommand(IUnityContainer container, long handle, string moniker, string message, string parameter)
         {
-            Container = container;
             Handle = handle;
             Moniker = moniker ?? string.Empty;
             Message = message ?? string.Empty;
@@ -23,7 +22,6 @@ namespace BelneLia.RensaVex.Infrastructure
         public HysysMessageCommand(IUnityContainer container, long? handle, string moniker, string message, string parameter)
             : this(container, handle.GetValueOrDefault(), moniker, message, parameter) { }
 
-        public IUnityContainer Container { get; private set; }
         public long Handle { get; set; }
         public string Moniker { get; private set; }
         public string Message { get; private set; }

@@ -18,7 +18,6 @@ namespace BelneLia.RensaVex.Infrastructure
 
         public HysysVariable(IUnityContainer container, long handle, string moniker)
         {
-            Container = container;
             Moniker = moniker ?? string.Empty;
             _store = HysysEngineStore.Shared;
             Handle = handle;
@@ -30,7 +29,6 @@ namespace BelneLia.RensaVex.Infrastructure
 
         public event PropertyChangedEventHandler PropertyChanged;
 
-        public IUnityContainer Container { get; private set; }
         private long _handle;
 
         /// <summary>The engine object the moniker is relative to; setting another one re-targets the variable.</summary>

@@ -1,6 +1,5 @@
 // Stand-in for the engine's viewable objects (BelneLia.RensaVex.Infrastructure): an object path in the engine store, read and written through monikers.
 using System;
-using System.Collections.Generic;
 using System.Globalization;
 using System.Text;
 using System.Security;
@@ -67,16 +66,11 @@ namespace BelneLia.RensaVex.Infrastructure
         private readonly HysysEngineStore _store;
         private readonly string _path;
 
-        public HysysViewable(string path) : this(HysysEngineStore.Shared, path) { }
-
         public HysysViewable(HysysEngineStore store, string path)
         {
             _store = store ?? HysysEngineStore.Shared;
             _path = path ?? string.Empty;
         }
-
-        /// <summary>The object path of this viewable in the engine ("" for the root).</summary>
-        public string Path { get { return _path; } }
 
         public long ViewableHandle() { return _store.HandleOf(_path); }
 

@@ -1,4 +1,4 @@
-// Stand-in for the engine's add-on helpers (RensaVexUnmanagedWrapper: energy, flare and exchanger design activation, summary-grid selection, undo): licence checks refuse; requests are kept.
+// Stand-in for the engine's add-on helpers (RensaVexUnmanagedWrapper: energy, flare and exchanger design activation, summary-grid selection, undo): licence checks refuse; the rest is engine work.
 using System;
 using System.Collections.Generic;
 
@@ -30,60 +30,26 @@ namespace RensaVexUnmanagedWrapper
     }
 
     /// <summary>
-    /// Selection of unit operations in the engine's process summary grid of a document. The mapped
-    /// selection and the ids sent for automatic evaluation are kept per document handle.
+    /// Selection of unit operations in the engine's process summary grid of a document, and their
+    /// automatic evaluation: the grid and the evaluation are the engine's, so nothing is done here.
     /// </summary>
     public partial class SummaryGridHelper
     {
-        private static readonly object _lock = new object();
-        private static readonly Dictionary<long, HashSet<string>> _mapped = new Dictionary<long, HashSet<string>>();
-        private static readonly Dictionary<long, List<string>> _evaluated = new Dictionary<long, List<string>>();
+        public static void MapSelection(long documentHandle, string[] unitOpIds) { }
 
-        public static void MapSelection(long documentHandle, string[] unitOpIds)
-        {
-            lock (_lock)
-            {
-                HashSet<string> set;
-                if (!_mapped.TryGetValue(documentHandle, out set)) _mapped[documentHandle] = set = new HashSet<string>();
-                if (unitOpIds != null) foreach (string id in unitOpIds) set.Add(id);
-            }
-        }
+        public static void UnmapSelection(long documentHandle, string[] unitOpIds) { }
 
-        public static void UnmapSelection(long documentHandle, string[] unitOpIds)
-        {
-            lock (_lock)
-            {
-                HashSet<string> set;
-                if (unitOpIds != null && _mapped.TryGetValue(documentHandle, out set)) foreach (string id in unitOpIds) set.Remove(id);
-            }
-        }
-
-        public static void AutoEvaluateSelection(long documentHandle, string[] unitOpIds)
-        {
-            lock (_lock)
-            {
-                List<string> list;
-                if (!_evaluated.TryGetValue(documentHandle, out list)) _evaluated[documentHandle] = list = new List<string>();
-                if (unitOpIds != null) list.AddRange(unitOpIds);
-            }
-        }
-
+        public static void AutoEvaluateSelection(long documentHandle, string[] unitOpIds) { }
     }
 
     /// <summary>
-    /// The engine's undo list per viewable. The engine records undoable steps; Undo takes back the last
-    /// one, and CanUndo says whether one is left.
+    /// The engine's undo list per viewable: Undo takes back the last undoable step, and CanUndo says
+    /// whether one is left. The engine records the steps; the stand-in engine records none.
     /// </summary>
     public partial class UndoList
     {
         private static readonly object _lock = new object();
         private static readonly Dictionary<long, int> _steps = new Dictionary<long, int>();
-
-        /// <summary>Records one undoable step for a viewable.</summary>
-        public static void Record(long viewableHandle)
-        {
-            lock (_lock) { int n; _steps.TryGetValue(viewableHandle, out n); _steps[viewableHandle] = n + 1; }
-        }
 
         public static bool CanUndo(long viewableHandle)
         {

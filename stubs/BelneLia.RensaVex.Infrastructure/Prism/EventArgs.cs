@@ -1,4 +1,4 @@
-// Stand-in for the engine's event arguments (BelneLia.RensaVex.Infrastructure.Events): plain carriers of what the publisher puts in.
+// Stand-in for the engine's event arguments (BelneLia.RensaVex.Infrastructure.Events): plain carriers of what the publisher puts in for the subscribers to read.
 using System;
 using System.Collections.Generic;
 
@@ -60,32 +60,24 @@ namespace BelneLia.RensaVex.Infrastructure.Events
         public string NewName { get; set; }
     }
 
-    /// <summary>The calculation method of an object changed.</summary>
+    /// <summary>The calculation method of an object changed; Handle is the object (its type and name, which no subscriber reads, are not kept).</summary>
     public partial class MethodChangedEventArgs : EventArgs
     {
         public MethodChangedEventArgs(string objectType, string name)
         {
-            ObjectType = objectType;
-            Name = name;
         }
 
-        public string ObjectType { get; set; }
-        public string Name { get; set; }
         public long? Handle { get; set; }
     }
 
-    /// <summary>What the engine names in an event about an object: its type, name and path.</summary>
+    /// <summary>An event about an object, named by its path (its type and name, which no subscriber reads, are not kept).</summary>
     public abstract partial class ObjectPathEventArgs : EventArgs
     {
         protected ObjectPathEventArgs(string objectType, string name, string path)
         {
-            ObjectType = objectType;
-            Name = name;
             Path = path;
         }
 
-        public string ObjectType { get; set; }
-        public string Name { get; set; }
         public string Path { get; set; }
     }
 
@@ -125,15 +117,12 @@ namespace BelneLia.RensaVex.Infrastructure.Events
     /// <summary>The engine's configuration (preferences) changed.</summary>
     public partial class ConfigurationChangedEventArg : EventArgs { }
 
-    /// <summary>A navigator filter changed for one navigation group.</summary>
+    /// <summary>A navigator filter changed for one navigation group (no subscriber reads which, so it is not kept).</summary>
     public partial class ViewFilterChangedEventArgs : EventArgs
     {
         public ViewFilterChangedEventArgs(string navigationGroupKey, ViewsFilterOption oldOption, ViewsFilterOption newOption)
         {
-            NavigationGroupKey = navigationGroupKey;
         }
-
-        public string NavigationGroupKey { get; set; }
     }
 
     /// <summary>Asks the navigator of a group to go to a node path.</summary>

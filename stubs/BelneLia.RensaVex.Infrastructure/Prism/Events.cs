@@ -1,5 +1,4 @@
 // Stand-in for the engine's composite events (BelneLia.RensaVex.Infrastructure.Events): each event carries its arguments from publisher to subscribers through the Prism event aggregator.
-using System;
 using Microsoft.Practices.Composite.Presentation.Events;
 
 namespace BelneLia.RensaVex.Infrastructure.Events

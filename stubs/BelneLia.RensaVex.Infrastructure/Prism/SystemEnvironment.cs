@@ -103,10 +103,9 @@ namespace BelneLia.RensaVex.Infrastructure
         }
         private static string _whatsNewShownFor;
 
-        public static bool LoggingOn { get; private set; }
-        public static bool HighPrecisionLogOn { get; private set; }
-        public static void ToggleLogging() { LoggingOn = !LoggingOn; }
-        public static void ToggleHighPrecisionLog() { HighPrecisionLogOn = !HighPrecisionLogOn; }
+        /// <summary>The engine's logging switches: the stand-in's log takes every entry, so there is nothing to switch.</summary>
+        public static void ToggleLogging() { }
+        public static void ToggleHighPrecisionLog() { }
 
         // The user's settings, as they were last set.
         public static StringCollection MostRecentlyUsedFiles { get; set; }

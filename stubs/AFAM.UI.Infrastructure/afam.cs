@@ -105,8 +105,6 @@ namespace AFAM.UI.Infrastructure
 
         public Guid uuid { get; private set; }
         public string Name { get; set; }
-        /// <summary>The file the case was opened from, or null.</summary>
-        public string FileName { get; set; }
         public string DefaultRefsysFP { get; set; }
         public IAfamDistOptions DistOptions { get { return _distOptions; } }
         public IEnumerable<IAfamAssay> Assays { get { return _assays; } }
@@ -193,7 +191,6 @@ namespace AFAM.UI.Infrastructure
         public const string LibraryType = "AFAMLibraryViewModel";
 
         private readonly IUnityContainer _container;
-        private readonly List<IAfamCase> _cases = new List<IAfamCase>();
         private readonly Dictionary<IAfamCase, AfamViewModel> _caseModels = new Dictionary<IAfamCase, AfamViewModel>();
         private IAfamCase _currentCase;
 
@@ -201,9 +198,6 @@ namespace AFAM.UI.Infrastructure
         {
             _container = container;
         }
-
-        /// <summary>The cases of the document, in the order added or opened.</summary>
-        public IList<IAfamCase> Cases { get { return _cases.AsReadOnly(); } }
 
         /// <summary>The library model, once added.</summary>
         public IAfamViewModel LibraryModel { get; private set; }
@@ -220,7 +214,6 @@ namespace AFAM.UI.Infrastructure
 
         public void ClearDocument()
         {
-            _cases.Clear();
             _caseModels.Clear();
             _currentCase = null;
             LibraryModel = null;
@@ -251,7 +244,7 @@ namespace AFAM.UI.Infrastructure
             {
                 // Not a file the case manager wrote: the case is named after the file.
             }
-            AfamCase afamCase = new AfamCase(id, name) { FileName = fileName };
+            AfamCase afamCase = new AfamCase(id, name);
             Add(afamCase);
             return afamCase;
         }
@@ -265,7 +258,6 @@ namespace AFAM.UI.Infrastructure
         public void CloseCase(IAfamCase afamCase)
         {
             if (afamCase == null) return;
-            _cases.Remove(afamCase);
             _caseModels.Remove(afamCase);
             if (_currentCase == afamCase) _currentCase = null;
         }
@@ -329,7 +321,6 @@ namespace AFAM.UI.Infrastructure
         {
             AfamViewModel caseModel = new AfamViewModel(CaseType, afamCase.Name, afamCase.uuid, afamCase, null);
             caseModel.Children.Add(new AfamViewModel(AssaysFolderType, "Assays", Guid.NewGuid(), afamCase, caseModel));
-            _cases.Add(afamCase);
             _caseModels[afamCase] = caseModel;
             _currentCase = afamCase;
             return caseModel;
@@ -370,16 +361,11 @@ namespace AFAM.UI.Infrastructure
         }
     }
 
-    /// <summary>The agent inside the host: keeps the context it was started with. The property tables and host data it fills are the assay manager's, not part of this build.</summary>
+    /// <summary>The agent inside the host. The property tables and host data it fills are the assay manager's, not part of this build.</summary>
     public partial class HysysHostAgent : IHysysHostAgent
     {
-        public bool IsInitialized { get; private set; }
-        public object Context { get; private set; }
-
         public void Initialize(object context)
         {
-            Context = context;
-            IsInitialized = true;
         }
 
         public void ResetAllPropertyTable()
@@ -391,7 +377,7 @@ namespace AFAM.UI.Infrastructure
         }
     }
 
-    /// <summary>The named commands offered to the host: one command per name, which keeps the parameters it ran with.</summary>
+    /// <summary>The named commands offered to the host: one command per name.</summary>
     public partial class HysysHostCommand : IHysysHostCommand
     {
         private readonly Dictionary<string, HostCommand> _commands = new Dictionary<string, HostCommand>(StringComparer.Ordinal);
@@ -401,25 +387,15 @@ namespace AFAM.UI.Infrastructure
             HostCommand command;
             if (!_commands.TryGetValue(name ?? string.Empty, out command))
             {
-                _commands[name ?? string.Empty] = command = new HostCommand(name);
+                _commands[name ?? string.Empty] = command = new HostCommand();
             }
             return command;
         }
     }
 
-    /// <summary>A named host command: always runnable; it keeps each parameter it ran with.</summary>
+    /// <summary>A named host command: always runnable; what it runs is the assay manager's, not part of this build.</summary>
     public partial class HostCommand : ICommand
     {
-        private readonly List<object> _executed = new List<object>();
-
-        public HostCommand(string name)
-        {
-            Name = name;
-        }
-
-        public string Name { get; private set; }
-        public IList<object> Executed { get { return _executed; } }
-
         public event EventHandler CanExecuteChanged { add { } remove { } }
 
         public bool CanExecute(object parameter)
@@ -429,7 +405,6 @@ namespace AFAM.UI.Infrastructure
 
         public void Execute(object parameter)
         {
-            _executed.Add(parameter);
         }
     }
 }

@@ -1,7 +1,5 @@
 // Stand-in for the activation dashboard's contracts (BelneLia.ActivationDashboard.Infrastructure.Contracts): the agents a host application implements and the arguments of their events.
 using System;
-using System.Collections.Generic;
-using System.ComponentModel;
 
 namespace BelneLia.ActivationDashboard.Infrastructure.Contracts
 {

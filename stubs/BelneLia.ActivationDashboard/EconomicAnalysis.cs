@@ -7,34 +7,15 @@ using Unity;
 
 namespace BelneLia.ActivationDashboard.EconomicAnalysis
 {
-    /// <summary>Lists the cost items it is given.</summary>
+    /// <summary>The window of the equipment costs; its cost grid is the dashboard's, not part of this build.</summary>
     public partial class EquipmentCostWindow : Window
     {
-        private readonly List<EquipmentCostItem> _items = new List<EquipmentCostItem>();
-
         public EquipmentCostWindow(bool isPartialFlowsheet, IUnityContainer container, string[] blocks)
         {
-            Container = container;
-            Blocks = blocks;
-        }
-
-        public IUnityContainer Container { get; private set; }
-
-        public string[] Blocks { get; private set; }
-
-        /// <summary>The items shown.</summary>
-        public IList<EquipmentCostItem> Items
-        {
-            get { return _items; }
         }
 
         public void InitializeDataSource(IEnumerable<EquipmentCostItem> items)
         {
-            _items.Clear();
-            if (items != null)
-            {
-                _items.AddRange(items);
-            }
         }
     }
 
@@ -43,10 +24,7 @@ namespace BelneLia.ActivationDashboard.EconomicAnalysis
     {
         public PartialProcessCostInProcessDialog(IUnityContainer container)
         {
-            Container = container;
         }
-
-        public IUnityContainer Container { get; private set; }
 
         public event EventHandler CancelOccured;
 

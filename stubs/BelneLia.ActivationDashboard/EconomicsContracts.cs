@@ -8,7 +8,6 @@ namespace BelneLia.ActivationDashboard.Infrastructure.Contracts
     public enum DashboardState
     {
         NotStarted,
-        EconomicsDashboardNotExpanded,
     }
 
     /// <summary>The help topics the economics dashboard asks for.</summary>

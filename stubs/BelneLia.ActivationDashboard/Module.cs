@@ -34,14 +34,11 @@ namespace BelneLia.Modules.ActivationDashboard
 
 namespace BelneLia.ActivationDashboard.Infrastructure.Contracts
 {
-    /// <summary>The economics item of the dashboard: it keeps whether its analysis was asked to stop mid-run (the analysis is the product's and is not part of this build).</summary>
+    /// <summary>The economics item of the dashboard: its analysis, which a stop mid-run would stop, is the product's and is not part of this build.</summary>
     public partial class EconomicDashboardItem : IEconomicDashboardItem
     {
-        public bool IsStoppedOnMidRun { get; private set; }
-
         public void StopAnalysisOnMidRun(bool stop)
         {
-            IsStoppedOnMidRun = stop;
         }
     }
 }

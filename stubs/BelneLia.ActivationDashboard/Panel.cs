@@ -22,12 +22,6 @@ namespace BelneLia.ActivationDashboard.Infrastructure
             set { SetValue(IsTurnedOffProperty, value); }
         }
 
-        public bool IsApplicable
-        {
-            get { return (bool)GetValue(IsApplicableProperty); }
-            set { SetValue(IsApplicableProperty, value); }
-        }
-
         public bool IsExpanded
         {
             get { return (bool)GetValue(IsExpandedProperty); }

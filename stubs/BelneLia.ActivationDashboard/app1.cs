@@ -8,12 +8,11 @@ namespace BelneLia.ActivationDashboard.Infrastructure.Contracts
     }
 
     /// <summary>
-    /// The exchanger-design installation as the host sees it: it keeps the version it is given. The exchanger-design
-    /// component is not installed with the stand-in, so it reports not installed and no installation folder.
+    /// The exchanger-design installation as the host sees it. The exchanger-design component is not installed with the
+    /// stand-in, so it reports not installed and no installation folder.
     /// </summary>
     public partial class EDRActivationParams : IEDRActivationParams
     {
-
         public bool IsExchangerComponentInstalled { get { return false; } }
 
         public void SetBjacVersion(string version)

@@ -1,5 +1,4 @@
 // Stand-in for the data share record wrappers (BelneLia.Adb.Acs): each wrapper reads and writes the values kept on its record.
-using System;
 using System.Collections.Generic;
 using System.Runtime.CompilerServices;
 using BelneLia.Adb.Interfaces;

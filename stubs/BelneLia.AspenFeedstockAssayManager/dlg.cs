@@ -8,15 +8,5 @@ namespace BelneLia.AspenFeedstockAssayManager.UI.Infrastructure
     {
         public static readonly DependencyProperty HelpIdProperty =
             DependencyProperty.RegisterAttached("HelpId", typeof(string), typeof(AFAMHelpProvider), new FrameworkPropertyMetadata(null));
-
-        public static string GetHelpId(DependencyObject element)
-        {
-            return (string)element.GetValue(HelpIdProperty);
-        }
-
-        public static void SetHelpId(DependencyObject element, string value)
-        {
-            element.SetValue(HelpIdProperty, value);
-        }
     }
 }

@@ -72,14 +72,7 @@ namespace BelneLia.AspenFeedstockAssayManager.HysysHostWrapper
     {
         public HysysPropertyTableHelper(IUnityContainer container, IEventAggregator eventAggregator)
         {
-            Container = container;
-            EventAggregator = eventAggregator;
         }
-
-        public IUnityContainer Container { get; private set; }
-        public IEventAggregator EventAggregator { get; private set; }
-
-        private readonly Dictionary<string, Dictionary<string, string>> _displayUnits = new Dictionary<string, Dictionary<string, string>>();
 
         public void EditUserProperty(IAfamProperty property) { }
 
@@ -88,25 +81,12 @@ namespace BelneLia.AspenFeedstockAssayManager.HysysHostWrapper
         /// <summary>No characterization is held by the stand-in.</summary>
         public string GetCharacterizeData(Guid assayId) { return null; }
 
-        public void SetDisplayUnits(string unitSetName, Dictionary<string, string> displayUnits)
-        {
-            _displayUnits[unitSetName ?? string.Empty] = new Dictionary<string, string>(displayUnits ?? new Dictionary<string, string>());
-        }
+        /// <summary>The assay manager shows its tables in the host's display units; no table is shown here.</summary>
+        public void SetDisplayUnits(string unitSetName, Dictionary<string, string> displayUnits) { }
 
-        public void UpdateDisplayUnits(string unitSetName, Dictionary<string, string> displayUnits)
-        {
-            Dictionary<string, string> units;
-            if (!_displayUnits.TryGetValue(unitSetName ?? string.Empty, out units))
-            {
-                _displayUnits[unitSetName ?? string.Empty] = units = new Dictionary<string, string>();
-            }
-            foreach (KeyValuePair<string, string> pair in displayUnits ?? new Dictionary<string, string>())
-            {
-                units[pair.Key] = pair.Value;
-            }
-        }
+        public void UpdateDisplayUnits(string unitSetName, Dictionary<string, string> displayUnits) { }
 
-        /// <summary>Records a new assay made from the options and returns its id.</summary>
+        /// <summary>The id of a new assay made from the options (the assay itself is the assay manager's, not part of this build).</summary>
         public Guid CreateAssayManuallyInSimEnv(AFAMNewAssaysOptions options)
         {
             return Guid.NewGuid();
@@ -117,12 +97,7 @@ namespace BelneLia.AspenFeedstockAssayManager.HysysHostWrapper
     {
         public HysysObjectLinkSupport(IUnityContainer container, IEventAggregator eventAggregator)
         {
-            Container = container;
-            EventAggregator = eventAggregator;
         }
-
-        public IUnityContainer Container { get; private set; }
-        public IEventAggregator EventAggregator { get; private set; }
 
         // The values set, by table ("dist", "pure", "input"), assay, cut and the name of the value.
         private readonly Dictionary<Tuple<string, Guid, double, double, string>, double> _values = new Dictionary<Tuple<string, Guid, double, double, string>, double>();

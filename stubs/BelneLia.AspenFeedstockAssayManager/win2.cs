@@ -12,7 +12,6 @@ namespace BelneLia.AspenFeedstockAssayManager.Infrastructure
     /// <summary>The state of an assay's characterization.</summary>
     public enum AfamAssayStatus
     {
-        afamAssayNotCharacterized = 0,
         afamAssayCharacterized = 1,
     }
 
@@ -20,8 +19,6 @@ namespace BelneLia.AspenFeedstockAssayManager.Infrastructure
     public enum AfamValueType
     {
         AfamValNoData = 0,
-        AfamValDouble = 1,
-        AfamValText = 2,
     }
 
     /// <summary>An assay case: its assays and distillation options.</summary>
@@ -125,18 +122,11 @@ namespace BelneLia.AspenFeedstockAssayManager.HysysHostWrapper
         public IAfamAssay TargetAssay { get; set; }
     }
 
-    /// <summary>Keeps the fluid packages and assays the host makes, edits and removes, and the autocharacterization flags it sets.</summary>
+    /// <summary>Keeps the fluid packages and assays the host makes, edits and removes.</summary>
     public partial class HysysPropertyTableHelper
     {
         private readonly Dictionary<Guid, string[]> _fluidPackages = new Dictionary<Guid, string[]>();
         private readonly Dictionary<Guid, string[]> _assays = new Dictionary<Guid, string[]>();
-
-        /// <summary>Name (or source) and fluid package of each assay made.</summary>
-        public IDictionary<Guid, string[]> Assays { get { return _assays; } }
-
-        public bool AutoCharacterizeAll { get; private set; }
-        public bool AutoCharacterizeInSimEnv { get; private set; }
-        public Dictionary<Guid, string> CharacterizationMethods { get; } = new Dictionary<Guid, string>();
 
         private Guid AddAssay(string name, string fluidPackage)
         {
@@ -185,10 +175,10 @@ namespace BelneLia.AspenFeedstockAssayManager.HysysHostWrapper
 
         public void RemoveAssayInSimEnv(Guid assayId) { _assays.Remove(assayId); }
         public void EditSelectedAssayInSimEnv(Guid assayId, string name) { if (_assays.ContainsKey(assayId)) _assays[assayId][0] = name; }
-        public void SetAutocharacterizationForAllAssays(bool on) { AutoCharacterizeAll = on; }
-        public void SetAutocharacterizationForAssaysInSimEnv(bool on) { AutoCharacterizeInSimEnv = on; }
+        public void SetAutocharacterizationForAllAssays(bool on) { }
+        public void SetAutocharacterizationForAssaysInSimEnv(bool on) { }
         public void SetAutocharacterizationForAssays(List<Guid> assayIds, bool on) { }
-        public void CharacterizeAssay(Guid assayId, string method) { CharacterizationMethods[assayId] = method; }
+        public void CharacterizeAssay(Guid assayId, string method) { }
     }
 
     /// <summary>The named commands the assay manager offers its host.</summary>
@@ -251,8 +241,6 @@ namespace BelneLia.AspenFeedstockAssayManager.HysysHostWrapper
 
 namespace BelneLia.AspenFeedstockAssayManager.UI.Infrastructure
 {
-    using BelneLia.AspenFeedstockAssayManager.Infrastructure;
-
     public partial interface IAfamViewModel
     {
         void UpdateChildren();
@@ -395,20 +383,16 @@ namespace BelneLia.AspenFeedstockAssayManager.UI.Infrastructure
     /// <summary>How a user property changed.</summary>
     public enum AFAMPropertyCustomerizationType
     {
-        UserPropertyAdded,
         UserPropertyRemoved,
-        UserPropertyChanged,
     }
 
     public partial class AFAMPropertyCustomizationEventArgs : EventArgs
     {
         public AFAMPropertyCustomizationEventArgs(Guid propertyId, AFAMPropertyCustomerizationType type)
         {
-            PropertyId = propertyId;
             Type = type;
         }
 
-        public Guid PropertyId { get; private set; }
         public AFAMPropertyCustomerizationType Type { get; private set; }
         public string PropertyName { get; set; }
     }

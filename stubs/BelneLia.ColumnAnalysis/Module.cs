@@ -1,6 +1,5 @@
 // Stand-in for the column analysis product's module (BelneLia.ColumnAnalysis.UserInterfaces): registers the analyzer model, its help manager and the host's ribbon invoker, and the analyzer that keeps each section's internals and publishes a section's results when it runs.
 using System.Collections.Generic;
-using System.Runtime.CompilerServices;
 using System.Windows;
 using BelneLia.ColumnAnalysis.UserInterfaces.CADataType;
 using BelneLia.ColumnAnalysis.UserInterfaces.Contracts;
@@ -114,14 +113,11 @@ namespace BelneLia.ColumnAnalysis.UserInterfaces
         }
     }
 
-    /// <summary>Keeps the help topic set on each column analysis window; the product's help viewer that opens it on F1 is not part of this build.</summary>
+    /// <summary>The help topics of the column analysis windows: the product's help viewer that opens them on F1 is not part of this build.</summary>
     public partial class CAHelp : ICAHelp
     {
-        private readonly ConditionalWeakTable<DependencyObject, object> _helpIds = new ConditionalWeakTable<DependencyObject, object>();
-
         public void SetHelpId(DependencyObject element, int helpId)
         {
-            _helpIds.AddOrUpdate(element, helpId);
         }
     }
 }

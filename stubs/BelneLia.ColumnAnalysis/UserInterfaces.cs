@@ -94,43 +94,19 @@ namespace BelneLia.ColumnAnalysis.UserInterfaces.Message
 
 namespace BelneLia.ColumnAnalysis.UserInterfaces.Template
 {
-    /// <summary>Exports the chosen sections of a column option to a template.</summary>
+    /// <summary>Exports the chosen sections of a column option to a template; the template file and its editor are the product's, not part of this build.</summary>
     public partial class ExportTemplateDialog : Window
     {
         public ExportTemplateDialog(IUnityContainer container, string optionKey, string version, string selectedSections)
         {
-            Container = container;
-            OptionKey = optionKey;
-            Version = version;
-            SelectedSections = selectedSections;
         }
-
-        public IUnityContainer Container { get; private set; }
-
-        public string OptionKey { get; private set; }
-
-        public string Version { get; private set; }
-
-        public string SelectedSections { get; private set; }
     }
 
-    /// <summary>Imports a template into the chosen sections of a column option.</summary>
+    /// <summary>Imports a template into the chosen sections of a column option; the template file and its editor are the product's, not part of this build.</summary>
     public partial class ImportTemplateDialog : Window
     {
         public ImportTemplateDialog(IUnityContainer container, string optionKey, string version, string selectedSections)
         {
-            Container = container;
-            OptionKey = optionKey;
-            Version = version;
-            SelectedSections = selectedSections;
         }
-
-        public IUnityContainer Container { get; private set; }
-
-        public string OptionKey { get; private set; }
-
-        public string Version { get; private set; }
-
-        public string SelectedSections { get; private set; }
     }
 }

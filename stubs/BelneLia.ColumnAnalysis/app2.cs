@@ -1,6 +1,5 @@
 // Stand-in for the column analysis integration's host ribbon invoker and the simulator data provider (BelneLia.RensaVex.ColumnAnalysisIntegration.Contracts, BelneLia.ColumnAnalysis.UserInterfaces.CADataType) that the engine task queue calls.
 using System;
-using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
 using System.Xml.Linq;

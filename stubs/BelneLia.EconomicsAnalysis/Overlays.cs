@@ -4,14 +4,11 @@ using Unity;
 
 namespace BelneLia.EconomicsAnalysis.Overlays
 {
-    /// <summary>The economics flyover. It keeps the container it was made with; drawing the flyover is host work.</summary>
+    /// <summary>The economics flyover; drawing the flyover is host work.</summary>
     public partial class EEFlyoverProvider : IFlyover
     {
         public EEFlyoverProvider(IUnityContainer container)
         {
-            Container = container;
         }
-
-        public IUnityContainer Container { get; private set; }
     }
 }

@@ -19,10 +19,7 @@ namespace BelneLia.EquipmentAnalysis.Properties.RensaVex
     {
         public HysysProperties(string path)
         {
-            Path = path;
         }
-
-        public string Path { get; private set; }
     }
 }
 

@@ -27,19 +27,14 @@ namespace BelneLia.EquipmentAnalysis.UserInterface
     }
 
     /// <summary>
-    /// Keeps the PSV cases opened on the documents' data shares, which one is active and whether the safety
-    /// environment is entered. The sizing itself and its forms are not part of this build.
+    /// Keeps the PSV cases opened on the documents' data shares and which one is active. The sizing itself and its
+    /// forms are not part of this build.
     /// </summary>
     public partial class PSVApplication
     {
         private readonly Dictionary<string, PSVCase> _cases = new Dictionary<string, PSVCase>();
 
         public PSVCase ActiveCase { get; private set; }
-
-        public bool IsInSafetyEnvironment { get; private set; }
-
-        /// <summary>The PSV actions asked for, in order.</summary>
-        public IList<string> Actions { get; } = new List<string>();
 
         /// <summary>Opens a new case under the key given and makes it active.</summary>
         public bool OpenNewPSVCase(IAdbTop adbTop, string caseKey, object options)
@@ -72,12 +67,10 @@ namespace BelneLia.EquipmentAnalysis.UserInterface
         public void EnterSafetyEnvironment(string caseKey, object options)
         {
             SetActiveCase(caseKey);
-            IsInSafetyEnvironment = true;
         }
 
         public void ExitSafetyEnvironment()
         {
-            IsInSafetyEnvironment = false;
         }
 
         public bool PsvDocumentIsDirty(string caseKey)
@@ -123,10 +116,9 @@ namespace BelneLia.EquipmentAnalysis.UserInterface
             return false;
         }
 
-        /// <summary>Keeps the action asked for; running it needs the sizing engine.</summary>
+        /// <summary>Running the action asked for needs the sizing engine, which is not part of this build.</summary>
         public void StartPSVAction(string actionXML)
         {
-            Actions.Add(actionXML);
         }
 
         /// <summary>Showing a form needs the PSV forms, which are not part of this build.</summary>

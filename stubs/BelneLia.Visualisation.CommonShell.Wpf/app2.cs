@@ -1,5 +1,4 @@
 // Stand-in for the common shell's screen members, routing event aggregator, zoom/activation contracts and shell-settings serializer (BelneLia.Visualisation.CommonShell) that the form hosts and the engine task queue call.
-using System;
 using System.Collections.ObjectModel;
 using System.Linq;
 using System.Windows;

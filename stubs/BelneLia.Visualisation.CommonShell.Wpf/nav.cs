@@ -1,5 +1,4 @@
 // Stand-in for the common shell's navigator members (BelneLia.Visualisation.CommonShell, BelneLia.Visualisation.Utilities) that the navigator trees call.
-using System;
 using System.Globalization;
 using System.Windows.Input;
 

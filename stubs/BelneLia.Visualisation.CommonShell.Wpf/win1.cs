@@ -1,7 +1,5 @@
 // Stand-in for members of the common shell's main window (BelneLia.Visualisation.CommonShell) that the main window's files call.
-using System.Linq;
 using System.Windows;
-using System.Windows.Controls;
 using Infragistics.Windows.Ribbon;
 using Unity;
 

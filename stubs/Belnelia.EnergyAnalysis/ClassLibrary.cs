@@ -1,5 +1,4 @@
 // Stand-in for the energy analysis class library (Belnelia.EnergyAnalysis.ClassLibrary): the messages passed to the analysis engine and the simulator parameters it reads.
-using System;
 
 namespace Belnelia.EnergyAnalysis.ClassLibrary
 {

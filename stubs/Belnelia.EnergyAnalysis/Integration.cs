@@ -1,5 +1,4 @@
 // Stand-in for the energy analysis integration (Belnelia.EnergyAnalysis.Integration.*): the module and engine front the shell drives, the dashboard helper and the design generation.
-using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.IO;

@@ -240,41 +240,23 @@ namespace Belnelia.EnergyAnalysis.UserInterface.ItemPages
     {
     }
 
-    /// <summary>The sub-flowsheet selection page: edits a copy of the selection and keeps it on EndEdit.</summary>
+    /// <summary>The sub-flowsheet selection page; the selection list it edits is the analysis' own, not part of this build.</summary>
     public partial class Project_Setup_SubflowsheetSelection : UserControl, IEditableObject
     {
-        private List<string> _selected = new List<string>();
-        private List<string> _backup;
-
         public Project_Setup_SubflowsheetSelection(IUnityContainer container)
         {
-            Container = container;
-        }
-
-        public IUnityContainer Container { get; private set; }
-
-        public IList<string> SelectedSubflowsheets
-        {
-            get { return _selected; }
         }
 
         public void BeginEdit()
         {
-            _backup = new List<string>(_selected);
         }
 
         public void CancelEdit()
         {
-            if (_backup != null)
-            {
-                _selected = _backup;
-                _backup = null;
-            }
         }
 
         public void EndEdit()
         {
-            _backup = null;
         }
     }
 }

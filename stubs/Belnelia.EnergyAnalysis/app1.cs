@@ -20,19 +20,15 @@ namespace Belnelia.EnergyAnalysis.Integration
 
 namespace Belnelia.EnergyAnalysis.UserInterface
 {
-    /// <summary>The energy-analysis document of a case: the working file it was last activated or restored from.</summary>
+    /// <summary>The energy-analysis document of a case: activating it or restoring it from its working file is the analysis engine's work, not part of this build.</summary>
     public partial class CaseDocument
     {
-        public bool IsActive { get; private set; }
-
         public void Active(IUnityContainer container, string workingFile)
         {
-            IsActive = true;
         }
 
         public void Restore(IUnityContainer container, string workingFile, bool restoreTree, bool restoreForms)
         {
-            IsActive = false;
         }
     }
 }

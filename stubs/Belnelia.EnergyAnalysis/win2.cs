@@ -57,8 +57,6 @@ namespace Belnelia.EnergyAnalysis.ClassLibrary.DataEngine
 
 namespace Belnelia.EnergyAnalysis.Integration
 {
-    using System.Collections.ObjectModel;
-
     public partial interface IEnergyAnalysis
     {
         void LaunchEnergyAnalyzer(string simulatorName);
@@ -72,9 +70,7 @@ namespace Belnelia.EnergyAnalysis.Integration
         /// <summary>The arguments of the last analysis started, in call order.</summary>
         public object[] LastAnalysis { get; private set; }
 
-        public bool IsDisposed { get; private set; }
-
-        /// <summary>The analysis engine is not part of this build: the launch is recorded and the engine stays not alive.</summary>
+        /// <summary>The analysis engine is not part of this build: the engine stays not alive.</summary>
         public void LaunchEnergyAnalyzer(string simulatorName)
         {
         }
@@ -97,7 +93,6 @@ namespace Belnelia.EnergyAnalysis.Integration
 
         public void Dispose()
         {
-            IsDisposed = true;
         }
     }
 }
@@ -269,15 +264,9 @@ namespace Belnelia.EnergyAnalysis.UserInterface.Dialogs
     {
         public ProcessBarWindow(int maximum, IEventAggregator eventAggregator)
         {
-            Maximum = maximum;
-            EventAggregator = eventAggregator;
             Width = 400;
             Height = 150;
         }
-
-        public int Maximum { get; private set; }
-
-        public IEventAggregator EventAggregator { get; private set; }
 
         public int SolutionNumber { get; set; }
 

@@ -47,15 +47,12 @@ namespace Belnelia.ExchangerDesign.Infrastructure.Events
     {
     }
 
-    /// <summary>Carries whether the host is closing its case.</summary>
+    /// <summary>Made when the host starts or stops closing its case.</summary>
     public partial class HysysCloseCaseChangedArgs : EventArgs
     {
         public HysysCloseCaseChangedArgs(bool isClosing)
         {
-            IsClosing = isClosing;
         }
-
-        public bool IsClosing { get; private set; }
     }
 
     /// <summary>The host started or stopped closing its case.</summary>

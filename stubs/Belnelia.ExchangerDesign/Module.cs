@@ -51,21 +51,8 @@ namespace Belnelia.ExchangerDesign.Infrastructure
     {
         public ExchangerDesignControl(string view, string type, string moniker, bool run)
         {
-            View = view;
-            ExchangerType = type;
-            Moniker = moniker;
-            Run = run;
             Content = new TextBlock { Text = string.Format("{0} {1}: {2}", type, view, moniker), Margin = new Thickness(8) };
         }
-
-        public string View { get; private set; }
-
-        public string ExchangerType { get; private set; }
-
-        public string Moniker { get; private set; }
-
-        /// <summary>Whether the view was asked to run the exchanger's calculation when it opens.</summary>
-        public bool Run { get; private set; }
 
         /// <summary>Whether the progress view lets the user size interactively.</summary>
         public bool IsInteractiveSizing { get; set; }

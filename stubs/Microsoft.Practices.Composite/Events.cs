@@ -125,14 +125,6 @@ namespace Microsoft.Practices.Composite.Events
             }
         }
 
-        public virtual bool Contains(SubscriptionToken token)
-        {
-            lock (_subscriptions)
-            {
-                return _subscriptions.Exists(s => s.SubscriptionToken.Equals(token));
-            }
-        }
-
         /// <summary>Drops the subscriptions whose subscriber was collected and returns the strategies of the others.</summary>
         private List<Action<object[]>> PruneAndReturnStrategies()
         {

@@ -13,9 +13,6 @@ namespace Microsoft.Practices.Composite.Modularity
     {
         /// <summary>Initializes every module that loads at start-up, dependencies first.</summary>
         void Run();
-
-        /// <summary>Initializes the named module (an on-demand one, say) and what it depends on.</summary>
-        void LoadModule(string moduleName);
     }
 
     /// <summary>
@@ -39,23 +36,10 @@ namespace Microsoft.Practices.Composite.Modularity
             _logger = logger;
         }
 
-        public IModuleCatalog ModuleCatalog
-        {
-            get { return _moduleCatalog; }
-        }
-
         public void Run()
         {
             _moduleCatalog.Initialize();
             LoadModules(_moduleCatalog.Modules.Where(m => m.InitializationMode == InitializationMode.WhenAvailable));
-        }
-
-        public void LoadModule(string moduleName)
-        {
-            ModuleInfo moduleInfo = _moduleCatalog.Modules.FirstOrDefault(m => m.ModuleName == moduleName);
-            if (moduleInfo == null)
-                throw new ModuleNotFoundException(moduleName, string.Format("Module '{0}' is not in the module catalog.", moduleName));
-            LoadModules(new[] { moduleInfo });
         }
 
         private void LoadModules(IEnumerable<ModuleInfo> modules)
@@ -115,14 +99,6 @@ namespace Microsoft.Practices.Composite.Modularity
         private void Log(string message, Category category, Priority priority)
         {
             if (_logger != null) _logger.Log(message, category, priority);
-        }
-    }
-
-    /// <summary>A module name that the catalog does not have.</summary>
-    public partial class ModuleNotFoundException : ModularityException
-    {
-        public ModuleNotFoundException(string moduleName, string message) : base(moduleName, message)
-        {
         }
     }
 

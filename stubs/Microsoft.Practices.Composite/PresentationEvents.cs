@@ -1,6 +1,5 @@
 // Stand-in for Prism's WPF events (Microsoft.Practices.Composite.Presentation.Events): typed events with thread options and filters.
 using System;
-using System.Collections.Generic;
 using System.Runtime.CompilerServices;
 using System.Threading;
 using Microsoft.Practices.Composite.Events;
@@ -60,14 +59,6 @@ namespace Microsoft.Practices.Composite.Presentation.Events
             {
                 IEventSubscription found = FindSubscription(subscriber);
                 if (found != null) Subscriptions.Remove(found);
-            }
-        }
-
-        public virtual bool Contains(Action<TPayload> subscriber)
-        {
-            lock (Subscriptions)
-            {
-                return FindSubscription(subscriber) != null;
             }
         }
 

@@ -258,16 +258,11 @@ namespace BelneLia.Visualisation.CommonShell
 
         public NavigatorTreeNodeCollection(NavigatorTreeNode owner)
         {
-            Owner = owner;
         }
 
         public NavigatorTreeNodeCollection(SimpleTreeNavigatorViewModel viewModel)
         {
-            ViewModel = viewModel;
         }
-
-        public NavigatorTreeNode Owner { get; private set; }
-        public SimpleTreeNavigatorViewModel ViewModel { get; private set; }
     }
 
     /// <summary>A node of a navigator tree: text, key, state flags and children, with change notification.</summary>

@@ -44,7 +44,6 @@ namespace BelneLia.Visualisation.CommonShell
     /// <summary>The saved state of a screen: what it needs to be shown again the same way.</summary>
     public partial class ScreenState
     {
-        public string ScreenFactoryKey { get; set; }
         public ScreenSubject ScreenSubject { get; set; }
         public double Zoom { get; set; } = 1.0;
     }
@@ -153,8 +152,6 @@ namespace BelneLia.Visualisation.CommonShell
             if (factory == null) throw new ArgumentNullException("factory");
             _factories[factory.Key] = factory;
         }
-
-        public IEnumerable<string> Keys { get { return _factories.Keys; } }
     }
 
     /// <summary>A screen: the content shown in a document tab, a pane or a floating window of the shell.</summary>
@@ -178,7 +175,6 @@ namespace BelneLia.Visualisation.CommonShell
         public ScreenSubject ScreenSubject { get; set; }
         public string ScreenFactoryKey { get; set; }
         public bool IsClosed { get; private set; }
-        public bool IsActive { get; private set; }
 
         public string Title
         {
@@ -227,12 +223,11 @@ namespace BelneLia.Visualisation.CommonShell
 
         public virtual ScreenState SaveState()
         {
-            return new ScreenState { ScreenFactoryKey = ScreenFactoryKey, ScreenSubject = ScreenSubject, Zoom = Zoom };
+            return new ScreenState { ScreenSubject = ScreenSubject, Zoom = Zoom };
         }
 
         public virtual void OnScreenActivated(bool activated)
         {
-            IsActive = activated;
         }
 
         /// <summary>Asks the screen whether it may close; returns false when a handler cancelled.</summary>

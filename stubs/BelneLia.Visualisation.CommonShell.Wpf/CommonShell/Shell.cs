@@ -230,7 +230,6 @@ namespace BelneLia.Visualisation.CommonShell
                 screen.ContextualRibbons.CollectionChanged += (sender, e) => OnScreenRibbonNeedsChanged(screen);
                 PlaceScreen(screen, args);
             }
-            args.Screen = screen;
             ActivateScreen(screen);
             return screen;
         }
@@ -700,13 +699,10 @@ namespace BelneLia.Visualisation.CommonShell
         {
             if (container == null) throw new ArgumentNullException("container");
             Container = container;
-            UnityContainer = container;
             FirstWindowState = WindowState.Normal;
         }
 
         public IUnityContainer Container { get; private set; }
-        public IUnityContainer UnityContainer { get; set; }
-        public IEventAggregator EventAggregator { get; set; }
 
         public Point? FirstWindowPos { get; set; }
         public Size? FirstWindowSize { get; set; }

@@ -2,7 +2,6 @@
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
-using System.Windows;
 using System.Windows.Controls;
 using Infragistics.Windows.Ribbon;
 using Microsoft.Practices.Composite.Presentation.Events;

@@ -1,5 +1,4 @@
 // Stand-in for the common shell's show-screen requests (BelneLia.Visualisation.CommonShell): options, reuse rules, the event.
-using System;
 using System.Windows;
 using Microsoft.Practices.Composite.Presentation.Events;
 
@@ -58,9 +57,6 @@ namespace BelneLia.Visualisation.CommonShell
         public string ScreenFactoryKey { get; set; }
         public ScreenSubject ScreenSubject { get; set; }
         public ScreenState ScreenState { get; set; }
-
-        /// <summary>Set by the window that showed the screen.</summary>
-        public ScreenContentControl Screen { get; set; }
 
         public void ApplyShowScreenOptions(ShowScreenOptions options)
         {

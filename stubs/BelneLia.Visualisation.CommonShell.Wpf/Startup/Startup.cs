@@ -1,4 +1,4 @@
-// Stand-in for the common shell's startup dialog options (BelneLia.CommonShell.Controls.Startup): keeps what it is given and raises its buttons' events.
+// Stand-in for the common shell's startup dialog options (BelneLia.CommonShell.Controls.Startup): keeps what it is given; its buttons' events are raised by the startup dialog, which is not part of this build.
 using System;
 using System.Collections.Generic;
 
@@ -14,7 +14,6 @@ namespace BelneLia.CommonShell.Controls.Startup
         public event EventHandler ButtonNewClicked;
         public event EventHandler ButtonOpenClicked;
         public event EventHandler<RecentFileClickedEventArgs> RecentFileClicked;
-
     }
 
     /// <summary>The recent file the user clicked, as the caller put it in RecentFiles.</summary>

@@ -11,10 +11,7 @@ namespace Infragistics.Windows.Controls
     /// <summary>How a drop-down grows when resized.</summary>
     public enum PopupResizeMode
     {
-        None,
         GrowRightDown,
-        GrowLeftDown,
-        GrowRightUp,
-        GrowLeftUp
+        GrowLeftDown
     }
 }

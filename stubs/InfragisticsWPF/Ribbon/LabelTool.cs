@@ -1,21 +1,10 @@
-// Stand-in for Infragistics' LabelTool: a ribbon label: a WPF Label with Id, Caption and images.
-using System.Windows;
+// Stand-in for Infragistics' LabelTool: a ribbon label: a WPF Label.
 using System.Windows.Controls;
-using System.Windows.Media;
 
 namespace Infragistics.Windows.Ribbon
 {
-    /// <summary>A ribbon label: a WPF Label with Id, Caption and images.</summary>
+    /// <summary>A ribbon label: a WPF Label.</summary>
     public partial class LabelTool : Label, IRibbonTool
     {
-        public static readonly DependencyProperty IdProperty = RibbonToolHelper.IdProperty.AddOwner(typeof(LabelTool));
-        public static readonly DependencyProperty CaptionProperty = RibbonToolHelper.CaptionProperty.AddOwner(typeof(LabelTool));
-        public static readonly DependencyProperty SmallImageProperty = RibbonToolHelper.SmallImageProperty.AddOwner(typeof(LabelTool));
-        public static readonly DependencyProperty LargeImageProperty = RibbonToolHelper.LargeImageProperty.AddOwner(typeof(LabelTool));
-
-        public string Id { get => RibbonToolHelper.GetId(this); set => RibbonToolHelper.SetId(this, value); }
-        public string Caption { get => RibbonToolHelper.GetCaption(this); set => RibbonToolHelper.SetCaption(this, value); }
-        public ImageSource SmallImage { get => RibbonToolHelper.GetSmallImage(this); set => RibbonToolHelper.SetSmallImage(this, value); }
-        public ImageSource LargeImage { get => RibbonToolHelper.GetLargeImage(this); set => RibbonToolHelper.SetLargeImage(this, value); }
     }
 }

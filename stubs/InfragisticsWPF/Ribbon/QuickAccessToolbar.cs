@@ -18,23 +18,14 @@ namespace Infragistics.Windows.Ribbon
     /// <summary>What a QAT placeholder refers to.</summary>
     public enum QatPlaceholderToolType
     {
-        Tool,
-        RibbonGroup
+        Tool
     }
 
-    /// <summary>A quick access toolbar entry that refers to a tool (or group) by its Id.</summary>
+    /// <summary>A quick access toolbar entry that stands for a tool kept elsewhere.</summary>
     public partial class QatPlaceholderTool : FrameworkElement
     {
-        public QatPlaceholderTool()
-        {
-        }
-
         public QatPlaceholderTool(string targetId, QatPlaceholderToolType targetType)
         {
-            TargetType = targetType;
         }
-
-        /// <summary>Whether the target is a tool or a ribbon group.</summary>
-        public QatPlaceholderToolType TargetType { get; set; }
     }
 }

@@ -5,8 +5,8 @@ using System.Windows.Media;
 namespace Infragistics.Windows.Ribbon
 {
     /// <summary>
-    /// The properties every ribbon tool carries. Each tool class exposes them under its own name
-    /// (ButtonTool.IdProperty, ...), all backed by the same dependency properties, so the ribbon can read a
+    /// The properties every ribbon tool carries. A tool class exposes those the shell sets on it under its own
+    /// name (ButtonTool.IdProperty, ...), all backed by the same dependency properties, so the ribbon can read a
     /// tool's Id whatever its class.
     /// </summary>
     public static partial class RibbonToolHelper
@@ -44,8 +44,6 @@ namespace Infragistics.Windows.Ribbon
     /// <summary>How large a tool is drawn in a ribbon group.</summary>
     public enum RibbonToolSizingMode
     {
-        ImageOnly,
-        ImageAndTextNormal,
         ImageAndTextLarge
     }
 }

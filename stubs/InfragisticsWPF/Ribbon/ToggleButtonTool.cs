@@ -1,21 +1,15 @@
-// Stand-in for Infragistics' ToggleButtonTool: a ribbon toggle button: a WPF ToggleButton with Id, Caption and images.
+// Stand-in for Infragistics' ToggleButtonTool: a ribbon toggle button: a WPF ToggleButton with Id and Caption.
 using System.Windows;
-using System.Windows.Controls;
-using System.Windows.Media;
 
 namespace Infragistics.Windows.Ribbon
 {
-    /// <summary>A ribbon toggle button: a WPF ToggleButton with Id, Caption and images.</summary>
+    /// <summary>A ribbon toggle button: a WPF ToggleButton with Id and Caption.</summary>
     public partial class ToggleButtonTool : System.Windows.Controls.Primitives.ToggleButton, IRibbonTool
     {
         public static readonly DependencyProperty IdProperty = RibbonToolHelper.IdProperty.AddOwner(typeof(ToggleButtonTool));
         public static readonly DependencyProperty CaptionProperty = RibbonToolHelper.CaptionProperty.AddOwner(typeof(ToggleButtonTool));
-        public static readonly DependencyProperty SmallImageProperty = RibbonToolHelper.SmallImageProperty.AddOwner(typeof(ToggleButtonTool));
-        public static readonly DependencyProperty LargeImageProperty = RibbonToolHelper.LargeImageProperty.AddOwner(typeof(ToggleButtonTool));
 
         public string Id { get => RibbonToolHelper.GetId(this); set => RibbonToolHelper.SetId(this, value); }
         public string Caption { get => RibbonToolHelper.GetCaption(this); set => RibbonToolHelper.SetCaption(this, value); }
-        public ImageSource SmallImage { get => RibbonToolHelper.GetSmallImage(this); set => RibbonToolHelper.SetSmallImage(this, value); }
-        public ImageSource LargeImage { get => RibbonToolHelper.GetLargeImage(this); set => RibbonToolHelper.SetLargeImage(this, value); }
     }
 }

@@ -198,18 +198,7 @@ namespace Infragistics.Windows.DockManager
 
         protected override IEnumerator LogicalChildren
         {
-            get
-            {
-                List<object> children = new List<object>();
-                IEnumerator baseChildren = base.LogicalChildren;
-                while (baseChildren != null && baseChildren.MoveNext())
-                {
-                    children.Add(baseChildren.Current);
-                }
-
-                children.AddRange(_panes.Cast<object>());
-                return children.GetEnumerator();
-            }
+            get { return LogicalChildrenList.With(base.LogicalChildren, _panes); }
         }
     }
 

@@ -1,6 +1,5 @@
 // Stand-in for small Infragistics ribbon parts: the screen tip, the button chrome and the ribbon window's content host.
 using System.Collections;
-using System.Collections.Generic;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Controls.Primitives;
@@ -77,27 +76,7 @@ namespace Infragistics.Windows.Ribbon
 
         protected override IEnumerator LogicalChildren
         {
-            get
-            {
-                List<object> children = new List<object>();
-                IEnumerator baseChildren = base.LogicalChildren;
-                while (baseChildren != null && baseChildren.MoveNext())
-                {
-                    children.Add(baseChildren.Current);
-                }
-
-                if (Ribbon != null)
-                {
-                    children.Add(Ribbon);
-                }
-
-                if (StatusBar != null)
-                {
-                    children.Add(StatusBar);
-                }
-
-                return children.GetEnumerator();
-            }
+            get { return LogicalChildrenList.With(base.LogicalChildren, new object[] { Ribbon, StatusBar }); }
         }
 
         private static void OnOwnedElementChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)

@@ -1,7 +1,5 @@
 // Stand-in for Infragistics' RibbonTabItem: a WPF TabItem whose content is its ribbon groups.
 using System.Collections;
-using System.Collections.Generic;
-using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Markup;
@@ -42,18 +40,7 @@ namespace Infragistics.Windows.Ribbon
 
         protected override IEnumerator LogicalChildren
         {
-            get
-            {
-                List<object> children = new List<object>();
-                IEnumerator baseChildren = base.LogicalChildren;
-                while (baseChildren != null && baseChildren.MoveNext())
-                {
-                    children.Add(baseChildren.Current);
-                }
-
-                children.AddRange(_groups.Cast<object>());
-                return children.GetEnumerator();
-            }
+            get { return LogicalChildrenList.With(base.LogicalChildren, _groups); }
         }
 
         protected override void OnSelected(RoutedEventArgs e)

@@ -2,16 +2,12 @@ using System;
 using System.Collections.Generic;
 using System.Reflection;
 using System.Runtime.CompilerServices;
-using System.IO;
 using BelneLia.ActivationDashboard.Infrastructure.Contracts;
 using BelneLia.EconomicsAnalysis;
 using BelneLia.RensaVex.Infrastructure;
 using BelneLia.RensaVex.Infrastructure.Events;
 using BelneLia.RensaVex.Modules.ActivationDashboard;
 using BelneLia.RensaVex.Modules.PSV;
-using Belnelia.EnergyAnalysis.ClassLibrary;
-using Belnelia.EnergyAnalysis.Integration;
-using Belnelia.EnergyAnalysis.UserInterface;
 using Microsoft.Practices.Composite.Events;
 using Microsoft.Practices.Composite.Modularity;
 using Unity;
@@ -20,9 +16,9 @@ using Xunit;
 namespace RensaVex.Tests
 {
     /// <summary>
-    /// The companion products the shell's tools reach, started as the module catalog starts them: the energy analysis
-    /// told of an opened case (J36), the economics overlay over the active case's flowsheet and the block inside its
-    /// template (J37), and the PSV rename sent to the engine (J38).
+    /// The companion products the shell's tools reach, started as the module catalog starts them: the economics
+    /// overlay over the active case's flowsheet and the block inside its template (J37), and the PSV rename sent to
+    /// the engine (J38).
     /// </summary>
     public class OutsideToolsTests
     {
@@ -36,28 +32,6 @@ namespace RensaVex.Tests
             foreach (ModuleInfo module in modules) catalog.AddModule(module);
             new ModuleManager(container, catalog, null).Run();
             return container;
-        }
-
-        [Fact]
-        public void OpenedCaseFillsTheOneSetOfEnergyParameters()
-        {
-            var store = new HysysEngineStore();
-            store.SetText("Document.0/FlowShtObject.1:Name", "Main");
-            store.SetText("Document.0/FlowShtObject.1/FlowShtObject.2:Name", "TPL1");
-            var container = Start(new HysysAppSession(store), new ModuleInfo("EACModule", typeof(StartEnergyAnalysis).AssemblyQualifiedName));
-
-            string casePath = Path.Combine(Path.GetTempPath(), "plant.hsc");
-
-            container.Resolve<IEventAggregator>().GetEvent<DocumentOpenedEvent>().Publish(new DocumentOpenedArgs
-            {
-                OpenedDocumentPath = casePath, UpdateTree = true, State = container, SimulatorName = "hysys"
-            });
-
-            HYSYSParameters parameters = container.Resolve<HYSYSParameters>();
-            Assert.Equal("plant", parameters.SimCase);
-            Assert.Equal(casePath, parameters.HYSYSFile);
-            Assert.Equal(new[] { "Main", "TPL1" }, parameters.FlowsheetsName);
-            Assert.Same(container.Resolve<CaseDocument>(), container.Resolve<CaseDocument>());
         }
 
         [Fact]

@@ -39,15 +39,7 @@ namespace AFAM.UI.Infrastructure
             _container.RegisterInstance<IHysysHostCommand>(new HysysHostCommand());
             _container.RegisterInstance<IAfamViewModel>("AFAMPropertyManagerViewModel", new AfamViewModel("AFAMPropertyManagerViewModel", "Property Library", Guid.NewGuid(), null, null));
             _container.RegisterInstance<IAfamViewModel>("AFAMComponentManagerViewModel", new AfamViewModel("AFAMComponentManagerViewModel", "Component Library", Guid.NewGuid(), null, null));
-            // The screens go to the shell's screen catalog (a container without one, the plug-in loaded on its own, gets none).
-            if (_container.IsRegistered(typeof(IScreenFactoryCatalog)))
-            {
-                RegisterScreens(_container.Resolve<IScreenFactoryCatalog>());
-            }
-        }
-
-        private static void RegisterScreens(IScreenFactoryCatalog screenFactoryCatalog)
-        {
+            IScreenFactoryCatalog screenFactoryCatalog = _container.Resolve<IScreenFactoryCatalog>();
             screenFactoryCatalog.RegisterScreenFactory(AFAMScreenFactoryKeys.AFAMPropertyManagerScreenFactory, CreateLibraryScreen);
             screenFactoryCatalog.RegisterScreenFactory(AFAMScreenFactoryKeys.ComponentManagerScreenFactory, CreateLibraryScreen);
         }

@@ -45,17 +45,8 @@ namespace Belnelia.EnergyAnalysis.Integration
                 _container.RegisterType<CaseDocument>(new ContainerControlledLifetimeManager());
                 _container.RegisterType<HYSYSParameters>(new ContainerControlledLifetimeManager());
                 _container.Resolve<IEventAggregator>().GetEvent<DocumentOpenedEvent>().Subscribe(OnDocumentOpened, true);
-                // The navigator group goes to the shell's view registry (a container without one, the analysis run on its own, shows none).
-                if (_container.IsRegistered(typeof(ICommonShellViewRegistry)))
-                {
-                    RegisterNavigatorGroup(_container.Resolve<ICommonShellViewRegistry>());
-                }
+                _container.Resolve<ICommonShellViewRegistry>().RegisterViewWithRegion(CommonShellRegions.NavigatorRegion, typeof(UINavigtorView));
             }
-        }
-
-        private static void RegisterNavigatorGroup(ICommonShellViewRegistry viewRegistry)
-        {
-            viewRegistry.RegisterViewWithRegion(CommonShellRegions.NavigatorRegion, typeof(UINavigtorView));
         }
 
         /// <summary>

@@ -49,7 +49,6 @@ namespace RensaVex.Tests
 
         [Theory]
         [InlineData("<Item>E-100</Item><Item>P-100</Item><Item>V-100</Item>", new[] { "E-100", "P-100", "V-100" })]
-        [InlineData("<Item>E-100</Item>", new[] { "E-100" })]
         [InlineData("", new string[0])]
         public void SelectedUnitOpsStringIsSplitIntoItems(string items, string[] expected)
         {

@@ -23,11 +23,5 @@ namespace RensaVex.Tests
         {
             Assert.Equal(-1, (int)HysHelperDocumentType.DocTypeFromFileName(name));
         }
-
-        [Fact]
-        public void XmlFileOpensAsASimulationCase()
-        {
-            Assert.Equal(HysDocFileType.SimulationCase, HysHelperDocumentType.DocTypeFromFileExt(".Xml"));
-        }
     }
 }

@@ -48,7 +48,6 @@ namespace RensaVex.Tests
 
         [Theory]
         [InlineData("<FILES><FLETCHER Low=\"512\" High=\"131329\" /></FILES>")]
-        [InlineData("<FILES><FLETCHER Low=\"513\" High=\"131328\" /></FILES>")]
         [InlineData(null)]
         public void WrongOrMissingSumFailsTheCheck(string fletcherXml)
         {

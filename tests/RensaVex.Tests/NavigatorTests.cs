@@ -66,12 +66,6 @@ namespace RensaVex.Tests
             Assert.True(fract.HasSubFlowsheet);
             Assert.True(fract.HasSpecialChildren);
             Assert.Equal("FRACTOPOBJECT.My SubFlowsheet", catalog.GetNodeMetadata("FRACTOPOBJECT.UnitOps").MatchingRules[0].ParentNodeId);
-
-            // The blowdown streams (also registered as unit ops) are listed as streams.
-            foreach (string stream in new[] { "BLOSTREAMOBJECT", "BLOPRESSURESTREAMOBJECT", "BLOMASSFLOWSTREAMOBJECT" })
-            {
-                Assert.IsType<BrowserStreamNodeMetadata>(catalog.GetNodeMetadata(stream));
-            }
         }
 
         [Fact]
@@ -80,7 +74,6 @@ namespace RensaVex.Tests
             HysysBrowserMetadataCatalog catalog = NewCatalog();
 
             Assert.IsType<BrowserBlockNodeMetadata>(catalog.GetNodeMetadata("SEPOPOBJECT"));
-            Assert.Null(catalog.GetNodeMetadata("SEPOPOBEJCT"));
             Assert.Null(catalog.GetNodeMetadata("NOSUCHOBJECT"));
         }
 

@@ -1,6 +1,5 @@
 using System;
 using ATVInterfacesVB;
-using BelneLia.RensaVex.Infrastructure;
 
 namespace BelneLia.RensaVex.Modules.Dashboard
 {

@@ -12,12 +12,6 @@ namespace HysysShell.Infrastructure.RibbonControls
         public static readonly DependencyProperty IsWaitingProperty = DependencyProperty.Register(
             "IsWaiting", typeof(bool), typeof(LabelToolWithFixedImageSize), new FrameworkPropertyMetadata(false));
 
-        public static readonly RoutedEvent WaitingEvent = EventManager.RegisterRoutedEvent(
-            "Waiting", RoutingStrategy.Bubble, typeof(RoutedEventHandler), typeof(LabelToolWithFixedImageSize));
-
-        public static readonly RoutedEvent StopWaitingEvent = EventManager.RegisterRoutedEvent(
-            "StopWaiting", RoutingStrategy.Bubble, typeof(RoutedEventHandler), typeof(LabelToolWithFixedImageSize));
-
         /// <summary>True while the step this label stands for is running.</summary>
         public bool IsWaiting
         {
@@ -25,30 +19,16 @@ namespace HysysShell.Infrastructure.RibbonControls
             set { SetValue(IsWaitingProperty, value); }
         }
 
-        public event RoutedEventHandler Waiting
-        {
-            add { AddHandler(WaitingEvent, value); }
-            remove { RemoveHandler(WaitingEvent, value); }
-        }
-
-        public event RoutedEventHandler StopWaiting
-        {
-            add { AddHandler(StopWaitingEvent, value); }
-            remove { RemoveHandler(StopWaitingEvent, value); }
-        }
-
-        /// <summary>Starts the waiting state and tells the listeners of Waiting.</summary>
+        /// <summary>Starts the waiting state.</summary>
         public void RaiseWaitingEvent()
         {
             IsWaiting = true;
-            RaiseEvent(new RoutedEventArgs(WaitingEvent, this));
         }
 
-        /// <summary>Ends the waiting state and tells the listeners of StopWaiting.</summary>
+        /// <summary>Ends the waiting state.</summary>
         public void RaiseStopWaitingEvent()
         {
             IsWaiting = false;
-            RaiseEvent(new RoutedEventArgs(StopWaitingEvent, this));
         }
     }
 }

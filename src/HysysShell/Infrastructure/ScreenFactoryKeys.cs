@@ -6,9 +6,7 @@ namespace HysysShell.Infrastructure
     /// </summary>
     public static class ScreenFactoryKeys
     {
-        public const string AFAMPropertyManagerScreenFactory = "AFAMPropertyManagerScreenFactory";
         public const string BrowserScreenFactory = "BrowserScreenFactory";
-        public const string ComponentManagerScreenFactory = "ComponentManagerScreenFactory";
         public const string EDRBrowserFactoryKey = "EDRBrowserFactoryKey";
         public const string FlowsheetScreenFactory = "FlowsheetScreenFactory";
         public const string HysysFormContentFactory = "HysysFormContentFactory";

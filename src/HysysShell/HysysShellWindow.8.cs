@@ -137,17 +137,6 @@ namespace HysysShell
                 {
                     _energyAnalysisOptionCommand = new DelegateCommand<object>(arg =>
                     {
-                        #region TEST
-
-                        Belnelia.EnergyAnalysis.ClassLibrary.HYSYSParameters hysysParameters = Container.Resolve<Belnelia.EnergyAnalysis.ClassLibrary.HYSYSParameters>();
-                        hysysParameters.FlowsheetsName = new string[] { "flowsheet1", "flowsheet2" };
-                        hysysParameters.EnergyStreams = new Belnelia.EnergyAnalysis.ClassLibrary.HYSYSEnergyStream[]
-                            { 
-                                new Belnelia.EnergyAnalysis.ClassLibrary.HYSYSEnergyStream(){Name = "stream1", FlowSheetName = "flowsheet2"},
-                                new Belnelia.EnergyAnalysis.ClassLibrary.HYSYSEnergyStream(){Name = "stream2", FlowSheetName = "flowsheet1"}
-                            };
-
-
                         EnergyAnalysisOptionsDialog dialog = new EnergyAnalysisOptionsDialog(UnityContainer);
                         HysysApplication app = this.Application as HysysApplication;
                         if (app != null && app.MainWindows.Count > 0)
@@ -162,8 +151,6 @@ namespace HysysShell
 
                         if (result.GetValueOrDefault())
                             UnityContainer.Resolve<Belnelia.EnergyAnalysis.UserInterface.CaseDocument>().Save(UnityContainer);
-
-                        #endregion
                     });
                 }
                 return _energyAnalysisOptionCommand; 

@@ -1,4 +1,4 @@
-// Stand-in for the compound document package (BelneLia.CompositeDoc): keeps the parts put in it; a package file is a zip of its embedded parts, a folder lists its files.
+// Stand-in for the compound document package (BelneLia.CompositeDoc): keeps the parts put in it; a package file is a zip of its embedded parts and a list of every part's flags (and a linked part's path), written back each time its parts change; a folder lists its files.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -20,10 +20,10 @@ namespace BelneLia.CompositeDoc
 
     public partial class AspenPackage
     {
-        private const string RootMarker = "__root__.txt";
+        /// <summary>The zip entry listing every part, one tab-separated line each: uri, root, required, link only, added by user, a linked part's path.</summary>
+        private const string PartList = "__parts__.txt";
         private readonly List<Part> _parts = new List<Part>();
         private string _packagePath;
-        private bool _writable;
         private string _extractFolder;
 
         public string RootUri { get { Part root = _parts.FirstOrDefault(p => p.IsRoot); return root == null ? null : root.Uri; } }
@@ -34,57 +34,73 @@ namespace BelneLia.CompositeDoc
             return Open(filePath, mode, false);
         }
 
-        /// <summary>Opens a package file (a zip) or a folder; a new package starts empty.</summary>
+        /// <summary>
+        /// Opens a package file (a zip) for reading and writing, or a folder for reading; a new package,
+        /// and an empty file (the shell makes one when it checks it may write a new compound file), start empty.
+        /// </summary>
         public bool Open(string filePath, FileMode mode, bool checkWriteAccess)
         {
             Close();
             if (string.IsNullOrEmpty(filePath))
                 return false;
-            _packagePath = filePath;
-            _writable = mode != FileMode.Open;
             if (Directory.Exists(filePath))
             {
                 foreach (string file in Directory.GetFiles(filePath, "*", SearchOption.AllDirectories))
                 {
                     string uri = "/" + file.Substring(filePath.Length).TrimStart('\\', '/').Replace('\\', '/');
-                    _parts.Add(new Part(uri, file, false, false, false));
+                    _parts.Add(new Part(this, uri, file, false, false, false, false));
                 }
                 return true;
             }
-            if (!File.Exists(filePath))
-                return mode == FileMode.Create || mode == FileMode.CreateNew || mode == FileMode.OpenOrCreate;
-            if (mode == FileMode.Create || mode == FileMode.Truncate)
-                return true;
-            if (checkWriteAccess && _writable && (File.GetAttributes(filePath) & FileAttributes.ReadOnly) != 0)
+            if (!File.Exists(filePath) && mode != FileMode.Create && mode != FileMode.CreateNew && mode != FileMode.OpenOrCreate)
                 return false;
+            if (checkWriteAccess && File.Exists(filePath) && (File.GetAttributes(filePath) & FileAttributes.ReadOnly) != 0)
+                return false;
+            _extractFolder = Path.Combine(Path.GetTempPath(), "CompositeDoc_" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(_extractFolder);
+            if (File.Exists(filePath) && mode != FileMode.Create && mode != FileMode.Truncate && new FileInfo(filePath).Length > 0 && !Read(filePath))
+            {
+                Close();
+                return false;
+            }
+            _packagePath = filePath;
+            return true;
+        }
+
+        /// <summary>Extracts the zip's parts into the package's folder and takes each part's flags from the part list.</summary>
+        private bool Read(string filePath)
+        {
             try
             {
-                _extractFolder = Path.Combine(Path.GetTempPath(), "CompositeDoc_" + Guid.NewGuid().ToString("N"));
-                Directory.CreateDirectory(_extractFolder);
-                string rootUri = null;
+                string[] partList = new string[0];
                 using (ZipArchive zip = ZipFile.OpenRead(filePath))
                 {
                     foreach (ZipArchiveEntry entry in zip.Entries)
                     {
-                        if (entry.FullName == RootMarker)
+                        if (entry.FullName == PartList)
                         {
                             using (StreamReader reader = new StreamReader(entry.Open()))
-                                rootUri = reader.ReadToEnd().Trim();
+                                partList = reader.ReadToEnd().Split(new[] { '\r', '\n' }, StringSplitOptions.RemoveEmptyEntries);
                             continue;
                         }
-                        string target = Path.Combine(_extractFolder, entry.FullName.Replace('/', Path.DirectorySeparatorChar));
+                        string target = PathIn(_extractFolder, entry.FullName);
                         Directory.CreateDirectory(Path.GetDirectoryName(target));
                         entry.ExtractToFile(target, true);
-                        _parts.Add(new Part("/" + entry.FullName, target, false, false, false));
+                        _parts.Add(new Part(this, "/" + entry.FullName, target, false, false, false, false));
                     }
                 }
-                foreach (Part part in _parts)
-                    part.IsRoot = part.Uri == rootUri;
+                foreach (string line in partList)
+                {
+                    string[] fields = line.Split('\t');
+                    bool isLinkOnly = bool.Parse(fields[3]);
+                    _parts.RemoveAll(p => p.Uri == fields[0]);
+                    _parts.Add(new Part(this, fields[0], isLinkOnly ? fields[5] : PathIn(_extractFolder, fields[0]),
+                        bool.Parse(fields[2]), isLinkOnly, bool.Parse(fields[1]), bool.Parse(fields[4])));
+                }
                 return true;
             }
             catch (InvalidDataException)
             {
-                Close();
                 return false;
             }
         }
@@ -97,30 +113,33 @@ namespace BelneLia.CompositeDoc
         /// <summary>A part for a file on disk, embedded or only linked.</summary>
         public IPart CreatePart(string filePath, string contentType, bool isRequired, bool isLinkOnly)
         {
-            return Add(new Part("/" + Path.GetFileName(filePath), filePath, isRequired, isLinkOnly, false));
+            return Add(new Part(this, "/" + Path.GetFileName(filePath), filePath, isRequired, isLinkOnly, false, false));
         }
 
         public IPart CreateEmbeddedPart(string filePath, string contentType, bool isRequired, string uriInPackage)
         {
-            return Add(new Part(NormalizeUri(uriInPackage ?? Path.GetFileName(filePath)), filePath, isRequired, false, false));
+            return Add(new Part(this, NormalizeUri(uriInPackage ?? Path.GetFileName(filePath)), filePath, isRequired, false, false, false));
         }
 
         public IPart CreatePartWithSpecifiedUri(string uriInPackage, string filePath, string contentType, bool isRequired)
         {
-            return Add(new Part(NormalizeUri(uriInPackage), filePath, isRequired, false, false));
+            return Add(new Part(this, NormalizeUri(uriInPackage), filePath, isRequired, false, false, false));
         }
 
         public IPart CreateRootPartWithSpecifiedUri(string uriInPackage, string filePath, string contentType)
         {
             foreach (Part part in _parts)
                 part.IsRoot = false;
-            return Add(new Part(NormalizeUri(uriInPackage), filePath, true, false, true));
+            return Add(new Part(this, NormalizeUri(uriInPackage), filePath, true, false, true, false));
         }
 
         public bool DeletePart(string uri)
         {
             string normalized = NormalizeUri(uri);
-            return _parts.RemoveAll(p => string.Equals(p.Uri, normalized, StringComparison.OrdinalIgnoreCase)) > 0;
+            if (_parts.RemoveAll(p => string.Equals(p.Uri, normalized, StringComparison.OrdinalIgnoreCase)) == 0)
+                return false;
+            Write();
+            return true;
         }
 
         /// <summary>Copies every embedded part into the folder, keeping its path in the package.</summary>
@@ -130,7 +149,7 @@ namespace BelneLia.CompositeDoc
                 return false;
             foreach (Part part in _parts.Where(p => !p.IsLinkOnly))
             {
-                if (!part.SaveToFile(Path.Combine(directory, part.Uri.TrimStart('/').Replace('/', Path.DirectorySeparatorChar))))
+                if (!part.SaveToFile(PathIn(directory, part.Uri)))
                     return false;
             }
             return true;
@@ -142,28 +161,11 @@ namespace BelneLia.CompositeDoc
             return false;
         }
 
-        /// <summary>Writes the package when it was opened for writing, then forgets its parts.</summary>
+        /// <summary>Forgets the parts. The package file already holds every change: it is written as its parts change (see Write).</summary>
         public void Close()
         {
-            if (_writable && _packagePath != null && !Directory.Exists(_packagePath))
-            {
-                string temp = _packagePath + ".tmp";
-                using (ZipArchive zip = ZipFile.Open(temp, ZipArchiveMode.Create))
-                {
-                    foreach (Part part in _parts.Where(p => !p.IsLinkOnly && File.Exists(p.FilePath)))
-                        zip.CreateEntryFromFile(part.FilePath, part.Uri.TrimStart('/'));
-                    if (RootUri != null)
-                    {
-                        using (StreamWriter writer = new StreamWriter(zip.CreateEntry(RootMarker).Open()))
-                            writer.Write(RootUri);
-                    }
-                }
-                File.Copy(temp, _packagePath, true);
-                File.Delete(temp);
-            }
             _parts.Clear();
             _packagePath = null;
-            _writable = false;
             if (_extractFolder != null && Directory.Exists(_extractFolder))
             {
                 try { Directory.Delete(_extractFolder, true); } catch (IOException) { }
@@ -171,10 +173,38 @@ namespace BelneLia.CompositeDoc
             _extractFolder = null;
         }
 
+        /// <summary>
+        /// Writes a package opened from a file back to it: its embedded parts and the part list. It is called
+        /// on each change, because the shell's save (HysysCompoundFile.SaveCompoundFile) drops the package
+        /// without closing it. A folder package, or one not open, is not written.
+        /// </summary>
+        private void Write()
+        {
+            if (_packagePath == null)
+                return;
+            string temp = _packagePath + ".tmp";
+            using (ZipArchive zip = ZipFile.Open(temp, ZipArchiveMode.Create))
+            {
+                foreach (Part part in _parts.Where(p => !p.IsLinkOnly && File.Exists(p.ContentPath)))
+                    zip.CreateEntryFromFile(part.ContentPath, part.Uri.TrimStart('/'));
+                using (StreamWriter writer = new StreamWriter(zip.CreateEntry(PartList).Open()))
+                {
+                    foreach (Part part in _parts)
+                        writer.WriteLine(string.Join("\t", part.Uri, part.IsRoot, part.IsRequired, part.IsLinkOnly, part.AddedByUser, part.IsLinkOnly ? part.ContentPath : string.Empty));
+                }
+            }
+            File.Copy(temp, _packagePath, true);
+            File.Delete(temp);
+        }
+
+        /// <summary>Adds the part in place of one with its uri; an embedded part keeps a copy of its file, so the package can be written after the file is gone.</summary>
         private IPart Add(Part part)
         {
-            DeletePart(part.Uri);
+            _parts.RemoveAll(p => string.Equals(p.Uri, part.Uri, StringComparison.OrdinalIgnoreCase));
+            if (!part.IsLinkOnly && _extractFolder != null && part.SaveToFile(PathIn(_extractFolder, part.Uri)))
+                part.ContentPath = PathIn(_extractFolder, part.Uri);
             _parts.Add(part);
+            Write();
             return part;
         }
 
@@ -185,34 +215,54 @@ namespace BelneLia.CompositeDoc
             return "/" + uri.Replace('\\', '/').TrimStart('/');
         }
 
+        /// <summary>Where a part's file lies under the folder, at its path in the package.</summary>
+        private static string PathIn(string folder, string uri)
+        {
+            return Path.Combine(folder, uri.TrimStart('/').Replace('/', Path.DirectorySeparatorChar));
+        }
+
         private sealed class Part : IPart
         {
-            public Part(string uri, string filePath, bool isRequired, bool isLinkOnly, bool isRoot)
+            private readonly AspenPackage _package;
+            private bool _addedByUser;
+
+            public Part(AspenPackage package, string uri, string contentPath, bool isRequired, bool isLinkOnly, bool isRoot, bool addedByUser)
             {
+                _package = package;
                 Uri = uri;
-                FilePath = filePath;
+                ContentPath = contentPath;
                 IsRequired = isRequired;
                 IsLinkOnly = isLinkOnly;
                 IsRoot = isRoot;
+                _addedByUser = addedByUser;
             }
 
             public string Uri { get; private set; }
             public string Name { get { return System.IO.Path.GetFileName(Uri); } }
-            public string FilePath { get; private set; }
+            /// <summary>The part's file on disk: the linked file, or the package's copy of an embedded one.</summary>
+            public string ContentPath { get; set; }
+            /// <summary>The folder the shell reads back with Name (HysysCompoundFile.CreateFilesAddedByUserList): a linked file's folder on disk, an embedded part's folder in the package.</summary>
+            public string FilePath { get { return System.IO.Path.GetDirectoryName(IsLinkOnly ? ContentPath : Uri.TrimStart('/')); } }
             public bool IsRequired { get; private set; }
             public bool IsRoot { get; set; }
             public bool IsLinkOnly { get; private set; }
-            public bool AddedByUser { get; set; }
+
+            /// <summary>Set by the shell on the files the user added; the change is written to the package.</summary>
+            public bool AddedByUser
+            {
+                get { return _addedByUser; }
+                set { _addedByUser = value; _package.Write(); }
+            }
 
             public bool SaveToFile(string filePath)
             {
-                if (string.IsNullOrEmpty(filePath) || !File.Exists(FilePath))
+                if (string.IsNullOrEmpty(filePath) || !File.Exists(ContentPath))
                     return false;
                 string folder = System.IO.Path.GetDirectoryName(filePath);
                 if (!string.IsNullOrEmpty(folder))
                     Directory.CreateDirectory(folder);
-                if (!string.Equals(System.IO.Path.GetFullPath(FilePath), System.IO.Path.GetFullPath(filePath), StringComparison.OrdinalIgnoreCase))
-                    File.Copy(FilePath, filePath, true);
+                if (!string.Equals(System.IO.Path.GetFullPath(ContentPath), System.IO.Path.GetFullPath(filePath), StringComparison.OrdinalIgnoreCase))
+                    File.Copy(ContentPath, filePath, true);
                 return true;
             }
         }

@@ -1,4 +1,4 @@
-// Stand-in for the custom-model library helper (BelneLia.RensaVex.Modules.Dialogs.ViewModels): a library that keeps the model files installed into it.
+// Stand-in for the custom-model library helper (BelneLia.RensaVex.Modules.Dialogs.ViewModels): a library that keeps the model files installed into it; a model file is plain text, one "name=value" line per property (Version, RevisionGuid, Timestamp).
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -9,7 +9,7 @@ namespace BelneLia.RensaVex.Modules.Dialogs.ViewModels
     /// The library of custom models known to the engine. Here the library is the set of
     /// model files installed in this session, by model name (the file name without its extension).
     /// Reactions are never installed, so none is found. A model's properties (version, revision,
-    /// timestamp) live inside the engine's model format, which is not read here: they read as null.
+    /// timestamp) are read from its file's "name=value" lines when the file is opened or installed.
     /// </summary>
     public static partial class ACMModelLibraryHelper
     {
@@ -55,10 +55,12 @@ namespace BelneLia.RensaVex.Modules.Dialogs.ViewModels
                 File.Copy(source.FilePath, path, overwrite);
         }
 
-        /// <summary>A property of the model; the engine's model format is not read here, so it is null.</summary>
+        /// <summary>A property of the model, as its file gave it; null when the file has no line for it.</summary>
         public static string ACM_GetModelProperty(object model, string property)
         {
-            return null;
+            ACMModelFile modelFile = model as ACMModelFile;
+            string value;
+            return modelFile != null && modelFile.Properties.TryGetValue(property, out value) ? value : null;
         }
 
         private sealed class ACMModelFile
@@ -66,9 +68,20 @@ namespace BelneLia.RensaVex.Modules.Dialogs.ViewModels
             public ACMModelFile(string filePath)
             {
                 FilePath = filePath;
+                if (!File.Exists(filePath))
+                    return;
+                foreach (string line in File.ReadAllLines(filePath))
+                {
+                    int equals = line.IndexOf('=');
+                    if (equals > 0)
+                        Properties[line.Substring(0, equals).Trim()] = line.Substring(equals + 1).Trim();
+                }
             }
 
             public string FilePath { get; private set; }
+
+            /// <summary>The model's properties, read when the file is opened or installed, so an installed model keeps them after its file is gone.</summary>
+            public Dictionary<string, string> Properties { get; } = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase);
         }
     }
 }

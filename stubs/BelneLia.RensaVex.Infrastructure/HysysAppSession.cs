@@ -122,11 +122,11 @@ namespace BelneLia.RensaVex.Infrastructure
             return true;
         }
 
-        // The engine's pump: runs the queued work, after which the views need an update.
+        // The engine's pump: runs the queued work, after which the views need an update; new_trace once the status lines changed.
         private int RunTasks(int responsiveness, out bool doUpdate, out bool newTrace)
         {
             doUpdate = _store.RunQueuedTasks() > 0;
-            newTrace = false;
+            newTrace = _store.TakeStatusChanged();
             return 0;
         }
 
@@ -153,6 +153,7 @@ namespace BelneLia.RensaVex.Infrastructure
 
         public void StopHysysSession()
         {
+            ReportQuit();
             _started = false;
         }
 
@@ -205,6 +206,7 @@ namespace BelneLia.RensaVex.Infrastructure
             if (!_started || string.IsNullOrEmpty(casePath) || !File.Exists(casePath)) return false;
             var info = NewCaseInfo(asNew ? string.Empty : casePath, fileType, hidden);
             AddCase(info, ReadValues(casePath));
+            TraceCase("Opened", casePath);
             caseDispatch = CaseComObject.PointerOf(info);
             return true;
         }
@@ -290,6 +292,7 @@ namespace BelneLia.RensaVex.Infrastructure
 
         private void RemoveCase(HysysCaseInfo info)
         {
+            TraceCase("Closed", info.FilePath);
             _store.ClearPath(PathOfCase(info));
             _store.ReleaseHandle(info.DocHandle);
             _cases.Remove(info);
@@ -350,12 +353,14 @@ namespace BelneLia.RensaVex.Infrastructure
         /// <summary>
         /// Writes the case's values to the file ("moniker&lt;TAB&gt;value" lines); the case then has that file.
         /// ":Boolean.114" reads 1 after a save, 0 when nothing was written, and the auxiliary file callback
-        /// hears of the save (FileSave) or, under another name, the save-as (FileSaveAs).
+        /// hears of the save (FileSave) or, under another name, the save-as (FileSaveAs); with "Back up on
+        /// every save" on, it is first asked to cascade the backups.
         /// </summary>
         internal bool SaveCaseTo(HysysCaseInfo info, string casePath)
         {
             _store.SetValue(":Boolean.114", 0);
             if (string.IsNullOrEmpty(casePath)) return false;
+            ReportCascadeBackups(casePath);
             string docPath = PathOfCase(info);
             try
             {
@@ -367,6 +372,7 @@ namespace BelneLia.RensaVex.Infrastructure
             info.FilePath = casePath;
             WriteCaseNames(info, docPath);
             _store.SetValue(":Boolean.114", 1);
+            TraceCase("Saved", casePath);
             if (_auxFileCallback != null)
             {
                 if (string.Equals(oldPath, casePath, StringComparison.OrdinalIgnoreCase)) _auxFileCallback(AuxFileSave, casePath, null);

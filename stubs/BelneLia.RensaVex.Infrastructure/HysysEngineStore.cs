@@ -263,12 +263,14 @@ namespace BelneLia.RensaVex.Infrastructure
         /// <summary>
         /// Takes a message sent to an engine object ("path:command args", or "command args" to the session).
         /// A request to view an object ("View", "ViewTabbed", "OldView", "PVTView" ...) queues the form task
-        /// that shows the object's view, unless the view is drawn into a client window.
+        /// that shows the object's view, unless the view is drawn into a client window; a status ("AddStatus",
+        /// "ClearStatuses") changes the status lines.
         /// </summary>
         public void ReceiveMessage(string message)
         {
             RecordMessage(message);
             string text = message ?? string.Empty;
+            ReceiveStatus(text);
             int colon = text.IndexOf(':');
             int space = text.IndexOf(' ');
             bool hasPath = colon >= 0 && (space < 0 || colon < space);

@@ -12,6 +12,8 @@ namespace BelneLia.RensaVex.Infrastructure
     /// </summary>
     internal static class HysysShellQueue
     {
+        /// <summary>Run the engine's pump (no argument).</summary>
+        public const int PumpTask = 0;
         /// <summary>A UI hint (ANSI text), published as UpdateUIEvent; "DoneWaitingForGlobalUpdateTask" ends the global update.</summary>
         public const int UpdateUITask = 4;
         /// <summary>Show a form (ANSI XML: view, viewable, header, mode, screenlocation).</summary>

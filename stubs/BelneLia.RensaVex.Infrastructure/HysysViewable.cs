@@ -1,5 +1,6 @@
 // Stand-in for the engine's viewable objects (BelneLia.RensaVex.Infrastructure): an object path in the engine store, read and written through monikers.
 using System;
+using System.Collections.Generic;
 using System.Globalization;
 using System.Text;
 using System.Security;
@@ -105,11 +106,12 @@ namespace BelneLia.RensaVex.Infrastructure
             _store.SetText(key + Suffix(reqType), value);
         }
 
-        // The option list and the proposed value of a variable are kept apart from its value.
+        // The option list (RValue, OPT_GET, OPT_SET) and the proposed value of a variable are kept apart from its value.
         private static string Suffix(ViewableReqType reqType)
         {
             switch (reqType)
             {
+                case ViewableReqType.RValue:
                 case ViewableReqType.OPT_SET:
                 case ViewableReqType.OPT_GET:
                     return "#opt";
@@ -157,12 +159,28 @@ namespace BelneLia.RensaVex.Infrastructure
             return _store.GetText(HysysEngineStore.Combine(_path, moniker) + "#unit");
         }
 
-        /// <summary>Unit conversion is engine work: only a value in its own unit is passed through.</summary>
+        /// <summary>
+        /// A value in its own unit is passed through; an area (quantity "41") or heat flux ("6") is converted
+        /// between the units of its table by their factors; other conversions are engine work (0).
+        /// </summary>
         public double ConvertUnit(string quantity, double value, string targetUnit, string sourceUnit)
         {
             if (string.Equals(targetUnit, sourceUnit, StringComparison.OrdinalIgnoreCase)) return value;
+            Dictionary<string, double> factors;
+            double source, target;
+            if (UnitFactors.TryGetValue(quantity ?? string.Empty, out factors) && factors.TryGetValue(sourceUnit ?? string.Empty, out source)
+                && factors.TryGetValue(targetUnit ?? string.Empty, out target)) return value * source / target;
             return 0;
         }
+
+        // Each unit's size in the SI unit of its quantity: area in m2, heat flux in W/m2.
+        private static readonly Dictionary<string, Dictionary<string, double>> UnitFactors = new Dictionary<string, Dictionary<string, double>>
+        {
+            { "41", new Dictionary<string, double>(StringComparer.OrdinalIgnoreCase)
+                { { "m2", 1 }, { "cm2", 1e-4 }, { "mm2", 1e-6 }, { "ft2", 0.09290304 }, { "in2", 6.4516e-4 }, { "yd2", 0.83612736 } } },
+            { "6", new Dictionary<string, double>(StringComparer.OrdinalIgnoreCase)
+                { { "W/m2", 1 }, { "kW/m2", 1000 }, { "kJ/h-m2", 1000.0 / 3600 }, { "kJ/s-m2", 1000 }, { "kcal/h-m2", 1.163 }, { "Btu/hr-ft2", 3.154590745 }, { "Btu/h-ft2", 3.154590745 } } },
+        };
 
         /// <summary>The labels the engine keeps for an array moniker (what was set with ViewableReqType.Label), as the engine gives them.</summary>
         public string GetLabelMonikerTextValues(string moniker, string filter)

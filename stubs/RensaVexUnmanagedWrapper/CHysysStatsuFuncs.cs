@@ -1,4 +1,4 @@
-// Stand-in for the engine's status-message source (RensaVexUnmanagedWrapper.CHysysStatsuFuncs): keeps the status lines it is given.
+// Stand-in for the engine's status-message source (RensaVexUnmanagedWrapper.CHysysStatsuFuncs): keeps the status lines the engine adds and clears.
 using System.Collections.Generic;
 
 namespace RensaVexUnmanagedWrapper
@@ -29,6 +29,26 @@ namespace RensaVexUnmanagedWrapper
         public static List<uint> UpdateInfoColors(int count)
         {
             lock (_lock) { return _colors.GetRange(0, Clamp(count, _colors.Count)); }
+        }
+
+        /// <summary>Adds a status line with its colour (the engine, for each status it is sent).</summary>
+        public static void AddUpdate(string text, uint color)
+        {
+            lock (_lock)
+            {
+                _texts.Add(text);
+                _colors.Add(color);
+            }
+        }
+
+        /// <summary>Removes every status line.</summary>
+        public static void ClearUpdates()
+        {
+            lock (_lock)
+            {
+                _texts.Clear();
+                _colors.Clear();
+            }
         }
 
         private static int Clamp(int count, int available)

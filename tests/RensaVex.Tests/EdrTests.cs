@@ -37,12 +37,14 @@ namespace RensaVex.Tests
         {
             var store = new HysysEngineStore();
             HysysViewable cooler = Exchanger(store, "AirCoolerOpObject");
-            store.SetText("E-100:Enum.500", "<OptList><Option value=\"3\" /></OptList>");
+            cooler.SetValue(":Enum.500", "<OptList><Option value=\"3\" /></OptList>", ViewableReqType.RValue);
 
             Assert.Equal(0, DoConvert(2, cooler));
 
             Assert.Equal(3, store.GetValue("E-100:Enum.500"));
             Assert.Equal("E-100/AirCoolerDesign.300:\"ACOLImportFile\"\"C:\\a.edr\"", Assert.Single(store.SentMessages));
+            // The option list stays apart from the option chosen, so a second import reads it again.
+            Assert.Equal(0, DoConvert(2, cooler));
         }
 
         [Theory]
@@ -54,10 +56,10 @@ namespace RensaVex.Tests
             var store = new HysysEngineStore();
             HysysViewable exchanger = Exchanger(store, type);
 
-            store.SetText(HysysEngineStore.Combine("E-100", moniker), "<OptList />");
+            exchanger.SetValue(moniker, "<OptList />", ViewableReqType.RValue);
             Assert.Equal(-1, DoConvert(2, exchanger));
 
-            store.SetText(HysysEngineStore.Combine("E-100", moniker), "<OptList><Option value=\"x\" /></OptList>");
+            exchanger.SetValue(moniker, "<OptList><Option value=\"x\" /></OptList>", ViewableReqType.RValue);
             Assert.Equal(-1, DoConvert(2, exchanger));
             Assert.Empty(store.SentMessages);
         }
@@ -79,7 +81,7 @@ namespace RensaVex.Tests
         {
             var store = new HysysEngineStore();
             HysysViewable plate = Exchanger(store, "PlateOpObject");
-            store.SetText("E-100/ExchPerf.500:Enum.305", Options);
+            plate.SetValue("ExchPerf.500:Enum.305", Options, ViewableReqType.RValue);
 
             Assert.Equal(0, DoConvert(2, plate, clearOutlets: true));
             Assert.Equal(1, store.GetValue("E-100/ExchPerf.500:Boolean.352"));
@@ -93,21 +95,21 @@ namespace RensaVex.Tests
         }
 
         [Theory]
-        [InlineData(EDRActivateQuantityType.Area, ":Area", "%.4e", "1.235e+003")]
-        [InlineData(EDRActivateQuantityType.HeatFlux, ":HeatFlow", "%.3f", "1234.560")]
-        [InlineData(EDRActivateQuantityType.Area, ":Area", "%g", "1234.56")]
-        public void EdrValueTakesTheCasesUnitAndItsDisplayFormat(EDRActivateQuantityType quantity, string moniker, string format, string shown)
+        [InlineData(EDRActivateQuantityType.Area, ":Area", "m2", "ft2", "%.4e", "1.329e+004")]
+        [InlineData(EDRActivateQuantityType.HeatFlux, ":HeatFlow", "W/m2", "kJ/h-m2", "%.3f", "4444.416")]
+        [InlineData(EDRActivateQuantityType.Area, ":Area", "m2", "m2", "%g", "1234.56")]
+        public void EdrValueTakesTheCasesUnitAndItsDisplayFormat(EDRActivateQuantityType quantity, string moniker, string edrUnit, string caseUnit, string format, string shown)
         {
             var store = new HysysEngineStore();
             var container = new UnityContainer();
             container.RegisterInstance<IHysysViewableCreator>(new HysysViewableCreator(store));
-            store.SetText(HysysEngineStore.Combine("ConfigMgr.100", moniker) + "#unit", "<Unit><Name>kJ/h-m2</Name><Format>" + format + "</Format></Unit>");
-            EDRActivateUnitConverter.EDRSIToRensaVexMap["tnav-unit"] = "kJ/h-m2";
+            store.SetText(HysysEngineStore.Combine("ConfigMgr.100", moniker) + "#unit", "<Unit><Name>" + caseUnit + "</Name><Format>" + format + "</Format></Unit>");
+            EDRActivateUnitConverter.EDRSIToRensaVexMap[edrUnit] = edrUnit;
             // The constructor reads the exchanger's status values (WPF-bound), so ConvertUnit is called on a bare instance.
             Type type = typeof(EDRIntegrationUtility).Assembly.GetType("BelneLia.RensaVex.Modules.ActivationDashboard.EDR.ExchangerInfo");
             object info = RuntimeHelpers.GetUninitializedObject(type);
             type.GetField("_container", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(info, container);
-            var args = new object[] { new EDRActivateVariable(quantity) { Value = 1234.56, Unit = "tnav-unit" }, null };
+            var args = new object[] { new EDRActivateVariable(quantity) { Value = 1234.56, Unit = edrUnit }, null };
             var unknown = new object[] { new EDRActivateVariable(quantity) { Value = 1, Unit = "tnav-none" }, null };
 
             CultureInfo saved = CultureInfo.CurrentCulture;
@@ -123,8 +125,7 @@ namespace RensaVex.Tests
             }
 
             var converted = (EDRActivateVariable)args[1];
-            Assert.Equal("kJ/h-m2", converted.Unit);
-            Assert.Equal(1234.56, converted.Value);
+            Assert.Equal(caseUnit, converted.Unit);
             Assert.Equal(shown, converted.FormatedStringValue);
             Assert.Null(unknown[1]);
         }

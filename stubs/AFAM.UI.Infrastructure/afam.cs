@@ -1,4 +1,4 @@
-// Stand-in for the assay manager's plug-in module (AFAM.UI.Infrastructure.dll): its module registers the assay services the shell resolves; they keep what they are given.
+// Stand-in for the assay manager's plug-in module (AFAM.UI.Infrastructure.dll): its module registers the assay services the shell resolves (they keep what they are given) and the library and assay screens.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -16,7 +16,8 @@ namespace AFAM.UI.Infrastructure
 {
     /// <summary>
     /// The assay manager's module: registers one assay document, case manager, property list, host agent and host
-    /// command set, the property and component library view models (by name) and the screens of the two libraries.
+    /// command set, the property and component library view models (by name) and the screens of the two libraries and of
+    /// an assay.
     /// Only instances and screen factories are registered, so nothing of WPF is touched until a node or screen is made.
     /// </summary>
     public partial class AfamModule : IModule
@@ -42,11 +43,19 @@ namespace AFAM.UI.Infrastructure
             IScreenFactoryCatalog screenFactoryCatalog = _container.Resolve<IScreenFactoryCatalog>();
             screenFactoryCatalog.RegisterScreenFactory(AFAMScreenFactoryKeys.AFAMPropertyManagerScreenFactory, CreateLibraryScreen);
             screenFactoryCatalog.RegisterScreenFactory(AFAMScreenFactoryKeys.ComponentManagerScreenFactory, CreateLibraryScreen);
+            screenFactoryCatalog.RegisterScreenFactory(AFAMScreenFactoryKeys.AssayScreenFactory, CreateAssayScreen);
         }
 
         private static ScreenContentControl CreateLibraryScreen(IUnityContainer container, ScreenSubject screenSubject, ScreenState screenState)
         {
             AfamLibraryScreen screen = new AfamLibraryScreen();
+            screen.InitializeScreen(container, screenSubject, screenState);
+            return screen;
+        }
+
+        private static ScreenContentControl CreateAssayScreen(IUnityContainer container, ScreenSubject screenSubject, ScreenState screenState)
+        {
+            AfamAssayScreen screen = new AfamAssayScreen();
             screen.InitializeScreen(container, screenSubject, screenState);
             return screen;
         }
@@ -69,6 +78,33 @@ namespace AFAM.UI.Infrastructure
                 Title = viewModel.Name;
                 Content = new System.Windows.Controls.ItemsControl { ItemsSource = viewModel.Children.Select(c => c.Name).ToList() };
             }
+        }
+    }
+
+    /// <summary>
+    /// The screen of an assay: titled with the assay's name, it lists what the assay holds (fluid package, source,
+    /// status, and the properties of its input and characterization tables with their units, parameters and methods).
+    /// </summary>
+    internal partial class AfamAssayScreen : AFAMBasicScreen
+    {
+        public override void InitializeScreen(IUnityContainer container, ScreenSubject screenSubject, ScreenState screenState)
+        {
+            base.InitializeScreen(container, screenSubject, screenState);
+            IAfamAssay assay = ((AFAMScreenSubject)ScreenSubject).ViewModel.GetDataObject() as IAfamAssay;
+            if (assay == null) return;
+            Title = assay.Name;
+            List<string> lines = new List<string> { "Name: " + assay.Name, "Fluid package: " + assay.FluidPackageName };
+            if (assay.Description != null)
+                lines.Add("Source: " + assay.Description.SourceReference + ", status: " + assay.Description.Status);
+            foreach (IAfamPropertiesForCutsTable table in new[] { assay.MergedRawData, assay.Characterization })
+            {
+                if (table == null || table.Properties == null) continue;
+                lines.AddRange(table.Properties.PropertyInstances.Select(p => p.Property.Name
+                    + (p.UnitValue != null ? " [" + p.UnitValue.Name + "]" : string.Empty)
+                    + (p.Parameter != null && p.Parameter.VType != AfamValueType.AfamValNoData ? " at " + p.Parameter.ValueInCurrentUnits + (p.ParameterUnitValue != null ? " " + p.ParameterUnitValue.Name : string.Empty) : string.Empty)
+                    + (string.IsNullOrEmpty(p.Method) ? string.Empty : " (" + p.Method + ")")));
+            }
+            Content = new System.Windows.Controls.ItemsControl { ItemsSource = lines };
         }
     }
 
@@ -136,14 +172,19 @@ namespace AFAM.UI.Infrastructure
             }
         }
 
-        /// <summary>Shows the model's name and opens no screen of its own (made when first asked).</summary>
+        /// <summary>Shows the model's name; an assay's model opens the assay screen, other models no screen of their own (made when first asked).</summary>
         public AFAMNodeConfig NodeConfig
         {
             get
             {
                 if (_nodeConfig == null)
                 {
-                    _nodeConfig = new AFAMNodeConfig { NodeDisplayText = _name, MainSubject = new AFAMScreenSubject { Title = _name } };
+                    _nodeConfig = new AFAMNodeConfig
+                    {
+                        NodeDisplayText = _name,
+                        MainFactoryKey = _data is IAfamAssay ? AFAMScreenFactoryKeys.AssayScreenFactory : null,
+                        MainSubject = new AFAMScreenSubject { Title = _name, ViewModel = this },
+                    };
                 }
                 return _nodeConfig;
             }

@@ -42,9 +42,10 @@ namespace BelneLia.AspenFeedstockAssayManager.UI.Infrastructure
         public object MainSubject { get; set; }
     }
 
-    /// <summary>The subject of an assay screen.</summary>
+    /// <summary>The subject of an assay screen: the model it shows.</summary>
     public partial class AFAMScreenSubject : ScreenSubject
     {
+        public IAfamViewModel ViewModel { get; set; }
     }
 
     /// <summary>Asks the navigator to rebuild ("refresh", the default) or re-sync ("update") the assay subtree.</summary>

@@ -266,6 +266,7 @@ namespace BelneLia.AspenFeedstockAssayManager.UI.Infrastructure
     {
         public const string AFAMPropertyManagerScreenFactory = "AFAMPropertyManagerScreenFactory";
         public const string ComponentManagerScreenFactory = "ComponentManagerScreenFactory";
+        public const string AssayScreenFactory = "AFAMAssayScreenFactory";
     }
 
     public partial class AFAMPropertyManagerScreenSubject : ScreenSubject

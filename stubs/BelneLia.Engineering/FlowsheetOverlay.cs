@@ -85,29 +85,84 @@ namespace BelneLia.Engineering.FlowsheetOverlay
         public void Unload() { }
     }
 
-    /// <summary>A transparent window laid over a flowsheet host, owned by the window that shows the flowsheet.</summary>
+    /// <summary>
+    /// A transparent window laid over a flowsheet host, owned by the window that shows the flowsheet: shown over the
+    /// host's bounds once both are set, it follows the host as it moves or resizes and hides when the host unloads.
+    /// </summary>
     public partial class FlowSheetTransparentOverlay : Window, IDisposable
     {
+        private FrameworkElement _flowsheet;
+
         public FlowSheetTransparentOverlay()
         {
             WindowStyle = WindowStyle.None;
             AllowsTransparency = true;
             Background = null;
             ShowInTaskbar = false;
+            ShowActivated = false;
         }
 
-        public FrameworkElement Flowsheet { get; set; }
+        public FrameworkElement Flowsheet
+        {
+            get { return _flowsheet; }
+            set
+            {
+                if (_flowsheet != null)
+                {
+                    _flowsheet.LayoutUpdated -= OnFlowsheetMoved;
+                    _flowsheet.Unloaded -= OnFlowsheetUnloaded;
+                }
+                _flowsheet = value;
+                if (_flowsheet != null)
+                {
+                    _flowsheet.LayoutUpdated += OnFlowsheetMoved;
+                    _flowsheet.Unloaded += OnFlowsheetUnloaded;
+                }
+                FollowFlowsheet();
+            }
+        }
 
         public void UpdateParentWindow(Window parent)
         {
             if (!ReferenceEquals(Owner, parent) && !ReferenceEquals(parent, this))
             {
+                if (Owner != null) Owner.LocationChanged -= OnFlowsheetMoved;
                 Owner = parent;
+                if (parent != null) parent.LocationChanged += OnFlowsheetMoved;
             }
+            FollowFlowsheet();
+        }
+
+        /// <summary>Lays the window over the flowsheet's bounds on the screen (shown while the flowsheet is shown in its owner); hides it otherwise.</summary>
+        private void FollowFlowsheet()
+        {
+            PresentationSource source = _flowsheet != null && Owner != null && _flowsheet.IsVisible ? PresentationSource.FromVisual(_flowsheet) : null;
+            if (source == null)
+            {
+                Hide();
+                return;
+            }
+            Point topLeft = source.CompositionTarget.TransformFromDevice.Transform(_flowsheet.PointToScreen(new Point(0, 0)));
+            Left = topLeft.X;
+            Top = topLeft.Y;
+            Width = _flowsheet.ActualWidth;
+            Height = _flowsheet.ActualHeight;
+            if (!IsVisible) Show();
+        }
+
+        private void OnFlowsheetMoved(object sender, EventArgs e)
+        {
+            FollowFlowsheet();
+        }
+
+        private void OnFlowsheetUnloaded(object sender, RoutedEventArgs e)
+        {
+            Hide();
         }
 
         public void Dispose()
         {
+            UpdateParentWindow(null);
             Flowsheet = null;
             Close();
         }

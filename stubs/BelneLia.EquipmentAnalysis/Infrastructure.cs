@@ -44,10 +44,22 @@ namespace BelneLia.EquipmentAnalysis.Infrastructure
         public long Value { get; set; }
     }
 
-    /// <summary>What the PSV sizing asks of its host.</summary>
+    /// <summary>What the PSV sizing asks of its host: its ribbon, the host's trees, and the PSVs added, renamed and deleted on its streams.</summary>
     public partial interface IPSVMessager
     {
         void PSVAddRibbonToHost();
+
+        NavigatorTreeNodeCollection UnitOperationsTreeView { get; }
+
+        NavigatorTreeNodeCollection UnattachedStreamsTreeView { get; }
+
+        void AddPSVFromTreeView(string streamPath, string psvName);
+
+        void RenamePSVFromTreeView(string streamPath, string oldPsvName, string newPsvName);
+
+        void DeletePSVFromTreeView(string streamPath, string psvName);
+
+        bool SetViewableName(string path, string name);
     }
 
     /// <summary>Places in-context guidance on the equipment analysis forms.</summary>

@@ -1,7 +1,9 @@
-// Stand-in for the in-context guidance content service client (BelneLia.InContextGuidance.CfsNet): no service is reached, so every query answers empty.
+// Stand-in for the in-context guidance content service client (BelneLia.InContextGuidance.CfsNet): the content is read from the folder the CFS_SERVICE_URL setting names, the help root from the machine's registry.
+using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Threading.Tasks;
+using Microsoft.Win32;
 
 namespace BelneLia.InContextGuidance.CfsNet
 {
@@ -41,19 +43,38 @@ namespace BelneLia.InContextGuidance.CfsNet
 
     public static partial class CfsClient
     {
-        /// <summary>The content service is online and not here: the answer holds no items.</summary>
+        /// <summary>
+        /// The items of a context id, read from the service folder: the context id "\a\b.htm" is the file a\b.htm.txt
+        /// there, one item a line (Title, Description and URL, separated by tabs). No folder or no file: no items.
+        /// </summary>
         public static Task<CfsResponse<IndexedContent>> GetIndexedContentAsync(CfsProductName productName, CfsProductVersion productVersion, string contextId)
         {
-            return Task.FromResult(new CfsResponse<IndexedContent>(new IndexedContent()));
+            return Task.Run(() =>
+            {
+                IndexedContent content = new IndexedContent();
+                string root = CfsClientSettings.GetConfiguredServiceUrl();
+                string file = root.Length == 0 || string.IsNullOrEmpty(contextId) ? null
+                    : Path.Combine(root, contextId.Trim('\\').Replace('\\', Path.DirectorySeparatorChar) + ".txt");
+                if (file != null && File.Exists(file))
+                {
+                    foreach (string line in File.ReadAllLines(file))
+                    {
+                        string[] fields = line.Split('\t');
+                        if (fields.Length == 3)
+                            content.ContextItems.Add(new IndexedContentItem { Title = fields[0], Description = fields[1], URL = fields[2] });
+                    }
+                }
+                return new CfsResponse<IndexedContent>(content);
+            });
         }
     }
 
     public static partial class CfsClientSettings
     {
-        /// <summary>No content service is configured on this machine.</summary>
+        /// <summary>The content service's location: the folder the CFS_SERVICE_URL environment setting names (empty when unset).</summary>
         public static string GetConfiguredServiceUrl()
         {
-            return string.Empty;
+            return Environment.GetEnvironmentVariable("CFS_SERVICE_URL") ?? string.Empty;
         }
     }
 
@@ -68,10 +89,13 @@ namespace BelneLia.InContextGuidance.CfsNet
             _helpRoot = helpRoot;
         }
 
-        /// <summary>The registry is Windows' and is not read here: answers null.</summary>
+        /// <summary>The text value of a key under HKEY_LOCAL_MACHINE; null when the key or the value is missing.</summary>
         public static string ReadLocalMachineRegistryKey(string keyPath, string valueName)
         {
-            return null;
+            using (RegistryKey key = Registry.LocalMachine.OpenSubKey(keyPath))
+            {
+                return key == null ? null : key.GetValue(valueName) as string;
+            }
         }
 
         /// <summary>Indexes the help pages under the root: a page named after a help id (e.g. 1216.htm) is that id's link.</summary>

@@ -121,6 +121,7 @@ namespace HysysShell
         public void InitializeComponent()
         {
             hysysShellWindow = this;
+            AllowDrop = true;
             Drop += OnDrop;
             DragEnter += OnDragEnter;
             DragOver += OnDragOver;
@@ -319,6 +320,8 @@ namespace HysysShell
 
             grpAITraing = Named(new RibbonGroup { Caption = "AI Training" }, "grpAITraing");
             newMultiCaseProject = Tool(Named(new ButtonTool(), "newMultiCaseProject"), "MultiCaseNewProject", "MultiCaseNewProjectCommand");
+            newMultiCaseProject.SetBinding(ButtonTool.LargeImageProperty, new Binding("MultiCaseImage") { Source = this });
+            newMultiCaseProject.SetBinding(ButtonTool.SmallImageProperty, new Binding("MultiCaseImage") { Source = this });
             grpAITraing.Items.Add(newMultiCaseProject);
             AddCommandTools(grpAITraing, "AITrainingCommand");
             Home.RibbonGroups.Add(grpAITraing);

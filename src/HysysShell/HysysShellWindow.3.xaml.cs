@@ -185,6 +185,9 @@ namespace HysysShell
       StatusBarItem responsivenessButton = BuildResponsivenessButton();
       StatusBar.Items.Add(responsivenessButton);
       BuildResponsivenessPopup(responsivenessButton);
+      StatusBarItem statusTextItem = new StatusBarItem();
+      statusTextItem.SetBinding(ContentControl.ContentProperty, new Binding("StatusText") { Source = this });
+      StatusBar.Items.Add(statusTextItem);
     }
 
     public ICommand ViewConvergenceCommand

@@ -132,10 +132,10 @@ namespace BelneLia.RensaVex.Infrastructure
     /// <summary>Keys of the shell's navigation groups (environments).</summary>
     public static partial class NavigationGroupKeys
     {
-        public const string SimulationGroup = "SimulationGroup";
-        public const string PropertiesGroup = "PropertiesGroup";
-        public const string EnergyAnalysisGroup = "EnergyAnalysisGroup";
-        public const string PSVPlusGroup = "PSVPlusGroup";
+        public const string SimulationGroup = "Simulation";
+        public const string PropertiesGroup = "Properties";
+        public const string EnergyAnalysisGroup = "EnergyAnalysis";
+        public const string PSVPlusGroup = "PSVPlus";
     }
 
     /// <summary>The engine's "no value" markers.</summary>

@@ -1,4 +1,4 @@
-// Stand-in for the ODF plot widget of OdfWidget (Odf2Xaml.PlotWidget and its settings): keeps the font, axis, series and grid settings it is given and answers reads from them; drawing is not rebuilt.
+// Stand-in for the ODF plot widget of OdfWidget (Odf2Xaml.PlotWidget and its settings): keeps the font, axis, series and grid settings it is given and answers reads from them, and raises PlotWidgetDisplayEvent when loaded into a form; drawing is not rebuilt.
 using System;
 using System.Collections.Generic;
 using System.Windows;
@@ -205,6 +205,12 @@ namespace Odf2Xaml
         private readonly Dictionary<string, object> _axes = new Dictionary<string, object>();
         private readonly List<DataSeriesSetting> _series = new List<DataSeriesSetting>();
         private AxesGridLines _grid;
+
+        /// <summary>Loaded into a form, the plot tells it (PlotWidgetDisplayEvent) so the form shows the plot ribbon.</summary>
+        public PlotWidget()
+        {
+            Loaded += (sender, e) => RaiseEvent(new PlotWidgetDisplayEventArgs(PlotWidgetDisplayEvent, this));
+        }
 
         /// <summary>"TwoDimPlot", "ThreeDimPlot", "StripChartPlot", ...</summary>
         public string PlotType { get; set; }

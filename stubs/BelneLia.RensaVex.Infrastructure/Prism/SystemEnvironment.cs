@@ -113,7 +113,7 @@ namespace BelneLia.RensaVex.Infrastructure
         public static bool HideInContextGuidanceButtons { get; set; }
         public static double NewUIDropDownAutofillResetTimer { get; set; }
         public static string TraceFontFamily { get; set; }
-        public static double TraceFontSize { get; set; }
+        public static double TraceFontSize { get; set; } = SystemFonts.MessageFontSize;
         public static string TraceFontStyle { get; set; }
         public static string TraceFontWeight { get; set; }
         public static string SelectedPaleteModelID { get; set; }

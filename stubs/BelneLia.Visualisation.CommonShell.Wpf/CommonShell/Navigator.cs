@@ -1,4 +1,4 @@
-// Stand-in for the common shell's navigator (BelneLia.Visualisation.CommonShell): the navigator bar, its views, and tree nodes that hold children and notify changes.
+// Stand-in for the common shell's navigator (BelneLia.Visualisation.CommonShell): the navigator bar (an outlook bar with a group per view, each pick selected through the main window), its views, and tree nodes that hold children and notify changes.
 using System;
 using System.Collections.ObjectModel;
 using System.ComponentModel;
@@ -6,6 +6,7 @@ using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Media;
+using Infragistics.Windows.OutlookBar;
 using Microsoft.Practices.Composite.Events;
 using Unity;
 
@@ -15,19 +16,40 @@ namespace BelneLia.Visualisation.CommonShell
     public partial class NavigatorBar : Control
     {
         private readonly ObservableCollection<NavigatorView> _views = new ObservableCollection<NavigatorView>();
-        private NavigatorView _selectedGroup;
+        private XamOutlookBar _outlookBar;
 
-        /// <summary>Shows the selected group's view (the groups are stacked; only the selected one is visible).</summary>
+        /// <summary>Shows the groups in an outlook bar, one group per view with its caption as header.</summary>
         public NavigatorBar()
         {
-            Template = (ControlTemplate)System.Windows.Markup.XamlReader.Parse(
-                "<ControlTemplate xmlns='http://schemas.microsoft.com/winfx/2006/xaml/presentation' TargetType='Control'>" +
-                "<ItemsControl ItemsSource='{Binding NavigatorViews, RelativeSource={RelativeSource TemplatedParent}}'>" +
-                "<ItemsControl.Resources><BooleanToVisibilityConverter x:Key='Visible' xmlns:x='http://schemas.microsoft.com/winfx/2006/xaml'/></ItemsControl.Resources>" +
-                "<ItemsControl.ItemsPanel><ItemsPanelTemplate><Grid/></ItemsPanelTemplate></ItemsControl.ItemsPanel>" +
-                "<ItemsControl.ItemContainerStyle><Style TargetType='ContentControl'>" +
-                "<Setter Property='Visibility' Value='{Binding IsSelected, RelativeSource={RelativeSource Self}, Converter={StaticResource Visible}}'/>" +
-                "</Style></ItemsControl.ItemContainerStyle></ItemsControl></ControlTemplate>");
+            Template = new ControlTemplate(typeof(Control)) { VisualTree = new FrameworkElementFactory(typeof(XamOutlookBar), "PART_OutlookBar") };
+            _views.CollectionChanged += (sender, e) => ShowGroups();
+        }
+
+        public override void OnApplyTemplate()
+        {
+            base.OnApplyTemplate();
+            _outlookBar = (XamOutlookBar)GetTemplateChild("PART_OutlookBar");
+            // A header the user picks is selected through the window, which asks first and may refuse.
+            _outlookBar.SelectedGroupChanging += (sender, e) =>
+            {
+                e.Cancel = true;
+                ((CommonShellWindow)Window.GetWindow(this)).SelectNavigationGroup((NavigatorView)e.NewGroup.Content, false);
+            };
+            ShowGroups();
+        }
+
+        /// <summary>Adds a group for each view that has none yet, and shows the selected one.</summary>
+        private void ShowGroups()
+        {
+            if (_outlookBar == null)
+            {
+                return;
+            }
+            foreach (NavigatorView view in _views.Where(v => !_outlookBar.Groups.Any(g => ReferenceEquals(g.Content, v))))
+            {
+                _outlookBar.Groups.Add(new OutlookBarGroup { Header = view.Header, Content = view });
+            }
+            _outlookBar.SelectedGroup = _outlookBar.Groups.FirstOrDefault(g => ReferenceEquals(g.Content, SelectedGroup));
         }
 
         public ObservableCollection<NavigatorView> NavigatorViews
@@ -38,14 +60,14 @@ namespace BelneLia.Visualisation.CommonShell
         /// <summary>The selected group; selecting one clears the others.</summary>
         public NavigatorView SelectedGroup
         {
-            get { return _selectedGroup ?? _views.FirstOrDefault(v => v.IsSelected); }
+            get { return _views.FirstOrDefault(v => v.IsSelected); }
             set
             {
-                _selectedGroup = value;
                 foreach (NavigatorView view in _views)
                 {
                     view.SetSelected(ReferenceEquals(view, value));
                 }
+                ShowGroups();
             }
         }
     }
@@ -77,10 +99,10 @@ namespace BelneLia.Visualisation.CommonShell
             {
                 if (_isSelected != value)
                 {
-                    NavigatorBar bar = FindBar();
-                    if (value && bar != null)
+                    CommonShellWindow shell = FindShell();
+                    if (value && shell != null)
                     {
-                        bar.SelectedGroup = this;
+                        shell.SelectNavigationGroup(this, false);
                     }
                     else
                     {
@@ -99,14 +121,10 @@ namespace BelneLia.Visualisation.CommonShell
             }
         }
 
-        private NavigatorBar FindBar()
+        /// <summary>The main window whose navigator bar holds this group.</summary>
+        private CommonShellWindow FindShell()
         {
-            DependencyObject parent = Parent;
-            while (parent != null && !(parent is NavigatorBar))
-            {
-                parent = LogicalTreeHelper.GetParent(parent);
-            }
-            return parent as NavigatorBar;
+            return System.Windows.Application.Current.Windows.OfType<CommonShellWindow>().FirstOrDefault(w => w.NavigatorBar.NavigatorViews.Contains(this));
         }
 
         public event PropertyChangedEventHandler PropertyChanged;

@@ -640,6 +640,13 @@ namespace BelneLia.Visualisation.CommonShell
             if (!_firstLoadDone)
             {
                 _firstLoadDone = true;
+                // The window adds its content after the ribbon tabs once, in a panel the ribbon shows there.
+                if (Ribbon != null)
+                {
+                    StackPanel postTabPanel = new StackPanel { Orientation = Orientation.Horizontal };
+                    Ribbon.TabItemAreaToolbar = postTabPanel;
+                    CustomizeRibbonPostTabContent(postTabPanel);
+                }
                 OnFirstLoad();
             }
         }

@@ -258,7 +258,7 @@ namespace Infragistics.Windows.Editors
                 return;
             }
 
-            SelectedItem = index >= 0 && index < _entries.Count ? _entries[index] : null;
+            SetCurrentValue(SelectedItemProperty, index >= 0 && index < _entries.Count ? _entries[index] : null);
         }
 
         private void OnSelectedItemChanged(object oldItem, object newItem)
@@ -272,9 +272,9 @@ namespace Infragistics.Windows.Editors
             try
             {
                 int index = newItem == null ? -1 : IndexOf(newItem);
-                SelectedIndex = index;
-                Value = ValueOf(newItem);
-                Text = TextOf(newItem);
+                SetCurrentValue(SelectedIndexProperty, index);
+                SetCurrentValue(ValueProperty, ValueOf(newItem));
+                SetCurrentValue(TextProperty, TextOf(newItem));
                 SetDisplayText(TextOf(newItem));
             }
             finally
@@ -333,6 +333,15 @@ namespace Infragistics.Windows.Editors
             }
         }
 
+        /// <summary>An entry the user picks in the list becomes the selected item without replacing a binding on it.</summary>
+        private static void OnListSelectionChanged(object sender, SelectionChangedEventArgs e)
+        {
+            if (e.AddedItems.Count > 0)
+            {
+                ((FrameworkElement)sender).TemplatedParent.SetCurrentValue(SelectedItemProperty, e.AddedItems[0]);
+            }
+        }
+
         /// <summary>
         /// Border MainBorder holding grid TextBlockGrid: the shown text (column 0), the drop-down toggle
         /// (column 1) and the popup PART_Popup listing the entries.
@@ -370,7 +379,8 @@ namespace Infragistics.Windows.Editors
             popup.SetValue(Grid.ColumnSpanProperty, 2);
             FrameworkElementFactory list = new FrameworkElementFactory(typeof(ListBox));
             list.SetBinding(ItemsControl.ItemsSourceProperty, new Binding { Path = new PropertyPath(EntriesProperty), RelativeSource = RelativeSource.TemplatedParent });
-            list.SetBinding(Selector.SelectedItemProperty, new Binding("SelectedItem") { RelativeSource = RelativeSource.TemplatedParent, Mode = BindingMode.TwoWay });
+            list.SetBinding(Selector.SelectedItemProperty, new Binding("SelectedItem") { RelativeSource = RelativeSource.TemplatedParent, Mode = BindingMode.OneWay });
+            list.AddHandler(Selector.SelectionChangedEvent, new SelectionChangedEventHandler(OnListSelectionChanged));
             popup.AppendChild(list);
             grid.AppendChild(popup);
 

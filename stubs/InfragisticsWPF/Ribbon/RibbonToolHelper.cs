@@ -1,5 +1,6 @@
-// Stand-in for Infragistics' RibbonToolHelper: the Id, Caption and image properties shared by every ribbon tool.
+// Stand-in for Infragistics' RibbonToolHelper: the Id, Caption and image properties shared by every ribbon tool; a tool shows its Caption (after its small image) as its content.
 using System.Windows;
+using System.Windows.Controls;
 using System.Windows.Media;
 
 namespace Infragistics.Windows.Ribbon
@@ -15,10 +16,10 @@ namespace Infragistics.Windows.Ribbon
             "Id", typeof(string), typeof(RibbonToolHelper), new FrameworkPropertyMetadata(null));
 
         public static readonly DependencyProperty CaptionProperty = DependencyProperty.RegisterAttached(
-            "Caption", typeof(string), typeof(RibbonToolHelper), new FrameworkPropertyMetadata(null));
+            "Caption", typeof(string), typeof(RibbonToolHelper), new FrameworkPropertyMetadata(null, ShowCaption));
 
         public static readonly DependencyProperty SmallImageProperty = DependencyProperty.RegisterAttached(
-            "SmallImage", typeof(ImageSource), typeof(RibbonToolHelper), new FrameworkPropertyMetadata(null));
+            "SmallImage", typeof(ImageSource), typeof(RibbonToolHelper), new FrameworkPropertyMetadata(null, ShowCaption));
 
         public static readonly DependencyProperty LargeImageProperty = DependencyProperty.RegisterAttached(
             "LargeImage", typeof(ImageSource), typeof(RibbonToolHelper), new FrameworkPropertyMetadata(null));
@@ -34,6 +35,25 @@ namespace Infragistics.Windows.Ribbon
 
         public static ImageSource GetLargeImage(DependencyObject tool) { return (ImageSource)tool.GetValue(LargeImageProperty); }
         public static void SetLargeImage(DependencyObject tool, ImageSource value) { tool.SetValue(LargeImageProperty, value); }
+
+        /// <summary>Shows a tool's Caption, after its small image where one is set, as its content (a menu's header).</summary>
+        private static void ShowCaption(DependencyObject tool, DependencyPropertyChangedEventArgs e)
+        {
+            StackPanel content = new StackPanel { Orientation = Orientation.Horizontal };
+            if (GetSmallImage(tool) != null)
+            {
+                content.Children.Add(new Image { Source = GetSmallImage(tool), Width = 16, Height = 16, Margin = new Thickness(0, 0, 4, 0) });
+            }
+            content.Children.Add(new TextBlock { Text = GetCaption(tool), VerticalAlignment = VerticalAlignment.Center });
+            if (tool is HeaderedItemsControl)
+            {
+                tool.SetCurrentValue(HeaderedItemsControl.HeaderProperty, content);
+            }
+            else if (tool is ContentControl)
+            {
+                tool.SetCurrentValue(ContentControl.ContentProperty, content);
+            }
+        }
     }
 
     /// <summary>Marks a ribbon tool (a control the ribbon can hold, find by Id and put on the QAT).</summary>

@@ -1,4 +1,4 @@
-// Stand-in for Infragistics' XamRibbon: a WPF control holding the ribbon's tabs, contextual tab groups, application menus and quick access toolbar, able to find any of its tools by Id.
+// Stand-in for Infragistics' XamRibbon: a WPF control holding the ribbon's tabs, contextual tab groups, application menus, quick access toolbar and what it shows after its tabs, able to find any of its tools by Id.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -34,6 +34,9 @@ namespace Infragistics.Windows.Ribbon
         public static readonly DependencyProperty ApplicationMenu2010Property = DependencyProperty.Register(
             "ApplicationMenu2010", typeof(ApplicationMenu2010), typeof(XamRibbon),
             new FrameworkPropertyMetadata(null, OnOwnedElementChanged));
+
+        public static readonly DependencyProperty TabItemAreaToolbarProperty = DependencyProperty.Register(
+            "TabItemAreaToolbar", typeof(object), typeof(XamRibbon), new FrameworkPropertyMetadata(null));
 
         private static readonly DependencyPropertyKey TabControlPropertyKey = DependencyProperty.RegisterReadOnly(
             "TabControl", typeof(XamTabControl), typeof(XamRibbon), new FrameworkPropertyMetadata(null));
@@ -106,6 +109,13 @@ namespace Infragistics.Windows.Ribbon
         {
             get { return (ApplicationMenu2010)GetValue(ApplicationMenu2010Property); }
             set { SetValue(ApplicationMenu2010Property, value); }
+        }
+
+        /// <summary>What the ribbon shows after its tabs (at their right), or null.</summary>
+        public object TabItemAreaToolbar
+        {
+            get { return GetValue(TabItemAreaToolbarProperty); }
+            set { SetValue(TabItemAreaToolbarProperty, value); }
         }
 
         /// <summary>The selected tab, or null.</summary>
@@ -320,7 +330,8 @@ namespace Infragistics.Windows.Ribbon
 
         /// <summary>
         /// The ribbon's look: the application menu and the quick access toolbar on top, then the part
-        /// PART_RibbonTabControlSite whose content is the tab control showing the tabs.
+        /// PART_RibbonTabControlSite whose content is the tab control showing the tabs, with TabItemAreaToolbar
+        /// at its right.
         /// </summary>
         private static ControlTemplate CreateDefaultTemplate()
         {
@@ -346,6 +357,16 @@ namespace Infragistics.Windows.Ribbon
             });
             top.AppendChild(qat);
             root.AppendChild(top);
+
+            FrameworkElementFactory afterTabs = new FrameworkElementFactory(typeof(ContentPresenter));
+            afterTabs.SetValue(DockPanel.DockProperty, Dock.Right);
+            afterTabs.SetValue(FrameworkElement.VerticalAlignmentProperty, VerticalAlignment.Top);
+            afterTabs.SetBinding(ContentPresenter.ContentProperty, new Binding
+            {
+                Path = new PropertyPath(TabItemAreaToolbarProperty),
+                RelativeSource = RelativeSource.TemplatedParent
+            });
+            root.AppendChild(afterTabs);
 
             FrameworkElementFactory site = new FrameworkElementFactory(typeof(ContentControl), "PART_RibbonTabControlSite");
             site.SetValue(FrameworkElement.FocusableProperty, false);

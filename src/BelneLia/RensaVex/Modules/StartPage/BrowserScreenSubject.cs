@@ -9,5 +9,11 @@ namespace BelneLia.RensaVex.Modules.StartPage
     public class BrowserScreenSubject : ScreenSubject
     {
         public Uri Uri { get; set; }
+
+        /// <summary>The same page: the base's title check and the same Uri.</summary>
+        public override bool SatisfiesScreenRequirements(ScreenSubject screenSubject)
+        {
+            return base.SatisfiesScreenRequirements(screenSubject) && Equals(((BrowserScreenSubject)screenSubject).Uri, Uri);
+        }
     }
 }

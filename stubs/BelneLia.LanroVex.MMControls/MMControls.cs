@@ -95,6 +95,12 @@ namespace BelneLia.LanroVex.MMControls
     {
         private readonly Dictionary<string, Type> _types = new Dictionary<string, Type>(StringComparer.OrdinalIgnoreCase);
 
+        /// <summary>Registers the control type that opens the forms of a program id.</summary>
+        public void RegisterControlType(string progId, Type type)
+        {
+            _types[progId] = type;
+        }
+
         public Type LookupControlType(string progId)
         {
             Type type;

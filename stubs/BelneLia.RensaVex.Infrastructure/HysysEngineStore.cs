@@ -274,6 +274,7 @@ namespace BelneLia.RensaVex.Infrastructure
             bool hasPath = colon >= 0 && (space < 0 || colon < space);
             string path = hasPath ? text.Substring(0, colon).TrimEnd('/') : string.Empty;
             string[] words = (hasPath ? text.Substring(colon + 1) : text).Split(new[] { ' ' }, 2, StringSplitOptions.RemoveEmptyEntries);
+            if (words.Length > 0) TakePfdCommand(path, words[0]);
             if (words.Length == 0 || ClientWindow != 0 || !(words[0].StartsWith("View", StringComparison.Ordinal) || words[0].EndsWith("View", StringComparison.Ordinal))) return;
             // "View X" shows view X; a plain view command its default view; a named one ("PVTView") that view.
             string view = words.Length > 1 ? words[1] : Array.IndexOf(PlainViewCommands, words[0]) >= 0 ? "DefaultView" : words[0];

@@ -18,6 +18,8 @@ namespace BelneLia.RensaVex.Infrastructure
         public const int ViewFormTask = 6;
         /// <summary>Open a case file (ANSI "file" or "file|1" for hidden).</summary>
         public const int OpenFileTask = 10;
+        /// <summary>A flowsheet object event (ANSI "event,fields"): "FSOJustCreated,handle" tells of a new object.</summary>
+        public const int ObjectNoticeTask = 35;
         /// <summary>Activate the case with this handle (the handle as the argument).</summary>
         public const int ActivateDocumentTask = 46;
         /// <summary>Show the case with this handle instead of the active one; 0: no case is shown.</summary>

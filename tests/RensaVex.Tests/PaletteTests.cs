@@ -1,12 +1,13 @@
 using System.Linq;
 using BelneLia.RensaVex.Modules.NewHysysPalette;
 using Xunit;
+using OldPaletteLayout = BelneLia.RensaVex.Modules.HysysPalette.PaletteLayout;
 
 namespace RensaVex.Tests
 {
     /// <summary>
     /// J32: the new palette's layout: which buttons a flowsheet type and category show and in what
-    /// order, and the search box.
+    /// order, and the search box; the old palette's layout as a column flowsheet's palette reads it.
     /// </summary>
     public class PaletteTests
     {
@@ -74,6 +75,22 @@ namespace RensaVex.Tests
 
             layout.FilteringText = "";
             Assert.Equal(new[] { "Tower", "Drum", "Tank" }, Names(layout.FilteredPaletteOperations));
+        }
+
+        [Fact]
+        public void ColumnFlowsheetPaletteOffersTheShellsOperationsAndTheTabTheExtensionsJoin()
+        {
+            OldPaletteLayout layout = OldPaletteLayout.CreateFromResource("Column_xml");
+
+            var buttons = layout.Streams.Concat(layout.Categories.SelectMany(category => category.Items)).ToList();
+            foreach (string type in new[] { "MaterialStreamObject", "HeatExOpObject", "AirCoolerOpObject", "PlateOpObject", "DistillationObject" })
+            {
+                Assert.Contains(buttons, button => button.StuckObject == type);
+            }
+            Assert.All(buttons, button => Assert.True(button.Sticky && button.SupportsDrag && button.Target == ":Selection.400" && button.Message == ":CreateAndView"));
+            Assert.Equal("Heat transfer", layout.Categories[0].Name);
+            Assert.Single(layout.Categories, category => category.ID == "Custom");
+            Assert.NotNull(OldPaletteLayout.CreateFromResource("Extensions_xml").Categories[0].Items);
         }
 
     }

@@ -201,9 +201,10 @@ namespace BelneLia.ActivationDashboard.Infrastructure.Converters
     /// <summary>Unit names of the exchanger-design program mapped to the simulator's unit names.</summary>
     public static partial class EDRActivateUnitConverter
     {
-        private static readonly Dictionary<string, string> _edrSIToRensaVexMap = new Dictionary<string, string>();
+        // The exchanger-design program reports areas and heat fluxes in SI, which the simulator names alike.
+        private static readonly Dictionary<string, string> _edrSIToRensaVexMap = new Dictionary<string, string> { { "m2", "m2" }, { "W/m2", "W/m2" } };
 
-        /// <summary>The map; it holds the pairs put into it.</summary>
+        /// <summary>The map of the SI units the exchanger-design program reports.</summary>
         public static Dictionary<string, string> EDRSIToRensaVexMap
         {
             get { return _edrSIToRensaVexMap; }

@@ -3,7 +3,6 @@ using System.Globalization;
 using System.Reflection;
 using System.Runtime.CompilerServices;
 using BelneLia.ActivationDashboard.Infrastructure.Contracts;
-using BelneLia.ActivationDashboard.Infrastructure.Converters;
 using BelneLia.RensaVex.Infrastructure;
 using BelneLia.RensaVex.Modules.ActivationDashboard.EDR;
 using Unity;
@@ -104,7 +103,6 @@ namespace RensaVex.Tests
             var container = new UnityContainer();
             container.RegisterInstance<IHysysViewableCreator>(new HysysViewableCreator(store));
             store.SetText(HysysEngineStore.Combine("ConfigMgr.100", moniker) + "#unit", "<Unit><Name>" + caseUnit + "</Name><Format>" + format + "</Format></Unit>");
-            EDRActivateUnitConverter.EDRSIToRensaVexMap[edrUnit] = edrUnit;
             // The constructor reads the exchanger's status values (WPF-bound), so ConvertUnit is called on a bare instance.
             Type type = typeof(EDRIntegrationUtility).Assembly.GetType("BelneLia.RensaVex.Modules.ActivationDashboard.EDR.ExchangerInfo");
             object info = RuntimeHelpers.GetUninitializedObject(type);

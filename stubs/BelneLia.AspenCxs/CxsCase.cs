@@ -1,4 +1,4 @@
-// Stand-in for the AspenCxs case (BelneLia.AspenCxs): keeps the values set for each path and attribute and answers reads from them; saving goes to the running case it is attached to.
+// Stand-in for the AspenCxs case (BelneLia.AspenCxs): answers reads from the running case it is attached to (its objects under data paths), else from the values set for each path and attribute; saving goes to the running case.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -7,10 +7,19 @@ using System.Runtime.InteropServices;
 
 namespace BelneLia.AspenCxs
 {
-    /// <summary>What a running simulation case offers the case library: writing the case to a file.</summary>
+    /// <summary>What a running simulation case offers the case library: writing the case to a file, and its objects under data paths.</summary>
     public partial interface ICxsRunningCase
     {
         bool SaveTo(string filePath);
+
+        /// <summary>The data paths of the case's objects directly under a data path; null for a path that leads nowhere in the case.</summary>
+        string[] GetChildPaths(string path);
+
+        /// <summary>An attribute of the case at a data path ("type", "model", "status", "child_ids" ...); null when the case holds none.</summary>
+        object GetValue(string path, string attribute);
+
+        /// <summary>Runs an action at a data path ("GetViewable": the engine handle of the object there); null when none runs.</summary>
+        object InvokeAction(string path, string action);
     }
 
     public partial class CxsCase : IDisposable
@@ -78,13 +87,17 @@ namespace BelneLia.AspenCxs
             return true;
         }
 
+        /// <summary>The attached case's answer, else the value set for the path and attribute; null for neither.</summary>
         public object BatchGet(string path, string attribute)
         {
+            if (path == null || attribute == null)
+                return null;
+            ICxsRunningCase runningCase = _runningCase as ICxsRunningCase;
+            object answer = runningCase == null ? null : runningCase.GetValue(path, attribute);
             Dictionary<string, object> attributes;
-            object value;
-            if (path != null && attribute != null && _values.TryGetValue(path, out attributes) && attributes.TryGetValue(attribute, out value))
-                return value;
-            return null;
+            if (answer == null && _values.TryGetValue(path, out attributes))
+                attributes.TryGetValue(attribute, out answer);
+            return answer;
         }
 
         /// <summary>Answers every request of the batch, stores the answers in it and returns them.</summary>
@@ -97,11 +110,15 @@ namespace BelneLia.AspenCxs
             return values;
         }
 
-        /// <summary>Paths of the direct children of a path among the paths that were given values.</summary>
+        /// <summary>Paths of the direct children of a path: the attached case's objects there, else among the paths that were given values.</summary>
         public string[] GetChildPaths(string path)
         {
             if (path == null)
                 return new string[0];
+            ICxsRunningCase runningCase = _runningCase as ICxsRunningCase;
+            string[] children = runningCase == null ? null : runningCase.GetChildPaths(path);
+            if (children != null)
+                return children;
             return _values.Keys.Where(p => p.StartsWith(path + ".", StringComparison.Ordinal) && p.IndexOf('.', path.Length + 1) < 0).ToArray();
         }
 
@@ -111,10 +128,11 @@ namespace BelneLia.AspenCxs
             return path != null && _values.ContainsKey(path) ? path : null;
         }
 
-        /// <summary>Actions run in the engine; the stand-in has none to run and answers null.</summary>
+        /// <summary>Actions run in the engine: the attached case answers them; null without one.</summary>
         public object InvokeAction(string path, string action)
         {
-            return null;
+            ICxsRunningCase runningCase = _runningCase as ICxsRunningCase;
+            return runningCase == null || path == null ? null : runningCase.InvokeAction(path, action);
         }
 
         public void Dispose()

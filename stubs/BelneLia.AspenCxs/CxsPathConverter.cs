@@ -33,10 +33,11 @@ namespace BelneLia.AspenCxs
 
     public static partial class CxsConverter
     {
+        /// <summary>The value as invariant text; "" for null.</summary>
         public static string ValueToString(object value)
         {
             if (value == null)
-                return null;
+                return string.Empty;
             return Convert.ToString(value, CultureInfo.InvariantCulture);
         }
 

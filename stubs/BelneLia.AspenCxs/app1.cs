@@ -3,7 +3,7 @@ namespace BelneLia.AspenCxs
 {
     public partial class CxsCase
     {
-        /// <summary>Actions with arguments run in the engine too; the stand-in has none to run and answers null.</summary>
+        /// <summary>Actions with arguments run in the engine too: the attached case answers them as without arguments.</summary>
         public object InvokeAction(string path, string action, object[] arguments)
         {
             return InvokeAction(path, action);

@@ -53,7 +53,7 @@ namespace BelneLia.EconomicsAnalysis
             foreach (XElement item in XElement.Parse(owner.GetOwnedObjects("UnitOpObject")).Elements("item"))
             {
                 string name = (string)item.Attribute("name");
-                IHysysViewable operation = viewables.GetViewableFromHandle((long)item.Attribute("handle"));
+                IHysysViewable operation = viewables.GetViewableFromHandle((long)item.Attribute("value"));
                 AcsBlock block = new AcsBlock(new object()) { ID = name, Parent = flowsheet };
                 string type = operation.GetTextValue("InternalTypeName");
                 if (type == "TemplateBaseOpObject" || type == "TemplateOpObject")

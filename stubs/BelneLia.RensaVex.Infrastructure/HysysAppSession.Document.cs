@@ -14,7 +14,7 @@ namespace BelneLia.RensaVex.Infrastructure
 
     public partial class HysysAppSession
     {
-        /// <summary>While a client window is set, the engine draws a requested view into it (no form task).</summary>
+        /// <summary>While a client window is set, the hosted form's own view request is drawn into it (no form task); 0 clears it.</summary>
         public void setClientWindow(long clientWindow) { _store.ClientWindow = clientWindow; }
 
         /// <summary>Each case has its own data share; what is kept on it stays with the case.</summary>

@@ -116,6 +116,7 @@ namespace BelneLia.RensaVex.Infrastructure
             _started = true;
             _store.SetValue(":Boolean.178", 1);
             _store.SetValue(":Boolean.177.105", 1);
+            SetEngineDefaults();
             _store.Enqueue(() => HysysShellQueue.SetPump(RunTasks));
             _store.Enqueue(() => HysysShellQueue.Push(HysysShellQueue.UpdateUITask, "DoneWaitingForGlobalUpdateTask"));
             OpenCaseFiles(parameters);
@@ -173,6 +174,7 @@ namespace BelneLia.RensaVex.Infrastructure
         public void SendMsgToSessionForced(string message)
         {
             _store.ReceiveMessage(message);
+            ReceiveCaseMessage(message);
             if (message == "CloseAllDocuments")
                 foreach (var info in _cases.ToArray()) RemoveCase(info);
         }
@@ -193,7 +195,7 @@ namespace BelneLia.RensaVex.Infrastructure
             caseDispatch = IntPtr.Zero;
             if (!_started) return false;
             var info = NewCaseInfo(casePath ?? string.Empty, fileType, hidden);
-            AddCase(info, new Dictionary<string, string>());
+            AddCase(info, NewCaseValues());
             caseDispatch = CaseComObject.PointerOf(info);
             return true;
         }
@@ -348,7 +350,8 @@ namespace BelneLia.RensaVex.Infrastructure
         }
 
         /// <summary>
-        /// Writes the case's values to the file ("moniker&lt;TAB&gt;value" lines); the case then has that file.
+        /// Writes the case's values but its dirty flag to the file ("moniker&lt;TAB&gt;value" lines); the case then has
+        /// that file, and is no longer dirty.
         /// ":Boolean.114" reads 1 after a save, 0 when nothing was written, and the auxiliary file callback
         /// hears of the save (FileSave) or, under another name, the save-as (FileSaveAs).
         /// </summary>
@@ -359,13 +362,14 @@ namespace BelneLia.RensaVex.Infrastructure
             string docPath = PathOfCase(info);
             try
             {
-                File.WriteAllLines(casePath, FormatValues(_store.Snapshot(docPath)));
+                File.WriteAllLines(casePath, FormatValues(CaseFileValues(docPath)));
             }
             catch (IOException) { return false; }
             catch (UnauthorizedAccessException) { return false; }
             string oldPath = info.FilePath;
             info.FilePath = casePath;
             WriteCaseNames(info, docPath);
+            _store.SetValue(docPath + DirtyFlag, 0);
             _store.SetValue(":Boolean.114", 1);
             if (_auxFileCallback != null)
             {
@@ -395,13 +399,6 @@ namespace BelneLia.RensaVex.Infrastructure
             return values;
         }
 
-        public double GetConfigData(string name) { return _store.GetValue("Config:" + name); }
-        public string GetConfigString(string name) { return _store.GetText("Config:" + name); }
-
-        /// <summary>The flowsheet last set with FlowsheetSetEnvironment, 0 when none.</summary>
-        public long CurrentFlowsheetObject() { return _currentFlowsheet; }
-        public void FlowsheetSetEnvironment(long flowsheetHandle) { _currentFlowsheet = flowsheetHandle; }
-
         /// <summary>The handle of the flowsheet object whose name is the given one, 0 when the engine has none.</summary>
         public long FlowsheetObjectByName(string name)
         {
@@ -411,15 +408,17 @@ namespace BelneLia.RensaVex.Infrastructure
             return 0;
         }
 
+        /// <summary>The handles of the active case's main-flowsheet objects of a type, as &lt;items&gt;&lt;item&gt;handle&lt;/item&gt;&lt;/items&gt;.</summary>
         public string CurrentCaseObjHandlesOfType(string typeName)
         {
-            return new HysysViewable(_store, ActiveDocumentPath).GetOwnedObjects(typeName);
+            return _store.HandleItems(ActiveDocumentPath, typeName);
         }
 
+        /// <summary>The handles of the objects of a type in a template operation's sub-flowsheet, as CurrentCaseObjHandlesOfType.</summary>
         public string TemplateOpObjHandlesOfType(long handle, string typeName)
         {
             string path = _store.PathOf(handle);
-            return path == null ? "<items></items>" : new HysysViewable(_store, path).GetOwnedObjects(typeName);
+            return path == null ? "<items></items>" : _store.HandleItems(path + "/" + SubFlowsheet, typeName);
         }
 
         /// <summary>The engine's type registry is not part of the stand-in: no derived types.</summary>
@@ -450,9 +449,6 @@ namespace BelneLia.RensaVex.Infrastructure
             _store.SetText(ActiveDocumentPath + ":CaseXML4ACE", xml);
             return true;
         }
-
-        /// <summary>Mapping a column-analysis path to a moniker is engine work: none.</summary>
-        public string GetMonikerFromCxsPath(string cxsPath) { return string.Empty; }
 
         /// <summary>The engine's component database is not part of the stand-in: nothing found.</summary>
         public bool GetHysysCompInfo(string componentName, string formula, string casNumber, string fluidPackageName, out string propertiesXml)

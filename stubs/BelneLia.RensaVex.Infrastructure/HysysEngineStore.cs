@@ -116,7 +116,7 @@ namespace BelneLia.RensaVex.Infrastructure
 
         public bool HasValue(string fullMoniker)
         {
-            lock (_lock) { return _values.ContainsKey(fullMoniker) || _texts.ContainsKey(fullMoniker); }
+            lock (_lock) { return _values.ContainsKey(fullMoniker) || _texts.ContainsKey(fullMoniker) || IsPreference(fullMoniker); }
         }
 
         public bool TryGetValue(string fullMoniker, out double value)
@@ -255,7 +255,7 @@ namespace BelneLia.RensaVex.Infrastructure
             lock (_lock) { _messages.Add(message ?? string.Empty); }
         }
 
-        /// <summary>The native window the engine draws a view into (0 for none: it asks the shell for a form).</summary>
+        /// <summary>The native window a hosted form's own view is drawn into (0 for none).</summary>
         public long ClientWindow { get; set; }
 
         private static readonly string[] PlainViewCommands = { "View", "ViewTabbed", "ViewInNewTab", "OldView" };
@@ -263,7 +263,8 @@ namespace BelneLia.RensaVex.Infrastructure
         /// <summary>
         /// Takes a message sent to an engine object ("path:command args", or "command args" to the session).
         /// A request to view an object ("View", "ViewTabbed", "OldView", "PVTView" ...) queues the form task
-        /// that shows the object's view, unless the view is drawn into a client window.
+        /// that shows the object's view, unless it is the hosted native form's own view ("ExternalView_..."),
+        /// drawn into the client window while one is set.
         /// </summary>
         public void ReceiveMessage(string message)
         {
@@ -274,9 +275,10 @@ namespace BelneLia.RensaVex.Infrastructure
             bool hasPath = colon >= 0 && (space < 0 || colon < space);
             string path = hasPath ? text.Substring(0, colon).TrimEnd('/') : string.Empty;
             string[] words = (hasPath ? text.Substring(colon + 1) : text).Split(new[] { ' ' }, 2, StringSplitOptions.RemoveEmptyEntries);
-            if (words.Length == 0 || ClientWindow != 0 || !(words[0].StartsWith("View", StringComparison.Ordinal) || words[0].EndsWith("View", StringComparison.Ordinal))) return;
+            if (words.Length == 0 || !(words[0].StartsWith("View", StringComparison.Ordinal) || words[0].EndsWith("View", StringComparison.Ordinal))) return;
             // "View X" shows view X; a plain view command its default view; a named one ("PVTView") that view.
             string view = words.Length > 1 ? words[1] : Array.IndexOf(PlainViewCommands, words[0]) >= 0 ? "DefaultView" : words[0];
+            if (ClientWindow != 0 && view.StartsWith("ExternalView_", StringComparison.Ordinal)) return;
             string header = GetText(path + ":Name");
             if (header.Length == 0) header = path.Substring(path.LastIndexOf('/') + 1);
             if (header.Length == 0) header = view;

@@ -1,8 +1,5 @@
 // Stand-in for the engine's viewable objects (BelneLia.RensaVex.Infrastructure): an object path in the engine store, read and written through monikers.
 using System;
-using System.Globalization;
-using System.Text;
-using System.Security;
 
 namespace BelneLia.RensaVex.Infrastructure
 {
@@ -132,20 +129,8 @@ namespace BelneLia.RensaVex.Infrastructure
 
         public bool SendSyncMessage(string moniker, string message) { SendMessage(moniker, message); return true; }
 
-        /// <summary>The sub-objects of the given type below this one, as &lt;items&gt;&lt;item name=".." handle=".."/&gt;&lt;/items&gt;.</summary>
-        public string GetOwnedObjects(string typeName)
-        {
-            var sb = new StringBuilder("<items>");
-            foreach (var child in _store.ChildPaths(_path, typeName))
-            {
-                string name = _store.GetText(child + ":Name");
-                if (string.IsNullOrEmpty(name)) name = child.Substring(child.LastIndexOf('/') + 1);
-                sb.Append("<item name=\"").Append(SecurityElement.Escape(name)).Append("\" handle=\"")
-                  .Append(_store.HandleOf(child).ToString(CultureInfo.InvariantCulture)).Append("\" />");
-            }
-            sb.Append("</items>");
-            return sb.ToString();
-        }
+        /// <summary>The sub-objects of the given type below this one, as &lt;items&gt;&lt;item name=".." value="handle"&gt;(its own sub-objects of the type)&lt;/item&gt;&lt;/items&gt;.</summary>
+        public string GetOwnedObjects(string typeName) { return "<items>" + _store.OwnedItems(_path, typeName) + "</items>"; }
 
         public string GetOptListByMoniker(string moniker, string filter, ViewableReqType reqType)
         {

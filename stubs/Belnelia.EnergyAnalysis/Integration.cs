@@ -72,7 +72,7 @@ namespace Belnelia.EnergyAnalysis.Integration
             foreach (XElement item in XElement.Parse(owner.GetOwnedObjects("FlowShtObject")).Elements("item"))
             {
                 flowsheets.Add((string)item.Attribute("name"));
-                AddFlowsheets(viewables, viewables.GetViewableFromHandle((long)item.Attribute("handle")), flowsheets);
+                AddFlowsheets(viewables, viewables.GetViewableFromHandle((long)item.Attribute("value")), flowsheets);
             }
         }
 

@@ -1,0 +1,72 @@
+// Stand-in for the engine's preferences and object lists (BelneLia.RensaVex.Infrastructure): preferences that always exist, and the objects of a type below an object.
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.Security;
+using System.Text;
+
+namespace BelneLia.RensaVex.Infrastructure
+{
+    public sealed partial class HysysEngineStore
+    {
+        /// <summary>The engine's preferences object; a preference is its "ExtraData.1.(name)".</summary>
+        internal const string PreferencesPath = "ConfigMgr.100";
+
+        /// <summary>The full moniker of a preference.</summary>
+        internal static string PreferenceMoniker(string name) { return PreferencesPath + ":ExtraData.1.(" + name + ")"; }
+
+        // A preference always exists: one never written reads 0 / "".
+        private static bool IsPreference(string fullMoniker)
+        {
+            return fullMoniker.StartsWith(PreferencesPath + ":ExtraData.1.(", StringComparison.OrdinalIgnoreCase);
+        }
+
+        /// <summary>An object's name: its Name, else its last path part.</summary>
+        internal string NameOf(string path)
+        {
+            string name = GetText(path + ":Name");
+            return name.Length > 0 ? name : path.Substring(path.LastIndexOf('/') + 1);
+        }
+
+        /// <summary>An object's type: its InternalTypeName, else the type its last path part names ("UnitOpObject.3").</summary>
+        internal string TypeOf(string path)
+        {
+            string type = GetText(path + ":InternalTypeName");
+            if (type.Length > 0) return type;
+            string part = path.Substring(path.LastIndexOf('/') + 1);
+            int dot = part.IndexOf('.');
+            return dot < 0 ? part : part.Substring(0, dot);
+        }
+
+        /// <summary>The objects directly below a path that are of a type, by their path part or their InternalTypeName.</summary>
+        internal List<string> ObjectsOfType(string path, string typeName)
+        {
+            var result = new List<string>();
+            foreach (var child in ChildPaths(path, null))
+                if (child.Substring(child.LastIndexOf('/') + 1).StartsWith(typeName + ".", StringComparison.OrdinalIgnoreCase) ||
+                    string.Equals(GetText(child + ":InternalTypeName"), typeName, StringComparison.OrdinalIgnoreCase))
+                    result.Add(child);
+            return result;
+        }
+
+        /// <summary>The objects of a type below a path, each &lt;item name=".." value="handle"&gt; holding its own objects of that type.</summary>
+        internal string OwnedItems(string path, string typeName)
+        {
+            var sb = new StringBuilder();
+            foreach (var child in ObjectsOfType(path, typeName))
+                sb.Append("<item name=\"").Append(SecurityElement.Escape(NameOf(child))).Append("\" value=\"")
+                  .Append(HandleOf(child).ToString(CultureInfo.InvariantCulture)).Append("\">")
+                  .Append(OwnedItems(child, typeName)).Append("</item>");
+            return sb.ToString();
+        }
+
+        /// <summary>The handles of the objects of a type below a path, as &lt;items&gt;&lt;item&gt;handle&lt;/item&gt;&lt;/items&gt;.</summary>
+        internal string HandleItems(string path, string typeName)
+        {
+            var sb = new StringBuilder("<items>");
+            foreach (var child in ObjectsOfType(path, typeName))
+                sb.Append("<item>").Append(HandleOf(child).ToString(CultureInfo.InvariantCulture)).Append("</item>");
+            return sb.Append("</items>").ToString();
+        }
+    }
+}

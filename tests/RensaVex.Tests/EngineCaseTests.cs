@@ -1,0 +1,40 @@
+using System;
+using System.Reflection;
+using System.Runtime.CompilerServices;
+using BelneLia.RensaVex.Infrastructure;
+using BelneLia.RensaVex.Modules.ActivationDashboard;
+using Unity;
+using Xunit;
+
+namespace RensaVex.Tests
+{
+    /// <summary>
+    /// What the shell reads back from the engine's case: the exchangers the EDR list gathers from the case's
+    /// main flowsheet and its templates (J35).
+    /// </summary>
+    public class EngineCaseTests
+    {
+        [Fact]
+        public void EdrListsTheCasesExchangersThenTheTemplateThatHoldsOne()
+        {
+            var store = new HysysEngineStore();
+            var session = new HysysAppSession(store);
+            session.StartHysysSession(IntPtr.Zero, string.Empty, false);
+            session.NewCase("plant.hsc", HysDocFileType.SimulationCase, out IntPtr _, false);
+            session.SendSpecTextToSession("Document.0/UnitOpObject.1:InternalTypeName", "HeatExOpObject");
+            session.SendSpecTextToSession("Document.0/UnitOpObject.1:TaggedNameForCase", "E-100");
+            session.SendSpecTextToSession("Document.0/UnitOpObject.2:InternalTypeName", "TemplateBaseOpObject");
+            session.SendSpecTextToSession("Document.0/UnitOpObject.2/FlowSht.1:TaggedNameForCase", "TPL1");
+            session.SendSpecTextToSession("Document.0/UnitOpObject.2/FlowSht.1/UnitOpObject.1:InternalTypeName", "AirCoolerOpObject");
+            session.SendSpecTextToSession("Document.0/UnitOpObject.3:InternalTypeName", "PumpOpObject");
+            var container = new UnityContainer();
+            container.RegisterInstance<IHysysAppSession>(session);
+            container.RegisterInstance<IHysysViewableCreator>(new HysysViewableCreator(store));
+            // The constructor registers the exchanger program's version, which is not part of this build.
+            var agent = (EdrActivationAgent)RuntimeHelpers.GetUninitializedObject(typeof(EdrActivationAgent));
+            typeof(EdrActivationAgent).GetField("_container", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(agent, container);
+
+            Assert.Equal(new[] { "E-100", "TPL1" }, agent.GetExchangerNames());
+        }
+    }
+}

@@ -133,8 +133,10 @@ namespace BelneLia.RensaVex.Infrastructure
 
         private List<string> FolderObjects(string flowsheet, string folder)
         {
+            // By type name, or by path part for an operation whose type name does not say so ("DistillationObject").
             string suffix = folder == "Streams" ? "StreamObject" : "OpObject";
-            return _store.ChildPaths(flowsheet, null).Where(o => _store.TypeOf(o).EndsWith(suffix, StringComparison.OrdinalIgnoreCase)).ToList();
+            string kind = folder == "Streams" ? "/StreamObject." : "/UnitOpObject.";
+            return _store.ChildPaths(flowsheet, null).Where(o => _store.TypeOf(o).EndsWith(suffix, StringComparison.OrdinalIgnoreCase) || o.Contains(kind)).ToList();
         }
 
         // The ids of what is directly under a place: a folder's objects by name, a flowsheet's folders.

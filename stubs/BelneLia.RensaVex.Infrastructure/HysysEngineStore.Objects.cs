@@ -1,4 +1,4 @@
-// Stand-in for the simulation engine's flowsheet objects (BelneLia.RensaVex.Infrastructure): the flowsheet drawn in each PFD window, and the objects added to a flowsheet.
+// Stand-in for the simulation engine's flowsheet objects (BelneLia.RensaVex.Infrastructure): the flowsheet drawn in each PFD window, and the objects added to a flowsheet by a drop or a palette button.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -28,6 +28,18 @@ namespace BelneLia.RensaVex.Infrastructure
             lock (_lock) { _flowsheetOfWindow[ClientWindow] = path; }
         }
 
+        // A palette button asks its flowsheet to "CreateAndView" the object type whose code it selected (":Selection.400"),
+        // or the code it names: the object is added to that flowsheet and its view shown.
+        private bool TakeCreateCommand(string path, string[] words)
+        {
+            int code;
+            if (words[0] != "CreateAndView" || !(words.Length == 1 ? (code = (int)GetValue(path + ":Selection.400")) != 0
+                : int.TryParse(words[1], NumberStyles.Integer, CultureInfo.InvariantCulture, out code))) return false;
+            string type = RensaVexUnmanagedWrapper.CControlsHelper.ObjectTypeOfCode(code);
+            if (type != null) ReceiveMessage(AddObject(path, type) + ":View");
+            return true;
+        }
+
         /// <summary>
         /// Adds an object of a type to a flowsheet, as its next "UnitOpObject.N" ("StreamObject.N" for a stream type) with its
         /// InternalTypeName. The engine names it with the capitals of its type (without "Op"/"Object" at the end) and the first
@@ -36,6 +48,8 @@ namespace BelneLia.RensaVex.Infrastructure
         /// </summary>
         public string AddObject(string flowsheetPath, string objectType)
         {
+            // The main flowsheet's objects stand below its case.
+            if (flowsheetPath.EndsWith("/FlowShtObject.1", StringComparison.Ordinal)) flowsheetPath = flowsheetPath.Substring(0, flowsheetPath.Length - "/FlowShtObject.1".Length);
             string kind = objectType.EndsWith("StreamObject", StringComparison.Ordinal) ? "StreamObject" : "UnitOpObject";
             string stem = string.Concat(Regex.Replace(objectType, "(Op)?Object$", string.Empty).Where(char.IsUpper)) + "-";
             List<string> children = ChildPaths(flowsheetPath, null);

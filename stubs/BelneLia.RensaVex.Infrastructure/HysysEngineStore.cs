@@ -277,6 +277,7 @@ namespace BelneLia.RensaVex.Infrastructure
             string path = hasPath ? text.Substring(0, colon).TrimEnd('/') : string.Empty;
             string[] words = (hasPath ? text.Substring(colon + 1) : text).Split(new[] { ' ' }, 2, StringSplitOptions.RemoveEmptyEntries);
             if (words.Length > 0) TakePfdCommand(path, words[0]);
+            if (words.Length > 0 && TakeCreateCommand(path, words)) return;
             if (words.Length == 0 || !(words[0].StartsWith("View", StringComparison.Ordinal) || words[0].EndsWith("View", StringComparison.Ordinal))) return;
             // "View X" shows view X; a plain view command its default view; a named one ("PVTView") that view.
             string view = words.Length > 1 ? words[1] : Array.IndexOf(PlainViewCommands, words[0]) >= 0 ? "DefaultView" : words[0];

@@ -125,7 +125,8 @@ namespace BelneLia.RensaVex.Infrastructure
         public bool SendMessage(string moniker, string message)
         {
             string target = string.IsNullOrEmpty(moniker) ? _path : HysysEngineStore.JoinPath(_path, moniker);
-            _store.ReceiveMessage(target + ":" + message);
+            // A message that starts with ':' is relative to the object (":CreateAndView").
+            _store.ReceiveMessage(message.StartsWith(":", StringComparison.Ordinal) ? target + message : target + ":" + message);
             return true;
         }
 

@@ -1,12 +1,13 @@
 // Stand-in for the engine's palette/controls helper (RensaVexUnmanagedWrapper.CControlsHelper): answers from what it was given.
 using System;
 using System.Collections.Generic;
+using System.Linq;
 
 namespace RensaVexUnmanagedWrapper
 {
     /// <summary>
     /// Maps object type names to the engine's type codes, display names, icons and linked objects.
-    /// The engine registers them; an unregistered name gets the neutral answer (0, null, IntPtr.Zero).
+    /// A type gets its code when it is first asked for; an unregistered name gets the neutral answer (null, IntPtr.Zero).
     /// </summary>
     public partial class CControlsHelper
     {
@@ -17,11 +18,22 @@ namespace RensaVexUnmanagedWrapper
         private static readonly Dictionary<string, IntPtr> _icons = new Dictionary<string, IntPtr>(StringComparer.OrdinalIgnoreCase);
         private static readonly List<string> _fonts = new List<string>();
 
-        /// <summary>The engine's type code for an object type name; 0 when unknown.</summary>
+        /// <summary>The engine's type code for an object type name (numbered from 1 as the types are first asked for); 0 for none.</summary>
         public static int ObjectTypeCode(string typeName)
         {
-            if (typeName == null) return 0;
-            lock (_lock) { int code; return _typeCodes.TryGetValue(typeName, out code) ? code : 0; }
+            if (string.IsNullOrEmpty(typeName)) return 0;
+            lock (_lock)
+            {
+                int code;
+                if (!_typeCodes.TryGetValue(typeName, out code)) _typeCodes[typeName] = code = _typeCodes.Count + 1;
+                return code;
+            }
+        }
+
+        /// <summary>The object type name of a type code; null when no type has that code.</summary>
+        public static string ObjectTypeOfCode(int code)
+        {
+            lock (_lock) { return _typeCodes.Where(pair => pair.Value == code).Select(pair => pair.Key).FirstOrDefault(); }
         }
 
         /// <summary>The display name of an object type; null when unknown.</summary>

@@ -63,14 +63,6 @@ namespace BelneLia.AspenCxs.CxsViewModel
             return _case == null ? null : _case.BatchGet(path, attribute);
         }
 
-        public bool BatchSet(string path, string attribute, string units, object value)
-        {
-            bool done = _case != null && _case.BatchSet(path, attribute, value);
-            if (done)
-                UpdateDataCache();
-            return done;
-        }
-
         public CxvActionResult InvokeAction(string path, string action)
         {
             return InvokeAction(path, action, false, null);

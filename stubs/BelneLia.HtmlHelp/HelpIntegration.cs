@@ -1,4 +1,4 @@
-// Stand-in for the HTML help integration (BelneLia.HtmlHelp.HelpIntegration): keeps the help site it is set up with; the help viewer is host work.
+// Stand-in for the HTML help integration (BelneLia.HtmlHelp.HelpIntegration): keeps the help site it is set up with and opens F1 links in the default browser.
 namespace BelneLia.HtmlHelp.HelpIntegration
 {
     public partial interface IHtmlHelpHelper
@@ -28,7 +28,11 @@ namespace BelneLia.HtmlHelp.HelpIntegration
             return _isInitialized;
         }
 
-        public void HtmlHelpDisplayF1Link(string helpUrl) { }
+        /// <summary>Hands the F1 link ("site#cshid=id") to the default browser, as the shell opens its web links.</summary>
+        public void HtmlHelpDisplayF1Link(string helpUrl)
+        {
+            System.Diagnostics.Process.Start(new System.Diagnostics.ProcessStartInfo(helpUrl) { UseShellExecute = true });
+        }
 
         public void SetVisible(bool visible) { }
 

@@ -102,9 +102,6 @@ namespace BelneLia.RensaVex.Infrastructure
             _store = store ?? HysysEngineStore.Shared;
         }
 
-        /// <summary>The engine store behind this session.</summary>
-        public HysysEngineStore Store { get { return _store; } }
-
         /// <summary>
         /// Starts the session: the engine is ready for new and open cases (":Boolean.178", ":Boolean.177.105");
         /// on its first task pass it hands the shell its pump, ends the shell's wait for the global update

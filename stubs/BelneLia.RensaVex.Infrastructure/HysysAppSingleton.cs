@@ -30,8 +30,8 @@ namespace BelneLia.RensaVex.Infrastructure
     /// </summary>
     public static partial class HysysAppLog
     {
-        private static readonly MemoryLogger _logger = new MemoryLogger();
+        private static readonly TraceLogger _logger = new TraceLogger();
 
-        public static MemoryLogger Logger { get { return _logger; } }
+        public static TraceLogger Logger { get { return _logger; } }
     }
 }

@@ -19,7 +19,6 @@ namespace BelneLia.RensaVex.Infrastructure
         private readonly Dictionary<string, string> _texts = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase);
         private readonly Dictionary<string, long> _handleOfPath = new Dictionary<string, long>(StringComparer.OrdinalIgnoreCase);
         private readonly Dictionary<long, string> _pathOfHandle = new Dictionary<long, string>();
-        private readonly List<string> _messages = new List<string>();
         private readonly Queue<Action> _tasks = new Queue<Action>();
         private long _nextHandle = 1;
 
@@ -250,11 +249,6 @@ namespace BelneLia.RensaVex.Infrastructure
             return result;
         }
 
-        public void RecordMessage(string message)
-        {
-            lock (_lock) { _messages.Add(message ?? string.Empty); }
-        }
-
         /// <summary>The native window a hosted form's own view is drawn into (0 for none).</summary>
         public long ClientWindow { get; set; }
 
@@ -268,7 +262,6 @@ namespace BelneLia.RensaVex.Infrastructure
         /// </summary>
         public void ReceiveMessage(string message)
         {
-            RecordMessage(message);
             string text = message ?? string.Empty;
             ReceiveStatus(text);
             int colon = text.IndexOf(':');
@@ -297,12 +290,6 @@ namespace BelneLia.RensaVex.Infrastructure
         public void Enqueue(Action task)
         {
             lock (_lock) { _tasks.Enqueue(task); }
-        }
-
-        /// <summary>Every message sent to the engine, oldest first.</summary>
-        public IList<string> SentMessages
-        {
-            get { lock (_lock) { return _messages.ToArray(); } }
         }
 
         /// <summary>Runs the queued work; returns how many tasks ran.</summary>

@@ -19,9 +19,6 @@ namespace BelneLia.RensaVex.Infrastructure
             Parameter = parameter ?? string.Empty;
         }
 
-        public HysysMessageCommand(IUnityContainer container, long? handle, string moniker, string message, string parameter)
-            : this(container, handle.GetValueOrDefault(), moniker, message, parameter) { }
-
         public long Handle { get; set; }
         public string Moniker { get; private set; }
         public string Message { get; private set; }

@@ -24,9 +24,6 @@ namespace BelneLia.RensaVex.Infrastructure
             _store.ValueChanged += OnStoreValueChanged;
         }
 
-        public HysysVariable(IUnityContainer container, long? handle, string moniker)
-            : this(container, handle.GetValueOrDefault(), moniker) { }
-
         public event PropertyChangedEventHandler PropertyChanged;
 
         private long _handle;
@@ -177,7 +174,6 @@ namespace BelneLia.RensaVex.Infrastructure
     public partial class HysysBooleanVariable : HysysVariable
     {
         public HysysBooleanVariable(IUnityContainer container, long handle, string moniker) : base(container, handle, moniker) { }
-        public HysysBooleanVariable(IUnityContainer container, long? handle, string moniker) : base(container, handle, moniker) { }
 
         private double _trueValue = 1;
         private double _falseValue = 0;
@@ -210,7 +206,6 @@ namespace BelneLia.RensaVex.Infrastructure
     public partial class HysysIntegerVariable : HysysVariable
     {
         public HysysIntegerVariable(IUnityContainer container, long handle, string moniker) : base(container, handle, moniker) { }
-        public HysysIntegerVariable(IUnityContainer container, long? handle, string moniker) : base(container, handle, moniker) { }
 
         public override object Value
         {
@@ -223,7 +218,6 @@ namespace BelneLia.RensaVex.Infrastructure
     public partial class HysysRealVariable : HysysVariable
     {
         public HysysRealVariable(IUnityContainer container, long handle, string moniker) : base(container, handle, moniker) { }
-        public HysysRealVariable(IUnityContainer container, long? handle, string moniker) : base(container, handle, moniker) { }
 
         public override object Value
         {
@@ -236,7 +230,6 @@ namespace BelneLia.RensaVex.Infrastructure
     public partial class HysysTextVariable : HysysVariable
     {
         public HysysTextVariable(IUnityContainer container, long handle, string moniker) : base(container, handle, moniker) { }
-        public HysysTextVariable(IUnityContainer container, long? handle, string moniker) : base(container, handle, moniker) { }
 
         public override object Value
         {
@@ -253,7 +246,6 @@ namespace BelneLia.RensaVex.Infrastructure
     public partial class HysysMappedEnumVariable : HysysVariable
     {
         public HysysMappedEnumVariable(IUnityContainer container, long handle, string moniker) : base(container, handle, moniker) { }
-        public HysysMappedEnumVariable(IUnityContainer container, long? handle, string moniker) : base(container, handle, moniker) { }
 
         public List<int> Map { get; set; }
 

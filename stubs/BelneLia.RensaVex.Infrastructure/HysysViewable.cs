@@ -97,7 +97,7 @@ namespace BelneLia.RensaVex.Infrastructure
             string key = HysysEngineStore.Combine(_path, moniker);
             if (reqType == ViewableReqType.InputCommand)
             {
-                _store.RecordMessage(key + " " + value);
+                _store.ReceiveMessage(key + " " + value);
                 return;
             }
             _store.SetText(key + Suffix(reqType), value);
@@ -178,7 +178,6 @@ namespace BelneLia.RensaVex.Infrastructure
         public void DeleteViewable()
         {
             _store.ClearPath(_path);
-            _store.RecordMessage(_path + ":Delete");
         }
 
         public override string ToString() { return _path; }

@@ -104,25 +104,13 @@ namespace Belnelia.EnergyAnalysis.UserInterface
         public object State { get; set; }
     }
 
-    /// <summary>The analysis case document: values stored under moniker paths.</summary>
+    /// <summary>The analysis case document: values stored under moniker paths by the analysis forms, which are not part of this build.</summary>
     public partial class CaseDocument
     {
-        private readonly Dictionary<string, Dictionary<string, string>> _values = new Dictionary<string, Dictionary<string, string>>();
-        private readonly Dictionary<string, Dictionary<string, string>> _results = new Dictionary<string, Dictionary<string, string>>();
-
-        public void SetValue(string path, string name, string value, bool isResultXmlSection)
-        {
-            var section = isResultXmlSection ? _results : _values;
-            if (!section.ContainsKey(path)) section[path] = new Dictionary<string, string>();
-            section[path][name] = value;
-        }
-
-        /// <summary>The values stored under a path, or null when none are.</summary>
+        /// <summary>The values stored under a path: none are stored here, so null.</summary>
         public Dictionary<string, string> GetValue(string path, bool isResultXmlSection)
         {
-            var section = isResultXmlSection ? _results : _values;
-            Dictionary<string, string> values;
-            return path != null && section.TryGetValue(path, out values) ? new Dictionary<string, string>(values) : null;
+            return null;
         }
 
         /// <summary>The values are written to the analysis working file by the analysis engine, which is not part of this build.</summary>
@@ -131,21 +119,13 @@ namespace Belnelia.EnergyAnalysis.UserInterface
         }
     }
 
-    /// <summary>The global minimum temperature difference set per project.</summary>
+    /// <summary>The global minimum temperature difference set per project by the analysis forms, which are not part of this build.</summary>
     public static partial class GlobalProjectDeltaMinTemperature
     {
-        private static readonly Dictionary<string, string> _values = new Dictionary<string, string>();
-
-        public static void SetValue(string projectKey, string value)
-        {
-            _values[projectKey] = value;
-        }
-
-        /// <summary>The value set for the project, or null.</summary>
+        /// <summary>The value set for the project: none is set here, so null.</summary>
         public static string GetValue(string projectKey)
         {
-            string value;
-            return projectKey != null && _values.TryGetValue(projectKey, out value) ? value : null;
+            return null;
         }
     }
 

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Globalization;
 using System.Reflection;
 using System.Runtime.CompilerServices;
@@ -19,29 +20,46 @@ namespace RensaVex.Tests
     {
         private const string Options = "<OptList><Option value=\"3\" /><Option value=\"7\" /></OptList>";
 
-        private static int DoConvert(int method, HysysViewable exchanger, bool clearOutlets = false)
+        private static int DoConvert(int method, IHysysViewable exchanger, bool clearOutlets = false)
         {
             return (int)typeof(EDRIntegrationUtility).GetMethod("DoConvert", BindingFlags.NonPublic | BindingFlags.Static)
                 .Invoke(null, new object[] { method, @"C:\t.edt", @"C:\a.edr", exchanger, clearOutlets });
         }
 
-        private static HysysViewable Exchanger(HysysEngineStore store, string type)
+        /// <summary>The exchanger's viewable, which also notes the messages DoConvert sends it ("moniker:message").</summary>
+        public class Exchanger : DispatchProxy
         {
-            store.SetText("E-100:InternalTypeName", type);
-            return new HysysViewable(store, "E-100");
+            public IHysysViewable Target;
+            public readonly List<string> Sent = new List<string>();
+
+            public static IHysysViewable Of(HysysEngineStore store, string type)
+            {
+                store.SetText("E-100:InternalTypeName", type);
+                var viewable = Create<IHysysViewable, Exchanger>();
+                ((Exchanger)(object)viewable).Target = new HysysViewable(store, "E-100");
+                return viewable;
+            }
+
+            public static List<string> SentBy(IHysysViewable viewable) { return ((Exchanger)(object)viewable).Sent; }
+
+            protected override object Invoke(MethodInfo method, object[] args)
+            {
+                if (method.Name == "SendMessage") Sent.Add(args[0] + ":" + args[1]);
+                return method.Invoke(Target, args);
+            }
         }
 
         [Fact]
         public void AirCoolerImportSelectsTheFirstOptionThenSendsTheFile()
         {
             var store = new HysysEngineStore();
-            HysysViewable cooler = Exchanger(store, "AirCoolerOpObject");
+            IHysysViewable cooler = Exchanger.Of(store, "AirCoolerOpObject");
             cooler.SetValue(":Enum.500", "<OptList><Option value=\"3\" /></OptList>", ViewableReqType.RValue);
 
             Assert.Equal(0, DoConvert(2, cooler));
 
             Assert.Equal(3, store.GetValue("E-100:Enum.500"));
-            Assert.Equal("E-100/AirCoolerDesign.300:\"ACOLImportFile\"\"C:\\a.edr\"", Assert.Single(store.SentMessages));
+            Assert.Equal("AirCoolerDesign.300:\"ACOLImportFile\"\"C:\\a.edr\"", Assert.Single(Exchanger.SentBy(cooler)));
             // The option list stays apart from the option chosen, so a second import reads it again.
             Assert.Equal(0, DoConvert(2, cooler));
         }
@@ -53,39 +71,39 @@ namespace RensaVex.Tests
         public void ImportFailsWhenTheOptionListIsEmptyOrNotANumber(string type, string moniker)
         {
             var store = new HysysEngineStore();
-            HysysViewable exchanger = Exchanger(store, type);
+            IHysysViewable exchanger = Exchanger.Of(store, type);
 
             exchanger.SetValue(moniker, "<OptList />", ViewableReqType.RValue);
             Assert.Equal(-1, DoConvert(2, exchanger));
 
             exchanger.SetValue(moniker, "<OptList><Option value=\"x\" /></OptList>", ViewableReqType.RValue);
             Assert.Equal(-1, DoConvert(2, exchanger));
-            Assert.Empty(store.SentMessages);
+            Assert.Empty(Exchanger.SentBy(exchanger));
         }
 
         [Fact]
         public void ShellTubeTemplateSizingSetsTheFlagAndQuotesTheTemplate()
         {
             var store = new HysysEngineStore();
-            HysysViewable exchanger = Exchanger(store, "HeatExOpObject");
+            IHysysViewable exchanger = Exchanger.Of(store, "HeatExOpObject");
 
             Assert.Equal(0, DoConvert(4, exchanger));
 
             Assert.Equal("1", store.GetText("E-100/ExchPerf.500:Boolean.305"));
-            Assert.Equal("E-100/ExchPerf.500:\"SizeRigExchanger\"\"C:\\t.edt\"", Assert.Single(store.SentMessages));
+            Assert.Equal("ExchPerf.500:\"SizeRigExchanger\"\"C:\\t.edt\"", Assert.Single(Exchanger.SentBy(exchanger)));
         }
 
         [Fact]
         public void PlateImportWritesClearOutletsAsOneOrTwoAndRefusesSizing()
         {
             var store = new HysysEngineStore();
-            HysysViewable plate = Exchanger(store, "PlateOpObject");
+            IHysysViewable plate = Exchanger.Of(store, "PlateOpObject");
             plate.SetValue("ExchPerf.500:Enum.305", Options, ViewableReqType.RValue);
 
             Assert.Equal(0, DoConvert(2, plate, clearOutlets: true));
             Assert.Equal(1, store.GetValue("E-100/ExchPerf.500:Boolean.352"));
             Assert.Equal(3, store.GetValue("E-100/ExchPerf.500:Enum.305"));
-            Assert.Equal("E-100/ExchPerf.500/EDRPlateCalculation.300/EDRPlateEngine.300:\"ImportEDRFile\"\"C:\\a.edr\"", Assert.Single(store.SentMessages));
+            Assert.Equal("ExchPerf.500/EDRPlateCalculation.300/EDRPlateEngine.300:\"ImportEDRFile\"\"C:\\a.edr\"", Assert.Single(Exchanger.SentBy(plate)));
 
             Assert.Equal(0, DoConvert(5, plate, clearOutlets: false));
             Assert.Equal(2, store.GetValue("E-100/ExchPerf.500:Boolean.352"));

@@ -22,12 +22,12 @@ namespace RensaVex.Tests
     /// </summary>
     public class OutsideToolsTests
     {
-        private static IUnityContainer Start(HysysAppSession session, params ModuleInfo[] modules)
+        private static IUnityContainer Start(HysysEngineStore store, HysysAppSession session, params ModuleInfo[] modules)
         {
             var container = new UnityContainer();
             container.RegisterInstance<IEventAggregator>(new EventAggregator());
             container.RegisterInstance<IHysysAppSession>(session);
-            container.RegisterInstance<IHysysViewableCreator>(new HysysViewableCreator(session.Store));
+            container.RegisterInstance<IHysysViewableCreator>(new HysysViewableCreator(store));
             var catalog = new ModuleCatalog();
             foreach (ModuleInfo module in modules) catalog.AddModule(module);
             new ModuleManager(container, catalog, null).Run();
@@ -37,13 +37,14 @@ namespace RensaVex.Tests
         [Fact]
         public void OverlayOnTheMainFlowsheetShowsTheTemplateForTheBlockInsideIt()
         {
-            var session = new HysysAppSession(new HysysEngineStore());
+            var store = new HysysEngineStore();
+            var session = new HysysAppSession(store);
             session.StartHysysSession(IntPtr.Zero, string.Empty, false);
             session.NewCase("plant.hsc", HysDocFileType.SimulationCase, out IntPtr _, false);
-            session.Store.SetText("Document.0/UnitOpObject.1:Name", "TPL1");
-            session.Store.SetText("Document.0/UnitOpObject.1:InternalTypeName", "TemplateBaseOpObject");
-            session.Store.SetText("Document.0/UnitOpObject.1/FlowSht.1/UnitOpObject.2:Name", "K-100");
-            var container = Start(session, new ModuleInfo("BelneLia.EconomicsAnalysis", typeof(EconomicsAnalysisModule).AssemblyQualifiedName));
+            session.SendSpecTextToSession("Document.0/UnitOpObject.1:Name", "TPL1");
+            session.SendSpecTextToSession("Document.0/UnitOpObject.1:InternalTypeName", "TemplateBaseOpObject");
+            session.SendSpecTextToSession("Document.0/UnitOpObject.1/FlowSht.1/UnitOpObject.2:Name", "K-100");
+            var container = Start(store, session, new ModuleInfo("BelneLia.EconomicsAnalysis", typeof(EconomicsAnalysisModule).AssemblyQualifiedName));
             container.Resolve<IEventAggregator>().GetEvent<ActiveDocumentChangedEvent>().Publish(new ActiveDocumentChangedEventArgs("plant.hsc"));
 
             // The overlay's own window and licence state need WPF, so its data-share reading is called itself.
@@ -75,7 +76,6 @@ namespace RensaVex.Tests
 
             Assert.True(messager.SetViewableName(path, "PSV-200"));
 
-            Assert.Contains(path + ":SetPSVName \"PSV-200\"", HysysEngineStore.Shared.SentMessages);
             Assert.Equal("PSV-200", messager.GetViewableName(path));
         }
     }

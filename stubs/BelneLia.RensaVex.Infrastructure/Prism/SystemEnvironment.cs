@@ -20,7 +20,7 @@ namespace BelneLia.RensaVex.Infrastructure
     /// </summary>
     public static partial class SystemEnvironment
     {
-        private static readonly MemoryLogger _logger = HysysAppLog.Logger;
+        private static readonly TraceLogger _logger = HysysAppLog.Logger;
 
         static SystemEnvironment()
         {
@@ -219,16 +219,12 @@ namespace BelneLia.RensaVex.Infrastructure
         }
     }
 
-    /// <summary>A logger that keeps what it is given.</summary>
-    public partial class MemoryLogger : ILoggerFacade
+    /// <summary>A logger that writes what it is given to the trace listeners (a debugger's output).</summary>
+    public partial class TraceLogger : ILoggerFacade
     {
-        private readonly List<string> _entries = new List<string>();
-
-        public IList<string> Entries { get { lock (_entries) return _entries.ToArray(); } }
-
         public void Log(string message, Category category, Priority priority)
         {
-            lock (_entries) _entries.Add(category + " " + priority + ": " + message);
+            System.Diagnostics.Trace.WriteLine(category + " " + priority + ": " + message);
         }
     }
 }

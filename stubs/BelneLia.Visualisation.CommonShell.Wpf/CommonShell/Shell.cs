@@ -26,7 +26,6 @@ namespace BelneLia.Visualisation.CommonShell
         IEnumerable<ScreenContentControl> SelectScreens(Func<ScreenContentControl, bool> predicate);
         void ActivateScreen(ScreenContentControl screen);
         bool CloseScreen(ScreenContentControl screen);
-        void CloseScreens(Func<ScreenContentControl, bool> predicate);
         void ShowStartupDialog(StartupDialogOptions options, bool modal);
         void CloseStartupDialog();
         bool IsStartupDialogLoaded();

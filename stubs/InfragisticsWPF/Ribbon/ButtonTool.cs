@@ -8,8 +8,6 @@ namespace Infragistics.Windows.Ribbon
     /// <summary>A ribbon button: a WPF Button (Command and CommandParameter run on click) with Id, Caption and images.</summary>
     public partial class ButtonTool : Button, IRibbonTool
     {
-        public static readonly DependencyProperty IdProperty = RibbonToolHelper.IdProperty.AddOwner(typeof(ButtonTool));
-        public static readonly DependencyProperty CaptionProperty = RibbonToolHelper.CaptionProperty.AddOwner(typeof(ButtonTool));
         public static readonly DependencyProperty SmallImageProperty = RibbonToolHelper.SmallImageProperty.AddOwner(typeof(ButtonTool));
         public static readonly DependencyProperty LargeImageProperty = RibbonToolHelper.LargeImageProperty.AddOwner(typeof(ButtonTool));
 

@@ -12,8 +12,6 @@ namespace Infragistics.Windows.Ribbon
     /// </summary>
     public partial class MenuToolBase : MenuItem, IRibbonTool
     {
-        public static readonly DependencyProperty IdProperty = RibbonToolHelper.IdProperty.AddOwner(typeof(MenuToolBase));
-
         public string Id { get => RibbonToolHelper.GetId(this); set => RibbonToolHelper.SetId(this, value); }
 
         /// <summary>Raised before the menu's items are shown.</summary>

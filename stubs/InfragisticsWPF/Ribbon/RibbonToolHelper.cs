@@ -7,7 +7,7 @@ namespace Infragistics.Windows.Ribbon
 {
     /// <summary>
     /// The properties every ribbon tool carries. A tool class exposes those the shell sets on it under its own
-    /// name (ButtonTool.IdProperty, ...), all backed by the same dependency properties, so the ribbon can read a
+    /// name (ButtonTool.SmallImageProperty, ...), all backed by the same dependency properties, so the ribbon can read a
     /// tool's Id whatever its class.
     /// </summary>
     public static partial class RibbonToolHelper

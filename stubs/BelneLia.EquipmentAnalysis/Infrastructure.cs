@@ -67,9 +67,12 @@ namespace BelneLia.EquipmentAnalysis.Infrastructure
     {
     }
 
-    /// <summary>What the host knows of one stream.</summary>
+    /// <summary>What the host knows of one stream: its name and its data path in the case.</summary>
     public partial class StreamInformation
     {
+        public string Name { get; set; }
+
+        public string Path { get; set; }
     }
 
     /// <summary>The PSV views a screen can show.</summary>

@@ -1,8 +1,10 @@
-// Stand-in for the PSV sizing engine's fluid contract (PSVSizingEngine), the host fluid (BelneLia.EquipmentAnalysis.Properties.RensaVex) and the case data access (BelneLia.EquipmentAnalysis.Infrastructure.CxsCaseHelper).
+// Stand-in for the PSV sizing engine's fluid contract (PSVSizingEngine), the host fluid (BelneLia.EquipmentAnalysis.Properties.RensaVex) and the case data access (BelneLia.EquipmentAnalysis.Infrastructure.CxsCaseHelper), which also reads the host's current case.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
+using BelneLia.AspenCxs;
 using BelneLia.RensaVex.Infrastructure;
+using CommonServiceLocator;
 
 namespace PSVSizingEngine
 {
@@ -27,7 +29,8 @@ namespace BelneLia.EquipmentAnalysis.Infrastructure.CxsCaseHelper
 {
     /// <summary>
     /// Reads and writes the case data by path and attribute. A value set is the value read back; a path
-    /// never set reads null. A message sent to an object goes to the engine's viewable of that object.
+    /// never set reads the case the host registered as its current one (through the service locator), else
+    /// null. A message sent to an object goes to the engine's viewable of that object.
     /// </summary>
     public static partial class MyDataProvider
     {
@@ -43,7 +46,11 @@ namespace BelneLia.EquipmentAnalysis.Infrastructure.CxsCaseHelper
         public static object BatchGet(string path, string attribute, object qualifier)
         {
             object value;
-            return _values.TryGetValue(Key(path, attribute, qualifier), out value) ? value : null;
+            if (_values.TryGetValue(Key(path, attribute, qualifier), out value))
+            {
+                return value;
+            }
+            return ServiceLocator.IsLocationProviderSet ? ServiceLocator.Current.GetInstance<CxsCase>().BatchGet(path, attribute) : null;
         }
 
         public static bool BatchSet(string path, string attribute, object qualifier, object value)

@@ -1,15 +1,21 @@
 using System;
 using System.Collections.Generic;
 using System.Reflection;
+using System.Linq;
 using System.Runtime.CompilerServices;
+using System.Runtime.InteropServices;
 using BelneLia.ActivationDashboard.Infrastructure.Contracts;
+using BelneLia.AspenCxs;
 using BelneLia.EconomicsAnalysis;
+using BelneLia.EquipmentAnalysis.Infrastructure;
 using BelneLia.RensaVex.Infrastructure;
 using BelneLia.RensaVex.Infrastructure.Events;
 using BelneLia.RensaVex.Modules.ActivationDashboard;
 using BelneLia.RensaVex.Modules.PSV;
+using CommonServiceLocator;
 using Microsoft.Practices.Composite.Events;
 using Microsoft.Practices.Composite.Modularity;
+using Microsoft.Practices.Composite.UnityExtensions;
 using Unity;
 using Xunit;
 
@@ -18,7 +24,7 @@ namespace RensaVex.Tests
     /// <summary>
     /// The companion products the shell's tools reach, started as the module catalog starts them: the economics
     /// overlay over the active case's flowsheet and the block inside its template (J37), and the PSV rename sent to
-    /// the engine (J38).
+    /// the engine and the PSV navigator's trees of the active case (J38).
     /// </summary>
     public class OutsideToolsTests
     {
@@ -77,6 +83,39 @@ namespace RensaVex.Tests
 
             Assert.Contains(path + ":SetPSVName \"PSV-200\"", HysysEngineStore.Shared.SentMessages);
             Assert.Equal("PSV-200", messager.GetViewableName(path));
+        }
+
+        [Fact]
+        public void PsvTreesHoldTheCasesUnitOperationsAndItsMaterialStreams()
+        {
+            var session = new HysysAppSession(new HysysEngineStore());
+            session.StartHysysSession(IntPtr.Zero, string.Empty, false);
+            session.NewCase("plant.hsc", HysDocFileType.SimulationCase, out IntPtr caseDispatch, false);
+            session.SendSpecTextToSession("Document.0/UnitOpObject.1:InternalTypeName", "PumpOpObject");
+            session.SendSpecTextToSession("Document.0/UnitOpObject.1:Name", "P-100");
+            session.SendSpecTextToSession("Document.0/StreamObject.1:InternalTypeName", "MaterialStreamObject");
+            session.SendSpecTextToSession("Document.0/StreamObject.1:Name", "Feed");
+            session.SendSpecTextToSession("Document.0/StreamObject.2:InternalTypeName", "EnergyStreamObject");
+            session.SendSpecTextToSession("Document.0/StreamObject.2:Name", "Q-100");
+            // The shell's document attaches the case library to the case and registers it as the current case.
+            ComWrappers.TryGetObject(caseDispatch, out object runningCase);
+            var cxsCase = new CxsCase();
+            cxsCase.AttachToRunningCase(runningCase);
+            var container = new UnityContainer();
+            container.RegisterInstance(cxsCase);
+            ServiceLocator.SetLocatorProvider(() => new UnityServiceLocatorAdapter(container));
+            // The constructor needs the shell window, so the messager's own lists are set as it sets them.
+            var messager = (PSVMessager)RuntimeHelpers.GetUninitializedObject(typeof(PSVMessager));
+            Set(messager, "_allBlockNames", new List<string>());
+            Set(messager, "_blockOutMaterialStreamsMap", new Dictionary<string, IEnumerable<StreamInformation>>());
+
+            var unitOperations = messager.UnitOperationsTreeView;
+            var unattachedStreams = messager.UnattachedStreamsTreeView;
+            ServiceLocator.SetLocatorProvider(null);
+
+            Assert.Equal("Top.appModel.FlowSheetObjects.UnitOps.P-100", Assert.Single(unitOperations).Key);
+            Assert.Empty(unitOperations[0].Children);
+            Assert.Equal(new[] { "Top.appModel.FlowSheetObjects.Streams.Feed" }, unattachedStreams.Select(stream => stream.Key));
         }
     }
 }

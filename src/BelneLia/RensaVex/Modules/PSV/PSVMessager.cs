@@ -61,6 +61,9 @@ namespace BelneLia.RensaVex.Modules.PSV
         private readonly Dictionary<string, IEnumerable<StreamInformation>> _blockOutMaterialStreamsMap = new Dictionary<string, IEnumerable<StreamInformation>>();
         private IEnumerable<StreamInformation> _allStreams;
         private const string TopPath = "Top.appModelV8";
+        private const string UnitOpsPath = "Top.appModel.FlowSheetObjects.UnitOps";
+        private const string StreamsPath = "Top.appModel.FlowSheetObjects.Streams";
+        private NavigatorTreeNode _unattachedStreamsRootNode;
         private readonly IHysysAppSession _IAppSsn;
         private string _PSVHostUnitSet;
         private string _PsvDefaultDesignCode;
@@ -82,6 +85,7 @@ namespace BelneLia.RensaVex.Modules.PSV
         {
             get
             {
+                _unitOperationsTreeView = GenerateUnitOperationsTreeView();
                 return _unitOperationsTreeView;
             }
         }
@@ -94,34 +98,65 @@ namespace BelneLia.RensaVex.Modules.PSV
         {
             get
             {
+                _unattachedStreamsTreeView = GenerateUnattachedStreamsTreeView();
                 return _unattachedStreamsTreeView;
             }
         }
 
         private NavigatorTreeNodeCollection GenerateUnitOperationsTreeView()
         {
-            return null;
+            // The active case's unit operations by name, each with the outlet material streams found for it.
+            _allBlockNames.Clear();
+            _blockOutMaterialStreamsMap.Clear();
+            _allBlockNames.AddRange(CxsConverter.ValueToStringArray(MyDataProvider.BatchGet(UnitOpsPath, "child_ids")));
+            _allBlockNames.ForEach(block => _blockOutMaterialStreamsMap[block] = GetOutMaterialStreamByBlockName(block));
+            return CreateDataSource(_allBlockNames);
         }
 
         private NavigatorTreeNodeCollection GenerateUnattachedStreamsTreeView()
         {
-            return null;
+            // Rebuilt in place under the root node, so a tree already shown follows; a material stream that is
+            // no block's outlet is unattached.
+            _allStreams = GetAllStreams();
+            UnattachedStreamsRootNode.Children.Clear();
+            foreach (StreamInformation stream in _allStreams.Where(stream => GetBlockByOutMaterialStreamPath(stream.Path) == null))
+            {
+                UnattachedStreamsRootNode.Children.Add(new SimpleNavigatorTreeNode { Key = stream.Path, Text = stream.Name });
+            }
+            return UnattachedStreamsRootNode.Children;
         }
 
         private NavigatorTreeNodeCollection CreateDataSource(IEnumerable<string> strBlocks)
         {
-            return null;
+            // A stream node's key is its data path: a PSV added under it is keyed by that path and its name.
+            NavigatorTreeNodeCollection nodes = new NavigatorTreeNodeCollection();
+            foreach (string block in strBlocks)
+            {
+                NavigatorTreeNode blockNode = new SimpleNavigatorTreeNode { Key = UnitOpsPath + "." + block, Text = block };
+                foreach (StreamInformation stream in _blockOutMaterialStreamsMap[block])
+                {
+                    blockNode.Children.Add(new SimpleNavigatorTreeNode { Key = stream.Path, Text = stream.Name });
+                }
+                nodes.Add(blockNode);
+            }
+            return nodes;
         }
 
 
         private IEnumerable<StreamInformation> GetAllStreams()
         {
-            return null;
+            // The case's material streams (PSVs are put on material streams), by the type the case gives.
+            return CxsConverter.ValueToStringArray(MyDataProvider.BatchGet(StreamsPath, "child_ids"))
+                .Where(name => CxsConverter.ValueToString(MyDataProvider.BatchGet(StreamsPath + "." + name, "type")).EndsWith("MaterialStreamObject", StringComparison.OrdinalIgnoreCase))
+                .Select(name => new StreamInformation { Name = name, Path = StreamsPath + "." + name })
+                .ToList();
         }
 
         public IEnumerable<StreamInformation> GetOutMaterialStreamByBlockName(string name)
         {
-            return null;
+            // The case data library names no connection between a block and its streams, so no material stream
+            // is known to leave a block.
+            return new StreamInformation[0];
         }
 
         /// <summary>
@@ -131,7 +166,7 @@ namespace BelneLia.RensaVex.Modules.PSV
         {
             get
             {
-                return null;
+                return _unattachedStreamsRootNode ?? (_unattachedStreamsRootNode = new SimpleNavigatorTreeNode { Key = StreamsPath, Text = "Unattached Streams" });
             }
         }
 
@@ -259,6 +294,7 @@ namespace BelneLia.RensaVex.Modules.PSV
         /// </summary>
         public void PSVRefreshUI()
         {
+            _unattachedStreamsTreeView = GenerateUnattachedStreamsTreeView();
             if (HostDataChangedEvent != null)
             {
                 HostDataChangedEvent(this, new EventArgs());
@@ -403,7 +439,7 @@ namespace BelneLia.RensaVex.Modules.PSV
         /// <returns>the name of the block</returns>
         public string GetBlockByOutMaterialStreamPath(string path)
         {
-            return null;
+            return _blockOutMaterialStreamsMap.Where(block => block.Value.Any(stream => stream.Path == path)).Select(block => block.Key).FirstOrDefault();
         }
 
         /// <summary>
@@ -428,7 +464,7 @@ namespace BelneLia.RensaVex.Modules.PSV
 
         public NavigatorTreeNode GetUOTreeNodeByFullPath(string path)
         {
-            return null;
+            return _unitOperationsTreeView.FirstOrDefault(block => block.Key == path);
         }
 
         /// <summary>
@@ -438,7 +474,7 @@ namespace BelneLia.RensaVex.Modules.PSV
         /// <returns>NavigationTreeNode object</returns>
         public NavigatorTreeNode GetStreamTreeNodeByFullPath(string path)
         {
-            return null;
+            return UnattachedStreamsRootNode.Children.Concat(_unitOperationsTreeView.SelectMany(block => block.Children)).FirstOrDefault(stream => stream.Key == path);
         }
 
         /// <summary>

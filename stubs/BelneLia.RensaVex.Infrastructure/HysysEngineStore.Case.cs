@@ -1,4 +1,4 @@
-// Stand-in for the engine's preferences and object lists (BelneLia.RensaVex.Infrastructure): preferences that always exist, and the objects of a type below an object.
+// Stand-in for the engine's preferences and object lists (BelneLia.RensaVex.Infrastructure): preferences that always exist, the objects of a type below an object, and a case's flowsheets.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -58,6 +58,21 @@ namespace BelneLia.RensaVex.Infrastructure
                   .Append(HandleOf(child).ToString(CultureInfo.InvariantCulture)).Append("\">")
                   .Append(OwnedItems(child, typeName)).Append("</item>");
             return sb.ToString();
+        }
+
+        /// <summary>
+        /// A flowsheet and the sub-flowsheets of its operations (the objects below objectsPath), nested, as the workbook menu
+        /// reads them: each &lt;item name="owner (flowsheet)" value="handle"&gt;, a case's main flowsheet "Case (Main)".
+        /// </summary>
+        internal string FlowsheetItems(string flowsheet, string owner, string objectsPath)
+        {
+            string name = GetText(flowsheet + ":Name");
+            var sb = new StringBuilder("<item name=\"").Append(SecurityElement.Escape(owner + " (" + (name.Length > 0 ? name : owner) + ")"))
+                .Append("\" value=\"").Append(HandleOf(flowsheet).ToString(CultureInfo.InvariantCulture)).Append("\">");
+            foreach (var child in ChildPaths(objectsPath, null))
+                if (ChildPaths(child, null).Contains(child + "/FlowSht.1"))
+                    sb.Append(FlowsheetItems(child + "/FlowSht.1", NameOf(child), child + "/FlowSht.1"));
+            return sb.Append("</item>").ToString();
         }
 
         /// <summary>The handles of the objects of a type below a path, as &lt;items&gt;&lt;item&gt;handle&lt;/item&gt;&lt;/items&gt;.</summary>

@@ -133,7 +133,14 @@ namespace BelneLia.RensaVex.Infrastructure
         public bool SendSyncMessage(string moniker, string message) { SendMessage(moniker, message); return true; }
 
         /// <summary>The sub-objects of the given type below this one, as &lt;items&gt;&lt;item name=".." value="handle"&gt;(its own sub-objects of the type)&lt;/item&gt;&lt;/items&gt;.</summary>
-        public string GetOwnedObjects(string typeName) { return "<items>" + _store.OwnedItems(_path, typeName) + "</items>"; }
+        public string GetOwnedObjects(string typeName)
+        {
+            // A case's main flowsheet answers its flowsheets, itself first (its objects stand below the case).
+            const string main = "/FlowShtObject.1";
+            if (typeName == "FlowShtObject" && _path.EndsWith(main, StringComparison.Ordinal))
+                return "<items>" + _store.FlowsheetItems(_path, "Case", _path.Substring(0, _path.Length - main.Length)) + "</items>";
+            return "<items>" + _store.OwnedItems(_path, typeName) + "</items>";
+        }
 
         public string GetOptListByMoniker(string moniker, string filter, ViewableReqType reqType)
         {

@@ -63,16 +63,17 @@ namespace Belnelia.EnergyAnalysis.Integration
             parameters.topologyChanged = true;
             IHysysViewableCreator viewables = _container.Resolve<IHysysViewableCreator>();
             List<string> flowsheets = new List<string>();
-            AddFlowsheets(viewables, viewables.GetViewableFromMoniker(HysysAppSession.ActiveDocumentPath), flowsheets);
+            AddFlowsheets(XElement.Parse(viewables.GetViewableFromMoniker(HysysAppSession.ActiveDocumentPath).GetOwnedObjects("FlowShtObject")), flowsheets);
             parameters.FlowsheetsName = flowsheets.ToArray();
         }
 
-        private static void AddFlowsheets(IHysysViewableCreator viewables, IHysysViewable owner, List<string> flowsheets)
+        // The case's flowsheets, each item holding those it owns.
+        private static void AddFlowsheets(XElement owner, List<string> flowsheets)
         {
-            foreach (XElement item in XElement.Parse(owner.GetOwnedObjects("FlowShtObject")).Elements("item"))
+            foreach (XElement item in owner.Elements("item"))
             {
                 flowsheets.Add((string)item.Attribute("name"));
-                AddFlowsheets(viewables, viewables.GetViewableFromHandle((long)item.Attribute("value")), flowsheets);
+                AddFlowsheets(item, flowsheets);
             }
         }
 

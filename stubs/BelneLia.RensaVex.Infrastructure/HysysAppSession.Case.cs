@@ -8,9 +8,6 @@ namespace BelneLia.RensaVex.Infrastructure
 {
     public partial class HysysAppSession
     {
-        // A case's main flowsheet object, below the case.
-        private const string MainFlowsheet = "FlowShtObject.1";
-
         // The sub-flowsheet of a template or column operation, below the operation.
         private const string SubFlowsheet = "FlowSht.1";
 
@@ -51,8 +48,8 @@ namespace BelneLia.RensaVex.Infrastructure
         {
             return new Dictionary<string, string>
             {
-                { "/" + MainFlowsheet + ":Name", "Main" },
-                { "/" + MainFlowsheet + ":FlowsheetType", "Flowsheet" },
+                { "/" + HysysEngineStore.MainFlowsheet + ":Name", "Main" },
+                { "/" + HysysEngineStore.MainFlowsheet + ":FlowsheetType", "Flowsheet" },
                 { "/FluidPkgMgr.300/UIFluidPkgManager.300:Enum.600", "1" },
             };
         }
@@ -69,7 +66,7 @@ namespace BelneLia.RensaVex.Infrastructure
         public long CurrentFlowsheetObject()
         {
             if (_currentFlowsheet != 0 && _currentFlowsheetCase == _activeCase) return _currentFlowsheet;
-            string main = ActiveDocumentPath + "/" + MainFlowsheet;
+            string main = ActiveDocumentPath + "/" + HysysEngineStore.MainFlowsheet;
             return _activeCase != null && _store.HasValue(main + ":Name") ? _store.HandleOf(main) : 0;
         }
 
@@ -158,7 +155,7 @@ namespace BelneLia.RensaVex.Infrastructure
         {
             string casePath = PathOfCase(info);
             if (cxsPath == "Top.appModel" && attribute == "PlantViewXMLContent")
-                return new XElement("PlantView", PlantFlowsheet(_store.GetText(casePath + "/" + MainFlowsheet + ":Name"), casePath)).ToString(SaveOptions.DisableFormatting);
+                return new XElement("PlantView", PlantFlowsheet(_store.GetText(casePath + "/" + HysysEngineStore.MainFlowsheet + ":Name"), casePath)).ToString(SaveOptions.DisableFormatting);
             var place = FindCxsPlace(casePath, cxsPath);
             if (place == null) return null;
             if (attribute == "child_ids") return CxsChildIds(place);

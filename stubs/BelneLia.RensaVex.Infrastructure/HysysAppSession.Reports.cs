@@ -8,9 +8,6 @@ namespace BelneLia.RensaVex.Infrastructure
         // The auxiliary file actions (the shell's AuxFileAction) for the quit and the backups.
         private const int AuxFileClose = 5, AuxFileCascadeBackups = 7;
 
-        // The preference "Back up on every save" (ExtraData.1.(BackupEverySave) of ConfigMgr.100, as the Preferences page writes it); unwritten, it is off.
-        private const string BackupEverySave = "ConfigMgr.100:ExtraData.1.(BackupEverySave)";
-
         /// <summary>How many backups of a case the engine keeps.</summary>
         private const int BackupsKept = 3;
 
@@ -24,7 +21,8 @@ namespace BelneLia.RensaVex.Infrastructure
         // Before a save, with the preference on: the auxiliary files of the case are backed up (CascadeBackups, path, count).
         private void ReportCascadeBackups(string casePath)
         {
-            if (_auxFileCallback != null && _store.GetValue(BackupEverySave) != 0)
+            // The preference "Back up on every save", as the Preferences page writes it; unwritten, it is off.
+            if (_auxFileCallback != null && _store.GetValue(HysysEngineStore.PreferenceMoniker("BackupEverySave")) != 0)
                 _auxFileCallback(AuxFileCascadeBackups, casePath, BackupsKept.ToString(CultureInfo.InvariantCulture));
         }
 

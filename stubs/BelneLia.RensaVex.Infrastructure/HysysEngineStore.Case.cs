@@ -60,18 +60,28 @@ namespace BelneLia.RensaVex.Infrastructure
             return sb.ToString();
         }
 
+        /// <summary>A case's main flowsheet object, below the case.</summary>
+        internal const string MainFlowsheet = "FlowShtObject.1";
+
+        /// <summary>Where a flowsheet's objects stand: a case's main flowsheet's below the case, another's below itself.</summary>
+        internal static string ObjectsPathOf(string flowsheet)
+        {
+            const string main = "/" + MainFlowsheet;
+            return flowsheet.EndsWith(main, StringComparison.Ordinal) ? flowsheet.Substring(0, flowsheet.Length - main.Length) : flowsheet;
+        }
+
         /// <summary>
-        /// A flowsheet and the sub-flowsheets of its operations (the objects below objectsPath), nested, as the workbook menu
-        /// reads them: each &lt;item name="owner (flowsheet)" value="handle"&gt;, a case's main flowsheet "Case (Main)".
+        /// A flowsheet and the sub-flowsheets of its operations, nested, as the workbook menu reads them: each
+        /// &lt;item name="owner (flowsheet)" value="handle"&gt;, a case's main flowsheet "Case (Main)".
         /// </summary>
-        internal string FlowsheetItems(string flowsheet, string owner, string objectsPath)
+        internal string FlowsheetItems(string flowsheet, string owner)
         {
             string name = GetText(flowsheet + ":Name");
             var sb = new StringBuilder("<item name=\"").Append(SecurityElement.Escape(owner + " (" + (name.Length > 0 ? name : owner) + ")"))
                 .Append("\" value=\"").Append(HandleOf(flowsheet).ToString(CultureInfo.InvariantCulture)).Append("\">");
-            foreach (var child in ChildPaths(objectsPath, null))
+            foreach (var child in ChildPaths(ObjectsPathOf(flowsheet), null))
                 if (ChildPaths(child, null).Contains(child + "/FlowSht.1"))
-                    sb.Append(FlowsheetItems(child + "/FlowSht.1", NameOf(child), child + "/FlowSht.1"));
+                    sb.Append(FlowsheetItems(child + "/FlowSht.1", NameOf(child)));
             return sb.Append("</item>").ToString();
         }
 

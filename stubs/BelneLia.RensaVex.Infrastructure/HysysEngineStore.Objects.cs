@@ -32,9 +32,9 @@ namespace BelneLia.RensaVex.Infrastructure
         // or the code it names: the object is added to that flowsheet and its view shown.
         private bool TakeCreateCommand(string path, string[] words)
         {
-            int code;
-            if (words[0] != "CreateAndView" || !(words.Length == 1 ? (code = (int)GetValue(path + ":Selection.400")) != 0
-                : int.TryParse(words[1], NumberStyles.Integer, CultureInfo.InvariantCulture, out code))) return false;
+            if (words[0] != "CreateAndView") return false;
+            int code = words.Length == 1 ? (int)GetValue(path + ":Selection.400") : 0;
+            if (words.Length == 1 ? code == 0 : !int.TryParse(words[1], NumberStyles.Integer, CultureInfo.InvariantCulture, out code)) return false;
             string type = RensaVexUnmanagedWrapper.CControlsHelper.ObjectTypeOfCode(code);
             if (type != null) ReceiveMessage(AddObject(path, type) + ":View");
             return true;
@@ -48,8 +48,7 @@ namespace BelneLia.RensaVex.Infrastructure
         /// </summary>
         public string AddObject(string flowsheetPath, string objectType)
         {
-            // The main flowsheet's objects stand below its case.
-            if (flowsheetPath.EndsWith("/FlowShtObject.1", StringComparison.Ordinal)) flowsheetPath = flowsheetPath.Substring(0, flowsheetPath.Length - "/FlowShtObject.1".Length);
+            flowsheetPath = ObjectsPathOf(flowsheetPath);
             string kind = objectType.EndsWith("StreamObject", StringComparison.Ordinal) ? "StreamObject" : "UnitOpObject";
             string stem = string.Concat(Regex.Replace(objectType, "(Op)?Object$", string.Empty).Where(char.IsUpper)) + "-";
             List<string> children = ChildPaths(flowsheetPath, null);

@@ -135,10 +135,9 @@ namespace BelneLia.RensaVex.Infrastructure
         /// <summary>The sub-objects of the given type below this one, as &lt;items&gt;&lt;item name=".." value="handle"&gt;(its own sub-objects of the type)&lt;/item&gt;&lt;/items&gt;.</summary>
         public string GetOwnedObjects(string typeName)
         {
-            // A case's main flowsheet answers its flowsheets, itself first (its objects stand below the case).
-            const string main = "/FlowShtObject.1";
-            if (typeName == "FlowShtObject" && _path.EndsWith(main, StringComparison.Ordinal))
-                return "<items>" + _store.FlowsheetItems(_path, "Case", _path.Substring(0, _path.Length - main.Length)) + "</items>";
+            // A case's main flowsheet answers its flowsheets, itself first.
+            if (typeName == "FlowShtObject" && HysysEngineStore.ObjectsPathOf(_path) != _path)
+                return "<items>" + _store.FlowsheetItems(_path, "Case") + "</items>";
             return "<items>" + _store.OwnedItems(_path, typeName) + "</items>";
         }
 

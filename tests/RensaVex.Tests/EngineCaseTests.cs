@@ -18,9 +18,7 @@ namespace RensaVex.Tests
         public void EdrListsTheCasesExchangersThenTheTemplateThatHoldsOne()
         {
             var store = new HysysEngineStore();
-            var session = new HysysAppSession(store);
-            session.StartHysysSession(IntPtr.Zero, string.Empty, false);
-            session.NewCase("plant.hsc", HysDocFileType.SimulationCase, out IntPtr _, false);
+            var session = EngineSession.StartWithNewCase(store, out IntPtr _);
             session.SendSpecTextToSession("Document.0/UnitOpObject.1:InternalTypeName", "HeatExOpObject");
             session.SendSpecTextToSession("Document.0/UnitOpObject.1:TaggedNameForCase", "E-100");
             session.SendSpecTextToSession("Document.0/UnitOpObject.2:InternalTypeName", "TemplateBaseOpObject");

@@ -44,9 +44,7 @@ namespace RensaVex.Tests
         public void OverlayOnTheMainFlowsheetShowsTheTemplateForTheBlockInsideIt()
         {
             var store = new HysysEngineStore();
-            var session = new HysysAppSession(store);
-            session.StartHysysSession(IntPtr.Zero, string.Empty, false);
-            session.NewCase("plant.hsc", HysDocFileType.SimulationCase, out IntPtr _, false);
+            var session = EngineSession.StartWithNewCase(store, out IntPtr _);
             session.SendSpecTextToSession("Document.0/UnitOpObject.1:Name", "TPL1");
             session.SendSpecTextToSession("Document.0/UnitOpObject.1:InternalTypeName", "TemplateBaseOpObject");
             session.SendSpecTextToSession("Document.0/UnitOpObject.1/FlowSht.1/UnitOpObject.2:Name", "K-100");
@@ -88,9 +86,7 @@ namespace RensaVex.Tests
         [Fact]
         public void PsvTreesHoldTheCasesUnitOperationsAndItsMaterialStreams()
         {
-            var session = new HysysAppSession(new HysysEngineStore());
-            session.StartHysysSession(IntPtr.Zero, string.Empty, false);
-            session.NewCase("plant.hsc", HysDocFileType.SimulationCase, out IntPtr caseDispatch, false);
+            var session = EngineSession.StartWithNewCase(new HysysEngineStore(), out IntPtr caseDispatch);
             session.SendSpecTextToSession("Document.0/UnitOpObject.1:InternalTypeName", "PumpOpObject");
             session.SendSpecTextToSession("Document.0/UnitOpObject.1:Name", "P-100");
             session.SendSpecTextToSession("Document.0/StreamObject.1:InternalTypeName", "MaterialStreamObject");

@@ -11,9 +11,6 @@ namespace BelneLia.RensaVex.Infrastructure
         // The sub-flowsheet of a template or column operation, below the operation.
         private const string SubFlowsheet = "FlowSht.1";
 
-        // The case's dirty flag: the running case's, not kept in its file.
-        private const string DirtyFlag = ":Boolean.314";
-
         // The trace lines the messages pane keeps unless the TraceLength preference is set.
         private const double DefaultTraceLength = 1000;
 
@@ -58,7 +55,7 @@ namespace BelneLia.RensaVex.Infrastructure
         private Dictionary<string, string> CaseFileValues(string docPath)
         {
             var values = _store.Snapshot(docPath);
-            values.Remove(DirtyFlag);
+            values.Remove(HysysEngineStore.DirtyFlag);
             return values;
         }
 

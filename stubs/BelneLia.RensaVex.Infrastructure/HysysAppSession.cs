@@ -117,13 +117,14 @@ namespace BelneLia.RensaVex.Infrastructure
             _store.Enqueue(() => HysysShellQueue.SetPump(RunTasks));
             _store.Enqueue(() => HysysShellQueue.Push(HysysShellQueue.UpdateUITask, "DoneWaitingForGlobalUpdateTask"));
             OpenCaseFiles(parameters);
+            _store.DisplayChanged();
             return true;
         }
 
-        // The engine's pump: runs the queued work, after which the views need an update; new_trace once the status lines changed.
+        // The engine's pump: runs the queued work; do_update after work that changed what the shell shows, new_trace once the status lines changed.
         private int RunTasks(int responsiveness, out bool doUpdate, out bool newTrace)
         {
-            doUpdate = _store.RunQueuedTasks() > 0;
+            doUpdate = _store.RunQueuedTasks() > 0 | _store.TakeDisplayChanged();
             newTrace = _store.TakeStatusChanged();
             return 0;
         }
@@ -181,9 +182,9 @@ namespace BelneLia.RensaVex.Infrastructure
 
         public string GetSpecTextValueFromSession(string moniker) { return _store.GetText(Normalize(moniker)); }
 
-        public void SendSpecToSession(string moniker, double value) { _store.SetValue(Normalize(moniker), value); }
+        public void SendSpecToSession(string moniker, double value) { _store.WriteValue(Normalize(moniker), value); }
 
-        public void SendSpecTextToSession(string moniker, string value) { _store.SetText(Normalize(moniker), value); }
+        public void SendSpecTextToSession(string moniker, string value) { _store.WriteText(Normalize(moniker), value); }
 
         // A session moniker is taken from the root: "Document.0:Name" as it is, "Name" as ":Name".
         private static string Normalize(string moniker) { return HysysEngineStore.Combine(string.Empty, moniker); }
@@ -194,6 +195,7 @@ namespace BelneLia.RensaVex.Infrastructure
             if (!_started) return false;
             var info = NewCaseInfo(casePath ?? string.Empty, fileType, hidden);
             AddCase(info, NewCaseValues());
+            _store.DisplayChanged();
             caseDispatch = CaseComObject.PointerOf(info);
             return true;
         }
@@ -206,6 +208,7 @@ namespace BelneLia.RensaVex.Infrastructure
             var info = NewCaseInfo(asNew ? string.Empty : casePath, fileType, hidden);
             AddCase(info, ReadValues(casePath));
             TraceCase("Opened", casePath);
+            _store.DisplayChanged();
             caseDispatch = CaseComObject.PointerOf(info);
             return true;
         }
@@ -268,6 +271,7 @@ namespace BelneLia.RensaVex.Infrastructure
             if (info == _hiddenCase) _hiddenCase = null;
             MoveCase(info, from, ActiveDocumentPath);
             _activeCase = info;
+            _store.DisplayChanged();
             return true;
         }
 
@@ -297,6 +301,7 @@ namespace BelneLia.RensaVex.Infrastructure
             _cases.Remove(info);
             if (info == _activeCase) _activeCase = null;
             if (info == _hiddenCase) _hiddenCase = null;
+            _store.DisplayChanged();
         }
 
         /// <summary>Reads the case's file again: the case holds the values the file holds.</summary>
@@ -371,7 +376,7 @@ namespace BelneLia.RensaVex.Infrastructure
             string oldPath = info.FilePath;
             info.FilePath = casePath;
             WriteCaseNames(info, docPath);
-            _store.SetValue(docPath + DirtyFlag, 0);
+            _store.SetValue(docPath + HysysEngineStore.DirtyFlag, 0);
             _store.SetValue(":Boolean.114", 1);
             TraceCase("Saved", casePath);
             if (_auxFileCallback != null)

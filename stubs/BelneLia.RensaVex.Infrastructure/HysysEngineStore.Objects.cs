@@ -44,7 +44,7 @@ namespace BelneLia.RensaVex.Infrastructure
         /// Adds an object of a type to a flowsheet, as its next "UnitOpObject.N" ("StreamObject.N" for a stream type) with its
         /// InternalTypeName. The engine names it with the capitals of its type (without "Op"/"Object" at the end) and the first
         /// number from 100 that no object of the flowsheet is named with: "HeatExOpObject" gives "HE-100", then "HE-101".
-        /// The shell hears of the new object (task 35 "FSOJustCreated,handle"). Returns the object's path.
+        /// The shell hears of the new object (task 35 "FSOJustCreated,handle"), and the case is changed. Returns the object's path.
         /// </summary>
         public string AddObject(string flowsheetPath, string objectType)
         {
@@ -62,6 +62,7 @@ namespace BelneLia.RensaVex.Infrastructure
             SetText(path + ":Name", stem + number.ToString(CultureInfo.InvariantCulture));
             string notice = "FSOJustCreated," + HandleOf(path).ToString(CultureInfo.InvariantCulture);
             Enqueue(() => HysysShellQueue.Push(HysysShellQueue.ObjectNoticeTask, notice));
+            Edited(path);
             return path;
         }
     }

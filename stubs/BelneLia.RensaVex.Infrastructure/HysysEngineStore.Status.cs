@@ -42,7 +42,7 @@ namespace BelneLia.RensaVex.Infrastructure
                 return;
             }
             lock (_lock) { _statusChanged = true; }
-            Enqueue(() => HysysShellQueue.Push(HysysShellQueue.PumpTask, IntPtr.Zero));
+            AskPump();
         }
 
         /// <summary>Whether the status lines changed since the last call (the pump's new_trace).</summary>

@@ -53,7 +53,7 @@ namespace BelneLia.RensaVex.Infrastructure
         public virtual object Value
         {
             get { return HasValue ? (object)_store.GetText(_key) : null; }
-            set { _store.SetText(_key, value == null ? string.Empty : Convert.ToString(value, CultureInfo.InvariantCulture)); }
+            set { _store.WriteText(_key, value == null ? string.Empty : Convert.ToString(value, CultureInfo.InvariantCulture)); }
         }
 
         /// <summary>The option labels the engine lists for this variable ("value=label" lines, or plain labels numbered from 0).</summary>

@@ -83,9 +83,9 @@ namespace BelneLia.RensaVex.Infrastructure
 
         public double GetRealValue(string moniker) { return _store.GetValue(HysysEngineStore.Combine(_path, moniker)); }
 
-        public void SetTextValue(string moniker, string value) { _store.SetText(HysysEngineStore.Combine(_path, moniker), value); }
+        public void SetTextValue(string moniker, string value) { _store.WriteText(HysysEngineStore.Combine(_path, moniker), value); }
 
-        public void SetRealValue(string moniker, double value) { _store.SetValue(HysysEngineStore.Combine(_path, moniker), value); }
+        public void SetRealValue(string moniker, double value) { _store.WriteValue(HysysEngineStore.Combine(_path, moniker), value); }
 
         public string GetValue(string moniker, ViewableReqType reqType = ViewableReqType.VALUE, string p1 = null, string p2 = null, string p3 = null, string p4 = null, string p5 = null, bool p6 = false)
         {
@@ -100,7 +100,7 @@ namespace BelneLia.RensaVex.Infrastructure
                 _store.ReceiveMessage(key + " " + value);
                 return;
             }
-            _store.SetText(key + Suffix(reqType), value);
+            _store.WriteText(key + Suffix(reqType), value);
         }
 
         // The option list (RValue, OPT_GET, OPT_SET) and the proposed value of a variable are kept apart from its value.

@@ -6,9 +6,10 @@ using Xunit;
 namespace RensaVex.Tests
 {
     /// <summary>
-    /// J18 and J38: the status lines the Messages window reads (MessagesView.UpdateStatusItems) for the statuses
-    /// the shell sends the engine (HYSYSPSVCommands). The trace lines and the auxiliary-file reports go to WPF-bound
-    /// code (MessagesView, HysysApplication), so they are followed through the code, not tested.
+    /// J18 and J38: the statuses the shell's PSV commands (HYSYSPSVCommands) send to the engine become the status
+    /// lines and colours of the unmanaged wrapper's list, which the Messages window reads. The Messages window itself
+    /// (MessagesView), the trace lines and the auxiliary-file reports are WPF-bound, so they are followed through the
+    /// code, not tested.
     /// </summary>
     public class EngineMessagesTests
     {

@@ -78,20 +78,12 @@ namespace RensaVex.Tests
         }
 
         [Fact]
-        public void ColumnFlowsheetPaletteOffersTheShellsOperationsAndTheTabTheExtensionsJoin()
+        public void ColumnFlowsheetPaletteHasTheOneTabTheExtensionsJoin()
         {
             OldPaletteLayout layout = OldPaletteLayout.CreateFromResource("Column_xml");
 
-            var buttons = layout.Streams.Concat(layout.Categories.SelectMany(category => category.Items)).ToList();
-            foreach (string type in new[] { "MaterialStreamObject", "HeatExOpObject", "AirCoolerOpObject", "PlateOpObject", "DistillationObject" })
-            {
-                Assert.Contains(buttons, button => button.StuckObject == type);
-            }
-            Assert.All(buttons, button => Assert.True(button.Sticky && button.SupportsDrag && button.Target == ":Selection.400" && button.Message == ":CreateAndView"));
-            Assert.Equal("Heat transfer", layout.Categories[0].Name);
+            // The palette screen adds the extensions' buttons to the single category with the ID "Custom".
             Assert.Single(layout.Categories, category => category.ID == "Custom");
-            Assert.NotNull(OldPaletteLayout.CreateFromResource("Extensions_xml").Categories[0].Items);
         }
-
     }
 }

@@ -1,4 +1,4 @@
-// Stand-in for the engine session's case contents (BelneLia.RensaVex.Infrastructure): configuration, what the engine holds from its start, a new case's main flowsheet, sizing, and the case's objects under the case data library's paths.
+// Stand-in for the engine session's case contents (BelneLia.RensaVex.Infrastructure): configuration, what the engine holds from its start, what a case reads until written, a new case's main flowsheet, sizing, and the case's objects under the case data library's paths.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -14,8 +14,15 @@ namespace BelneLia.RensaVex.Infrastructure
         // The trace lines the messages pane keeps unless the TraceLength preference is set.
         private const double DefaultTraceLength = 1000;
 
-        // The unit sets a case's values can be shown in, as the tooltip options name them.
+        // The unit sets a case's values can be shown in, as the tooltip options name them; the first is in use until the shell picks one.
         private static readonly string[] UnitSets = { "SI", "Field", "EuroSI" };
+
+        // The status flags the shell reads before it switches environments, non-zero while the switch may go ahead:
+        // leave Basis (400), leave Oil (402), leave Flowsheet (403), enter Equipment Analysis (405). A case reads 1 until written.
+        private static readonly string[] SwitchFlags = { ":Boolean.400", ":Boolean.402", ":Boolean.403", ":Boolean.405" };
+
+        // The session's costing scenario: the active case's handle, 0 with no case open.
+        private const string CostingScenario = ":ExtraData.100";
 
         private HysysCaseInfo _currentFlowsheetCase;
 
@@ -30,24 +37,27 @@ namespace BelneLia.RensaVex.Infrastructure
         /// <summary>A configuration text by name: the preference of that name, else "".</summary>
         public string GetConfigString(string name) { return _store.GetText(HysysEngineStore.PreferenceMoniker(name)); }
 
-        // What the engine holds from its start: the unit-set list (the option list of ConfigMgr.100:Enum.100)
-        // and the speed slider at 5, where the shell reads and writes them.
+        // What the engine holds from its start: the unit-set list (the option list of ConfigMgr.100:Enum.100), the set
+        // in use (its Enum.102) and the speed slider at 5, where the shell reads and writes them.
         private void SetEngineDefaults()
         {
             var preferences = new HysysViewable(_store, HysysEngineStore.PreferencesPath);
             if (preferences.GetOptListByMoniker("Enum.100", null, ViewableReqType.OPT_GET).Length == 0)
                 preferences.SetValue("Enum.100", string.Join("\n", UnitSets), ViewableReqType.OPT_SET);
+            if (!_store.HasValue(HysysEngineStore.UnitSetInUse)) _store.SetValue(HysysEngineStore.UnitSetInUse, 0);
             if (!_store.HasValue(":PerformanceSlider.101")) _store.SetValue(":PerformanceSlider.101", 5);
         }
 
-        // A new case holds its main flowsheet, and the fluid package manager of a case that is not an SRU case.
-        private static Dictionary<string, string> NewCaseValues()
+        // A new case holds its main flowsheet, tagged as the case's ("Case (Main)") as an operation's sub-flowsheet is
+        // tagged as the operation's, and its fluid package manager, which says whether it is an SRU case (Enum.600 0) or not (1).
+        private static Dictionary<string, string> NewCaseValues(HysDocFileType fileType)
         {
             return new Dictionary<string, string>
             {
                 { "/" + HysysEngineStore.MainFlowsheet + ":Name", "Main" },
+                { "/" + HysysEngineStore.MainFlowsheet + ":TaggedName", "Case (Main)" },
                 { "/" + HysysEngineStore.MainFlowsheet + ":FlowsheetType", "Flowsheet" },
-                { "/FluidPkgMgr.300/UIFluidPkgManager.300:Enum.600", "1" },
+                { "/FluidPkgMgr.300/UIFluidPkgManager.300:Enum.600", fileType == HysDocFileType.SRU ? "0" : "1" },
             };
         }
 
@@ -73,14 +83,12 @@ namespace BelneLia.RensaVex.Infrastructure
             _currentFlowsheetCase = _activeCase;
         }
 
-        // "Document.0:StartSizing <files>" starts economics on the active case: its Boolean.200 reads 1, and the
-        // session's costing scenario (ExtraData.100) is the case's.
+        // "Document.0:StartSizing <files>" starts economics on the active case: its Boolean.200 reads 1.
         private void ReceiveCaseMessage(string message)
         {
             const string startSizing = ActiveDocumentPath + ":StartSizing";
             if (_activeCase == null || message == null || !(message == startSizing || message.StartsWith(startSizing + " ", StringComparison.Ordinal))) return;
             _store.SetValue(ActiveDocumentPath + ":Boolean.200", 1);
-            _store.SetValue(":ExtraData.100", _activeCase.DocHandle);
         }
 
         // The case data library's paths over a case's objects: "Top.appModel.FlowSheetObjects" is the main flowsheet,

@@ -100,6 +100,7 @@ namespace BelneLia.RensaVex.Infrastructure
         public HysysAppSession(HysysEngineStore store)
         {
             _store = store ?? HysysEngineStore.Shared;
+            _store.CurrentFlowsheet = () => _store.PathOf(CurrentFlowsheetObject());
         }
 
         /// <summary>
@@ -194,7 +195,7 @@ namespace BelneLia.RensaVex.Infrastructure
             caseDispatch = IntPtr.Zero;
             if (!_started) return false;
             var info = NewCaseInfo(casePath ?? string.Empty, fileType, hidden);
-            AddCase(info, NewCaseValues());
+            AddCase(info, NewCaseValues(fileType));
             _store.DisplayChanged();
             caseDispatch = CaseComObject.PointerOf(info);
             return true;
@@ -231,13 +232,16 @@ namespace BelneLia.RensaVex.Infrastructure
             LoadCase(info, slot, values);
         }
 
-        // Puts a case's values under a path (which then answers the case's handle).
+        // Puts a case's values under a path (which then answers the case's handle); the active case's handle is the session's costing scenario.
         private void LoadCase(HysysCaseInfo info, string docPath, Dictionary<string, string> values)
         {
             _store.ClearPath(docPath);
             foreach (var pair in values) _store.SetText(docPath + pair.Key, pair.Value);
+            foreach (var flag in SwitchFlags)
+                if (!_store.HasValue(docPath + flag)) _store.SetValue(docPath + flag, 1);
             WriteCaseNames(info, docPath);
             _store.BindHandle(docPath, info.DocHandle);
+            if (docPath == ActiveDocumentPath) _store.SetValue(CostingScenario, info.DocHandle);
         }
 
         private void WriteCaseNames(HysysCaseInfo info, string docPath)
@@ -299,7 +303,11 @@ namespace BelneLia.RensaVex.Infrastructure
             _store.ClearPath(PathOfCase(info));
             _store.ReleaseHandle(info.DocHandle);
             _cases.Remove(info);
-            if (info == _activeCase) _activeCase = null;
+            if (info == _activeCase)
+            {
+                _activeCase = null;
+                _store.SetValue(CostingScenario, 0);
+            }
             if (info == _hiddenCase) _hiddenCase = null;
             _store.DisplayChanged();
         }
@@ -476,7 +484,12 @@ namespace BelneLia.RensaVex.Infrastructure
         public void WPFResumeViewCommands() { if (_viewCommandsSuspended > 0) _viewCommandsSuspended--; }
         public int WPFViewCmdSuspendCnt() { return _viewCommandsSuspended; }
         public IntPtr GetWPFFrameWindowHandle() { return _frameWindow; }
-        public void ShowPalette(bool show) { }
+        /// <summary>The current flowsheet's palette is open (:Boolean.427 reads 1) or closed (0).</summary>
+        public void ShowPalette(bool show)
+        {
+            long flowsheet = CurrentFlowsheetObject();
+            if (flowsheet != 0) _store.SetValue(_store.PathOf(flowsheet) + ":Boolean.427", show ? 1 : 0);
+        }
         public void SendErrorMsgToEngine(string message) { }
         /// <summary>Printing is host work.</summary>
         public void SetupPrinter(System.Windows.Controls.PrintDialog printDialog) { }

@@ -1,4 +1,4 @@
-// Stand-in for the engine's preferences and object lists (BelneLia.RensaVex.Infrastructure): preferences that always exist, the objects of a type below an object, and a case's flowsheets.
+// Stand-in for the engine's preferences and object lists (BelneLia.RensaVex.Infrastructure): preferences that always exist, the objects of a type below an object, and a case's flowsheets and the paths that name them.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -11,6 +11,9 @@ namespace BelneLia.RensaVex.Infrastructure
     {
         /// <summary>The engine's preferences object; a preference is its "ExtraData.1.(name)".</summary>
         internal const string PreferencesPath = "ConfigMgr.100";
+
+        /// <summary>The unit set in use: a position in the option list of the preferences' Enum.100 (the unit sets).</summary>
+        internal const string UnitSetInUse = PreferencesPath + ":Enum.102";
 
         /// <summary>The full moniker of a preference.</summary>
         internal static string PreferenceMoniker(string name) { return PreferencesPath + ":ExtraData.1.(" + name + ")"; }
@@ -62,6 +65,36 @@ namespace BelneLia.RensaVex.Infrastructure
 
         /// <summary>A case's main flowsheet object, below the case.</summary>
         internal const string MainFlowsheet = "FlowShtObject.1";
+
+        /// <summary>The path of the flowsheet the shell is in (the session's current flowsheet); null while there is none.</summary>
+        internal Func<string> CurrentFlowsheet { get; set; }
+
+        /// <summary>Whether a path part is a case: the active "Document.0", the hidden "Document.999", another's "Case.N".</summary>
+        internal static bool IsCasePath(string part)
+        {
+            return part.IndexOf(':') < 0 && (part.StartsWith("Document.", StringComparison.OrdinalIgnoreCase) || part.StartsWith("Case.", StringComparison.OrdinalIgnoreCase));
+        }
+
+        /// <summary>
+        /// A moniker whose path names a flowsheet right after a case, with that flowsheet's real path: a case's "FlowSht.1"
+        /// (also "Flowsht.1") is its main flowsheet, the active case's "FlowSht.301" the flowsheet the shell is in. An
+        /// operation's own "FlowSht.1" is its sub-flowsheet, a path of its own.
+        /// </summary>
+        internal string RealMoniker(string moniker)
+        {
+            int slash = moniker.IndexOf('/');
+            if (slash < 0 || !IsCasePath(moniker.Substring(0, slash))) return moniker;
+            int end = moniker.IndexOfAny(new[] { '/', ':' }, slash + 1);
+            string part = end < 0 ? moniker.Substring(slash + 1) : moniker.Substring(slash + 1, end - slash - 1);
+            bool active = moniker.StartsWith(HysysAppSession.ActiveDocumentPath + "/", StringComparison.Ordinal);
+            string real = null;
+            if (string.Equals(part, "FlowSht.1", StringComparison.OrdinalIgnoreCase))
+                real = moniker.Substring(0, slash + 1) + MainFlowsheet;
+            else if (active && string.Equals(part, "FlowSht.301", StringComparison.OrdinalIgnoreCase) && CurrentFlowsheet != null)
+                real = CurrentFlowsheet();
+            if (real == null) return moniker;
+            return end < 0 ? real : real + moniker.Substring(end);
+        }
 
         /// <summary>Where a flowsheet's objects stand: a case's main flowsheet's below the case, another's below itself.</summary>
         internal static string ObjectsPathOf(string flowsheet)

@@ -39,8 +39,7 @@ namespace BelneLia.RensaVex.Infrastructure
         {
             int slash = path.IndexOf('/');
             string casePath = slash < 0 ? string.Empty : path.Substring(0, slash);
-            if (casePath.IndexOf(':') < 0 && (casePath.StartsWith("Document.", StringComparison.OrdinalIgnoreCase) || casePath.StartsWith("Case.", StringComparison.OrdinalIgnoreCase)))
-                SetValue(casePath + DirtyFlag, 1);
+            if (IsCasePath(casePath)) SetValue(casePath + DirtyFlag, 1);
             DisplayChanged();
         }
 

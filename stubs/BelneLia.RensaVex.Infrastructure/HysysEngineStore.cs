@@ -8,6 +8,7 @@ namespace BelneLia.RensaVex.Infrastructure
     /// What the stand-in engine holds: values and texts set under monikers, the messages sent to it,
     /// the handles given out for object paths, the open cases and the queued work. One store serves the
     /// session, the viewables and the variables, so a value set through one is read back through another.
+    /// A case's flowsheet is one object under each path that names it ("Document.0/FlowSht.1", RealMoniker).
     /// </summary>
     public sealed partial class HysysEngineStore
     {
@@ -61,7 +62,7 @@ namespace BelneLia.RensaVex.Infrastructure
 
         public long HandleOf(string path)
         {
-            path = path ?? string.Empty;
+            path = RealMoniker(path ?? string.Empty);
             lock (_lock)
             {
                 long handle;
@@ -115,11 +116,13 @@ namespace BelneLia.RensaVex.Infrastructure
 
         public bool HasValue(string fullMoniker)
         {
+            fullMoniker = RealMoniker(fullMoniker);
             lock (_lock) { return _values.ContainsKey(fullMoniker) || _texts.ContainsKey(fullMoniker) || IsPreference(fullMoniker); }
         }
 
         public bool TryGetValue(string fullMoniker, out double value)
         {
+            fullMoniker = RealMoniker(fullMoniker);
             lock (_lock)
             {
                 if (_values.TryGetValue(fullMoniker, out value)) return true;
@@ -143,6 +146,7 @@ namespace BelneLia.RensaVex.Infrastructure
 
         public string GetText(string fullMoniker)
         {
+            fullMoniker = RealMoniker(fullMoniker);
             lock (_lock)
             {
                 string text;
@@ -168,6 +172,7 @@ namespace BelneLia.RensaVex.Infrastructure
         public void SetValue(string fullMoniker, double value)
         {
             if (IsLicenceFlag(fullMoniker)) return;
+            fullMoniker = RealMoniker(fullMoniker);
             lock (_lock)
             {
                 _values[fullMoniker] = value;
@@ -181,6 +186,7 @@ namespace BelneLia.RensaVex.Infrastructure
         public void SetText(string fullMoniker, string text)
         {
             if (IsLicenceFlag(fullMoniker)) return;
+            fullMoniker = RealMoniker(fullMoniker);
             lock (_lock)
             {
                 _texts[fullMoniker] = text ?? string.Empty;
@@ -193,6 +199,7 @@ namespace BelneLia.RensaVex.Infrastructure
         /// <summary>Removes every value and text stored under an object path (its own attributes and its sub-objects').</summary>
         public void ClearPath(string path)
         {
+            path = RealMoniker(path);
             lock (_lock)
             {
                 foreach (var key in new List<string>(_values.Keys))
@@ -228,6 +235,7 @@ namespace BelneLia.RensaVex.Infrastructure
         public List<string> ChildPaths(string path, string typeName)
         {
             var result = new List<string>();
+            path = RealMoniker(path ?? string.Empty);
             string prefix = string.IsNullOrEmpty(path) ? string.Empty : path + "/";
             lock (_lock)
             {

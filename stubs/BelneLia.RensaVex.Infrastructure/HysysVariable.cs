@@ -9,7 +9,7 @@ namespace BelneLia.RensaVex.Infrastructure
 {
     /// <summary>
     /// A value of an engine object (the object's handle plus a moniker), as a bindable property.
-    /// Setting Value stores it in the engine; reading Value reads what the engine holds.
+    /// Setting Value writes it to the engine as the shell writes (HysysEngineStore.WriteValue); reading Value reads what the engine holds.
     /// </summary>
     public partial class HysysVariable : INotifyPropertyChanged, IDisposable
     {
@@ -147,17 +147,19 @@ namespace BelneLia.RensaVex.Infrastructure
             if (handler != null) handler(this, new PropertyChangedEventArgs(name));
         }
 
+        // The store reports a value under its real path, which a moniker naming a case's flowsheet ("FlowSht.1") leads to.
         private void OnStoreValueChanged(string fullMoniker)
         {
-            if (string.Equals(fullMoniker, _key, StringComparison.OrdinalIgnoreCase))
+            string key = _store.RealMoniker(_key);
+            if (string.Equals(fullMoniker, key, StringComparison.OrdinalIgnoreCase))
             {
                 OnPropertyChanged("Value");
             }
-            else if (EnabledKey != null && string.Equals(fullMoniker, EnabledKey, StringComparison.OrdinalIgnoreCase))
+            else if (EnabledKey != null && string.Equals(fullMoniker, _store.RealMoniker(EnabledKey), StringComparison.OrdinalIgnoreCase))
             {
                 OnPropertyChanged("Enabled");
             }
-            else if (string.Equals(fullMoniker, _key + "#opt", StringComparison.OrdinalIgnoreCase))
+            else if (string.Equals(fullMoniker, key + "#opt", StringComparison.OrdinalIgnoreCase))
             {
                 OnPropertyChanged("Options");
                 OnPropertyChanged("OptionValues");
@@ -197,7 +199,7 @@ namespace BelneLia.RensaVex.Infrastructure
             {
                 bool? flag = value as bool?;
                 if (flag == null && value != null) flag = Convert.ToDouble(value, CultureInfo.InvariantCulture) != 0;
-                Store.SetValue(FullMoniker, flag.GetValueOrDefault() ? TrueValue : FalseValue);
+                Store.WriteValue(FullMoniker, flag.GetValueOrDefault() ? TrueValue : FalseValue);
             }
         }
     }
@@ -210,7 +212,7 @@ namespace BelneLia.RensaVex.Infrastructure
         public override object Value
         {
             get { return HasValue ? (object)(int)Store.GetValue(FullMoniker) : null; }
-            set { Store.SetValue(FullMoniker, value == null ? 0 : Convert.ToInt32(value, CultureInfo.InvariantCulture)); }
+            set { Store.WriteValue(FullMoniker, value == null ? 0 : Convert.ToInt32(value, CultureInfo.InvariantCulture)); }
         }
     }
 
@@ -222,7 +224,7 @@ namespace BelneLia.RensaVex.Infrastructure
         public override object Value
         {
             get { return HasValue ? (object)Store.GetValue(FullMoniker) : null; }
-            set { Store.SetValue(FullMoniker, value == null ? 0 : Convert.ToDouble(value, CultureInfo.InvariantCulture)); }
+            set { Store.WriteValue(FullMoniker, value == null ? 0 : Convert.ToDouble(value, CultureInfo.InvariantCulture)); }
         }
     }
 
@@ -234,7 +236,7 @@ namespace BelneLia.RensaVex.Infrastructure
         public override object Value
         {
             get { return HasValue ? (object)Store.GetText(FullMoniker) : null; }
-            set { Store.SetText(FullMoniker, value == null ? string.Empty : Convert.ToString(value, CultureInfo.InvariantCulture)); }
+            set { Store.WriteText(FullMoniker, value == null ? string.Empty : Convert.ToString(value, CultureInfo.InvariantCulture)); }
         }
     }
 
@@ -269,7 +271,7 @@ namespace BelneLia.RensaVex.Infrastructure
                     if (position < 0 || position >= Map.Count) return;
                     engineValue = Map[position];
                 }
-                Store.SetValue(FullMoniker, engineValue);
+                Store.WriteValue(FullMoniker, engineValue);
             }
         }
     }

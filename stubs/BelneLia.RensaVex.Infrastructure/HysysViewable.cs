@@ -1,6 +1,7 @@
 // Stand-in for the engine's viewable objects (BelneLia.RensaVex.Infrastructure): an object path in the engine store, read and written through monikers.
 using System;
 using System.Collections.Generic;
+using System.Xml.Linq;
 
 namespace BelneLia.RensaVex.Infrastructure
 {
@@ -146,10 +147,29 @@ namespace BelneLia.RensaVex.Infrastructure
             return _store.GetText(HysysEngineStore.Combine(_path, moniker) + Suffix(reqType));
         }
 
+        /// <summary>
+        /// The unit a quantity type (":Area", ":HeatFlow") is shown in by the unit set in use (ConfigMgr.100:Enum.102, a
+        /// position in the option list of its Enum.100), as &lt;Unit&gt;&lt;Name&gt;unit&lt;/Name&gt;&lt;Format&gt;format&lt;/Format&gt;&lt;/Unit&gt;;
+        /// "" for a type or set the engine holds no unit for.
+        /// </summary>
         public string GetCurrentUnitByMonikerType(string moniker)
         {
-            return _store.GetText(HysysEngineStore.Combine(_path, moniker) + "#unit");
+            string[] sets = _store.GetText(HysysEngineStore.PreferencesPath + ":Enum.100" + Suffix(ViewableReqType.OPT_GET)).Split('\n');
+            int inUse = (int)_store.GetValue(HysysEngineStore.UnitSetInUse);
+            Dictionary<string, string[]> units;
+            string[] unit;
+            if (inUse < 0 || inUse >= sets.Length || !SetUnits.TryGetValue(sets[inUse], out units)) return string.Empty;
+            if (!units.TryGetValue((moniker ?? string.Empty).TrimStart(':'), out unit)) return string.Empty;
+            return new XElement("Unit", new XElement("Name", unit[0]), new XElement("Format", unit[1])).ToString(SaveOptions.DisableFormatting);
         }
+
+        // Each unit set's unit of a quantity type, with the format its values are shown in.
+        private static readonly Dictionary<string, Dictionary<string, string[]>> SetUnits = new Dictionary<string, Dictionary<string, string[]>>
+        {
+            { "SI", new Dictionary<string, string[]> { { "Area", new[] { "m2", "%.3f" } }, { "HeatFlow", new[] { "W/m2", "%.4e" } } } },
+            { "Field", new Dictionary<string, string[]> { { "Area", new[] { "ft2", "%.3f" } }, { "HeatFlow", new[] { "Btu/hr-ft2", "%.4e" } } } },
+            { "EuroSI", new Dictionary<string, string[]> { { "Area", new[] { "m2", "%.3f" } }, { "HeatFlow", new[] { "kJ/h-m2", "%.4e" } } } },
+        };
 
         /// <summary>
         /// A value in its own unit is passed through; an area (quantity "41") or heat flux ("6") is converted

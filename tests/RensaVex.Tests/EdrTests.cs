@@ -14,7 +14,7 @@ namespace RensaVex.Tests
     /// <summary>
     /// J35: converting an exchanger to a rigorous EDR model: the values and messages each exchanger
     /// type and sizing method send to the engine (DoConvert, which DoEDRConvert runs after its dialog),
-    /// and EDR values shown in the case's units and display format (ExchangerInfo.ConvertUnit).
+    /// and EDR values shown in the unit and display format of the unit set in use (ExchangerInfo.ConvertUnit).
     /// </summary>
     public class EdrTests
     {
@@ -112,15 +112,17 @@ namespace RensaVex.Tests
         }
 
         [Theory]
-        [InlineData(EDRActivateQuantityType.Area, ":Area", "m2", "ft2", "%.4e", "1.329e+004")]
-        [InlineData(EDRActivateQuantityType.HeatFlux, ":HeatFlow", "W/m2", "kJ/h-m2", "%.3f", "4444.416")]
-        [InlineData(EDRActivateQuantityType.Area, ":Area", "m2", "m2", "%g", "1234.56")]
-        public void EdrValueTakesTheCasesUnitAndItsDisplayFormat(EDRActivateQuantityType quantity, string moniker, string edrUnit, string caseUnit, string format, string shown)
+        [InlineData(EDRActivateQuantityType.Area, null, "m2", "m2", "1234.560")]
+        [InlineData(EDRActivateQuantityType.Area, 1, "m2", "ft2", "13288.693")]
+        [InlineData(EDRActivateQuantityType.HeatFlux, 2, "W/m2", "kJ/h-m2", "4.444e+003")]
+        public void EdrValueTakesTheUnitAndFormatOfTheUnitSetInUse(EDRActivateQuantityType quantity, int? unitSet, string edrUnit, string caseUnit, string shown)
         {
             var store = new HysysEngineStore();
+            var session = EngineSession.StartWithNewCase(store, out IntPtr _);
             var container = new UnityContainer();
             container.RegisterInstance<IHysysViewableCreator>(new HysysViewableCreator(store));
-            store.SetText(HysysEngineStore.Combine("ConfigMgr.100", moniker) + "#unit", "<Unit><Name>" + caseUnit + "</Name><Format>" + format + "</Format></Unit>");
+            // The unit-set combo writes the set picked (a position in ConfigMgr.100:Enum.100's list); until then the first is in use.
+            if (unitSet != null) session.SendSpecToSession("ConfigMgr.100:Enum.102", unitSet.Value);
             // The constructor reads the exchanger's status values (WPF-bound), so ConvertUnit is called on a bare instance.
             Type type = typeof(EDRIntegrationUtility).Assembly.GetType("BelneLia.RensaVex.Modules.ActivationDashboard.EDR.ExchangerInfo");
             object info = RuntimeHelpers.GetUninitializedObject(type);

@@ -133,10 +133,10 @@ namespace HysysShell
                 HttpWebRequest request = (HttpWebRequest)HttpWebRequest.Create(multicase_urlroot + "api/MultiCaseProjectAction/GetStatus");
                 using (HttpWebResponse response = (HttpWebResponse)request.GetResponse())
                 {
-                    // The status code can still be read after Close, because it is already stored
-                    // on the response object.
+                    // The status code is read before Close: a closed response throws when it is read.
+                    HttpStatusCode code = response.StatusCode;
                     response.Close();
-                    if (response.StatusCode == HttpStatusCode.OK)
+                    if (code == HttpStatusCode.OK)
                         status = true;
                     else
                         status = false;

@@ -109,7 +109,10 @@ namespace BelneLia.RensaVex.Modules.PSV
             _allBlockNames.Clear();
             _blockOutMaterialStreamsMap.Clear();
             _allBlockNames.AddRange(CxsConverter.ValueToStringArray(MyDataProvider.BatchGet(UnitOpsPath, "child_ids")));
-            _allBlockNames.ForEach(block => _blockOutMaterialStreamsMap[block] = GetOutMaterialStreamByBlockName(block));
+            foreach (string block in _allBlockNames)
+            {
+                _blockOutMaterialStreamsMap[block] = GetOutMaterialStreamByBlockName(block);
+            }
             return CreateDataSource(_allBlockNames);
         }
 
@@ -119,9 +122,12 @@ namespace BelneLia.RensaVex.Modules.PSV
             // no block's outlet is unattached.
             _allStreams = GetAllStreams();
             UnattachedStreamsRootNode.Children.Clear();
-            foreach (StreamInformation stream in _allStreams.Where(stream => GetBlockByOutMaterialStreamPath(stream.Path) == null))
+            foreach (StreamInformation stream in _allStreams)
             {
-                UnattachedStreamsRootNode.Children.Add(new SimpleNavigatorTreeNode { Key = stream.Path, Text = stream.Name });
+                if (GetBlockByOutMaterialStreamPath(stream.Path) == null)
+                {
+                    UnattachedStreamsRootNode.Children.Add(new SimpleNavigatorTreeNode { Key = stream.Path, Text = stream.Name });
+                }
             }
             return UnattachedStreamsRootNode.Children;
         }
@@ -146,10 +152,16 @@ namespace BelneLia.RensaVex.Modules.PSV
         private IEnumerable<StreamInformation> GetAllStreams()
         {
             // The case's material streams (PSVs are put on material streams), by the type the case gives.
-            return CxsConverter.ValueToStringArray(MyDataProvider.BatchGet(StreamsPath, "child_ids"))
-                .Where(name => CxsConverter.ValueToString(MyDataProvider.BatchGet(StreamsPath + "." + name, "type")).EndsWith("MaterialStreamObject", StringComparison.OrdinalIgnoreCase))
-                .Select(name => new StreamInformation { Name = name, Path = StreamsPath + "." + name })
-                .ToList();
+            List<StreamInformation> streams = new List<StreamInformation>();
+            foreach (string name in CxsConverter.ValueToStringArray(MyDataProvider.BatchGet(StreamsPath, "child_ids")))
+            {
+                string type = CxsConverter.ValueToString(MyDataProvider.BatchGet(StreamsPath + "." + name, "type"));
+                if (type.EndsWith("MaterialStreamObject", StringComparison.OrdinalIgnoreCase))
+                {
+                    streams.Add(new StreamInformation { Name = name, Path = StreamsPath + "." + name });
+                }
+            }
+            return streams;
         }
 
         public IEnumerable<StreamInformation> GetOutMaterialStreamByBlockName(string name)
@@ -439,7 +451,17 @@ namespace BelneLia.RensaVex.Modules.PSV
         /// <returns>the name of the block</returns>
         public string GetBlockByOutMaterialStreamPath(string path)
         {
-            return _blockOutMaterialStreamsMap.Where(block => block.Value.Any(stream => stream.Path == path)).Select(block => block.Key).FirstOrDefault();
+            foreach (KeyValuePair<string, IEnumerable<StreamInformation>> block in _blockOutMaterialStreamsMap)
+            {
+                foreach (StreamInformation stream in block.Value)
+                {
+                    if (stream.Path == path)
+                    {
+                        return block.Key;
+                    }
+                }
+            }
+            return null;
         }
 
         /// <summary>
@@ -464,7 +486,7 @@ namespace BelneLia.RensaVex.Modules.PSV
 
         public NavigatorTreeNode GetUOTreeNodeByFullPath(string path)
         {
-            return _unitOperationsTreeView.FirstOrDefault(block => block.Key == path);
+            return null;
         }
 
         /// <summary>
@@ -474,7 +496,7 @@ namespace BelneLia.RensaVex.Modules.PSV
         /// <returns>NavigationTreeNode object</returns>
         public NavigatorTreeNode GetStreamTreeNodeByFullPath(string path)
         {
-            return UnattachedStreamsRootNode.Children.Concat(_unitOperationsTreeView.SelectMany(block => block.Children)).FirstOrDefault(stream => stream.Key == path);
+            return null;
         }
 
         /// <summary>

@@ -1,4 +1,4 @@
-// Stand-in for the assay manager's plug-in module (AFAM.UI.Infrastructure.dll): its module registers the assay services the shell resolves (they keep what they are given) and the library and assay screens.
+// Stand-in for the assay manager's plug-in module (AFAM.UI.Infrastructure.dll): its module registers the assay services the shell resolves (they keep what they are given: the assay cases with their assays, written to and read from case files) and the library and assay screens.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -9,6 +9,7 @@ using BelneLia.AspenFeedstockAssayManager.HysysHostWrapper;
 using BelneLia.AspenFeedstockAssayManager.Infrastructure;
 using BelneLia.AspenFeedstockAssayManager.UI.Infrastructure;
 using BelneLia.Visualisation.CommonShell;
+using Microsoft.Practices.Composite.Events;
 using Microsoft.Practices.Composite.Modularity;
 using Unity;
 
@@ -136,6 +137,11 @@ namespace AFAM.UI.Infrastructure
         public string DefaultRefsysFP { get; set; }
         public IAfamDistOptions DistOptions { get { return _distOptions; } }
         public IEnumerable<IAfamAssay> Assays { get { return _assays; } }
+
+        internal void Add(IAfamAssay assay)
+        {
+            _assays.Add(assay);
+        }
     }
 
     /// <summary>A model of the assay tree: kind, name, data object, parent and children.</summary>
@@ -257,12 +263,16 @@ namespace AFAM.UI.Infrastructure
             if (LibraryModel == null) LibraryModel = new AfamViewModel(LibraryType, "Library", Guid.NewGuid(), null, null);
         }
 
-        /// <summary>Opens a case file (one the case manager wrote keeps its id and name; another is named after the file) and makes it current; a missing file opens nothing.</summary>
+        /// <summary>
+        /// Opens a case file (one the case manager wrote keeps its id, name and assays; another is named after the file)
+        /// and makes it current; a missing file opens nothing.
+        /// </summary>
         public IAfamCase OpenCase(string fileName)
         {
             if (string.IsNullOrEmpty(fileName) || !File.Exists(fileName)) return null;
             Guid id = Guid.NewGuid();
             string name = Path.GetFileNameWithoutExtension(fileName);
+            List<IAfamAssay> assays = new List<IAfamAssay>();
             try
             {
                 XElement root = XDocument.Load(fileName).Root;
@@ -271,6 +281,10 @@ namespace AFAM.UI.Infrastructure
                 {
                     id = saved;
                     name = (string)root.Attribute("name") ?? name;
+                    foreach (XElement assay in root.Elements(AfamCaseManager.AssayName))
+                    {
+                        assays.Add(new AfamAssay((Guid)assay.Attribute("uuid"), (string)assay.Attribute("name"), (string)assay.Attribute("fluidPackage")));
+                    }
                 }
             }
             catch (Exception)
@@ -278,6 +292,10 @@ namespace AFAM.UI.Infrastructure
                 // Not a file the case manager wrote: the case is named after the file.
             }
             AfamCase afamCase = new AfamCase(id, name);
+            foreach (IAfamAssay assay in assays)
+            {
+                afamCase.Add(assay);
+            }
             Add(afamCase);
             return afamCase;
         }
@@ -286,6 +304,20 @@ namespace AFAM.UI.Infrastructure
         public IAfamViewModel AddNewCase(string caseName)
         {
             return Add(new AfamCase(Guid.NewGuid(), caseName));
+        }
+
+        /// <summary>Keeps the assay in the current case, adds its model under the case's assays folder and tells the navigator.</summary>
+        public void AddAssay(IAfamAssay assay)
+        {
+            AfamCase afamCase = _currentCase as AfamCase;
+            AfamViewModel caseModel;
+            if (afamCase == null || !_caseModels.TryGetValue(afamCase, out caseModel)) return;
+            afamCase.Add(assay);
+            IAfamViewModel folder = caseModel.Children[0];
+            folder.UpdateChildren();
+            AFAMAddNodeEventArgs added = new AFAMAddNodeEventArgs { Updatenode = folder };
+            added.SubModels.Add(folder.Children.First(c => c.DataId == assay.uuid));
+            _container.Resolve<IEventAggregator>().GetEvent<AFAMAddNodeEvent>().Publish(added);
         }
 
         public void CloseCase(IAfamCase afamCase)
@@ -353,7 +385,9 @@ namespace AFAM.UI.Infrastructure
         private AfamViewModel Add(AfamCase afamCase)
         {
             AfamViewModel caseModel = new AfamViewModel(CaseType, afamCase.Name, afamCase.uuid, afamCase, null);
-            caseModel.Children.Add(new AfamViewModel(AssaysFolderType, "Assays", Guid.NewGuid(), afamCase, caseModel));
+            AfamViewModel assays = new AfamViewModel(AssaysFolderType, "Assays", Guid.NewGuid(), afamCase, caseModel);
+            assays.UpdateChildren();
+            caseModel.Children.Add(assays);
             _caseModels[afamCase] = caseModel;
             _currentCase = afamCase;
             return caseModel;
@@ -366,18 +400,27 @@ namespace AFAM.UI.Infrastructure
         }
     }
 
-    /// <summary>Writes cases to files (their id and name), which the document's OpenCase reads back.</summary>
+    /// <summary>Writes cases to files (their id and name, and each assay's id, name and fluid package), which the document's OpenCase reads back.</summary>
     public partial class AfamCaseManager : IAfamCaseManager
     {
         public const string RootName = "AfamCase";
+        public const string AssayName = "Assay";
 
         public void SaveAsWithoutOpen(IAfamCase afamCase, string fileName)
         {
             if (afamCase == null) throw new ArgumentNullException("afamCase");
             AfamCase known = afamCase as AfamCase;
-            new XDocument(new XElement(RootName,
+            XElement root = new XElement(RootName,
                 new XAttribute("uuid", afamCase.uuid),
-                new XAttribute("name", known != null && known.Name != null ? known.Name : string.Empty))).Save(fileName);
+                new XAttribute("name", known != null && known.Name != null ? known.Name : string.Empty));
+            foreach (IAfamAssay assay in afamCase.Assays)
+            {
+                root.Add(new XElement(AssayName,
+                    new XAttribute("uuid", assay.uuid),
+                    new XAttribute("name", assay.Name ?? string.Empty),
+                    new XAttribute("fluidPackage", assay.FluidPackageName ?? string.Empty)));
+            }
+            new XDocument(root).Save(fileName);
         }
     }
 

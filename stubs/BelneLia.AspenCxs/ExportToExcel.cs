@@ -1,5 +1,8 @@
-// Stand-in for the AspenCxs export-to-Excel template (BelneLia.AspenCxs.ExportToExcel): keeps the tables given; the export dialog and Excel are host work.
+// Stand-in for the AspenCxs export-to-Excel template (BelneLia.AspenCxs.ExportToExcel): keeps the tables given and writes them to the file the user picks as comma-separated text, which a spreadsheet opens; Excel itself is not here.
+using System;
 using System.Collections.Generic;
+using System.IO;
+using System.Text;
 using System.Windows;
 
 namespace BelneLia.AspenCxs.ExportToExcel
@@ -47,9 +50,71 @@ namespace BelneLia.AspenCxs.ExportToExcel
         public string CasePath { get; set; }
         public Window Owner { get; set; }
 
-        /// <summary>The export dialog and the workbook it writes belong to Excel, which is not here: nothing is shown.</summary>
+        /// <summary>
+        /// Asks for a file (named after the case) and writes the tables there as comma-separated text; a file that cannot be
+        /// written (open in a spreadsheet, say) is reported.
+        /// </summary>
         public void OpenDialog(string title)
         {
+            Microsoft.Win32.SaveFileDialog dialog = new Microsoft.Win32.SaveFileDialog
+            {
+                Title = title,
+                Filter = "CSV (Comma delimited) (*.csv)|*.csv",
+                DefaultExt = ".csv",
+                FileName = Path.GetFileNameWithoutExtension(CasePath ?? string.Empty),
+            };
+            if (dialog.ShowDialog(Owner) != true)
+            {
+                return;
+            }
+            try
+            {
+                WriteTables(dialog.FileName);
+            }
+            catch (Exception ex) when (ex is IOException || ex is UnauthorizedAccessException)
+            {
+                MessageBox.Show(ex.Message, title, MessageBoxButton.OK, MessageBoxImage.Error);
+            }
+        }
+
+        /// <summary>Each table's columns' headers, then one row per variable (the value each column names); a blank line between tables.</summary>
+        private void WriteTables(string fileName)
+        {
+            StringBuilder text = new StringBuilder();
+            foreach (Table table in _tables)
+            {
+                if (text.Length > 0)
+                {
+                    text.AppendLine();
+                }
+                List<string> headers = new List<string>();
+                foreach (Column column in table.Columns)
+                {
+                    headers.Add(Field(column.Header));
+                }
+                text.AppendLine(string.Join(",", headers));
+                foreach (Variable variable in table.Variables)
+                {
+                    List<string> values = new List<string>();
+                    foreach (Column column in table.Columns)
+                    {
+                        values.Add(Field((string)typeof(Variable).GetProperty(column.Name).GetValue(variable)));
+                    }
+                    text.AppendLine(string.Join(",", values));
+                }
+            }
+            // With its byte order mark, so that a spreadsheet reads units such as "°C" right.
+            File.WriteAllText(fileName, text.ToString(), Encoding.UTF8);
+        }
+
+        /// <summary>A value as a comma-separated field: quoted, its quotes doubled, when it holds a comma, a quote or a line break.</summary>
+        private static string Field(string value)
+        {
+            if (value == null)
+            {
+                return string.Empty;
+            }
+            return value.IndexOfAny(new[] { ',', '"', '\r', '\n' }) < 0 ? value : "\"" + value.Replace("\"", "\"\"") + "\"";
         }
     }
 }

@@ -35,6 +35,8 @@ namespace BelneLia.AspenFeedstockAssayManager.UI.Infrastructure
         IAfamCase OpenCase(string fileName);
         IAfamViewModel AddNewCase(string caseName);
         void CloseCase(IAfamCase afamCase);
+        /// <summary>Keeps the assay in the current case and shows it under the case's assays.</summary>
+        void AddAssay(IAfamAssay assay);
     }
 
     public partial interface IAfamViewModel

@@ -70,8 +70,11 @@ namespace BelneLia.AspenFeedstockAssayManager.HysysHostWrapper
 
     public partial class HysysPropertyTableHelper : IHysysPropertyTableHelper
     {
+        private readonly IUnityContainer _container;
+
         public HysysPropertyTableHelper(IUnityContainer container, IEventAggregator eventAggregator)
         {
+            _container = container;
         }
 
         public void EditUserProperty(IAfamProperty property) { }
@@ -86,10 +89,21 @@ namespace BelneLia.AspenFeedstockAssayManager.HysysHostWrapper
 
         public void UpdateDisplayUnits(string unitSetName, Dictionary<string, string> displayUnits) { }
 
-        /// <summary>The id of a new assay made from the options (the assay itself is the assay manager's, not part of this build).</summary>
+        /// <summary>
+        /// Makes a new assay of the options' fluid package, named after its place among the current assay case's assays
+        /// ("Assay-1"), and keeps it in that case under the id returned; without a current case none is made (Guid.Empty).
+        /// </summary>
         public Guid CreateAssayManuallyInSimEnv(AFAMNewAssaysOptions options)
         {
-            return Guid.NewGuid();
+            IAfamDocument document = _container.Resolve<IAfamDocument>();
+            IAfamCase afamCase = document.GetCurrentCase();
+            if (afamCase == null)
+            {
+                return Guid.Empty;
+            }
+            Guid id = AddAssay("Assay-" + (afamCase.Assays.Count() + 1), options.AssociatedFluidPackageName);
+            document.AddAssay(_assays[id]);
+            return id;
         }
     }
 

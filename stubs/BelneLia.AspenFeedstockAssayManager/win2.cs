@@ -91,6 +91,30 @@ namespace BelneLia.AspenFeedstockAssayManager.Infrastructure
         double ValueInCurrentUnits { get; }
     }
 
+    /// <summary>
+    /// An assay as the host had it made: its id, name and fluid package. It holds no description or tables, which come
+    /// from a characterization, not part of this build.
+    /// </summary>
+    public partial class AfamAssay : IAfamAssay
+    {
+        public AfamAssay(Guid id, string name, string fluidPackageName)
+        {
+            uuid = id;
+            Name = name;
+            FluidPackageName = fluidPackageName;
+        }
+
+        public Guid uuid { get; private set; }
+        public string Name { get; set; }
+        public string FluidPackageName { get; set; }
+        public bool IsRefSYSSimEnv { get { return false; } }
+        public bool IsAutoCharacterize { get { return false; } }
+        public bool? MolecularCharacterization { get { return null; } }
+        public IAfamAssayDescription Description { get { return null; } }
+        public IAfamPropertiesForCutsTable MergedRawData { get { return null; } }
+        public IAfamPropertiesForCutsTable Characterization { get { return null; } }
+    }
+
     /// <summary>A property of the property library.</summary>
     public partial interface IAfamProperty
     {
@@ -126,12 +150,12 @@ namespace BelneLia.AspenFeedstockAssayManager.HysysHostWrapper
     public partial class HysysPropertyTableHelper
     {
         private readonly Dictionary<Guid, string[]> _fluidPackages = new Dictionary<Guid, string[]>();
-        private readonly Dictionary<Guid, string[]> _assays = new Dictionary<Guid, string[]>();
+        private readonly Dictionary<Guid, AfamAssay> _assays = new Dictionary<Guid, AfamAssay>();
 
         private Guid AddAssay(string name, string fluidPackage)
         {
             Guid id = Guid.NewGuid();
-            _assays[id] = new[] { name, fluidPackage };
+            _assays[id] = new AfamAssay(id, name, fluidPackage);
             return id;
         }
 
@@ -152,7 +176,7 @@ namespace BelneLia.AspenFeedstockAssayManager.HysysHostWrapper
             Guid id;
             if (!Guid.TryParse(assayId, out id) || id == Guid.Empty) return Guid.Empty;
             isNew = !_assays.ContainsKey(id);
-            _assays[id] = new[] { syncStatus, fluidPackageName };
+            _assays[id] = new AfamAssay(id, syncStatus, fluidPackageName);
             return id;
         }
 
@@ -163,18 +187,18 @@ namespace BelneLia.AspenFeedstockAssayManager.HysysHostWrapper
 
         public Guid CloneAssayInSimEnv(Guid assayId, string name)
         {
-            string[] source;
-            return _assays.TryGetValue(assayId, out source) ? AddAssay(name, source[1]) : Guid.Empty;
+            AfamAssay source;
+            return _assays.TryGetValue(assayId, out source) ? AddAssay(name, source.FluidPackageName) : Guid.Empty;
         }
 
         public void SwitchAssayFluidPackageInSimEnv(Guid assayId, Guid fluidPackageId)
         {
             string[] fp;
-            if (_assays.ContainsKey(assayId) && _fluidPackages.TryGetValue(fluidPackageId, out fp)) _assays[assayId][1] = fp[0];
+            if (_assays.ContainsKey(assayId) && _fluidPackages.TryGetValue(fluidPackageId, out fp)) _assays[assayId].FluidPackageName = fp[0];
         }
 
         public void RemoveAssayInSimEnv(Guid assayId) { _assays.Remove(assayId); }
-        public void EditSelectedAssayInSimEnv(Guid assayId, string name) { if (_assays.ContainsKey(assayId)) _assays[assayId][0] = name; }
+        public void EditSelectedAssayInSimEnv(Guid assayId, string name) { if (_assays.ContainsKey(assayId)) _assays[assayId].Name = name; }
         public void SetAutocharacterizationForAllAssays(bool on) { }
         public void SetAutocharacterizationForAssaysInSimEnv(bool on) { }
         public void SetAutocharacterizationForAssays(List<Guid> assayIds, bool on) { }

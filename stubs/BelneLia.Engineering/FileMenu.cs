@@ -33,7 +33,7 @@ namespace BelneLia.Engineering.Controls.FileMenu
     /// </summary>
     public partial class FileMenuItemData : Control
     {
-        private const string Presentation = "xmlns='http://schemas.microsoft.com/winfx/2006/xaml/presentation' TargetType='Control'";
+        internal const string Presentation = "xmlns='http://schemas.microsoft.com/winfx/2006/xaml/presentation' TargetType='Control'";
         private const string ChildList = "<ItemsControl ItemsSource='{Binding Children, RelativeSource={RelativeSource TemplatedParent}}'/>";
         private const string TitleText = "<TextBlock FontWeight='Bold' Text='{Binding Title, RelativeSource={RelativeSource TemplatedParent}}'/>";
 
@@ -119,7 +119,7 @@ namespace BelneLia.Engineering.Controls.FileMenu
         public FileMenuControl()
         {
             Template = (ControlTemplate)System.Windows.Markup.XamlReader.Parse(
-                "<ControlTemplate xmlns='http://schemas.microsoft.com/winfx/2006/xaml/presentation' TargetType='Control'><ScrollViewer VerticalScrollBarVisibility='Auto'>" +
+                "<ControlTemplate " + FileMenuItemData.Presentation + "><ScrollViewer VerticalScrollBarVisibility='Auto'>" +
                 "<ItemsControl ItemsSource='{Binding Items, RelativeSource={RelativeSource TemplatedParent}}'>" +
                 "<ItemsControl.ItemsPanel><ItemsPanelTemplate><StackPanel Orientation='Horizontal'/></ItemsPanelTemplate></ItemsControl.ItemsPanel>" +
                 "</ItemsControl></ScrollViewer></ControlTemplate>");

@@ -1,4 +1,4 @@
-// Stand-in for the equipment analysis user interface (BelneLia.EquipmentAnalysis.UserInterface): the PSV application that keeps the PSV cases of the open documents, its module and its ribbon tab.
+// Stand-in for the equipment analysis user interface (BelneLia.EquipmentAnalysis.UserInterface): the PSV application that keeps the PSV cases of the open documents (each with the PSVs added on its streams), its module and its ribbon tab.
 using System;
 using System.Collections.Generic;
 using System.Windows;
@@ -10,9 +10,11 @@ using Microsoft.Practices.Composite.Modularity;
 
 namespace BelneLia.EquipmentAnalysis.UserInterface
 {
-    /// <summary>One PSV case, under its key.</summary>
+    /// <summary>One PSV case, under its key: it keeps the PSVs added in the navigator on each stream.</summary>
     public partial class PSVCase
     {
+        private readonly Dictionary<string, List<NavigatorTreeNode>> _psvs = new Dictionary<string, List<NavigatorTreeNode>>();
+
         public PSVCase(string caseKey, IAdbTop adbTop)
         {
             CaseKey = caseKey;
@@ -24,6 +26,18 @@ namespace BelneLia.EquipmentAnalysis.UserInterface
         public IAdbTop AdbTop { get; private set; }
 
         public bool IsDirty { get; set; }
+
+        /// <summary>The PSV nodes added on the stream of that path, in the order added; the navigator changes the list.</summary>
+        internal List<NavigatorTreeNode> PSVsOf(string streamPath)
+        {
+            List<NavigatorTreeNode> psvs;
+            if (!_psvs.TryGetValue(streamPath, out psvs))
+            {
+                psvs = new List<NavigatorTreeNode>();
+                _psvs.Add(streamPath, psvs);
+            }
+            return psvs;
+        }
     }
 
     /// <summary>
@@ -50,13 +64,12 @@ namespace BelneLia.EquipmentAnalysis.UserInterface
             return true;
         }
 
+        /// <summary>Makes the case under the key active; none is active for a document that has no case yet.</summary>
         public void SetActiveCase(string caseKey)
         {
             PSVCase psvCase;
-            if (caseKey != null && _cases.TryGetValue(caseKey, out psvCase))
-            {
-                ActiveCase = psvCase;
-            }
+            _cases.TryGetValue(caseKey ?? string.Empty, out psvCase);
+            ActiveCase = psvCase;
         }
 
         public void ClearActiveCase()

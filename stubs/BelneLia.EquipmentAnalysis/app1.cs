@@ -1,10 +1,11 @@
-// Stand-in for the equipment analysis navigator (BelneLia.EquipmentAnalysis.Modules.PSVBrowser): shows the host's unit operation and unattached stream trees of the active document, and adds, renames and deletes PSVs on their streams through the host's messenger.
+// Stand-in for the equipment analysis navigator (BelneLia.EquipmentAnalysis.Modules.PSVBrowser): shows the host's unit operation and unattached stream trees of the active document with the PSVs its PSV case keeps on their streams, and adds, renames and deletes PSVs, telling the host's messenger.
 using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
 using BelneLia.EquipmentAnalysis.Infrastructure;
+using BelneLia.EquipmentAnalysis.UserInterface;
 using BelneLia.Visualisation.CommonShell;
 using Unity;
 
@@ -30,7 +31,8 @@ namespace BelneLia.EquipmentAnalysis.Modules.PSVBrowser
     /// <summary>
     /// The PSV navigator's model: the host's unit operation tree (unit operations with their outlet streams) and
     /// unattached stream tree, as the host's messenger gives them for the active document. A PSV is a node under a
-    /// stream, keyed by its path (the stream's path and the name it was added under).
+    /// stream, keyed by its path (the stream's path and the name it was added under); the active document's PSV case
+    /// keeps the PSVs added on each stream, so they stand under it again each time the trees are built.
     /// </summary>
     public partial class PSVPlusNavigatorViewModel : SimpleTreeNavigatorViewModel
     {
@@ -55,7 +57,10 @@ namespace BelneLia.EquipmentAnalysis.Modules.PSVBrowser
             get { return _container.Resolve<IPSVMessager>(); }
         }
 
-        /// <summary>Shows the host's two trees for the active document (a tree the host does not give is left out); nothing without a document.</summary>
+        /// <summary>
+        /// Shows the host's two trees for the active document (a tree the host does not give is left out), each stream
+        /// with the PSVs kept on it; nothing without a document.
+        /// </summary>
         public void ActiveDocumentChanged(bool hasDocument)
         {
             _children.Clear();
@@ -63,16 +68,22 @@ namespace BelneLia.EquipmentAnalysis.Modules.PSVBrowser
             _unattachedStreams = hasDocument ? Messager.UnattachedStreamsTreeView : null;
             if (_unitOperations != null) _children.Add(new TreeGroupNode("Unit Operations", _unitOperations));
             if (_unattachedStreams != null) _children.Add(new TreeGroupNode("Unattached Streams", _unattachedStreams));
+            foreach (NavigatorTreeNode stream in Streams())
+            {
+                foreach (NavigatorTreeNode psv in KeptPSVs(stream))
+                {
+                    stream.Children.Add(psv);
+                }
+            }
         }
 
         /// <summary>Adds "Add PSV" for a stream node, "Rename PSV" and "Delete PSV" for a PSV node.</summary>
         internal void FillContextMenu(NavigatorTreeNode node, ContextMenu menu)
         {
-            NavigatorTreeNode[] streams = (_unattachedStreams ?? Enumerable.Empty<NavigatorTreeNode>())
-                .Concat((_unitOperations ?? Enumerable.Empty<NavigatorTreeNode>()).SelectMany(unitOperation => unitOperation.Children)).ToArray();
+            NavigatorTreeNode[] streams = Streams();
             if (streams.Contains(node))
             {
-                AddMenuItem(menu, "Add PSV", () => AddPSV(node));
+                AddMenuItem(menu, "Add PSV", () => AddPSV(node, AskName("Add PSV", "PSV-" + (node.Children.Count + 1))));
             }
             NavigatorTreeNode stream = streams.FirstOrDefault(s => s.Children.Contains(node));
             if (stream != null)
@@ -82,15 +93,34 @@ namespace BelneLia.EquipmentAnalysis.Modules.PSVBrowser
             }
         }
 
-        /// <summary>Adds a PSV of the name the user gives under the stream (not a name one of its PSVs has) and tells the host.</summary>
-        private void AddPSV(NavigatorTreeNode stream)
+        /// <summary>The streams of the trees shown: the unattached ones and the unit operations' outlets.</summary>
+        private NavigatorTreeNode[] Streams()
         {
-            string name = AskName("Add PSV", "PSV-" + (stream.Children.Count + 1));
-            if (string.IsNullOrEmpty(name) || stream.Children.Any(psv => psv.Text == name))
+            return (_unattachedStreams ?? Enumerable.Empty<NavigatorTreeNode>())
+                .Concat((_unitOperations ?? Enumerable.Empty<NavigatorTreeNode>()).SelectMany(unitOperation => unitOperation.Children)).ToArray();
+        }
+
+        /// <summary>The PSVs the active document's PSV case keeps on the stream; none kept without a case.</summary>
+        private List<NavigatorTreeNode> KeptPSVs(NavigatorTreeNode stream)
+        {
+            PSVCase psvCase = _container.Resolve<PSVApplication>().ActiveCase;
+            return psvCase == null ? new List<NavigatorTreeNode>() : psvCase.PSVsOf(stream.Key);
+        }
+
+        /// <summary>
+        /// Adds a PSV of the name the user gave under the stream (not a name or path one of its PSVs has), keeps it in
+        /// the PSV case and tells the host.
+        /// </summary>
+        internal void AddPSV(NavigatorTreeNode stream, string name)
+        {
+            string key = stream.Key + "." + name;
+            if (string.IsNullOrEmpty(name) || stream.Children.Any(psv => psv.Text == name || psv.Key == key))
             {
                 return;
             }
-            stream.Children.Add(new SimpleNavigatorTreeNode { Key = stream.Key + "." + name, Text = name });
+            NavigatorTreeNode node = new SimpleNavigatorTreeNode { Key = key, Text = name };
+            stream.Children.Add(node);
+            KeptPSVs(stream).Add(node);
             stream.IsExpanded = true;
             Messager.AddPSVFromTreeView(stream.Key, name);
         }
@@ -111,6 +141,7 @@ namespace BelneLia.EquipmentAnalysis.Modules.PSVBrowser
         private void DeletePSV(NavigatorTreeNode stream, NavigatorTreeNode psv)
         {
             stream.Children.Remove(psv);
+            KeptPSVs(stream).Remove(psv);
             Messager.DeletePSVFromTreeView(stream.Key, psv.Text);
         }
 

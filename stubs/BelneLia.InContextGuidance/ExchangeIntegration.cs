@@ -1,4 +1,4 @@
-// Stand-in for the in-context guidance exchange adapter (BelneLia.InContextGuidance.ExchangeIntegration): the browser and the exchange service are host work, so its calls do nothing here.
+// Stand-in for the in-context guidance exchange adapter (BelneLia.InContextGuidance.ExchangeIntegration): opens a guidance item's URL in the default browser; the exchange service is not here.
 using System;
 
 namespace BelneLia.InContextGuidance.ExchangeIntegration
@@ -29,7 +29,11 @@ namespace BelneLia.InContextGuidance.ExchangeIntegration
 
         public void Initialize(ProductName productName, ProductVersion productVersion, Action<ExchangeErrorInfo> errorHandler, int timeoutSeconds) { }
 
-        public void OpenBrowser(string url) { }
+        /// <summary>Hands the item's URL to the default browser, as the help system opens its F1 links.</summary>
+        public void OpenBrowser(string url)
+        {
+            System.Diagnostics.Process.Start(new System.Diagnostics.ProcessStartInfo(url) { UseShellExecute = true });
+        }
 
         public void Shutdown() { }
     }

@@ -22,20 +22,10 @@ namespace Belnelia.EnergyAnalysis.ClassLibrary
         public object State { get; set; }
     }
 
-    /// <summary>An energy stream of the simulation: its name and flowsheet.</summary>
-    public partial class HYSYSEnergyStream
-    {
-        public string Name { get; set; }
-
-        public string FlowSheetName { get; set; }
-    }
-
     /// <summary>The simulator parameters the analysis reads; the host fills them.</summary>
     public partial class HYSYSParameters
     {
         public string SimulatorName { get; set; }
-
-        public HYSYSEnergyStream[] EnergyStreams { get; set; }
     }
 }
 

@@ -51,8 +51,9 @@ namespace Belnelia.EnergyAnalysis.Integration
 
         /// <summary>
         /// Fills the simulator parameters from the document opened: the simulator, the case file and name, and the flowsheets
-        /// the engine holds for the active case (the main one and those inside it). A newly opened document counts as a
-        /// changed topology. The utilities come from the analysis' own settings, which are not part of this build, so none are set.
+        /// the engine holds for the active case, as its main flowsheet answers them (itself, holding its operations'
+        /// sub-flowsheets). A newly opened document counts as a changed topology. The utilities come from the analysis' own
+        /// settings, which are not part of this build, so none are set.
         /// </summary>
         private void OnDocumentOpened(DocumentOpenedArgs args)
         {
@@ -63,7 +64,8 @@ namespace Belnelia.EnergyAnalysis.Integration
             parameters.topologyChanged = true;
             IHysysViewableCreator viewables = _container.Resolve<IHysysViewableCreator>();
             List<string> flowsheets = new List<string>();
-            AddFlowsheets(XElement.Parse(viewables.GetViewableFromMoniker(HysysAppSession.ActiveDocumentPath).GetOwnedObjects("FlowShtObject")), flowsheets);
+            IHysysViewable main = viewables.GetViewableFromMoniker(HysysAppSession.ActiveDocumentPath + "/FlowShtObject.1");
+            AddFlowsheets(XElement.Parse(main.GetOwnedObjects("FlowShtObject")), flowsheets);
             parameters.FlowsheetsName = flowsheets.ToArray();
         }
 

@@ -1,30 +1,44 @@
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Reflection;
 using System.Linq;
 using System.Runtime.CompilerServices;
 using System.Runtime.InteropServices;
 using BelneLia.ActivationDashboard.Infrastructure.Contracts;
+using AFAM.UI.Infrastructure;
 using BelneLia.AspenCxs;
+using BelneLia.AspenCxs.ExportToExcel;
+using BelneLia.AspenFeedstockAssayManager.HysysHostWrapper;
+using BelneLia.AspenFeedstockAssayManager.Infrastructure;
+using BelneLia.AspenFeedstockAssayManager.UI.Infrastructure;
 using BelneLia.EconomicsAnalysis;
 using BelneLia.EquipmentAnalysis.Infrastructure;
+using BelneLia.EquipmentAnalysis.Modules.PSVBrowser;
+using BelneLia.EquipmentAnalysis.UserInterface;
 using BelneLia.RensaVex.Infrastructure;
 using BelneLia.RensaVex.Infrastructure.Events;
 using BelneLia.RensaVex.Modules.ActivationDashboard;
 using BelneLia.RensaVex.Modules.PSV;
+using BelneLia.Visualisation.CommonShell;
+using Belnelia.EnergyAnalysis.ClassLibrary;
+using Belnelia.EnergyAnalysis.Integration;
+using Belnelia.EnergyAnalysis.UserInterface;
 using CommonServiceLocator;
 using Microsoft.Practices.Composite.Events;
 using Microsoft.Practices.Composite.Modularity;
 using Microsoft.Practices.Composite.UnityExtensions;
 using Unity;
+using Unity.Lifetime;
 using Xunit;
 
 namespace RensaVex.Tests
 {
     /// <summary>
     /// The companion products the shell's tools reach, started as the module catalog starts them: the economics
-    /// overlay over the active case's flowsheet and the block inside its template (J37), and the PSV rename sent to
-    /// the engine and the PSV navigator's trees of the active case (J38).
+    /// overlay over the active case's flowsheet and the block inside its template (J37), the PSV name the messager
+    /// reads back, the PSV navigator's trees of the active case and the PSVs kept on their streams (J38), the energy
+    /// analysis' flowsheets, the exported tables' file and the assay kept in its case file.
     /// </summary>
     public class OutsideToolsTests
     {
@@ -73,7 +87,7 @@ namespace RensaVex.Tests
         }
 
         [Fact]
-        public void PsvRenameGoesToTheEngineAndReadsBack()
+        public void PsvNameTheMessagerSetsIsTheNameItReadsBack()
         {
             string path = "Top.appModelV8.Safety." + Guid.NewGuid().ToString("N");
             var messager = (PSVMessager)RuntimeHelpers.GetUninitializedObject(typeof(PSVMessager));
@@ -85,6 +99,50 @@ namespace RensaVex.Tests
 
         [Fact]
         public void PsvTreesHoldTheCasesUnitOperationsAndItsMaterialStreams()
+        {
+            var messager = PsvMessagerOnNewCase();
+
+            var unitOperations = messager.UnitOperationsTreeView;
+            var unattachedStreams = messager.UnattachedStreamsTreeView;
+            ServiceLocator.SetLocatorProvider(null);
+
+            Assert.Equal("Top.appModel.FlowSheetObjects.UnitOps.P-100", Assert.Single(unitOperations).Key);
+            Assert.Empty(unitOperations[0].Children);
+            Assert.Equal(new[] { "Top.appModel.FlowSheetObjects.Streams.Feed" }, unattachedStreams.Select(stream => stream.Key));
+        }
+
+        [Fact]
+        public void PsvAddedInTheNavigatorStandsUnderItsStreamWhileItsDocumentsPsvCaseIsActive()
+        {
+            var container = new UnityContainer();
+            container.RegisterInstance<IPSVMessager>(PsvMessagerOnNewCase());
+            var psvApplication = new PSVApplication();
+            psvApplication.OpenNewPSVCase(null, "case-1", null);
+            container.RegisterInstance(psvApplication);
+            var navigator = new PSVPlusNavigatorViewModel(container);
+            navigator.ActiveDocumentChanged(true);
+            // The add is the menu's, after the name dialog (WPF).
+            typeof(PSVPlusNavigatorViewModel).GetMethod("AddPSV", BindingFlags.NonPublic | BindingFlags.Instance)
+                .Invoke(navigator, new object[] { Feed(navigator), "PSV-1" });
+
+            navigator.ActiveDocumentChanged(true);
+            var rebuilt = Feed(navigator).Children;
+            psvApplication.SetActiveCase(null);
+            navigator.ActiveDocumentChanged(true);
+            ServiceLocator.SetLocatorProvider(null);
+
+            Assert.Equal("Top.appModel.FlowSheetObjects.Streams.Feed.PSV-1", Assert.Single(rebuilt).Key);
+            Assert.Empty(Feed(navigator).Children);
+        }
+
+        private static NavigatorTreeNode Feed(PSVPlusNavigatorViewModel navigator)
+        {
+            return navigator.Children.Last().Children.Single(stream => stream.Text == "Feed");
+        }
+
+        // A new case holding P-100, the material stream Feed and the energy stream Q-100, the current case of the service
+        // locator (reset it after use).
+        private static PSVMessager PsvMessagerOnNewCase()
         {
             var session = EngineSession.StartWithNewCase(new HysysEngineStore(), out IntPtr caseDispatch);
             session.SendSpecTextToSession("Document.0/UnitOpObject.1:InternalTypeName", "PumpOpObject");
@@ -104,14 +162,68 @@ namespace RensaVex.Tests
             var messager = (PSVMessager)RuntimeHelpers.GetUninitializedObject(typeof(PSVMessager));
             Set(messager, "_allBlockNames", new List<string>());
             Set(messager, "_blockOutMaterialStreamsMap", new Dictionary<string, IEnumerable<StreamInformation>>());
+            return messager;
+        }
 
-            var unitOperations = messager.UnitOperationsTreeView;
-            var unattachedStreams = messager.UnattachedStreamsTreeView;
-            ServiceLocator.SetLocatorProvider(null);
+        [Fact]
+        public void EnergyAnalysisListsTheMainFlowsheetAndTheSubFlowsheetsInsideIt()
+        {
+            var store = new HysysEngineStore();
+            var session = EngineSession.StartWithNewCase(store, out IntPtr _);
+            session.SendSpecTextToSession("Document.0/UnitOpObject.1:Name", "TPL1");
+            session.SendSpecTextToSession("Document.0/UnitOpObject.1:InternalTypeName", "TemplateBaseOpObject");
+            session.SendSpecTextToSession("Document.0/UnitOpObject.1/FlowSht.1:Name", "TPL1");
+            var container = new UnityContainer();
+            container.RegisterInstance<IHysysViewableCreator>(new HysysViewableCreator(store));
+            container.RegisterType<HYSYSParameters>(new ContainerControlledLifetimeManager());
+            // Initialize also adds the analysis navigator group (WPF), so the handler of DocumentOpenedEvent is called itself.
+            typeof(StartEnergyAnalysis).GetMethod("OnDocumentOpened", BindingFlags.NonPublic | BindingFlags.Instance)
+                .Invoke(new StartEnergyAnalysis(container), new object[] { new DocumentOpenedArgs { OpenedDocumentPath = "plant.hsc" } });
 
-            Assert.Equal("Top.appModel.FlowSheetObjects.UnitOps.P-100", Assert.Single(unitOperations).Key);
-            Assert.Empty(unitOperations[0].Children);
-            Assert.Equal(new[] { "Top.appModel.FlowSheetObjects.Streams.Feed" }, unattachedStreams.Select(stream => stream.Key));
+            Assert.Equal(new[] { "Case (Main)", "TPL1 (TPL1)" }, container.Resolve<HYSYSParameters>().FlowsheetsName);
+        }
+
+        [Fact]
+        public void ExportedTablesAreWrittenAsCommaSeparatedText()
+        {
+            var table = new Table();
+            table.Columns.Add(new Column("Object", "Container"));
+            table.Columns.Add(new Column("Value", "Value"));
+            table.Columns.Add(new Column("Units", "Units"));
+            table.Variables.Add(new Variable { Container = "Feed", Value = "1,5", Units = "C" });
+            table.Variables.Add(new Variable { Container = "Say \"hi\"", Value = "2" });
+            var template = new ExportTemplate();
+            template.Tables.Add(table);
+            string file = Path.GetTempFileName();
+
+            // OpenDialog asks for the file first (WPF), so the writing it does then is called itself.
+            typeof(ExportTemplate).GetMethod("WriteTables", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(template, new object[] { file });
+            string[] lines = File.ReadAllLines(file);
+            File.Delete(file);
+
+            Assert.Equal(new[] { "Object,Value,Units", "Feed,\"1,5\",C", "\"Say \"\"hi\"\"\",2," }, lines);
+        }
+
+        [Fact]
+        public void AssayMadeManuallyIsKeptInTheAssayCaseAndComesBackFromItsFile()
+        {
+            var container = new UnityContainer();
+            container.RegisterInstance<IEventAggregator>(new EventAggregator());
+            var document = new AfamDocument(container);
+            container.RegisterInstance<IAfamDocument>(document);
+            document.AddNewCase("test1");
+            var helper = new HysysPropertyTableHelper(container, null);
+            Guid id = helper.CreateAssayManuallyInSimEnv(new AFAMNewAssaysOptions { IsSimEnv = true, AssociatedFluidPackageName = "Basis-1" });
+            string file = Path.GetTempFileName();
+
+            new AfamCaseManager().SaveAsWithoutOpen(document.GetCurrentCase(), file);
+            document.ClearDocument();
+            IAfamCase reopened = document.OpenCase(file);
+            File.Delete(file);
+
+            IAfamAssay assay = Assert.Single(reopened.Assays);
+            Assert.Equal((id, "Assay-1", "Basis-1"), (assay.uuid, assay.Name, assay.FluidPackageName));
+            Assert.Equal(id, Assert.Single(document.GetCurrentCaseModel().Children[0].Children).DataId);
         }
     }
 }

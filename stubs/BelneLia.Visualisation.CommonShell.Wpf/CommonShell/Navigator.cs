@@ -1,4 +1,4 @@
-// Stand-in for the common shell's navigator (BelneLia.Visualisation.CommonShell): the navigator bar (an outlook bar with a group per view, each pick selected through the main window), its views, and tree nodes that hold children and notify changes.
+// Stand-in for the common shell's navigator (BelneLia.Visualisation.CommonShell): the navigator bar (an outlook bar with a group per view, each pick selected through the main window, the selected group a dependency property), its views, and tree nodes that hold children and notify changes.
 using System;
 using System.Collections.ObjectModel;
 using System.ComponentModel;
@@ -15,14 +15,41 @@ namespace BelneLia.Visualisation.CommonShell
     /// <summary>The bar that holds the navigator groups (views) of a main window.</summary>
     public partial class NavigatorBar : Control
     {
+        public static readonly DependencyProperty SelectedGroupProperty = DependencyProperty.Register(
+            "SelectedGroup", typeof(NavigatorView), typeof(NavigatorBar), new FrameworkPropertyMetadata(null, OnSelectedGroupChanged));
+
         private readonly ObservableCollection<NavigatorView> _views = new ObservableCollection<NavigatorView>();
         private XamOutlookBar _outlookBar;
+        private bool _selecting;
 
-        /// <summary>Shows the groups in an outlook bar, one group per view with its caption as header.</summary>
+        /// <summary>
+        /// Shows the groups in an outlook bar, one group per view with its caption as header. A view selected or
+        /// unselected on its own becomes or stops being the selected group, as does a view that joins selected or
+        /// leaves.
+        /// </summary>
         public NavigatorBar()
         {
             Template = new ControlTemplate(typeof(Control)) { VisualTree = new FrameworkElementFactory(typeof(XamOutlookBar), "PART_OutlookBar") };
-            _views.CollectionChanged += (sender, e) => ShowGroups();
+            _views.CollectionChanged += (sender, e) =>
+            {
+                if (e.OldItems != null)
+                {
+                    foreach (NavigatorView view in e.OldItems)
+                    {
+                        view.PropertyChanged -= OnViewPropertyChanged;
+                        if (ReferenceEquals(view, SelectedGroup)) SelectedGroup = null;
+                    }
+                }
+                if (e.NewItems != null)
+                {
+                    foreach (NavigatorView view in e.NewItems)
+                    {
+                        view.PropertyChanged += OnViewPropertyChanged;
+                        if (view.IsSelected) SelectedGroup = view;
+                    }
+                }
+                ShowGroups();
+            };
         }
 
         public override void OnApplyTemplate()
@@ -38,12 +65,16 @@ namespace BelneLia.Visualisation.CommonShell
             ShowGroups();
         }
 
-        /// <summary>Adds a group for each view that has none yet, and shows the selected one.</summary>
+        /// <summary>Removes the group of each view that left, adds a group for each view that has none yet, and shows the selected one.</summary>
         private void ShowGroups()
         {
             if (_outlookBar == null)
             {
                 return;
+            }
+            foreach (OutlookBarGroup group in _outlookBar.Groups.Where(g => !_views.Contains((NavigatorView)g.Content)).ToList())
+            {
+                _outlookBar.Groups.Remove(group);
             }
             foreach (NavigatorView view in _views.Where(v => !_outlookBar.Groups.Any(g => ReferenceEquals(g.Content, v))))
             {
@@ -57,17 +88,45 @@ namespace BelneLia.Visualisation.CommonShell
             get { return _views; }
         }
 
-        /// <summary>The selected group; selecting one clears the others.</summary>
+        /// <summary>The selected group (a dependency property, so bindings follow it); selecting one clears the others.</summary>
         public NavigatorView SelectedGroup
         {
-            get { return _views.FirstOrDefault(v => v.IsSelected); }
-            set
+            get { return (NavigatorView)GetValue(SelectedGroupProperty); }
+            set { SetValue(SelectedGroupProperty, value); }
+        }
+
+        private static void OnSelectedGroupChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
+        {
+            NavigatorBar bar = (NavigatorBar)d;
+            bar._selecting = true;
+            try
             {
-                foreach (NavigatorView view in _views)
+                foreach (NavigatorView view in bar._views)
                 {
-                    view.SetSelected(ReferenceEquals(view, value));
+                    view.SetSelected(ReferenceEquals(view, e.NewValue));
                 }
-                ShowGroups();
+            }
+            finally
+            {
+                bar._selecting = false;
+            }
+            bar.ShowGroups();
+        }
+
+        private void OnViewPropertyChanged(object sender, PropertyChangedEventArgs e)
+        {
+            NavigatorView view = (NavigatorView)sender;
+            if (_selecting || e.PropertyName != "IsSelected")
+            {
+                return;
+            }
+            if (view.IsSelected)
+            {
+                SelectedGroup = view;
+            }
+            else if (ReferenceEquals(view, SelectedGroup))
+            {
+                SelectedGroup = null;
             }
         }
     }

@@ -217,7 +217,7 @@ namespace Infragistics.Windows.Editors
             int index = selected == null ? -1 : IndexOf(selected);
             if (index < 0 && selected != null)
             {
-                SelectedItem = null;
+                SetCurrentValue(SelectedItemProperty, null);
             }
             else
             {

@@ -1,5 +1,4 @@
 // Stand-in for the AspenCxs export-to-Excel template (BelneLia.AspenCxs.ExportToExcel): keeps the tables given and writes them to the file the user picks as comma-separated text, which a spreadsheet opens; Excel itself is not here.
-using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Text;
@@ -51,8 +50,7 @@ namespace BelneLia.AspenCxs.ExportToExcel
         public Window Owner { get; set; }
 
         /// <summary>
-        /// Asks for a file (named after the case) and writes the tables there as comma-separated text; a file that cannot be
-        /// written (open in a spreadsheet, say) is reported.
+        /// Asks for a file (named after the case) and writes the tables there as comma-separated text.
         /// </summary>
         public void OpenDialog(string title)
         {
@@ -67,14 +65,7 @@ namespace BelneLia.AspenCxs.ExportToExcel
             {
                 return;
             }
-            try
-            {
-                WriteTables(dialog.FileName);
-            }
-            catch (Exception ex) when (ex is IOException || ex is UnauthorizedAccessException)
-            {
-                MessageBox.Show(ex.Message, title, MessageBoxButton.OK, MessageBoxImage.Error);
-            }
+            WriteTables(dialog.FileName);
         }
 
         /// <summary>Each table's columns' headers, then one row per variable (the value each column names); a blank line between tables.</summary>

@@ -8,9 +8,6 @@ namespace BelneLia.RensaVex.Infrastructure
 {
     public partial class HysysAppSession
     {
-        // The sub-flowsheet of a template or column operation, below the operation.
-        private const string SubFlowsheet = "FlowSht.1";
-
         // The trace lines the messages pane keeps unless the TraceLength preference is set.
         private const double DefaultTraceLength = 1000;
 
@@ -51,11 +48,12 @@ namespace BelneLia.RensaVex.Infrastructure
             };
         }
 
-        // What a case file holds: the case's values but its dirty flag.
+        // What a case file holds: the case's values but its dirty flag and the file its assay case was read from.
         private Dictionary<string, string> CaseFileValues(string docPath)
         {
             var values = _store.Snapshot(docPath);
             values.Remove(HysysEngineStore.DirtyFlag);
+            values.Remove(HysysEngineStore.AssayCaseFile);
             return values;
         }
 
@@ -113,7 +111,7 @@ namespace BelneLia.RensaVex.Infrastructure
                 }
                 else if (Array.IndexOf(CxsFolders, part) >= 0)
                 {
-                    if (place.Object != null) place.Flowsheet = place.Object + "/" + SubFlowsheet;
+                    if (place.Object != null) place.Flowsheet = place.Object + "/" + HysysEngineStore.SubFlowsheet;
                     place.Object = null;
                     place.Folder = part;
                 }
@@ -175,7 +173,7 @@ namespace BelneLia.RensaVex.Infrastructure
                 foreach (string item in FolderObjects(flowsheet, folder))
                 {
                     var child = new XElement(folder == "Streams" ? "Stream" : "Block", new XAttribute("name", _store.NameOf(item)), new XAttribute("type", _store.TypeOf(item)));
-                    var sub = PlantFlowsheet(_store.NameOf(item), item + "/" + SubFlowsheet);
+                    var sub = PlantFlowsheet(_store.NameOf(item), item + "/" + HysysEngineStore.SubFlowsheet);
                     if (sub.HasElements) child.Add(sub);
                     element.Add(child);
                 }

@@ -111,6 +111,7 @@ namespace BelneLia.RensaVex.Infrastructure
         {
             _frameWindow = windowHandle;
             _started = true;
+            _lastRecovery = DateTime.UtcNow;
             _store.SetValue(":Boolean.178", 1);
             _store.SetValue(":Boolean.177.105", 1);
             SetEngineDefaults();
@@ -158,24 +159,29 @@ namespace BelneLia.RensaVex.Infrastructure
 
         public bool SessionStarted() { return _started; }
 
-        /// <summary>Does the engine's queued work; with nothing queued there is nothing to do.</summary>
-        public void InvokeTask() { _store.RunQueuedTasks(); }
+        /// <summary>The shell's timer: the recovery copies are written when due (SaveRecoveryCopies), and the queued work done.</summary>
+        public void InvokeTask()
+        {
+            SaveRecoveryCopies();
+            _store.RunQueuedTasks();
+        }
 
-        /// <summary>Takes the message; a session that is not started takes none (false).</summary>
+        /// <summary>Takes the message; whether the engine kept it or acted on it (a session that is not started takes none).</summary>
         public bool SendMsgToSession(string message)
         {
-            if (!_started) return false;
-            SendMsgToSessionForced(message);
-            return true;
+            return _started && TakeMessage(message);
         }
 
         /// <summary>Takes the message: a view request shows the object's form, "CloseAllDocuments" closes every case.</summary>
-        public void SendMsgToSessionForced(string message)
+        public void SendMsgToSessionForced(string message) { TakeMessage(message); }
+
+        private bool TakeMessage(string message)
         {
-            _store.ReceiveMessage(message);
+            bool taken = _store.ReceiveMessage(message);
             ReceiveCaseMessage(message);
-            if (message == "CloseAllDocuments")
-                foreach (var info in _cases.ToArray()) RemoveCase(info);
+            if (message != "CloseAllDocuments") return taken;
+            foreach (var info in _cases.ToArray()) RemoveCase(info);
+            return true;
         }
 
         public double GetSpecValueFromSession(string moniker) { return _store.GetValue(Normalize(moniker)); }
@@ -200,13 +206,19 @@ namespace BelneLia.RensaVex.Infrastructure
             return true;
         }
 
-        /// <summary>Opens a case file: a file that is not there cannot be opened.</summary>
+        /// <summary>
+        /// Opens a case file: a file that is not there cannot be opened. The case answers the assay case its file keeps
+        /// (RestoreAssayCase); a recovery copy opens as the case it recovers (RestoreRecoveryCopy).
+        /// </summary>
         public bool OpenCase(string casePath, HysDocFileType fileType, bool asNew, out IntPtr caseDispatch, bool hidden, string compoundFileName)
         {
             caseDispatch = IntPtr.Zero;
             if (!_started || string.IsNullOrEmpty(casePath) || !File.Exists(casePath)) return false;
-            var info = NewCaseInfo(asNew ? string.Empty : casePath, fileType, hidden);
+            string recovered = asNew ? null : CaseOfRecoveryCopy(casePath);
+            var info = NewCaseInfo(asNew ? string.Empty : recovered ?? casePath, fileType, hidden);
             AddCase(info, ReadValues(casePath));
+            RestoreAssayCase(info, casePath);
+            if (recovered != null) RestoreRecoveryCopy(info, casePath);
             TraceCase("Opened", casePath);
             _store.DisplayChanged();
             caseDispatch = CaseComObject.PointerOf(info);
@@ -296,6 +308,7 @@ namespace BelneLia.RensaVex.Infrastructure
         private void RemoveCase(HysysCaseInfo info)
         {
             TraceCase("Closed", info.FilePath);
+            DeleteRecoveryCopy(info.FilePath);
             _store.ClearPath(PathOfCase(info));
             _store.ReleaseHandle(info.DocHandle);
             _cases.Remove(info);
@@ -311,6 +324,7 @@ namespace BelneLia.RensaVex.Infrastructure
             caseDispatch = IntPtr.Zero;
             if (info == null || !File.Exists(info.FilePath)) return false;
             LoadCase(info, PathOfCase(info), ReadValues(info.FilePath));
+            RestoreAssayCase(info, info.FilePath);
             caseDispatch = CaseComObject.PointerOf(info);
             return true;
         }
@@ -355,11 +369,10 @@ namespace BelneLia.RensaVex.Infrastructure
         }
 
         /// <summary>
-        /// Writes the case's values but its dirty flag to the file ("moniker&lt;TAB&gt;value" lines); the case then has
-        /// that file, and is no longer dirty.
+        /// Writes the case to the file (WriteCaseFile); the case then has that file, and is no longer dirty.
         /// ":Boolean.114" reads 1 after a save, 0 when nothing was written, and the auxiliary file callback
         /// hears of the save (FileSave) or, under another name, the save-as (FileSaveAs); with "Back up on
-        /// every save" on, it is first asked to cascade the backups.
+        /// every save" on, it is first asked to cascade the backups. The case's recovery copy is no longer needed.
         /// </summary>
         internal bool SaveCaseTo(HysysCaseInfo info, string casePath)
         {
@@ -367,13 +380,9 @@ namespace BelneLia.RensaVex.Infrastructure
             if (string.IsNullOrEmpty(casePath)) return false;
             ReportCascadeBackups(casePath);
             string docPath = PathOfCase(info);
-            try
-            {
-                File.WriteAllLines(casePath, FormatValues(CaseFileValues(docPath)));
-            }
-            catch (IOException) { return false; }
-            catch (UnauthorizedAccessException) { return false; }
+            if (!WriteCaseFile(info, casePath)) return false;
             string oldPath = info.FilePath;
+            DeleteRecoveryCopy(oldPath);
             info.FilePath = casePath;
             WriteCaseNames(info, docPath);
             _store.SetValue(docPath + HysysEngineStore.DirtyFlag, 0);
@@ -407,12 +416,14 @@ namespace BelneLia.RensaVex.Infrastructure
             return values;
         }
 
-        /// <summary>The handle of the flowsheet object whose name is the given one, 0 when the engine has none.</summary>
+        /// <summary>The handle of the active case's flowsheet of that name (a main flowsheet, or an operation's sub-flowsheet at any depth), 0 when it has none.</summary>
         public long FlowsheetObjectByName(string name)
         {
-            var docPath = HysysEngineStore.JoinPath(ActiveDocumentPath, string.Empty);
-            foreach (var child in _store.ChildPaths(docPath, "FlowShtObject"))
-                if (string.Equals(_store.GetText(child + ":Name"), name, StringComparison.OrdinalIgnoreCase)) return _store.HandleOf(child);
+            foreach (var child in _store.ChildPaths(ActiveDocumentPath, "FlowShtObject"))
+            {
+                string found = _store.FindFlowsheet(child, name);
+                if (found != null) return _store.HandleOf(found);
+            }
             return 0;
         }
 
@@ -426,7 +437,7 @@ namespace BelneLia.RensaVex.Infrastructure
         public string TemplateOpObjHandlesOfType(long handle, string typeName)
         {
             string path = _store.PathOf(handle);
-            return path == null ? "<items></items>" : _store.HandleItems(path + "/" + SubFlowsheet, typeName);
+            return path == null ? "<items></items>" : _store.HandleItems(path + "/" + HysysEngineStore.SubFlowsheet, typeName);
         }
 
         /// <summary>The engine's type registry is not part of the stand-in: no derived types.</summary>

@@ -1,4 +1,4 @@
-// Stand-in for the engine's preferences and object lists (BelneLia.RensaVex.Infrastructure): preferences that always exist, the objects of a type below an object, and a case's flowsheets.
+// Stand-in for the engine's preferences and object lists (BelneLia.RensaVex.Infrastructure): preferences that always exist, the objects of a type below an object, a case's flowsheets and the names the engine derives from an object's name.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -60,8 +60,17 @@ namespace BelneLia.RensaVex.Infrastructure
             return sb.ToString();
         }
 
+        /// <summary>
+        /// The file a case's assay case was written to when the case was opened, which the shell reads back; the case
+        /// answers it until told ":ResetAFAMTempFileName", and it is not written to the case file.
+        /// </summary>
+        internal const string AssayCaseFile = ":AFAMCaseTempFileName.0";
+
         /// <summary>A case's main flowsheet object, below the case.</summary>
         internal const string MainFlowsheet = "FlowShtObject.1";
+
+        /// <summary>The sub-flowsheet of a template or column operation, below the operation.</summary>
+        internal const string SubFlowsheet = "FlowSht.1";
 
         /// <summary>Where a flowsheet's objects stand: a case's main flowsheet's below the case, another's below itself.</summary>
         internal static string ObjectsPathOf(string flowsheet)
@@ -70,19 +79,54 @@ namespace BelneLia.RensaVex.Infrastructure
             return flowsheet.EndsWith(main, StringComparison.Ordinal) ? flowsheet.Substring(0, flowsheet.Length - main.Length) : flowsheet;
         }
 
+        /// <summary>Whether an operation holds a sub-flowsheet.</summary>
+        internal bool HasSubFlowsheet(string operation)
+        {
+            return ChildPaths(operation, null).Contains(operation + "/" + SubFlowsheet);
+        }
+
         /// <summary>
         /// A flowsheet and the sub-flowsheets of its operations, nested, as the workbook menu reads them: each
-        /// &lt;item name="owner (flowsheet)" value="handle"&gt;, a case's main flowsheet "Case (Main)".
+        /// &lt;item name="tagged name" value="handle"&gt;, a case's main flowsheet "Case (Main)".
         /// </summary>
-        internal string FlowsheetItems(string flowsheet, string owner)
+        internal string FlowsheetItems(string flowsheet)
         {
-            string name = GetText(flowsheet + ":Name");
-            var sb = new StringBuilder("<item name=\"").Append(SecurityElement.Escape(owner + " (" + (name.Length > 0 ? name : owner) + ")"))
+            var sb = new StringBuilder("<item name=\"").Append(SecurityElement.Escape(GetText(flowsheet + ":TaggedName")))
                 .Append("\" value=\"").Append(HandleOf(flowsheet).ToString(CultureInfo.InvariantCulture)).Append("\">");
             foreach (var child in ChildPaths(ObjectsPathOf(flowsheet), null))
-                if (ChildPaths(child, null).Contains(child + "/FlowSht.1"))
-                    sb.Append(FlowsheetItems(child + "/FlowSht.1", NameOf(child)));
+                if (HasSubFlowsheet(child))
+                    sb.Append(FlowsheetItems(child + "/" + SubFlowsheet));
             return sb.Append("</item>").ToString();
+        }
+
+        /// <summary>The flowsheet of a name: the given one, else an operation's sub-flowsheet below it at any depth; null for none.</summary>
+        internal string FindFlowsheet(string flowsheet, string name)
+        {
+            if (string.Equals(GetText(flowsheet + ":Name"), name, StringComparison.OrdinalIgnoreCase)) return flowsheet;
+            foreach (var child in ChildPaths(ObjectsPathOf(flowsheet), null))
+            {
+                string found = HasSubFlowsheet(child) ? FindFlowsheet(child + "/" + SubFlowsheet, name) : null;
+                if (found != null) return found;
+            }
+            return null;
+        }
+
+        // The names derived from an object's name where none was set, as the overlays, the exchanger list and the PFD header
+        // read them: ":TaggedNameForCase" is the object's name (a sub-flowsheet without one takes its operation's), and
+        // ":TaggedName" the same, a flowsheet's as "owner (name)" ("Case (Main)", "TPL1 (TPL1)"). Null for other monikers.
+        private string TaggedNameOf(string fullMoniker)
+        {
+            int colon = fullMoniker.IndexOf(':');
+            if (colon <= 0) return null;
+            string path = fullMoniker.Substring(0, colon);
+            string attribute = fullMoniker.Substring(colon + 1);
+            if (attribute != "TaggedNameForCase" && attribute != "TaggedName") return null;
+            string owner = null;
+            if (path.EndsWith("/" + SubFlowsheet, StringComparison.Ordinal)) owner = NameOf(path.Substring(0, path.Length - SubFlowsheet.Length - 1));
+            else if (ObjectsPathOf(path) != path) owner = "Case";
+            string name = GetText(path + ":Name");
+            if (name.Length == 0) name = owner ?? NameOf(path);
+            return attribute == "TaggedName" && owner != null ? owner + " (" + name + ")" : name;
         }
 
         /// <summary>The handles of the objects of a type below a path, as &lt;items&gt;&lt;item&gt;handle&lt;/item&gt;&lt;/items&gt;.</summary>

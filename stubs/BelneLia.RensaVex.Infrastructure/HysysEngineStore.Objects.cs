@@ -1,14 +1,19 @@
-// Stand-in for the simulation engine's flowsheet objects (BelneLia.RensaVex.Infrastructure): the flowsheet drawn in each PFD window, and the objects added to a flowsheet by a drop or a palette button.
+// Stand-in for the simulation engine's flowsheet objects (BelneLia.RensaVex.Infrastructure): the flowsheet drawn in each PFD window, the objects added to a flowsheet by a drop or a palette button (with the sub-flowsheet or model options of their type), deleted and renamed.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
+using System.Security;
 using System.Text.RegularExpressions;
+using System.Xml.Linq;
 
 namespace BelneLia.RensaVex.Infrastructure
 {
     public sealed partial class HysysEngineStore
     {
+        /// <summary>Where a variable's option list is kept: after its moniker.</summary>
+        internal const string OptionList = "#opt";
+
         private readonly Dictionary<long, string> _flowsheetOfWindow = new Dictionary<long, string>();
 
         /// <summary>The flowsheet drawn in a PFD window (asked to "CreatePFDandView" while that window was the client window); null for none.</summary>
@@ -21,30 +26,61 @@ namespace BelneLia.RensaVex.Infrastructure
             }
         }
 
-        // A flowsheet asked to draw its PFD draws it in the client window set then.
-        private void TakePfdCommand(string path, string command)
+        // A flowsheet asked to draw its PFD draws it in the client window set then; with none set it draws nothing.
+        private bool TakePfdCommand(string path)
         {
-            if (command != "CreatePFDandView" || ClientWindow == 0) return;
+            if (ClientWindow == 0) return false;
             lock (_lock) { _flowsheetOfWindow[ClientWindow] = path; }
+            return true;
         }
 
         // A palette button asks its flowsheet to "CreateAndView" the object type whose code it selected (":Selection.400"),
-        // or the code it names: the object is added to that flowsheet and its view shown.
-        private bool TakeCreateCommand(string path, string[] words)
+        // or the code it names: the object is added to that flowsheet and its view shown. With no type selected, nothing.
+        private bool TakeCreateCommand(string path, string argument)
         {
-            if (words[0] != "CreateAndView") return false;
-            int code = words.Length == 1 ? (int)GetValue(path + ":Selection.400") : 0;
-            if (words.Length == 1 ? code == 0 : !int.TryParse(words[1], NumberStyles.Integer, CultureInfo.InvariantCulture, out code)) return false;
+            int code;
+            if (argument == null) code = (int)GetValue(path + ":Selection.400");
+            else if (!int.TryParse(argument, NumberStyles.Integer, CultureInfo.InvariantCulture, out code)) return false;
             string type = RensaVexUnmanagedWrapper.CControlsHelper.ObjectTypeOfCode(code);
-            if (type != null) ReceiveMessage(AddObject(path, type) + ":View");
+            if (type == null) return false;
+            ReceiveMessage(AddObject(path, type) + ":View");
             return true;
         }
+
+        // The operations that hold a sub-flowsheet, with its FlowsheetType: the template and the columns the palettes add.
+        private static readonly Dictionary<string, string> SubFlowsheetTypes = new Dictionary<string, string>
+        {
+            { "TemplateOpObject", "Template" },
+            { "ColumnOpObject", "Column" },
+            { "DistillationObject", "Column" },
+            { "ReboiledAbsorberObject", "Column" },
+            { "RefluxedAbsorberObject", "Column" },
+            { "ThreePhaseObject", "Column" },
+            { "LiqLiqExtractorObject", "Column" },
+            { "RateBasedColObject", "Column" },
+            { "FractOpObject", "Column" },
+        };
+
+        // The model option of each exchanger type: its moniker, the option a new one takes, and the option list
+        // (the first option the rigorous model an EDR import selects, the second the simple end point a revert selects).
+        private static readonly Dictionary<string, string[]> ModelOptions = new Dictionary<string, string[]>
+        {
+            { "HeatExOpObject", new[] { "ExchPerf.500:Enum.305", "2", "<OptList><Option value=\"4\">Rigorous Shell and Tube</Option>"
+                + "<Option value=\"1\">Simple End Point</Option><Option value=\"2\">Simple Weighted</Option>"
+                + "<Option value=\"3\">Simple Steady State Rating</Option><Option value=\"0\">Dynamic Rating</Option></OptList>" } },
+            { "PlateOpObject", new[] { "ExchPerf.500:Enum.305", "2", "<OptList><Option value=\"3\">Rigorous Plate</Option>"
+                + "<Option value=\"1\">Simple End Point</Option><Option value=\"2\">Simple Weighted</Option></OptList>" } },
+            { "AirCoolerOpObject", new[] { ":Enum.500", "0", "<OptList><Option value=\"2\">Rigorous Air Cooled</Option>"
+                + "<Option value=\"0\">Simple End Point</Option><Option value=\"1\">Steady State Rating</Option></OptList>" } },
+        };
 
         /// <summary>
         /// Adds an object of a type to a flowsheet, as its next "UnitOpObject.N" ("StreamObject.N" for a stream type) with its
         /// InternalTypeName. The engine names it with the capitals of its type (without "Op"/"Object" at the end) and the first
         /// number from 100 that no object of the flowsheet is named with: "HeatExOpObject" gives "HE-100", then "HE-101".
-        /// The shell hears of the new object (task 35 "FSOJustCreated,handle"), and the case is changed. Returns the object's path.
+        /// It can be deleted and renamed (":Index.4400" reads 1); a template or column holds its sub-flowsheet, named as it
+        /// is, and an exchanger its model option list and option. The shell hears of the new object (task 35
+        /// "FSOJustCreated,handle"), and the case is changed. Returns the object's path.
         /// </summary>
         public string AddObject(string flowsheetPath, string objectType)
         {
@@ -58,12 +94,90 @@ namespace BelneLia.RensaVex.Infrastructure
             int index = 1;
             while (children.Contains(flowsheetPath + "/" + kind + "." + index.ToString(CultureInfo.InvariantCulture))) index++;
             string path = flowsheetPath + "/" + kind + "." + index.ToString(CultureInfo.InvariantCulture);
+            string name = stem + number.ToString(CultureInfo.InvariantCulture);
             SetText(path + ":InternalTypeName", objectType);
-            SetText(path + ":Name", stem + number.ToString(CultureInfo.InvariantCulture));
+            SetText(path + ":Name", name);
+            SetValue(path + ":Index.4400", 1);
+            string flowsheetType;
+            if (SubFlowsheetTypes.TryGetValue(objectType, out flowsheetType))
+            {
+                SetText(path + "/" + SubFlowsheet + ":Name", name);
+                SetText(path + "/" + SubFlowsheet + ":FlowsheetType", flowsheetType);
+            }
+            string[] model;
+            if (ModelOptions.TryGetValue(objectType, out model))
+            {
+                SetText(Combine(path, model[0]) + OptionList, model[2]);
+                SetText(Combine(path, model[0]), model[1]);
+            }
             string notice = "FSOJustCreated," + HandleOf(path).ToString(CultureInfo.InvariantCulture);
             Enqueue(() => HysysShellQueue.Push(HysysShellQueue.ObjectNoticeTask, notice));
             Edited(path);
             return path;
+        }
+
+        /// <summary>
+        /// The proposed value of a variable (ViewableReqType.ProposedValue): its value; a variable with an option list
+        /// answers &lt;value&gt;&lt;enum&gt;value&lt;/enum&gt;&lt;text&gt;its option's label&lt;/text&gt;&lt;OptList&gt;...&lt;/OptList&gt;&lt;/value&gt;.
+        /// </summary>
+        internal string ProposedValue(string fullMoniker)
+        {
+            string value = GetText(fullMoniker);
+            string options = GetText(fullMoniker + OptionList);
+            if (!options.StartsWith("<OptList", StringComparison.Ordinal)) return value;
+            XElement chosen = XElement.Parse(options).Elements("Option").FirstOrDefault(option => (string)option.Attribute("value") == value);
+            return "<value><enum>" + SecurityElement.Escape(value) + "</enum><text>" + SecurityElement.Escape(chosen == null ? string.Empty : chosen.Value)
+                + "</text>" + options + "</value>";
+        }
+
+        // Deletes an object of a case: the engine no longer holds it, its values or its sub-objects', the shell hears of the
+        // removal (task 35 "FSOJustRemoved,type,name") and the case is changed. A path that holds nothing is not deleted.
+        private bool DeleteObject(string path)
+        {
+            if (path.IndexOf('/') < 0 || Snapshot(path).Count == 0) return false;
+            string notice = "FSOJustRemoved," + TypeOf(path) + "," + NameOf(path);
+            ClearPath(path);
+            lock (_lock)
+            {
+                foreach (var key in new List<string>(_handleOfPath.Keys))
+                {
+                    if (!IsUnder(key, path)) continue;
+                    _pathOfHandle.Remove(_handleOfPath[key]);
+                    _handleOfPath.Remove(key);
+                }
+            }
+            Enqueue(() => HysysShellQueue.Push(HysysShellQueue.ObjectNoticeTask, notice));
+            Edited(path);
+            return true;
+        }
+
+        /// <summary>
+        /// Renames an object (":TaggedName.0" written, "SetPSVName" sent): a name that no other object beside it has is
+        /// taken, the shell hears of it (task 35 "FSOJustRenamed,type,old,new") and the case is changed. Whether it was taken.
+        /// </summary>
+        internal bool RenameObject(string path, string name)
+        {
+            if (string.IsNullOrEmpty(name)) return false;
+            string oldName = NameOf(path);
+            if (name == oldName) return true;
+            string parent = path.Substring(0, Math.Max(path.LastIndexOf('/'), 0));
+            foreach (var other in ChildPaths(parent, null))
+                if (other != path && NameOf(other) == name) return false;
+            SetText(path + ":Name", name);
+            string notice = "FSOJustRenamed," + TypeOf(path) + "," + oldName + "," + name;
+            Enqueue(() => HysysShellQueue.Push(HysysShellQueue.ObjectNoticeTask, notice));
+            Edited(path);
+            return true;
+        }
+
+        // A sub-flowsheet asked to "WPFShowNewTab" is shown in a new tab of its own (task 8 "Flowsheet name").
+        private bool ShowFlowsheetTab(string flowsheet)
+        {
+            string name = GetText(flowsheet + ":Name");
+            if (name.Length == 0) return false;
+            string tab = "Flowsheet " + name;
+            Enqueue(() => HysysShellQueue.Push(HysysShellQueue.FlowsheetTabTask, tab));
+            return true;
         }
     }
 }

@@ -23,8 +23,8 @@ namespace BelneLia.RensaVex.Infrastructure
 
         private bool _statusChanged;
 
-        /// <summary>Adds a status line for "AddStatus", or clears them for "ClearStatuses"; then asks the shell to run the engine's pump.</summary>
-        private void ReceiveStatus(string message)
+        /// <summary>Adds a status line for "AddStatus", or clears them for "ClearStatuses", then asks the shell to run the engine's pump; whether the message was a status.</summary>
+        private bool ReceiveStatus(string message)
         {
             Match add = AddStatusCommand.Match(message);
             if (add.Success)
@@ -39,10 +39,11 @@ namespace BelneLia.RensaVex.Infrastructure
             }
             else
             {
-                return;
+                return false;
             }
             lock (_lock) { _statusChanged = true; }
             AskPump();
+            return true;
         }
 
         /// <summary>Whether the status lines changed since the last call (the pump's new_trace).</summary>

@@ -22,9 +22,17 @@ namespace BelneLia.RensaVex.Infrastructure
             if (GetText(fullMoniker) != before) Edited(fullMoniker);
         }
 
-        /// <summary>Writes a text as WriteValue writes a value.</summary>
+        // An object's tagged name, which the navigator writes to rename it.
+        private const string RenameMoniker = ":TaggedName.0";
+
+        /// <summary>Writes a text as WriteValue writes a value; an object's ":TaggedName.0" written renames it (RenameObject).</summary>
         public void WriteText(string fullMoniker, string text)
         {
+            if (fullMoniker.EndsWith(RenameMoniker, StringComparison.OrdinalIgnoreCase))
+            {
+                RenameObject(fullMoniker.Substring(0, fullMoniker.Length - RenameMoniker.Length), text);
+                return;
+            }
             string before = GetText(fullMoniker);
             SetText(fullMoniker, text);
             if (GetText(fullMoniker) != before) Edited(fullMoniker);

@@ -141,6 +141,7 @@ namespace BelneLia.RensaVex.Infrastructure
             return value;
         }
 
+        /// <summary>The text held under a moniker, else what the engine answers from what it holds (DerivedText), else "".</summary>
         public string GetText(string fullMoniker)
         {
             lock (_lock)
@@ -149,8 +150,14 @@ namespace BelneLia.RensaVex.Infrastructure
                 if (_texts.TryGetValue(fullMoniker, out text)) return text;
                 double value;
                 if (_values.TryGetValue(fullMoniker, out value)) return value.ToString(System.Globalization.CultureInfo.InvariantCulture);
-                return string.Empty;
             }
+            return DerivedText(fullMoniker);
+        }
+
+        // What is answered where nothing was set: the data bank lists, and the names derived from an object's name.
+        private string DerivedText(string fullMoniker)
+        {
+            return DataBankList(fullMoniker) ?? TaggedNameOf(fullMoniker) ?? string.Empty;
         }
 
         // The feature and licence flags the shell checks (the AI ribbon, AI training, the active features):
@@ -254,36 +261,74 @@ namespace BelneLia.RensaVex.Infrastructure
 
         private static readonly string[] PlainViewCommands = { "View", "ViewTabbed", "ViewInNewTab", "OldView" };
 
+        // A request to view an object on a page of its default view ("OpenToPage 28"), and one to view its workbook.
+        private const string PageViewCommand = "OpenToPage";
+        private const string WorkbookView = "Worksheet2";
+
         /// <summary>
-        /// Takes a message sent to an engine object ("path:command args", or "command args" to the session).
-        /// A request to view an object ("View", "ViewTabbed", "OldView", "PVTView" ...) queues the form task
-        /// that shows the object's view, unless it is the hosted native form's own view ("ExternalView_..."),
-        /// drawn into the client window while one is set; a status ("AddStatus", "ClearStatuses") changes the status lines.
+        /// Takes a message sent to an engine object ("path:command args", or "command args" to the session) and answers
+        /// whether the engine kept it or acted on it: a status ("AddStatus", "ClearStatuses") changes the status lines; a
+        /// flowsheet draws its PFD ("CreatePFDandView") or adds the palette's object ("CreateAndView"); an object is deleted
+        /// ("Delete") or renamed ("SetPSVName"); a sub-flowsheet is shown in a tab ("WPFShowNewTab"); a case forgets its
+        /// assay case file ("ResetAFAMTempFileName"); the data bank selection changes; and a request to view an object
+        /// ("View", "ViewTabbed", "OldView", "PVTView", "OpenToPage", "Worksheet2" ...) queues the form task that shows it.
         /// </summary>
-        public void ReceiveMessage(string message)
+        public bool ReceiveMessage(string message)
         {
             string text = message ?? string.Empty;
-            ReceiveStatus(text);
+            if (ReceiveStatus(text)) return true;
             int colon = text.IndexOf(':');
             int space = text.IndexOf(' ');
             bool hasPath = colon >= 0 && (space < 0 || colon < space);
             string path = hasPath ? text.Substring(0, colon).TrimEnd('/') : string.Empty;
             string[] words = (hasPath ? text.Substring(colon + 1) : text).Split(new[] { ' ' }, 2, StringSplitOptions.RemoveEmptyEntries);
-            if (words.Length > 0) TakePfdCommand(path, words[0]);
-            if (words.Length > 0 && TakeCreateCommand(path, words)) return;
-            if (words.Length == 0 || !(words[0].StartsWith("View", StringComparison.Ordinal) || words[0].EndsWith("View", StringComparison.Ordinal))) return;
-            // "View X" shows view X; a plain view command its default view; a named one ("PVTView") that view.
-            string view = words.Length > 1 ? words[1] : Array.IndexOf(PlainViewCommands, words[0]) >= 0 ? "DefaultView" : words[0];
-            if (ClientWindow != 0 && view.StartsWith("ExternalView_", StringComparison.Ordinal)) return;
+            if (words.Length == 0) return false;
+            string argument = words.Length > 1 ? words[1] : null;
+            switch (words[0])
+            {
+                case "CreatePFDandView":
+                    return TakePfdCommand(path);
+                case "CreateAndView":
+                    return TakeCreateCommand(path, argument);
+                case "Delete":
+                    return DeleteObject(path);
+                case "SetPSVName":
+                    return argument != null && RenameObject(path, argument.Trim('"'));
+                case "WPFShowNewTab":
+                    return ShowFlowsheetTab(path);
+                case "ResetAFAMTempFileName":
+                    SetText(path + AssayCaseFile, string.Empty);
+                    return true;
+                case AddDataBank:
+                case RemoveDataBank:
+                case RemoveDataBankLast:
+                    return TakeDataBankMessage(path, words[0], argument);
+            }
+            return TakeViewRequest(path, words[0], argument);
+        }
+
+        // A request to view an object queues the form task that shows its view, unless it is the hosted native form's own
+        // view ("ExternalView_..."), drawn into the client window while one is set.
+        private bool TakeViewRequest(string path, string command, string argument)
+        {
+            bool plain = Array.IndexOf(PlainViewCommands, command) >= 0;
+            bool named = command == WorkbookView || command.StartsWith("View", StringComparison.Ordinal) || command.EndsWith("View", StringComparison.Ordinal);
+            if (!plain && !named && command != PageViewCommand) return false;
+            // "View X" shows view X; a plain view command, or a page, the default view; a named one ("PVTView") that view.
+            string view = argument;
+            if (command == PageViewCommand || (plain && argument == null)) view = "DefaultView";
+            else if (argument == null) view = command;
+            if (ClientWindow != 0 && view.StartsWith("ExternalView_", StringComparison.Ordinal)) return true;
             string header = GetText(path + ":Name");
             if (header.Length == 0) header = path.Substring(path.LastIndexOf('/') + 1);
             if (header.Length == 0) header = view;
-            int mode = words[0] == "ViewTabbed" || words[0] == "ViewInNewTab" ? HysysShellQueue.TabbedForm : HysysShellQueue.FloatingForm;
+            int mode = command == "ViewTabbed" || command == "ViewInNewTab" ? HysysShellQueue.TabbedForm : HysysShellQueue.FloatingForm;
             string form = string.Format(System.Globalization.CultureInfo.InvariantCulture,
                 "<form view=\"{0}\" viewable=\"{1}\" header=\"{2}\" mode=\"{3}\" screenlocation=\"{4}\" />",
                 System.Security.SecurityElement.Escape(view), HandleOf(path), System.Security.SecurityElement.Escape(header), mode,
                 (int)BelneLia.Visualisation.CommonShell.ScreenLocation.Floating);
             Enqueue(() => HysysShellQueue.Push(HysysShellQueue.ViewFormTask, form));
+            return true;
         }
 
         /// <summary>Queues engine work, which the shell's timer (InvokeTask) and the engine's pump run.</summary>

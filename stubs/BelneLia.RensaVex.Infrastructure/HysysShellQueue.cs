@@ -18,9 +18,18 @@ namespace BelneLia.RensaVex.Infrastructure
         public const int UpdateUITask = 4;
         /// <summary>Show a form (ANSI XML: view, viewable, header, mode, screenlocation).</summary>
         public const int ViewFormTask = 6;
+        /// <summary>Show a flowsheet in a new tab (ANSI "Flowsheet name").</summary>
+        public const int FlowsheetTabTask = 8;
         /// <summary>Open a case file (ANSI "file" or "file|1" for hidden).</summary>
         public const int OpenFileTask = 10;
-        /// <summary>A flowsheet object event (ANSI "event,fields"): "FSOJustCreated,handle" tells of a new object.</summary>
+        /// <summary>A case being opened was renamed (ANSI "old name|new name|case directory|handle").</summary>
+        public const int CaseRenamedTask = 21;
+        /// <summary>An assay manager action (ANSI XML): &lt;AfamCase Action="Save" FileName=".." Handle=".."/&gt; writes the case's assay case to the file.</summary>
+        public const int AssayTask = 34;
+        /// <summary>
+        /// A flowsheet object event (ANSI "event,fields"): "FSOJustCreated,handle" tells of a new object,
+        /// "FSOJustRemoved,type,name" of a deleted one, "FSOJustRenamed,type,old name,new name" of a renamed one.
+        /// </summary>
         public const int ObjectNoticeTask = 35;
         /// <summary>Activate the case with this handle (the handle as the argument).</summary>
         public const int ActivateDocumentTask = 46;

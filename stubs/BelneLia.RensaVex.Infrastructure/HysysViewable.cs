@@ -87,9 +87,11 @@ namespace BelneLia.RensaVex.Infrastructure
 
         public void SetRealValue(string moniker, double value) { _store.WriteValue(HysysEngineStore.Combine(_path, moniker), value); }
 
+        /// <summary>The value asked for; a proposed value is the value, an enum's with its option list (HysysEngineStore.ProposedValue).</summary>
         public string GetValue(string moniker, ViewableReqType reqType = ViewableReqType.VALUE, string p1 = null, string p2 = null, string p3 = null, string p4 = null, string p5 = null, bool p6 = false)
         {
-            return _store.GetText(HysysEngineStore.Combine(_path, moniker) + Suffix(reqType));
+            string key = HysysEngineStore.Combine(_path, moniker);
+            return reqType == ViewableReqType.ProposedValue ? _store.ProposedValue(key) : _store.GetText(key + Suffix(reqType));
         }
 
         public void SetValue(string moniker, string value, ViewableReqType reqType = ViewableReqType.VALUE, ViewableDisableBoundsCheck boundsCheck = ViewableDisableBoundsCheck.Check, string p1 = null, string p2 = null, string p3 = null, string p4 = null)
@@ -103,7 +105,7 @@ namespace BelneLia.RensaVex.Infrastructure
             _store.WriteText(key + Suffix(reqType), value);
         }
 
-        // The option list (RValue, OPT_GET, OPT_SET) and the proposed value of a variable are kept apart from its value.
+        // The option list (RValue, OPT_GET, OPT_SET) of a variable is kept apart from its value; a proposed value set is its value.
         private static string Suffix(ViewableReqType reqType)
         {
             switch (reqType)
@@ -111,9 +113,7 @@ namespace BelneLia.RensaVex.Infrastructure
                 case ViewableReqType.RValue:
                 case ViewableReqType.OPT_SET:
                 case ViewableReqType.OPT_GET:
-                    return "#opt";
-                case ViewableReqType.ProposedValue:
-                    return "#proposed";
+                    return HysysEngineStore.OptionList;
                 case ViewableReqType.Label:
                     return "#label";
                 default:
@@ -121,29 +121,29 @@ namespace BelneLia.RensaVex.Infrastructure
             }
         }
 
-        /// <summary>Sends the message to the object (a view request shows its form); true once it is taken.</summary>
+        /// <summary>Sends the message to the object (a view request shows its form); whether the engine kept it or acted on it.</summary>
         public bool SendMessage(string moniker, string message)
         {
             string target = string.IsNullOrEmpty(moniker) ? _path : HysysEngineStore.JoinPath(_path, moniker);
             // A message that starts with ':' is relative to the object (":CreateAndView").
-            _store.ReceiveMessage(message.StartsWith(":", StringComparison.Ordinal) ? target + message : target + ":" + message);
-            return true;
+            return _store.ReceiveMessage(message.StartsWith(":", StringComparison.Ordinal) ? target + message : target + ":" + message);
         }
 
-        public bool SendSyncMessage(string moniker, string message) { SendMessage(moniker, message); return true; }
+        public bool SendSyncMessage(string moniker, string message) { return SendMessage(moniker, message); }
 
         /// <summary>The sub-objects of the given type below this one, as &lt;items&gt;&lt;item name=".." value="handle"&gt;(its own sub-objects of the type)&lt;/item&gt;&lt;/items&gt;.</summary>
         public string GetOwnedObjects(string typeName)
         {
             // A case's main flowsheet answers its flowsheets, itself first.
             if (typeName == "FlowShtObject" && HysysEngineStore.ObjectsPathOf(_path) != _path)
-                return "<items>" + _store.FlowsheetItems(_path, "Case") + "</items>";
+                return "<items>" + _store.FlowsheetItems(_path) + "</items>";
             return "<items>" + _store.OwnedItems(_path, typeName) + "</items>";
         }
 
+        /// <summary>The variable's option list, whatever the request type.</summary>
         public string GetOptListByMoniker(string moniker, string filter, ViewableReqType reqType)
         {
-            return _store.GetText(HysysEngineStore.Combine(_path, moniker) + Suffix(reqType));
+            return _store.GetText(HysysEngineStore.Combine(_path, moniker) + HysysEngineStore.OptionList);
         }
 
         public string GetCurrentUnitByMonikerType(string moniker)

@@ -14,7 +14,8 @@ namespace RensaVex.Tests
     /// <summary>
     /// J35: converting an exchanger to a rigorous EDR model: the values and messages each exchanger
     /// type and sizing method send to the engine (DoConvert, which DoEDRConvert runs after its dialog),
-    /// and EDR values shown in the case's units and display format (ExchangerInfo.ConvertUnit).
+    /// the model options of an exchanger the palette adds (DoConvert, ExchangerInfo.ModelType), and EDR
+    /// values shown in the case's units and display format (ExchangerInfo.ConvertUnit).
     /// </summary>
     public class EdrTests
     {
@@ -79,6 +80,27 @@ namespace RensaVex.Tests
             exchanger.SetValue(moniker, "<OptList><Option value=\"x\" /></OptList>", ViewableReqType.RValue);
             Assert.Equal(-1, DoConvert(2, exchanger));
             Assert.Empty(Exchanger.SentBy(exchanger));
+        }
+
+        [Theory]
+        [InlineData("HeatExOpObject", "Simple Weighted", "Rigorous Shell and Tube")]
+        [InlineData("AirCoolerOpObject", "Simple End Point", "Rigorous Air Cooled")]
+        [InlineData("PlateOpObject", "Simple Weighted", "Rigorous Plate")]
+        public void ExchangerThePaletteAddsImportsWithTheFirstModelOfItsType(string type, string model, string imported)
+        {
+            var store = new HysysEngineStore();
+            EngineSession.StartWithNewCase(store, out IntPtr _);
+            EngineSession.AddFromPalette(store, type);
+            IHysysViewable exchanger = new HysysViewableCreator(store).GetViewableFromMoniker("Document.0/UnitOpObject.1");
+            // ExchangerInfo's constructor reads the exchanger's status values (WPF-bound), so its model is read on a bare instance.
+            Type infoType = typeof(EDRIntegrationUtility).Assembly.GetType("BelneLia.RensaVex.Modules.ActivationDashboard.EDR.ExchangerInfo");
+            object info = RuntimeHelpers.GetUninitializedObject(infoType);
+            infoType.GetField("_viewable", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(info, exchanger);
+            PropertyInfo modelType = infoType.GetProperty("ModelType");
+
+            Assert.Equal(model, modelType.GetValue(info));
+            Assert.Equal(0, DoConvert(2, exchanger));
+            Assert.Equal(imported, modelType.GetValue(info));
         }
 
         [Fact]

@@ -73,14 +73,18 @@ namespace RensaVex.Tests
         }
 
         [Fact]
-        public void PsvRenameGoesToTheEngineAndReadsBack()
+        public void PsvRenameGoesToTheEngineAndReadsBackUnlessAnotherPsvHasTheName()
         {
             string path = "Top.appModelV8.Safety." + Guid.NewGuid().ToString("N");
+            string other = "Top.appModelV8.Safety." + Guid.NewGuid().ToString("N");
+            string name = "PSV-" + Guid.NewGuid().ToString("N");
             var messager = (PSVMessager)RuntimeHelpers.GetUninitializedObject(typeof(PSVMessager));
 
-            Assert.True(messager.SetViewableName(path, "PSV-200"));
+            Assert.True(messager.SetViewableName(path, name));
 
-            Assert.Equal("PSV-200", messager.GetViewableName(path));
+            Assert.Equal(name, messager.GetViewableName(path));
+            Assert.Equal(name, new HysysViewableCreator().GetViewableFromMoniker(path).GetTextValue("Name"));
+            Assert.False(messager.SetViewableName(other, name));
         }
 
         [Fact]

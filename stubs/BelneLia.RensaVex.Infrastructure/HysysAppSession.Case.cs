@@ -8,9 +8,6 @@ namespace BelneLia.RensaVex.Infrastructure
 {
     public partial class HysysAppSession
     {
-        // The sub-flowsheet of a template or column operation, below the operation.
-        private const string SubFlowsheet = "FlowSht.1";
-
         // The trace lines the messages pane keeps unless the TraceLength preference is set.
         private const double DefaultTraceLength = 1000;
 
@@ -48,24 +45,23 @@ namespace BelneLia.RensaVex.Infrastructure
             if (!_store.HasValue(":PerformanceSlider.101")) _store.SetValue(":PerformanceSlider.101", 5);
         }
 
-        // A new case holds its main flowsheet, tagged as the case's ("Case (Main)") as an operation's sub-flowsheet is
-        // tagged as the operation's, and its fluid package manager, which says whether it is an SRU case (Enum.600 0) or not (1).
+        // A new case holds its main flowsheet and its fluid package manager, which says whether it is an SRU case (Enum.600 0) or not (1).
         private static Dictionary<string, string> NewCaseValues(HysDocFileType fileType)
         {
             return new Dictionary<string, string>
             {
                 { "/" + HysysEngineStore.MainFlowsheet + ":Name", "Main" },
-                { "/" + HysysEngineStore.MainFlowsheet + ":TaggedName", "Case (Main)" },
                 { "/" + HysysEngineStore.MainFlowsheet + ":FlowsheetType", "Flowsheet" },
                 { "/FluidPkgMgr.300/UIFluidPkgManager.300:Enum.600", fileType == HysDocFileType.SRU ? "0" : "1" },
             };
         }
 
-        // What a case file holds: the case's values but its dirty flag.
+        // What a case file holds: the case's values but its dirty flag and the file its assay case was read from.
         private Dictionary<string, string> CaseFileValues(string docPath)
         {
             var values = _store.Snapshot(docPath);
             values.Remove(HysysEngineStore.DirtyFlag);
+            values.Remove(HysysEngineStore.AssayCaseFile);
             return values;
         }
 
@@ -121,7 +117,7 @@ namespace BelneLia.RensaVex.Infrastructure
                 }
                 else if (Array.IndexOf(CxsFolders, part) >= 0)
                 {
-                    if (place.Object != null) place.Flowsheet = place.Object + "/" + SubFlowsheet;
+                    if (place.Object != null) place.Flowsheet = place.Object + "/" + HysysEngineStore.SubFlowsheet;
                     place.Object = null;
                     place.Folder = part;
                 }
@@ -183,7 +179,7 @@ namespace BelneLia.RensaVex.Infrastructure
                 foreach (string item in FolderObjects(flowsheet, folder))
                 {
                     var child = new XElement(folder == "Streams" ? "Stream" : "Block", new XAttribute("name", _store.NameOf(item)), new XAttribute("type", _store.TypeOf(item)));
-                    var sub = PlantFlowsheet(_store.NameOf(item), item + "/" + SubFlowsheet);
+                    var sub = PlantFlowsheet(_store.NameOf(item), item + "/" + HysysEngineStore.SubFlowsheet);
                     if (sub.HasElements) child.Add(sub);
                     element.Add(child);
                 }

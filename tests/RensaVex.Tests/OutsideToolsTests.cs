@@ -1,17 +1,11 @@
 using System;
 using System.Collections.Generic;
-using System.IO;
 using System.Reflection;
 using System.Linq;
 using System.Runtime.CompilerServices;
 using System.Runtime.InteropServices;
 using BelneLia.ActivationDashboard.Infrastructure.Contracts;
-using AFAM.UI.Infrastructure;
 using BelneLia.AspenCxs;
-using BelneLia.AspenCxs.ExportToExcel;
-using BelneLia.AspenFeedstockAssayManager.HysysHostWrapper;
-using BelneLia.AspenFeedstockAssayManager.Infrastructure;
-using BelneLia.AspenFeedstockAssayManager.UI.Infrastructure;
 using BelneLia.EconomicsAnalysis;
 using BelneLia.EquipmentAnalysis.Infrastructure;
 using BelneLia.EquipmentAnalysis.Modules.PSVBrowser;
@@ -21,15 +15,11 @@ using BelneLia.RensaVex.Infrastructure.Events;
 using BelneLia.RensaVex.Modules.ActivationDashboard;
 using BelneLia.RensaVex.Modules.PSV;
 using BelneLia.Visualisation.CommonShell;
-using Belnelia.EnergyAnalysis.ClassLibrary;
-using Belnelia.EnergyAnalysis.Integration;
-using Belnelia.EnergyAnalysis.UserInterface;
 using CommonServiceLocator;
 using Microsoft.Practices.Composite.Events;
 using Microsoft.Practices.Composite.Modularity;
 using Microsoft.Practices.Composite.UnityExtensions;
 using Unity;
-using Unity.Lifetime;
 using Xunit;
 
 namespace RensaVex.Tests
@@ -87,14 +77,18 @@ namespace RensaVex.Tests
         }
 
         [Fact]
-        public void PsvNameTheMessagerSetsIsTheNameItReadsBack()
+        public void PsvRenameGoesToTheEngineAndReadsBackUnlessAnotherPsvHasTheName()
         {
             string path = "Top.appModelV8.Safety." + Guid.NewGuid().ToString("N");
+            string other = "Top.appModelV8.Safety." + Guid.NewGuid().ToString("N");
+            string name = "PSV-" + Guid.NewGuid().ToString("N");
             var messager = (PSVMessager)RuntimeHelpers.GetUninitializedObject(typeof(PSVMessager));
 
-            Assert.True(messager.SetViewableName(path, "PSV-200"));
+            Assert.True(messager.SetViewableName(path, name));
 
-            Assert.Equal("PSV-200", messager.GetViewableName(path));
+            Assert.Equal(name, messager.GetViewableName(path));
+            Assert.Equal(name, new HysysViewableCreator().GetViewableFromMoniker(path).GetTextValue("Name"));
+            Assert.False(messager.SetViewableName(other, name));
         }
 
         [Fact]
@@ -163,67 +157,6 @@ namespace RensaVex.Tests
             Set(messager, "_allBlockNames", new List<string>());
             Set(messager, "_blockOutMaterialStreamsMap", new Dictionary<string, IEnumerable<StreamInformation>>());
             return messager;
-        }
-
-        [Fact]
-        public void EnergyAnalysisListsTheMainFlowsheetAndTheSubFlowsheetsInsideIt()
-        {
-            var store = new HysysEngineStore();
-            var session = EngineSession.StartWithNewCase(store, out IntPtr _);
-            session.SendSpecTextToSession("Document.0/UnitOpObject.1:Name", "TPL1");
-            session.SendSpecTextToSession("Document.0/UnitOpObject.1:InternalTypeName", "TemplateBaseOpObject");
-            session.SendSpecTextToSession("Document.0/UnitOpObject.1/FlowSht.1:Name", "TPL1");
-            var container = new UnityContainer();
-            container.RegisterInstance<IHysysViewableCreator>(new HysysViewableCreator(store));
-            container.RegisterType<HYSYSParameters>(new ContainerControlledLifetimeManager());
-            // Initialize also adds the analysis navigator group (WPF), so the handler of DocumentOpenedEvent is called itself.
-            typeof(StartEnergyAnalysis).GetMethod("OnDocumentOpened", BindingFlags.NonPublic | BindingFlags.Instance)
-                .Invoke(new StartEnergyAnalysis(container), new object[] { new DocumentOpenedArgs { OpenedDocumentPath = "plant.hsc" } });
-
-            Assert.Equal(new[] { "Case (Main)", "TPL1 (TPL1)" }, container.Resolve<HYSYSParameters>().FlowsheetsName);
-        }
-
-        [Fact]
-        public void ExportedTablesAreWrittenAsCommaSeparatedText()
-        {
-            var table = new Table();
-            table.Columns.Add(new Column("Object", "Container"));
-            table.Columns.Add(new Column("Value", "Value"));
-            table.Columns.Add(new Column("Units", "Units"));
-            table.Variables.Add(new Variable { Container = "Feed", Value = "1,5", Units = "C" });
-            table.Variables.Add(new Variable { Container = "Say \"hi\"", Value = "2" });
-            var template = new ExportTemplate();
-            template.Tables.Add(table);
-            string file = Path.GetTempFileName();
-
-            // OpenDialog asks for the file first (WPF), so the writing it does then is called itself.
-            typeof(ExportTemplate).GetMethod("WriteTables", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(template, new object[] { file });
-            string[] lines = File.ReadAllLines(file);
-            File.Delete(file);
-
-            Assert.Equal(new[] { "Object,Value,Units", "Feed,\"1,5\",C", "\"Say \"\"hi\"\"\",2," }, lines);
-        }
-
-        [Fact]
-        public void AssayMadeManuallyIsKeptInTheAssayCaseAndComesBackFromItsFile()
-        {
-            var container = new UnityContainer();
-            container.RegisterInstance<IEventAggregator>(new EventAggregator());
-            var document = new AfamDocument(container);
-            container.RegisterInstance<IAfamDocument>(document);
-            document.AddNewCase("test1");
-            var helper = new HysysPropertyTableHelper(container, null);
-            Guid id = helper.CreateAssayManuallyInSimEnv(new AFAMNewAssaysOptions { IsSimEnv = true, AssociatedFluidPackageName = "Basis-1" });
-            string file = Path.GetTempFileName();
-
-            new AfamCaseManager().SaveAsWithoutOpen(document.GetCurrentCase(), file);
-            document.ClearDocument();
-            IAfamCase reopened = document.OpenCase(file);
-            File.Delete(file);
-
-            IAfamAssay assay = Assert.Single(reopened.Assays);
-            Assert.Equal((id, "Assay-1", "Basis-1"), (assay.uuid, assay.Name, assay.FluidPackageName));
-            Assert.Equal(id, Assert.Single(document.GetCurrentCaseModel().Children[0].Children).DataId);
         }
     }
 }

@@ -35,7 +35,7 @@ namespace BelneLia.RensaVex.Infrastructure
         public string GetConfigString(string name) { return _store.GetText(HysysEngineStore.PreferenceMoniker(name)); }
 
         // What the engine holds from its start: the unit-set list (the option list of ConfigMgr.100:Enum.100), the set
-        // in use (its Enum.102) and the speed slider at 5, where the shell reads and writes them.
+        // in use (its Enum.102), the speed slider at 5 and auto-recover's interval at 5 minutes, where the shell reads and writes them.
         private void SetEngineDefaults()
         {
             var preferences = new HysysViewable(_store, HysysEngineStore.PreferencesPath);
@@ -43,6 +43,9 @@ namespace BelneLia.RensaVex.Infrastructure
                 preferences.SetValue("Enum.100", string.Join("\n", UnitSets), ViewableReqType.OPT_SET);
             if (!_store.HasValue(HysysEngineStore.UnitSetInUse)) _store.SetValue(HysysEngineStore.UnitSetInUse, 0);
             if (!_store.HasValue(":PerformanceSlider.101")) _store.SetValue(":PerformanceSlider.101", 5);
+            double minutes;
+            if (!_store.TryGetValue(HysysEngineStore.PreferenceMoniker("TimeBetweenSaves"), out minutes))
+                _store.SetValue(HysysEngineStore.PreferenceMoniker("TimeBetweenSaves"), 5);
         }
 
         // A new case holds its main flowsheet and its fluid package manager, which says whether it is an SRU case (Enum.600 0) or not (1).

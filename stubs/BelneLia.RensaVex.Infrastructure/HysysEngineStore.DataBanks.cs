@@ -42,17 +42,24 @@ namespace BelneLia.RensaVex.Infrastructure
         }
 
         // An installed bank not yet selected is added at the end of the selection; a selected one is removed. Whether the
-        // selection changed.
+        // selection changed; a change, like any preference written, updates the views.
         private bool TakeDataBankMessage(string path, string command, string bank)
         {
             if (!string.Equals(path, PreferencesPath, StringComparison.OrdinalIgnoreCase) || bank == null) return false;
             lock (_lock)
             {
-                if (command != AddDataBank) return _selectedDataBanks.Remove(bank);
-                if (Array.IndexOf(InstalledDataBanks, bank) < 0 || _selectedDataBanks.Contains(bank)) return false;
-                _selectedDataBanks.Add(bank);
-                return true;
+                if (command != AddDataBank)
+                {
+                    if (!_selectedDataBanks.Remove(bank)) return false;
+                }
+                else
+                {
+                    if (Array.IndexOf(InstalledDataBanks, bank) < 0 || _selectedDataBanks.Contains(bank)) return false;
+                    _selectedDataBanks.Add(bank);
+                }
             }
+            DisplayChanged();
+            return true;
         }
     }
 }

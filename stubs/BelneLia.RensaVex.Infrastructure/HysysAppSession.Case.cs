@@ -83,11 +83,12 @@ namespace BelneLia.RensaVex.Infrastructure
         }
 
         // "Document.0:StartSizing <files>" starts economics on the active case: its Boolean.200 reads 1.
-        private void ReceiveCaseMessage(string message)
+        private bool ReceiveCaseMessage(string message)
         {
             const string startSizing = ActiveDocumentPath + ":StartSizing";
-            if (_activeCase == null || message == null || !(message == startSizing || message.StartsWith(startSizing + " ", StringComparison.Ordinal))) return;
+            if (_activeCase == null || message == null || !(message == startSizing || message.StartsWith(startSizing + " ", StringComparison.Ordinal))) return false;
             _store.SetValue(ActiveDocumentPath + ":Boolean.200", 1);
+            return true;
         }
 
         // The case data library's paths over a case's objects: "Top.appModel.FlowSheetObjects" is the main flowsheet,

@@ -178,8 +178,7 @@ namespace BelneLia.RensaVex.Infrastructure
 
         private bool TakeMessage(string message)
         {
-            bool taken = _store.ReceiveMessage(message);
-            ReceiveCaseMessage(message);
+            bool taken = _store.ReceiveMessage(message) | ReceiveCaseMessage(message);
             if (message != "CloseAllDocuments") return taken;
             foreach (var info in _cases.ToArray()) RemoveCase(info);
             return true;

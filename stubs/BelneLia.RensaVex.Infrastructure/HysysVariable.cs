@@ -81,7 +81,7 @@ namespace BelneLia.RensaVex.Infrastructure
         private List<KeyValuePair<int, string>> ReadOptions()
         {
             var result = new List<KeyValuePair<int, string>>();
-            string text = _store.GetText(_key + "#opt");
+            string text = _store.GetText(_key + HysysEngineStore.OptionList);
             if (string.IsNullOrEmpty(text)) return result;
             int index = 0;
             foreach (var raw in text.Split(new[] { '\n', ';' }, StringSplitOptions.RemoveEmptyEntries))
@@ -159,7 +159,7 @@ namespace BelneLia.RensaVex.Infrastructure
             {
                 OnPropertyChanged("Enabled");
             }
-            else if (string.Equals(fullMoniker, key + "#opt", StringComparison.OrdinalIgnoreCase))
+            else if (string.Equals(fullMoniker, key + HysysEngineStore.OptionList, StringComparison.OrdinalIgnoreCase))
             {
                 OnPropertyChanged("Options");
                 OnPropertyChanged("OptionValues");

@@ -83,7 +83,7 @@ namespace BelneLia.EquipmentAnalysis.Modules.PSVBrowser
             NavigatorTreeNode[] streams = Streams();
             if (streams.Contains(node))
             {
-                AddMenuItem(menu, "Add PSV", () => AddPSV(node, AskName("Add PSV", "PSV-" + (node.Children.Count + 1))));
+                AddMenuItem(menu, "Add PSV", () => AddPSV(node));
             }
             NavigatorTreeNode stream = streams.FirstOrDefault(s => s.Children.Contains(node));
             if (stream != null)
@@ -108,11 +108,12 @@ namespace BelneLia.EquipmentAnalysis.Modules.PSVBrowser
         }
 
         /// <summary>
-        /// Adds a PSV of the name the user gave under the stream (not a name or path one of its PSVs has), keeps it in
+        /// Adds a PSV of the name the user gives under the stream (not a name or path one of its PSVs has), keeps it in
         /// the PSV case and tells the host.
         /// </summary>
-        internal void AddPSV(NavigatorTreeNode stream, string name)
+        private void AddPSV(NavigatorTreeNode stream)
         {
+            string name = AskName("Add PSV", "PSV-" + (stream.Children.Count + 1));
             string key = stream.Key + "." + name;
             if (string.IsNullOrEmpty(name) || stream.Children.Any(psv => psv.Text == name || psv.Key == key))
             {

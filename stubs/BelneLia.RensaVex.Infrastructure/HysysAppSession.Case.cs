@@ -48,15 +48,18 @@ namespace BelneLia.RensaVex.Infrastructure
                 _store.SetValue(HysysEngineStore.PreferenceMoniker("TimeBetweenSaves"), 5);
         }
 
-        // A new case holds its main flowsheet and its fluid package manager, which says whether it is an SRU case (Enum.600 0) or not (1).
+        // A new case holds its main flowsheet (with its PFD manager) and its fluid package manager, which says whether it is an
+        // SRU case (Enum.600 0) or not (1).
         private static Dictionary<string, string> NewCaseValues(HysDocFileType fileType)
         {
-            return new Dictionary<string, string>
+            var values = new Dictionary<string, string>
             {
                 { "/" + HysysEngineStore.MainFlowsheet + ":Name", "Main" },
                 { "/" + HysysEngineStore.MainFlowsheet + ":FlowsheetType", "Flowsheet" },
                 { "/FluidPkgMgr.300/UIFluidPkgManager.300:Enum.600", fileType == HysDocFileType.SRU ? "0" : "1" },
             };
+            foreach (var pair in HysysEngineStore.PfdManagerValues()) values.Add("/" + HysysEngineStore.MainFlowsheet + pair.Key, pair.Value);
+            return values;
         }
 
         // What a case file holds: the case's values but its dirty flag and the file its assay case was read from.
@@ -135,10 +138,10 @@ namespace BelneLia.RensaVex.Infrastructure
 
         private List<string> FolderObjects(string flowsheet, string folder)
         {
-            // By type name, or by path part for an operation whose type name does not say so ("DistillationObject").
+            // By type name, or by the object's own (last) path part for an operation whose type name does not say so ("DistillationObject").
             string suffix = folder == "Streams" ? "StreamObject" : "OpObject";
             string kind = folder == "Streams" ? "/StreamObject." : "/UnitOpObject.";
-            return _store.ChildPaths(flowsheet, null).Where(o => _store.TypeOf(o).EndsWith(suffix, StringComparison.OrdinalIgnoreCase) || o.Contains(kind)).ToList();
+            return _store.ChildPaths(flowsheet, null).Where(o => _store.TypeOf(o).EndsWith(suffix, StringComparison.OrdinalIgnoreCase) || o.Substring(o.LastIndexOf('/')).StartsWith(kind, StringComparison.Ordinal)).ToList();
         }
 
         // The ids of what is directly under a place: a folder's objects by name, a flowsheet's folders.

@@ -115,8 +115,9 @@ namespace BelneLia.RensaVex.Infrastructure
             _lastRecovery = DateTime.UtcNow;
             _store.SetValue(":Boolean.178", 1);
             _store.SetValue(":Boolean.177.105", 1);
-            SetEngineDefaults();
+            // The pump is handed on before any work that asks for it (SetEngineDefaults writes the unit sets).
             _store.Enqueue(() => HysysShellQueue.SetPump(RunTasks));
+            SetEngineDefaults();
             _store.Enqueue(() => HysysShellQueue.Push(HysysShellQueue.UpdateUITask, "DoneWaitingForGlobalUpdateTask"));
             OpenCaseFiles(parameters);
             _store.DisplayChanged();

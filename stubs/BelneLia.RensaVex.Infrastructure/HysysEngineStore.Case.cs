@@ -97,7 +97,7 @@ namespace BelneLia.RensaVex.Infrastructure
             string part = end < 0 ? moniker.Substring(slash + 1) : moniker.Substring(slash + 1, end - slash - 1);
             bool active = moniker.StartsWith(HysysAppSession.ActiveDocumentPath + "/", StringComparison.Ordinal);
             string real = null;
-            if (string.Equals(part, "FlowSht.1", StringComparison.OrdinalIgnoreCase))
+            if (string.Equals(part, SubFlowsheet, StringComparison.OrdinalIgnoreCase))
                 real = moniker.Substring(0, slash + 1) + MainFlowsheet;
             else if (active && string.Equals(part, "FlowSht.301", StringComparison.OrdinalIgnoreCase) && CurrentFlowsheet != null)
                 real = CurrentFlowsheet();

@@ -1,4 +1,4 @@
-// Stand-in for the simulation engine's flowsheet objects (BelneLia.RensaVex.Infrastructure): the flowsheet drawn in each PFD window, the objects added to a flowsheet by a drop or a palette button (with the sub-flowsheet or model options of their type), deleted and renamed.
+// Stand-in for the simulation engine's flowsheet objects (BelneLia.RensaVex.Infrastructure): the flowsheet drawn in each PFD window with its PFD colour schemes, the objects added to a flowsheet by a drop, a palette button or a type name (with the sub-flowsheet or model options of their type), deleted and renamed, and an exchanger's rigorous model and its revert.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -35,16 +35,29 @@ namespace BelneLia.RensaVex.Infrastructure
         }
 
         // A palette button asks its flowsheet to "CreateAndView" the object type whose code it selected (":Selection.400"),
-        // or the code it names: the object is added to that flowsheet and its view shown. With no type selected, nothing.
+        // or the code or type name it names ("CreateAndView TraySizingUtilityObject"): the object is added where the message
+        // is sent and its view shown. With no type selected, nothing.
         private bool TakeCreateCommand(string path, string argument)
         {
             int code;
-            if (argument == null) code = (int)GetValue(path + ":Selection.400");
-            else if (!int.TryParse(argument, NumberStyles.Integer, CultureInfo.InvariantCulture, out code)) return false;
-            string type = RensaVexUnmanagedWrapper.CControlsHelper.ObjectTypeOfCode(code);
+            string type = argument;
+            if (argument == null) type = RensaVexUnmanagedWrapper.CControlsHelper.ObjectTypeOfCode((int)GetValue(path + ":Selection.400"));
+            else if (int.TryParse(argument, NumberStyles.Integer, CultureInfo.InvariantCulture, out code)) type = RensaVexUnmanagedWrapper.CControlsHelper.ObjectTypeOfCode(code);
             if (type == null) return false;
             ReceiveMessage(AddObject(path, type) + ":View");
             return true;
+        }
+
+        /// <summary>A flowsheet's PFD colour scheme in use, below the flowsheet; its option list is the engine's colour schemes.</summary>
+        internal const string ColourScheme = "/PFDMgr.400:Selection.201";
+
+        // The engine's PFD colour schemes.
+        private static readonly string[] ColourSchemes = { "Default", "Temperature", "Pressure" };
+
+        /// <summary>What a new flowsheet's PFD manager holds, keyed after the flowsheet's path: the engine's colour schemes, the first in use.</summary>
+        internal static Dictionary<string, string> PfdManagerValues()
+        {
+            return new Dictionary<string, string> { { ColourScheme, "0" }, { ColourScheme + OptionList, string.Join("\n", ColourSchemes) } };
         }
 
         // The operations that hold a sub-flowsheet, with its FlowsheetType: the template and the columns the palettes add.
@@ -61,26 +74,72 @@ namespace BelneLia.RensaVex.Infrastructure
             { "FractOpObject", "Column" },
         };
 
-        // The model option of each exchanger type: its moniker, the option a new one takes, and the option list
-        // (the first option the rigorous model an EDR import selects, the second the simple end point a revert selects).
+        // The model option of each exchanger type: its moniker, the option a new one takes, the option list (the first option
+        // the rigorous model an EDR import selects, the second the simple end point a revert selects), and its rigorous flag.
         private static readonly Dictionary<string, string[]> ModelOptions = new Dictionary<string, string[]>
         {
             { "HeatExOpObject", new[] { "ExchPerf.500:Enum.305", "2", "<OptList><Option value=\"4\">Rigorous Shell and Tube</Option>"
                 + "<Option value=\"1\">Simple End Point</Option><Option value=\"2\">Simple Weighted</Option>"
-                + "<Option value=\"3\">Simple Steady State Rating</Option><Option value=\"0\">Dynamic Rating</Option></OptList>" } },
+                + "<Option value=\"3\">Simple Steady State Rating</Option><Option value=\"0\">Dynamic Rating</Option></OptList>", "ExchPerf.500:Boolean.306" } },
             { "PlateOpObject", new[] { "ExchPerf.500:Enum.305", "2", "<OptList><Option value=\"3\">Rigorous Plate</Option>"
-                + "<Option value=\"1\">Simple End Point</Option><Option value=\"2\">Simple Weighted</Option></OptList>" } },
+                + "<Option value=\"1\">Simple End Point</Option><Option value=\"2\">Simple Weighted</Option></OptList>", "ExchPerf.500:Boolean.306" } },
             { "AirCoolerOpObject", new[] { ":Enum.500", "0", "<OptList><Option value=\"2\">Rigorous Air Cooled</Option>"
-                + "<Option value=\"0\">Simple End Point</Option><Option value=\"1\">Steady State Rating</Option></OptList>" } },
+                + "<Option value=\"0\">Simple End Point</Option><Option value=\"1\">Steady State Rating</Option></OptList>", ":Boolean.506" } },
         };
+
+        // The exchanger whose model option (part 0) or rigorous flag (part 3) a full moniker names, with its model options; null for none.
+        private string[] ExchangerModel(string fullMoniker, int part, out string exchanger)
+        {
+            foreach (var pair in ModelOptions)
+            {
+                string suffix = pair.Value[part].StartsWith(":", StringComparison.Ordinal) ? pair.Value[part] : "/" + pair.Value[part];
+                exchanger = fullMoniker.EndsWith(suffix, StringComparison.OrdinalIgnoreCase) ? fullMoniker.Substring(0, fullMoniker.Length - suffix.Length) : null;
+                if (exchanger != null && TypeOf(exchanger) == pair.Key) return pair.Value;
+            }
+            exchanger = null;
+            return null;
+        }
+
+        // The option values of an exchanger's model list, the rigorous model's first; none while it holds no list.
+        private List<string> ModelValues(string exchanger, string[] model)
+        {
+            string options = GetText(Combine(exchanger, model[0]) + OptionList);
+            if (!options.StartsWith("<OptList", StringComparison.Ordinal)) return new List<string>();
+            return XElement.Parse(options).Elements("Option").Select(option => (string)option.Attribute("value")).ToList();
+        }
+
+        // Whether an exchanger's model is its rigorous one.
+        private bool IsRigorousModel(string exchanger, string[] model)
+        {
+            List<string> values = ModelValues(exchanger, model);
+            return values.Count > 0 && values[0] == GetText(Combine(exchanger, model[0]));
+        }
+
+        // An exchanger's rigorous flag reads 1 while its model is the rigorous one, else 0; null for another moniker.
+        private string RigorousFlag(string fullMoniker)
+        {
+            string exchanger;
+            string[] model = ExchangerModel(fullMoniker, 3, out exchanger);
+            return model == null ? null : IsRigorousModel(exchanger, model) ? "1" : "0";
+        }
+
+        // "EDRRevertSimple" returns an exchanger on its rigorous model to its simple end point, as the shell writes a value; a
+        // simple model stays. Whether the object is an exchanger with model options.
+        private bool RevertToSimple(string path)
+        {
+            string[] model;
+            if (!ModelOptions.TryGetValue(TypeOf(path), out model)) return false;
+            if (IsRigorousModel(path, model)) WriteText(Combine(path, model[0]), ModelValues(path, model)[1]);
+            return true;
+        }
 
         /// <summary>
         /// Adds an object of a type to a flowsheet, as its next "UnitOpObject.N" ("StreamObject.N" for a stream type) with its
         /// InternalTypeName. The engine names it with the capitals of its type (without "Op"/"Object" at the end) and the first
         /// number from 100 that no object of the flowsheet is named with: "HeatExOpObject" gives "HE-100", then "HE-101".
         /// It can be deleted and renamed (":Index.4400" reads 1); a template or column holds its sub-flowsheet, named as it
-        /// is, and an exchanger its model option list and option. The shell hears of the new object (task 35
-        /// "FSOJustCreated,handle"), and the case is changed. Returns the object's path.
+        /// is, with its PFD manager (PfdManagerValues), and an exchanger its model option list and option. The shell hears of
+        /// the new object (task 35 "FSOJustCreated,handle"), and the case is changed. Returns the object's path.
         /// </summary>
         public string AddObject(string flowsheetPath, string objectType)
         {
@@ -103,6 +162,7 @@ namespace BelneLia.RensaVex.Infrastructure
             {
                 SetText(path + "/" + SubFlowsheet + ":Name", name);
                 SetText(path + "/" + SubFlowsheet + ":FlowsheetType", flowsheetType);
+                foreach (var pair in PfdManagerValues()) SetText(path + "/" + SubFlowsheet + pair.Key, pair.Value);
             }
             string[] model;
             if (ModelOptions.TryGetValue(objectType, out model))
@@ -119,12 +179,21 @@ namespace BelneLia.RensaVex.Infrastructure
         /// <summary>
         /// The proposed value of a variable (ViewableReqType.ProposedValue): its value; a variable with an option list
         /// answers &lt;value&gt;&lt;enum&gt;value&lt;/enum&gt;&lt;text&gt;its option's label&lt;/text&gt;&lt;OptList&gt;...&lt;/OptList&gt;&lt;/value&gt;.
+        /// An exchanger on a simple model proposes its simple models alone (its list without the rigorous first option).
         /// </summary>
         internal string ProposedValue(string fullMoniker)
         {
             string value = GetText(fullMoniker);
             string options = GetText(fullMoniker + OptionList);
             if (!options.StartsWith("<OptList", StringComparison.Ordinal)) return value;
+            string exchanger;
+            string[] model = ExchangerModel(fullMoniker, 0, out exchanger);
+            if (model != null && !IsRigorousModel(exchanger, model))
+            {
+                XElement simple = XElement.Parse(options);
+                simple.Elements("Option").First().Remove();
+                options = simple.ToString(SaveOptions.DisableFormatting);
+            }
             XElement chosen = XElement.Parse(options).Elements("Option").FirstOrDefault(option => (string)option.Attribute("value") == value);
             return "<value><enum>" + SecurityElement.Escape(value) + "</enum><text>" + SecurityElement.Escape(chosen == null ? string.Empty : chosen.Value)
                 + "</text>" + options + "</value>";

@@ -15,7 +15,7 @@ namespace BelneLia.RensaVex.Infrastructure
         /// Writes a value as the shell or a form writes it: when the value changes, the shell's views are updated,
         /// and a value of one of a case's objects marks the case changed (its dirty flag reads 1).
         /// </summary>
-        public void WriteValue(string fullMoniker, double value)
+        internal void WriteValue(string fullMoniker, double value)
         {
             string before = GetText(fullMoniker);
             SetValue(fullMoniker, value);
@@ -26,7 +26,7 @@ namespace BelneLia.RensaVex.Infrastructure
         private const string RenameMoniker = ":TaggedName.0";
 
         /// <summary>Writes a text as WriteValue writes a value; an object's ":TaggedName.0" written renames it (RenameObject).</summary>
-        public void WriteText(string fullMoniker, string text)
+        internal void WriteText(string fullMoniker, string text)
         {
             if (fullMoniker.EndsWith(RenameMoniker, StringComparison.OrdinalIgnoreCase))
             {
@@ -43,7 +43,7 @@ namespace BelneLia.RensaVex.Infrastructure
         /// updated, and a change to one of a case's objects ("Document.0/...", a case's own "Case.N/...") marks the case
         /// changed. The case's own attributes ("Document.0:...", its file names and flags) are the document's bookkeeping.
         /// </summary>
-        public void Edited(string path)
+        internal void Edited(string path)
         {
             int slash = path.IndexOf('/');
             string casePath = slash < 0 ? string.Empty : path.Substring(0, slash);
@@ -52,7 +52,7 @@ namespace BelneLia.RensaVex.Infrastructure
         }
 
         /// <summary>Work that changes what the shell shows: the engine's pump runs and reports do_update.</summary>
-        public void DisplayChanged()
+        internal void DisplayChanged()
         {
             lock (_lock) { _displayChanged = true; }
             AskPump();

@@ -1,6 +1,7 @@
 // Stand-in for the simulation engine's object store (BelneLia.RensaVex.Infrastructure): keeps the values, messages and cases it is given.
 using System;
 using System.Collections.Generic;
+using System.IO;
 
 namespace BelneLia.RensaVex.Infrastructure
 {
@@ -120,21 +121,17 @@ namespace BelneLia.RensaVex.Infrastructure
             lock (_lock) { return _values.ContainsKey(fullMoniker) || _texts.ContainsKey(fullMoniker) || IsPreference(fullMoniker); }
         }
 
+        /// <summary>The value held under a moniker, or the number its text (else what the engine answers, DerivedText) reads.</summary>
         public bool TryGetValue(string fullMoniker, out double value)
         {
             fullMoniker = RealMoniker(fullMoniker);
+            string text;
             lock (_lock)
             {
                 if (_values.TryGetValue(fullMoniker, out value)) return true;
-                string text;
-                if (_texts.TryGetValue(fullMoniker, out text) &&
-                    double.TryParse(text, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out value))
-                {
-                    return true;
-                }
-                value = 0;
-                return false;
+                if (!_texts.TryGetValue(fullMoniker, out text)) text = null;
             }
+            return double.TryParse(text ?? DerivedText(fullMoniker), System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out value);
         }
 
         public double GetValue(string fullMoniker)
@@ -158,10 +155,13 @@ namespace BelneLia.RensaVex.Infrastructure
             return DerivedText(fullMoniker);
         }
 
-        // What is answered where nothing was set: the data bank lists, and the names derived from an object's name.
+        // What is answered where nothing was set: the data bank lists, the names derived from an object's name (":Name.0" is
+        // its name, as ":TaggedName.0" written renames it) and an exchanger's rigorous flag.
         private string DerivedText(string fullMoniker)
         {
-            return DataBankList(fullMoniker) ?? TaggedNameOf(fullMoniker) ?? string.Empty;
+            const string indexedName = ":Name.0";
+            if (fullMoniker.EndsWith(indexedName, StringComparison.OrdinalIgnoreCase)) return GetText(fullMoniker.Substring(0, fullMoniker.Length - 2));
+            return DataBankList(fullMoniker) ?? TaggedNameOf(fullMoniker) ?? RigorousFlag(fullMoniker) ?? string.Empty;
         }
 
         // The feature and licence flags the shell checks (the AI ribbon, AI training, the active features):
@@ -278,7 +278,8 @@ namespace BelneLia.RensaVex.Infrastructure
         /// whether the engine kept it or acted on it: a status ("AddStatus", "ClearStatuses") changes the status lines; a
         /// flowsheet draws its PFD ("CreatePFDandView") or adds the palette's object ("CreateAndView"); an object is deleted
         /// ("Delete") or renamed ("SetPSVName"); a sub-flowsheet is shown in a tab ("WPFShowNewTab"); a case forgets its
-        /// assay case file ("ResetAFAMTempFileName"); the data bank selection changes; and a request to view an object
+        /// assay case file and deletes it ("ResetAFAMTempFileName"); an exchanger reverts to its simple model
+        /// ("EDRRevertSimple"); the data bank selection changes; and a request to view an object
         /// ("View", "ViewTabbed", "OldView", "PVTView", "OpenToPage", "Worksheet2" ...) queues the form task that shows it.
         /// </summary>
         public bool ReceiveMessage(string message)
@@ -305,8 +306,12 @@ namespace BelneLia.RensaVex.Infrastructure
                 case "WPFShowNewTab":
                     return ShowFlowsheetTab(path);
                 case "ResetAFAMTempFileName":
+                    string assayFile = GetText(path + AssayCaseFile);
+                    if (assayFile.Length > 0) File.Delete(assayFile);
                     SetText(path + AssayCaseFile, string.Empty);
                     return true;
+                case "EDRRevertSimple":
+                    return RevertToSimple(path);
                 case AddDataBank:
                 case RemoveDataBank:
                 case RemoveDataBankLast:

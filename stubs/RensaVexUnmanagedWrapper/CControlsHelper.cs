@@ -1,4 +1,4 @@
-// Stand-in for the engine's palette/controls helper (RensaVexUnmanagedWrapper.CControlsHelper): answers from what it was given.
+// Stand-in for the engine's palette/controls helper (RensaVexUnmanagedWrapper.CControlsHelper): answers from what it was given; the fonts are those installed on the machine.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -16,7 +16,6 @@ namespace RensaVexUnmanagedWrapper
         private static readonly Dictionary<string, string> _names = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase);
         private static readonly Dictionary<string, string> _linked = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase);
         private static readonly Dictionary<string, IntPtr> _icons = new Dictionary<string, IntPtr>(StringComparer.OrdinalIgnoreCase);
-        private static readonly List<string> _fonts = new List<string>();
 
         /// <summary>The engine's type code for an object type name (numbered from 1 as the types are first asked for); 0 for none.</summary>
         public static int ObjectTypeCode(string typeName)
@@ -57,15 +56,12 @@ namespace RensaVexUnmanagedWrapper
             lock (_lock) { IntPtr handle; return _icons.TryGetValue(resource, out handle) ? handle : IntPtr.Zero; }
         }
 
-        /// <summary>The localizable fonts as one comma-separated list with a trailing comma ("" when none).</summary>
+        /// <summary>The fonts installed on the machine as one comma-separated list with a trailing comma ("" when none).</summary>
         public static string LocalizableFonts()
         {
-            lock (_lock)
-            {
-                var text = new System.Text.StringBuilder();
-                foreach (string font in _fonts) text.Append(font).Append(',');
-                return text.ToString();
-            }
+            var text = new System.Text.StringBuilder();
+            foreach (var font in System.Windows.Media.Fonts.SystemFontFamilies) text.Append(font.Source).Append(',');
+            return text.ToString();
         }
     }
 }

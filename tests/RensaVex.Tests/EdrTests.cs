@@ -6,6 +6,7 @@ using System.Runtime.CompilerServices;
 using BelneLia.ActivationDashboard.Infrastructure.Contracts;
 using BelneLia.RensaVex.Infrastructure;
 using BelneLia.RensaVex.Modules.ActivationDashboard.EDR;
+using RensaVexUnmanagedWrapper;
 using Unity;
 using Xunit;
 
@@ -14,7 +15,7 @@ namespace RensaVex.Tests
     /// <summary>
     /// J35: converting an exchanger to a rigorous EDR model: the values and messages each exchanger
     /// type and sizing method send to the engine (DoConvert, which DoEDRConvert runs after its dialog),
-    /// the model options of an exchanger the palette adds (DoConvert, ExchangerInfo.ModelType), and EDR
+    /// the model options of an exchanger the palette adds, imported and reverted (ExchangerInfo.ModelType), and EDR
     /// values shown in the unit and display format of the unit set in use (ExchangerInfo.ConvertUnit).
     /// </summary>
     public class EdrTests
@@ -83,28 +84,40 @@ namespace RensaVex.Tests
         }
 
         [Theory]
-        [InlineData("HeatExOpObject", "Simple Weighted", "Rigorous Shell and Tube")]
-        [InlineData("AirCoolerOpObject", "Simple End Point", "Rigorous Air Cooled")]
-        [InlineData("PlateOpObject", "Simple Weighted", "Rigorous Plate")]
-        public void ExchangerThePaletteAddsImportsWithTheFirstModelOfItsType(string type, string model, string imported)
+        [InlineData("HeatExOpObject", "Simple Weighted", "Rigorous Shell and Tube", "ExchPerf.500:Enum.305", "1")]
+        [InlineData("AirCoolerOpObject", "Simple End Point", "Rigorous Air Cooled", ":Enum.500", "0")]
+        [InlineData("PlateOpObject", "Simple Weighted", "Rigorous Plate", "ExchPerf.500:Enum.305", "1")]
+        public void ExchangerThePaletteAddsImportsWithTheFirstModelOfItsTypeAndRevertsToItsSimpleEndPoint(string type, string model, string imported, string moniker, string simpleEndPoint)
         {
             var store = new HysysEngineStore();
             EngineSession.StartWithNewCase(store, out IntPtr _);
-            EngineSession.AddFromPalette(store, type);
+            // A palette button on the active case's main flowsheet: it selects the object type's code and sends ":CreateAndView".
+            var main = new HysysViewableCreator(store).GetViewableFromMoniker("Document.0/FlowShtObject.1");
+            main.SetRealValue(":Selection.400", CControlsHelper.ObjectTypeCode(type));
+            main.SendMessage(null, ":CreateAndView");
             IHysysViewable exchanger = new HysysViewableCreator(store).GetViewableFromMoniker("Document.0/UnitOpObject.1");
             // ExchangerInfo's constructor reads the exchanger's status values (WPF-bound), so its model is read on a bare instance.
             Type infoType = typeof(EDRIntegrationUtility).Assembly.GetType("BelneLia.RensaVex.Modules.ActivationDashboard.EDR.ExchangerInfo");
             object info = RuntimeHelpers.GetUninitializedObject(infoType);
             infoType.GetField("_viewable", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(info, exchanger);
             PropertyInfo modelType = infoType.GetProperty("ModelType");
+            MethodInfo isRigorous = infoType.GetMethod("IsModelTypeRigorous", BindingFlags.NonPublic | BindingFlags.Instance);
+            MethodInfo proposed = infoType.GetMethod("RetrieveRValue", BindingFlags.NonPublic | BindingFlags.Instance);
 
             store.SetValue("Document.0:Boolean.314", 0);
 
             Assert.Equal(model, modelType.GetValue(info));
             Assert.Equal(0, DoConvert(2, exchanger));
             Assert.Equal(imported, modelType.GetValue(info));
+            Assert.True((bool)isRigorous.Invoke(info, null));
             // The values the import writes mark the case changed, so closing it asks to save.
             Assert.Equal(1, store.GetValue("Document.0:Boolean.314"));
+
+            // The revert (RevertExchanger) sends EDRRevertSimple; an air cooler then takes the first model it proposes.
+            exchanger.SendMessage(null, "EDRRevertSimple");
+            Assert.Equal(simpleEndPoint, ((List<string>)proposed.Invoke(info, new object[] { moniker }))[0]);
+            Assert.Equal("Simple End Point", modelType.GetValue(info));
+            Assert.False((bool)isRigorous.Invoke(info, null));
         }
 
         [Fact]

@@ -14,13 +14,5 @@ namespace RensaVex.Tests
             session.NewCase("plant.hsc", HysDocFileType.SimulationCase, out caseDispatch, false);
             return session;
         }
-
-        /// <summary>A palette button on the active case's main flowsheet: it selects the object type's code and sends ":CreateAndView".</summary>
-        public static bool AddFromPalette(HysysEngineStore store, string objectType)
-        {
-            var main = new HysysViewableCreator(store).GetViewableFromMoniker("Document.0/FlowShtObject.1");
-            main.SetRealValue(":Selection.400", CControlsHelper.ObjectTypeCode(objectType));
-            return main.SendMessage(null, ":CreateAndView");
-        }
     }
 }

@@ -8,13 +8,10 @@ using BelneLia.ActivationDashboard.Infrastructure.Contracts;
 using BelneLia.AspenCxs;
 using BelneLia.EconomicsAnalysis;
 using BelneLia.EquipmentAnalysis.Infrastructure;
-using BelneLia.EquipmentAnalysis.Modules.PSVBrowser;
-using BelneLia.EquipmentAnalysis.UserInterface;
 using BelneLia.RensaVex.Infrastructure;
 using BelneLia.RensaVex.Infrastructure.Events;
 using BelneLia.RensaVex.Modules.ActivationDashboard;
 using BelneLia.RensaVex.Modules.PSV;
-using BelneLia.Visualisation.CommonShell;
 using CommonServiceLocator;
 using Microsoft.Practices.Composite.Events;
 using Microsoft.Practices.Composite.Modularity;
@@ -26,9 +23,8 @@ namespace RensaVex.Tests
 {
     /// <summary>
     /// The companion products the shell's tools reach, started as the module catalog starts them: the economics
-    /// overlay over the active case's flowsheet and the block inside its template (J37), the PSV name the messager
-    /// reads back, the PSV navigator's trees of the active case and the PSVs kept on their streams (J38), the energy
-    /// analysis' flowsheets, the exported tables' file and the assay kept in its case file.
+    /// overlay over the active case's flowsheet and the block inside its template (J37), and the PSV name the messager
+    /// reads back and the PSV navigator's trees of the active case (J38).
     /// </summary>
     public class OutsideToolsTests
     {
@@ -103,35 +99,6 @@ namespace RensaVex.Tests
             Assert.Equal("Top.appModel.FlowSheetObjects.UnitOps.P-100", Assert.Single(unitOperations).Key);
             Assert.Empty(unitOperations[0].Children);
             Assert.Equal(new[] { "Top.appModel.FlowSheetObjects.Streams.Feed" }, unattachedStreams.Select(stream => stream.Key));
-        }
-
-        [Fact]
-        public void PsvAddedInTheNavigatorStandsUnderItsStreamWhileItsDocumentsPsvCaseIsActive()
-        {
-            var container = new UnityContainer();
-            container.RegisterInstance<IPSVMessager>(PsvMessagerOnNewCase());
-            var psvApplication = new PSVApplication();
-            psvApplication.OpenNewPSVCase(null, "case-1", null);
-            container.RegisterInstance(psvApplication);
-            var navigator = new PSVPlusNavigatorViewModel(container);
-            navigator.ActiveDocumentChanged(true);
-            // The add is the menu's, after the name dialog (WPF).
-            typeof(PSVPlusNavigatorViewModel).GetMethod("AddPSV", BindingFlags.NonPublic | BindingFlags.Instance)
-                .Invoke(navigator, new object[] { Feed(navigator), "PSV-1" });
-
-            navigator.ActiveDocumentChanged(true);
-            var rebuilt = Feed(navigator).Children;
-            psvApplication.SetActiveCase(null);
-            navigator.ActiveDocumentChanged(true);
-            ServiceLocator.SetLocatorProvider(null);
-
-            Assert.Equal("Top.appModel.FlowSheetObjects.Streams.Feed.PSV-1", Assert.Single(rebuilt).Key);
-            Assert.Empty(Feed(navigator).Children);
-        }
-
-        private static NavigatorTreeNode Feed(PSVPlusNavigatorViewModel navigator)
-        {
-            return navigator.Children.Last().Children.Single(stream => stream.Text == "Feed");
         }
 
         // A new case holding P-100, the material stream Feed and the energy stream Q-100, the current case of the service

@@ -59,7 +59,7 @@ namespace BelneLia.RensaVex.SummaryGrid.Screens
             {
                 string type = viewables.GetViewableFromHandle((long)item.Attribute("value")).GetTextValue("InternalTypeName");
                 operations.Add(new KeyValuePair<string, string>((string)item.Attribute("name"), type));
-                AddUnitOperations(viewables, item, operations);
+                AddUnitOperations(viewables, XElement.Parse(viewables.GetViewableFromHandle((long)item.Attribute("value")).GetAttachedObject("FlowSht.1").GetOwnedObjects("UnitOpObject")), operations);
             }
         }
     }

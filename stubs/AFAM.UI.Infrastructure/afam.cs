@@ -142,6 +142,11 @@ namespace AFAM.UI.Infrastructure
         {
             _assays.Add(assay);
         }
+
+        internal bool Remove(IAfamAssay assay)
+        {
+            return _assays.Remove(assay);
+        }
     }
 
     /// <summary>A model of the assay tree: kind, name, data object, parent and children.</summary>
@@ -318,6 +323,19 @@ namespace AFAM.UI.Infrastructure
             AFAMAddNodeEventArgs added = new AFAMAddNodeEventArgs { Updatenode = folder };
             added.SubModels.Add(folder.Children.First(c => c.DataId == assay.uuid));
             _container.Resolve<IEventAggregator>().GetEvent<AFAMAddNodeEvent>().Publish(added);
+        }
+
+        /// <summary>Takes the assay out of the current case, drops its model from the case's assays folder and tells the navigator.</summary>
+        public void RemoveAssay(IAfamAssay assay)
+        {
+            AfamCase afamCase = _currentCase as AfamCase;
+            AfamViewModel caseModel;
+            if (afamCase == null || !_caseModels.TryGetValue(afamCase, out caseModel) || !afamCase.Remove(assay)) return;
+            IAfamViewModel folder = caseModel.Children[0];
+            AFAMDeleteNodeEventArgs removed = new AFAMDeleteNodeEventArgs { Updatenode = folder };
+            removed.SubModels.AddRange(folder.Children.Where(c => c.DataId == assay.uuid));
+            folder.UpdateChildren();
+            _container.Resolve<IEventAggregator>().GetEvent<AFAMDeleteNodeEvent>().Publish(removed);
         }
 
         public void CloseCase(IAfamCase afamCase)

@@ -37,6 +37,8 @@ namespace BelneLia.AspenFeedstockAssayManager.UI.Infrastructure
         void CloseCase(IAfamCase afamCase);
         /// <summary>Keeps the assay in the current case and shows it under the case's assays.</summary>
         void AddAssay(IAfamAssay assay);
+        /// <summary>Takes the assay out of the current case and out of the case's assays shown.</summary>
+        void RemoveAssay(IAfamAssay assay);
     }
 
     public partial interface IAfamViewModel

@@ -6,6 +6,7 @@ using System.Text.RegularExpressions;
 using System.Windows.Input;
 using BelneLia.Visualisation.CommonShell;
 using Microsoft.Practices.Composite.Presentation.Events;
+using Unity;
 
 namespace BelneLia.AspenFeedstockAssayManager.Infrastructure
 {
@@ -13,6 +14,8 @@ namespace BelneLia.AspenFeedstockAssayManager.Infrastructure
     public enum AfamAssayStatus
     {
         afamAssayCharacterized = 1,
+        /// <summary>Not characterized: none of the values the shell takes an assay's characterization data for (0 and afamAssayCharacterized).</summary>
+        afamAssayNotCharacterized = 2,
     }
 
     /// <summary>The kind of value a parameter holds.</summary>
@@ -92,10 +95,10 @@ namespace BelneLia.AspenFeedstockAssayManager.Infrastructure
     }
 
     /// <summary>
-    /// An assay as the host had it made: its id, name and fluid package. It holds no description or tables, which come
-    /// from a characterization, not part of this build.
+    /// An assay as the host had it made: its id, name and fluid package. It is its own description: no source reference, and
+    /// not characterized; it holds no tables, which come from a characterization, not part of this build.
     /// </summary>
-    public partial class AfamAssay : IAfamAssay
+    public partial class AfamAssay : IAfamAssay, IAfamAssayDescription
     {
         public AfamAssay(Guid id, string name, string fluidPackageName)
         {
@@ -110,7 +113,9 @@ namespace BelneLia.AspenFeedstockAssayManager.Infrastructure
         public bool IsRefSYSSimEnv { get { return false; } }
         public bool IsAutoCharacterize { get { return false; } }
         public bool? MolecularCharacterization { get { return null; } }
-        public IAfamAssayDescription Description { get { return null; } }
+        public IAfamAssayDescription Description { get { return this; } }
+        public string SourceReference { get { return null; } }
+        public AfamAssayStatus Status { get { return AfamAssayStatus.afamAssayNotCharacterized; } }
         public IAfamPropertiesForCutsTable MergedRawData { get { return null; } }
         public IAfamPropertiesForCutsTable Characterization { get { return null; } }
     }
@@ -146,7 +151,7 @@ namespace BelneLia.AspenFeedstockAssayManager.HysysHostWrapper
         public IAfamAssay TargetAssay { get; set; }
     }
 
-    /// <summary>Keeps the fluid packages and assays the host makes, edits and removes.</summary>
+    /// <summary>Keeps the fluid packages and assays the host makes; edits and removes those and the current assay case's assays.</summary>
     public partial class HysysPropertyTableHelper
     {
         private readonly Dictionary<Guid, string[]> _fluidPackages = new Dictionary<Guid, string[]>();
@@ -187,18 +192,26 @@ namespace BelneLia.AspenFeedstockAssayManager.HysysHostWrapper
 
         public Guid CloneAssayInSimEnv(Guid assayId, string name)
         {
-            AfamAssay source;
-            return _assays.TryGetValue(assayId, out source) ? AddAssay(name, source.FluidPackageName) : Guid.Empty;
+            AfamAssay source = FindAssay(assayId);
+            return source != null ? AddAssay(name, source.FluidPackageName) : Guid.Empty;
         }
 
         public void SwitchAssayFluidPackageInSimEnv(Guid assayId, Guid fluidPackageId)
         {
             string[] fp;
-            if (_assays.ContainsKey(assayId) && _fluidPackages.TryGetValue(fluidPackageId, out fp)) _assays[assayId].FluidPackageName = fp[0];
+            AfamAssay assay = FindAssay(assayId);
+            if (assay != null && _fluidPackages.TryGetValue(fluidPackageId, out fp)) assay.FluidPackageName = fp[0];
         }
 
-        public void RemoveAssayInSimEnv(Guid assayId) { _assays.Remove(assayId); }
-        public void EditSelectedAssayInSimEnv(Guid assayId, string name) { if (_assays.ContainsKey(assayId)) _assays[assayId].Name = name; }
+        /// <summary>Takes the assay out of the current assay case (and out of those made here).</summary>
+        public void RemoveAssayInSimEnv(Guid assayId)
+        {
+            AfamAssay assay = FindAssay(assayId);
+            if (assay != null) _container.Resolve<IAfamDocument>().RemoveAssay(assay);
+            _assays.Remove(assayId);
+        }
+
+        public void EditSelectedAssayInSimEnv(Guid assayId, string name) { AfamAssay assay = FindAssay(assayId); if (assay != null) assay.Name = name; }
         public void SetAutocharacterizationForAllAssays(bool on) { }
         public void SetAutocharacterizationForAssaysInSimEnv(bool on) { }
         public void SetAutocharacterizationForAssays(List<Guid> assayIds, bool on) { }

@@ -57,9 +57,9 @@ namespace BelneLia.RensaVex.SummaryGrid.Screens
         {
             foreach (XElement item in owner.Elements("item"))
             {
-                string type = viewables.GetViewableFromHandle((long)item.Attribute("value")).GetTextValue("InternalTypeName");
-                operations.Add(new KeyValuePair<string, string>((string)item.Attribute("name"), type));
-                AddUnitOperations(viewables, XElement.Parse(viewables.GetViewableFromHandle((long)item.Attribute("value")).GetAttachedObject("FlowSht.1").GetOwnedObjects("UnitOpObject")), operations);
+                IHysysViewable operation = viewables.GetViewableFromHandle((long)item.Attribute("value"));
+                operations.Add(new KeyValuePair<string, string>((string)item.Attribute("name"), operation.GetTextValue("InternalTypeName")));
+                AddUnitOperations(viewables, XElement.Parse(operation.GetAttachedObject("FlowSht.1").GetOwnedObjects("UnitOpObject")), operations);
             }
         }
     }

@@ -92,10 +92,11 @@ namespace RensaVex.Tests
             var store = new HysysEngineStore();
             EngineSession.StartWithNewCase(store, out IntPtr _);
             // A palette button on the active case's main flowsheet: it selects the object type's code and sends ":CreateAndView".
-            var main = new HysysViewableCreator(store).GetViewableFromMoniker("Document.0/FlowShtObject.1");
+            var viewables = new HysysViewableCreator(store);
+            var main = viewables.GetViewableFromMoniker("Document.0/FlowShtObject.1");
             main.SetRealValue(":Selection.400", CControlsHelper.ObjectTypeCode(type));
             main.SendMessage(null, ":CreateAndView");
-            IHysysViewable exchanger = new HysysViewableCreator(store).GetViewableFromMoniker("Document.0/UnitOpObject.1");
+            IHysysViewable exchanger = viewables.GetViewableFromMoniker("Document.0/UnitOpObject.1");
             // ExchangerInfo's constructor reads the exchanger's status values (WPF-bound), so its model is read on a bare instance.
             Type infoType = typeof(EDRIntegrationUtility).Assembly.GetType("BelneLia.RensaVex.Modules.ActivationDashboard.EDR.ExchangerInfo");
             object info = RuntimeHelpers.GetUninitializedObject(infoType);

@@ -95,8 +95,7 @@ namespace AFAM.UI.Infrastructure
             if (assay == null) return;
             Title = assay.Name;
             List<string> lines = new List<string> { "Name: " + assay.Name, "Fluid package: " + assay.FluidPackageName };
-            if (assay.Description != null)
-                lines.Add("Source: " + assay.Description.SourceReference + ", status: " + assay.Description.Status);
+            lines.Add("Source: " + assay.Description.SourceReference + ", status: " + assay.Description.Status);
             foreach (IAfamPropertiesForCutsTable table in new[] { assay.MergedRawData, assay.Characterization })
             {
                 if (table == null || table.Properties == null) continue;

@@ -105,15 +105,6 @@ namespace BelneLia.AspenFeedstockAssayManager.HysysHostWrapper
             document.AddAssay(_assays[id]);
             return id;
         }
-
-        /// <summary>The assay of that id in the current assay case (read back from its file or made), else one made here; null for none.</summary>
-        private AfamAssay FindAssay(Guid assayId)
-        {
-            IAfamCase afamCase = _container.Resolve<IAfamDocument>().GetCurrentCase();
-            AfamAssay assay = afamCase == null ? null : afamCase.Assays.FirstOrDefault(a => a.uuid == assayId) as AfamAssay;
-            if (assay == null) _assays.TryGetValue(assayId, out assay);
-            return assay;
-        }
     }
 
     public partial class HysysObjectLinkSupport : IHysysObjectLinkSupport

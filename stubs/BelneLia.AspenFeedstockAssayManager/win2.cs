@@ -2,9 +2,11 @@
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
+using System.Linq;
 using System.Text.RegularExpressions;
 using System.Windows.Input;
 using BelneLia.Visualisation.CommonShell;
+using Microsoft.Practices.Composite.Events;
 using Microsoft.Practices.Composite.Presentation.Events;
 using Unity;
 
@@ -164,6 +166,15 @@ namespace BelneLia.AspenFeedstockAssayManager.HysysHostWrapper
             return id;
         }
 
+        /// <summary>The assay of that id in the current assay case (read back from its file or made), else one made here; null for none.</summary>
+        private AfamAssay FindAssay(Guid assayId)
+        {
+            IAfamCase afamCase = _container.Resolve<IAfamDocument>().GetCurrentCase();
+            AfamAssay assay = afamCase == null ? null : afamCase.Assays.FirstOrDefault(a => a.uuid == assayId) as AfamAssay;
+            if (assay == null) _assays.TryGetValue(assayId, out assay);
+            return assay;
+        }
+
         public Guid CreateFluidPackage(string name, string spec)
         {
             Guid id = Guid.NewGuid();
@@ -190,10 +201,14 @@ namespace BelneLia.AspenFeedstockAssayManager.HysysHostWrapper
         public Guid CreateAssayFromFileInSimEnv(AFAMNewAssaysOptions options) { return AddAssay("file", options != null ? options.AssociatedFluidPackageName : null); }
         public Guid CreateAssayFromLibraryInSimEnv(AFAMNewAssaysOptions options) { return AddAssay("library", options != null ? options.AssociatedFluidPackageName : null); }
 
+        /// <summary>A new assay of that name and the source's fluid package, kept in the current assay case; Guid.Empty for no source.</summary>
         public Guid CloneAssayInSimEnv(Guid assayId, string name)
         {
             AfamAssay source = FindAssay(assayId);
-            return source != null ? AddAssay(name, source.FluidPackageName) : Guid.Empty;
+            if (source == null) return Guid.Empty;
+            Guid id = AddAssay(name, source.FluidPackageName);
+            _container.Resolve<IAfamDocument>().AddAssay(_assays[id]);
+            return id;
         }
 
         public void SwitchAssayFluidPackageInSimEnv(Guid assayId, Guid fluidPackageId)
@@ -211,7 +226,16 @@ namespace BelneLia.AspenFeedstockAssayManager.HysysHostWrapper
             _assays.Remove(assayId);
         }
 
-        public void EditSelectedAssayInSimEnv(Guid assayId, string name) { AfamAssay assay = FindAssay(assayId); if (assay != null) assay.Name = name; }
+        /// <summary>Renames the assay, and its model, which the navigator's assay nodes then show (an "update" refresh).</summary>
+        public void EditSelectedAssayInSimEnv(Guid assayId, string name)
+        {
+            AfamAssay assay = FindAssay(assayId);
+            if (assay == null) return;
+            assay.Name = name;
+            IAfamViewModel model = _container.Resolve<IAfamDocument>().GetViewModelByUUID(assayId);
+            if (model != null) model.Name = name;
+            _container.Resolve<IEventAggregator>().GetEvent<AFAMRefreshTreeEvent>().Publish(new AFAMRefreshTreeEventArgs { Type = "update" });
+        }
         public void SetAutocharacterizationForAllAssays(bool on) { }
         public void SetAutocharacterizationForAssaysInSimEnv(bool on) { }
         public void SetAutocharacterizationForAssays(List<Guid> assayIds, bool on) { }

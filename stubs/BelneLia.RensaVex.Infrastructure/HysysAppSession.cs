@@ -313,6 +313,7 @@ namespace BelneLia.RensaVex.Infrastructure
         {
             TraceCase("Closed", info.FilePath);
             DeleteRecoveryCopy(info.FilePath);
+            _store.ReceiveMessage(PathOfCase(info) + ":ResetAFAMTempFileName");
             _store.ClearPath(PathOfCase(info));
             _store.ReleaseHandle(info.DocHandle);
             _cases.Remove(info);
@@ -325,12 +326,17 @@ namespace BelneLia.RensaVex.Infrastructure
             _store.DisplayChanged();
         }
 
-        /// <summary>Reads the case's file again: the case holds the values the file holds.</summary>
+        /// <summary>
+        /// Reads the case's file again: the case, made the active one as ActivateCase does, holds the values the file holds.
+        /// The assay case file it still names is deleted before its values are replaced.
+        /// </summary>
         public bool ReloadCase(long handle, out IntPtr caseDispatch)
         {
             var info = FindCase(handle);
             caseDispatch = IntPtr.Zero;
             if (info == null || !File.Exists(info.FilePath)) return false;
+            ActivateCase(handle);
+            _store.ReceiveMessage(PathOfCase(info) + ":ResetAFAMTempFileName");
             LoadCase(info, PathOfCase(info), ReadValues(info.FilePath));
             RestoreAssayCase(info, info.FilePath);
             caseDispatch = CaseComObject.PointerOf(info);
@@ -404,7 +410,7 @@ namespace BelneLia.RensaVex.Infrastructure
             return true;
         }
 
-        // A file written by SaveCaseTo gives its values back when it is opened.
+        // A file written by SaveCaseTo gives its values back when it is opened; it names no assay case file.
         private static Dictionary<string, string> ReadValues(string casePath)
         {
             var values = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase);
@@ -421,6 +427,7 @@ namespace BelneLia.RensaVex.Infrastructure
             }
             catch (IOException) { }
             catch (UnauthorizedAccessException) { }
+            values.Remove(HysysEngineStore.AssayCaseFile);
             return values;
         }
 

@@ -35,21 +35,22 @@ namespace BelneLia.RensaVex.Infrastructure
         }
 
         // A palette button asks its flowsheet to "CreateAndView" the object type whose code it selected (":Selection.400"),
-        // or the code or type name it names ("CreateAndView TraySizingUtilityObject"): the object is added where the message
-        // is sent and its view shown. With no type selected, nothing.
+        // or the code or type name it names ("CreateAndView TraySizingUtilityObject"; "Stream" is the material stream): the
+        // object is added where the message is sent and its view shown. With no type selected, nothing.
         private bool TakeCreateCommand(string path, string argument)
         {
             int code;
             string type = argument;
             if (argument == null) type = RensaVexUnmanagedWrapper.CControlsHelper.ObjectTypeOfCode((int)GetValue(path + ":Selection.400"));
             else if (int.TryParse(argument, NumberStyles.Integer, CultureInfo.InvariantCulture, out code)) type = RensaVexUnmanagedWrapper.CControlsHelper.ObjectTypeOfCode(code);
+            else if (argument == "Stream") type = "MaterialStreamObject";
             if (type == null) return false;
             ReceiveMessage(AddObject(path, type) + ":View");
             return true;
         }
 
-        /// <summary>A flowsheet's PFD colour scheme in use, below the flowsheet; its option list is the engine's colour schemes.</summary>
-        internal const string ColourScheme = "/PFDMgr.400:Selection.201";
+        /// <summary>A flowsheet's PFD colour scheme in use, below the flowsheet; its option list is the engine's colour schemes, one line of a case file.</summary>
+        private const string ColourScheme = "/PFDMgr.400:Selection.201";
 
         // The engine's PFD colour schemes.
         private static readonly string[] ColourSchemes = { "Default", "Temperature", "Pressure" };
@@ -57,7 +58,7 @@ namespace BelneLia.RensaVex.Infrastructure
         /// <summary>What a new flowsheet's PFD manager holds, keyed after the flowsheet's path: the engine's colour schemes, the first in use.</summary>
         internal static Dictionary<string, string> PfdManagerValues()
         {
-            return new Dictionary<string, string> { { ColourScheme, "0" }, { ColourScheme + OptionList, string.Join("\n", ColourSchemes) } };
+            return new Dictionary<string, string> { { ColourScheme, "0" }, { ColourScheme + OptionList, string.Join(";", ColourSchemes) } };
         }
 
         // The operations that hold a sub-flowsheet, with its FlowsheetType: the template and the columns the palettes add.
@@ -124,10 +125,12 @@ namespace BelneLia.RensaVex.Infrastructure
         }
 
         // "EDRRevertSimple" returns an exchanger on its rigorous model to its simple end point, as the shell writes a value; a
-        // simple model stays. Whether the object is an exchanger with model options.
+        // simple model stays. "TransferUA" does so for the exchanger it is sent to or a part of. Whether there is an exchanger
+        // with model options.
         private bool RevertToSimple(string path)
         {
             string[] model;
+            while (!ModelOptions.ContainsKey(TypeOf(path)) && path.LastIndexOf('/') > 0) path = path.Substring(0, path.LastIndexOf('/'));
             if (!ModelOptions.TryGetValue(TypeOf(path), out model)) return false;
             if (IsRigorousModel(path, model)) WriteText(Combine(path, model[0]), ModelValues(path, model)[1]);
             return true;

@@ -279,7 +279,7 @@ namespace BelneLia.RensaVex.Infrastructure
         /// flowsheet draws its PFD ("CreatePFDandView") or adds the palette's object ("CreateAndView"); an object is deleted
         /// ("Delete") or renamed ("SetPSVName"); a sub-flowsheet is shown in a tab ("WPFShowNewTab"); a case forgets its
         /// assay case file and deletes it ("ResetAFAMTempFileName"); an exchanger reverts to its simple model
-        /// ("EDRRevertSimple"); the data bank selection changes; and a request to view an object
+        /// ("EDRRevertSimple", "TransferUA"); the data bank selection changes; and a request to view an object
         /// ("View", "ViewTabbed", "OldView", "PVTView", "OpenToPage", "Worksheet2" ...) queues the form task that shows it.
         /// </summary>
         public bool ReceiveMessage(string message)
@@ -311,6 +311,7 @@ namespace BelneLia.RensaVex.Infrastructure
                     SetText(path + AssayCaseFile, string.Empty);
                     return true;
                 case "EDRRevertSimple":
+                case "TransferUA":
                     return RevertToSimple(path);
                 case AddDataBank:
                 case RemoveDataBank:

@@ -84,10 +84,10 @@ namespace RensaVex.Tests
         }
 
         [Theory]
-        [InlineData("HeatExOpObject", "Simple Weighted", "Rigorous Shell and Tube", "ExchPerf.500:Enum.305", "1")]
-        [InlineData("AirCoolerOpObject", "Simple End Point", "Rigorous Air Cooled", ":Enum.500", "0")]
-        [InlineData("PlateOpObject", "Simple Weighted", "Rigorous Plate", "ExchPerf.500:Enum.305", "1")]
-        public void ExchangerThePaletteAddsImportsWithTheFirstModelOfItsTypeAndRevertsToItsSimpleEndPoint(string type, string model, string imported, string moniker, string simpleEndPoint)
+        [InlineData("HeatExOpObject", "Simple Weighted", "Rigorous Shell and Tube", "ExchPerf.500:Enum.305", "1", true, "ExchPerf.500/ExchangerDesign.300/HTFSplusCalculation.300")]
+        [InlineData("AirCoolerOpObject", "Simple End Point", "Rigorous Air Cooled", ":Enum.500", "0", true, "")]
+        [InlineData("PlateOpObject", "Simple Weighted", "Rigorous Plate", "ExchPerf.500:Enum.305", "1", false, "ExchPerf.500/EDRPlateCalculation.300/EDRPlateEngine.300")]
+        public void ExchangerThePaletteAddsImportsWithTheFirstModelOfItsTypeAndRevertsToItsSimpleEndPoint(string type, string model, string imported, string moniker, string simpleEndPoint, bool revertSimple, string transferUA)
         {
             var store = new HysysEngineStore();
             EngineSession.StartWithNewCase(store, out IntPtr _);
@@ -114,8 +114,11 @@ namespace RensaVex.Tests
             // The values the import writes mark the case changed, so closing it asks to save.
             Assert.Equal(1, store.GetValue("Document.0:Boolean.314"));
 
-            // The revert (RevertExchanger) sends EDRRevertSimple; an air cooler then takes the first model it proposes.
-            exchanger.SendMessage(null, "EDRRevertSimple");
+            // The revert (RevertExchanger) with the dialog's default choice, EndPointWithUA: the shell and tube and the air
+            // cooler send EDRRevertSimple, then each type sends TransferUA to its own part. An air cooler's EndPoint choice
+            // takes the first model it proposes.
+            if (revertSimple) exchanger.SendMessage(null, "EDRRevertSimple");
+            exchanger.SendMessage(transferUA, "TransferUA");
             Assert.Equal(simpleEndPoint, ((List<string>)proposed.Invoke(info, new object[] { moniker }))[0]);
             Assert.Equal("Simple End Point", modelType.GetValue(info));
             Assert.False((bool)isRigorous.Invoke(info, null));

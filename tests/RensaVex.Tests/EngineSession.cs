@@ -1,6 +1,5 @@
 using System;
 using BelneLia.RensaVex.Infrastructure;
-using RensaVexUnmanagedWrapper;
 
 namespace RensaVex.Tests
 {

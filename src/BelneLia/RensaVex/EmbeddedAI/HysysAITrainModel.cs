@@ -631,6 +631,7 @@ namespace BelneLia.RensaVex.EmbeddedAI
         // Output is read asynchronously. This keeps a full stdout pipe from stalling the child
         // while WaitForExit blocks.
         this.HysysEngineProcess.BeginOutputReadLine();
+        this.HysysEngineProcess.BeginErrorReadLine();
         this.HysysEngineProcess.WaitForExit();
 
         this.HysysEngineProcess.Close();
@@ -702,6 +703,7 @@ namespace BelneLia.RensaVex.EmbeddedAI
         // exit code is read below.
         this.MergeNNProcessStarted = true;
         this.MergeNNProcess.BeginOutputReadLine();
+        this.MergeNNProcess.BeginErrorReadLine();
         this.MergeNNProcess.WaitForExit();
       }
       catch

@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using BelneLia.ActivationDashboard.Infrastructure.Contracts;
 using BelneLia.RensaVex.Infrastructure;
 using BelneLia.RensaVex.Infrastructure.Events;
@@ -19,7 +20,7 @@ namespace BelneLia.RensaVex.Modules.ActivationDashboard
                 double result = 0;
                 // The version string is parsed as a double and then truncated, so "12.5" gives 12.
                 // If it cannot be parsed, the value is null rather than 0.
-                if (double.TryParse(SystemEnvironment.InternalVersionString, out result))
+                if (double.TryParse(SystemEnvironment.InternalVersionString, NumberStyles.Float, CultureInfo.InvariantCulture, out result))
                 {
                     return (int)result;
                 }

@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Linq;
 using System.Xml.Linq;
 using System.Windows;
 using System.Windows.Input;
@@ -257,15 +258,21 @@ namespace BelneLia.RensaVex.Modules.ActivationDashboard.EDR
             {
                 if (dlgOpen.ShowDialog() == true)
                 {
-                    // Any chosen file is parsed as XML. A non-XML file or an <application> element
-                    // with no name attribute throws here rather than showing the incompatibility
-                    // message.
-                    XDocument document = XDocument.Load(dlgOpen.FileName);
-                    var apps = document.Root.Descendants("application");
+                    // Any chosen file is parsed as XML. A non-XML file, or an <application>
+                    // element with no name attribute, shows the incompatibility message.
+                    XDocument document = null;
+                    try
+                    {
+                        document = XDocument.Load(dlgOpen.FileName);
+                    }
+                    catch (System.Xml.XmlException)
+                    {
+                    }
+                    var apps = document != null ? document.Root.Descendants("application") : Enumerable.Empty<XElement>();
                     foreach (XElement element in apps)
                     {
 
-                        string name = element.Attribute("name").Value;
+                        string name = (string)element.Attribute("name");
                         // Compatible pairs: "Tasc" with HeatExOpObject, "Acol" with
                         // AirCoolerOpObject, and "Aple" with PlateOpObject. The first matching
                         // element is enough.

@@ -1592,9 +1592,9 @@ namespace BelneLia.RensaVex.Modules.ActivationDashboard.EDR
                     }
 
                     // The counter goes up once for Name and once for Format, and this check runs
-                    // after every element. The pair is returned as soon as the count is even, so
-                    // the element order in the XML decides which values come back.
-                    if (i % 2 == 0)
+                    // after every element. The pair is returned as soon as the count is even and
+                    // not zero, so the element order in the XML decides which values come back.
+                    if (i > 0 && i % 2 == 0)
                     {
                         return new Tuple<string, string>(name, format);
                     }

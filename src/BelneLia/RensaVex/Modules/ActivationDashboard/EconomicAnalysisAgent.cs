@@ -876,6 +876,11 @@ namespace BelneLia.RensaVex.Modules.ActivationDashboard
 
         private void AddColumnFsUtilityData(Acs.AcsUoBlock parent, ref Acs.ValueArray<string, double> arr)
         {
+            if (arr == null)
+            {
+                return;
+            }
+
             {
                 // Every entry is removed at index 0, which empties the array the column already
                 // had. The column's utility data is then rebuilt only from its simulation
@@ -1242,10 +1247,14 @@ namespace BelneLia.RensaVex.Modules.ActivationDashboard
                 {
                     if (_partialProcessCostInProcessDialog != null)
                     {
-                        if (_partialProcessCostInProcessDialog.IsVisible == true)
+                        PartialProcessCostInProcessDialog dialog = _partialProcessCostInProcessDialog;
+                        dialog.Dispatcher.Invoke(new Action(() =>
                         {
-                            _partialProcessCostInProcessDialog.Close();
-                        }
+                            if (dialog.IsVisible == true)
+                            {
+                                dialog.Close();
+                            }
+                        }));
                         
                     }
 

@@ -80,6 +80,21 @@ namespace RensaVex.Tests
             Assert.Equal(order, string.Join(",", blocks.Select(b => b.ID)));
         }
 
+        [Fact]
+        public void OverlayBlocksWithoutCostsSortFirstSoTheyAreNeverInTheTopN()
+        {
+            var blocks = new List<AcsUoBlock>
+            {
+                Block("A", utility: 1, equipment: 10, installed: 1, weight: 1),
+                new AcsUoBlock(new object()) { ID = "B" },
+                Block("C", utility: 1, equipment: 20, installed: 1, weight: 1),
+            };
+
+            blocks.Sort(new OverlayComparator("Capital Cost"));
+
+            Assert.Equal("B,A,C", string.Join(",", blocks.Select(b => b.ID)));
+        }
+
         private static AcsUoBlock Block(string id, double utility, double equipment, double installed, double weight)
         {
             return new AcsUoBlock(new object())

@@ -575,40 +575,25 @@ namespace BelneLia.RensaVex.Modules.ActivationDashboard
 
         public int Compare(AcsUoBlock x, AcsUoBlock y)
         {
-            // Equal values give 1 both ways, and a null (nullable) value compares false, so the
-            // order among ties and nulls is not defined.
-            int ret = 1;
+            // Equal values compare as 0, and a null (nullable) value sorts before any present
+            // value.
+            int ret = 0;
             switch(_category)
             {
                 case OverlayDataCategory._opcost:
-                    if( x.UtilityCost < y.UtilityCost)
-                    {
-                        ret = -1;
-                    }
+                    ret = Nullable.Compare(x.UtilityCost, y.UtilityCost);
                     break;
                 case OverlayDataCategory._capcost:
-                    if (x.EquipmentCost < y.EquipmentCost)
-                    {
-                        ret = -1;
-                    }
+                    ret = Nullable.Compare(x.EquipmentCost, y.EquipmentCost);
                     break;
                 case OverlayDataCategory._installcost:
-                    if (x.InstalledCost < y.InstalledCost)
-                    {
-                        ret = -1;
-                    }
+                    ret = Nullable.Compare(x.InstalledCost, y.InstalledCost);
                     break;
                 case OverlayDataCategory._weight:
-                    if (x.Weight < y.Weight)
-                    {
-                        ret = -1;
-                    }
+                    ret = Nullable.Compare(x.Weight, y.Weight);
                     break;
                 default:
-                    if (x.UtilityCost < y.UtilityCost)
-                    {
-                        ret = -1;
-                    }
+                    ret = Nullable.Compare(x.UtilityCost, y.UtilityCost);
                     break;
             }
 

@@ -14,12 +14,14 @@ namespace RensaVex.Tests
     /// </summary>
     public class EngineCaseTests
     {
-        [Fact]
-        public void EdrListNamesTheCasesExchangersAndTemplatesByTheirNames()
+        [Theory]
+        [InlineData("HeatExOpObject", new[] { "E-100", "TPL1" })]
+        [InlineData("MixerOpObject", new[] { "TPL1" })]
+        public void EdrListNamesTheCasesExchangersAndTemplatesByTheirNames(string firstOperation, string[] names)
         {
             var store = new HysysEngineStore();
             var session = EngineSession.StartWithNewCase(store, out IntPtr _);
-            session.SendSpecTextToSession("Document.0/UnitOpObject.1:InternalTypeName", "HeatExOpObject");
+            session.SendSpecTextToSession("Document.0/UnitOpObject.1:InternalTypeName", firstOperation);
             session.SendSpecTextToSession("Document.0/UnitOpObject.1:Name", "E-100");
             session.SendSpecTextToSession("Document.0/UnitOpObject.2:InternalTypeName", "TemplateBaseOpObject");
             session.SendSpecTextToSession("Document.0/UnitOpObject.2:Name", "TPL1");
@@ -32,7 +34,7 @@ namespace RensaVex.Tests
             var agent = (EdrActivationAgent)RuntimeHelpers.GetUninitializedObject(typeof(EdrActivationAgent));
             typeof(EdrActivationAgent).GetField("_container", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(agent, container);
 
-            Assert.Equal(new[] { "E-100", "TPL1" }, agent.GetExchangerNames());
+            Assert.Equal(names, agent.GetExchangerNames());
         }
     }
 }

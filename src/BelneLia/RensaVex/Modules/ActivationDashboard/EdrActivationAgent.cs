@@ -247,9 +247,9 @@ namespace BelneLia.RensaVex.Modules.ActivationDashboard
         /// <param name="strObjsXML">sub flowsheet templates</param>
         private bool GetSubFlowsheetHandles(List<long> handles, IHysysAppSession IAppSsn, string strObjsXML)
         {
-            // Returns false without scanning when handles is null or empty, so sub-flowsheets are
-            // searched only after at least one top-level exchanger handle has been collected.
-            if (handles == null || handles.Count == 0 || IAppSsn == null || string.IsNullOrEmpty(strObjsXML))
+            // Returns false without scanning when handles is null, so sub-flowsheets are searched
+            // even when no top-level exchanger handle has been collected.
+            if (handles == null || IAppSsn == null || string.IsNullOrEmpty(strObjsXML))
             {
                 return false;
             }

@@ -626,8 +626,18 @@ namespace BelneLia.RensaVex.Modules.ActivationDashboard
         {
             // If the active window is not the shell window the owner is null and the box has no
             // owner.
+            var owner = _app.ActiveWindow as HysysShellWindow;
+            if (owner == null)
+            {
+                MessageBox.Show(
+                    BelneLia.RensaVex.Localization.HysysShellRes.EE_IsBusy,
+                    SystemEnvironment.ApplicationName,
+                    MessageBoxButton.OK,
+                    MessageBoxImage.Exclamation);
+                return;
+            }
             MessageBox.Show(
-                _app.ActiveWindow as HysysShellWindow,
+                owner,
                 BelneLia.RensaVex.Localization.HysysShellRes.EE_IsBusy,
                 SystemEnvironment.ApplicationName,
                 MessageBoxButton.OK,

@@ -28,11 +28,13 @@ namespace BelneLia.RensaVex.Modules.AddInContracts
         #endregion
         #region "Private Methods"
         /// <summary>
-        /// Fields are only overwritten when an active document exists, so after the last case
-        /// closes the previously captured case stays in place.
+        /// Fields are cleared first and only set again when an active document exists, so after
+        /// the last case closes no case stays in place.
         /// </summary>
         private void initializeService()
         {
+            _currentCase = null;
+            _cxsCase = null;
             IShellApplication shell = _container.Resolve<IShellApplication>();
             IHysysApplication simshell;
             if (shell != null)

@@ -45,9 +45,9 @@ namespace BelneLia.RensaVex.Modules.Dialogs
 			foreach (FontFamily family in Fonts.SystemFontFamilies)
 			{
 				// Uses the family name in the current UI culture, falling back to the
-				// invariant-culture name; a family with neither is skipped entirely and never
-				// appears in any list.
-				var name = family.FamilyNames.ContainsKey(XmlLanguage.GetLanguage(CultureInfo.CurrentCulture.IetfLanguageTag)) ? family.FamilyNames[XmlLanguage.GetLanguage((CultureInfo.CurrentCulture.IetfLanguageTag))] : (family.FamilyNames.ContainsKey(XmlLanguage.GetLanguage(CultureInfo.InvariantCulture.IetfLanguageTag)) ? family.FamilyNames[XmlLanguage.GetLanguage(CultureInfo.InvariantCulture.IetfLanguageTag)] : null);
+				// invariant-culture name and then the US English name; a family with none of these
+				// is skipped entirely and never appears in any list.
+				var name = family.FamilyNames.ContainsKey(XmlLanguage.GetLanguage(CultureInfo.CurrentCulture.IetfLanguageTag)) ? family.FamilyNames[XmlLanguage.GetLanguage((CultureInfo.CurrentCulture.IetfLanguageTag))] : (family.FamilyNames.ContainsKey(XmlLanguage.GetLanguage(CultureInfo.InvariantCulture.IetfLanguageTag)) ? family.FamilyNames[XmlLanguage.GetLanguage(CultureInfo.InvariantCulture.IetfLanguageTag)] : (family.FamilyNames.ContainsKey(XmlLanguage.GetLanguage("en-us")) ? family.FamilyNames[XmlLanguage.GetLanguage("en-us")] : null));
 				if (name != null)
 				{
 					this.BaseFamilyList.Add(name);

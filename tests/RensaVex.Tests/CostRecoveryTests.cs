@@ -45,10 +45,13 @@ namespace RensaVex.Tests
         {
             Touch(Path.Combine(CostFolder("plant"), "S1", "S1.izp"));
             Touch(Path.Combine(CostFolder("plant.0"), "S1", "old.izp"));
+            // The oldest backup, which the cascade replaces, holds a file that is not a scenario's.
+            Touch(Path.Combine(CostFolder("plant.1"), "S1", "notes.txt"));
 
             Provider(new HysysAppSession(new HysysEngineStore())).CascadeBackups(Path.Combine(_cases, "plant.hsc"), 2);
 
             Assert.True(File.Exists(Path.Combine(CostFolder("plant.1"), "S1", "old.izp")));
+            Assert.False(File.Exists(Path.Combine(CostFolder("plant.1"), "S1", "notes.txt")));
             Assert.True(File.Exists(Path.Combine(CostFolder("plant.0"), "S1", "S1.izp")));
             Assert.False(File.Exists(Path.Combine(CostFolder("plant.0"), "S1", "old.izp")));
             Assert.True(File.Exists(Path.Combine(CostFolder("plant"), "S1", "S1.izp")));

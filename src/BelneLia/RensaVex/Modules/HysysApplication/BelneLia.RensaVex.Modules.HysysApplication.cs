@@ -342,6 +342,8 @@ namespace BelneLia.RensaVex.Modules.HysysApplication
                     {
                         if (Directory.Exists(sourceFolder))
                             RemoveEmerCostDir(sourceFolder, true);
+                        if (Directory.Exists(sourceFolder))
+                            Directory.Delete(sourceFolder, true);
 
                         Directory.Move(destFolder, sourceFolder);
                     }

@@ -10,7 +10,7 @@ namespace RensaVex.Tests
     /// <summary>
     /// J10: saving a compound (.hscz) file opens it with FileMode.Open, first drops the parts that are
     /// neither required nor added by the user and keeps the root (HysysCompoundFile.RemoveFile, called by
-    /// SaveCompoundFile and EditCompoundFile), and lets the package go without closing it; the file then
+    /// SaveCompoundFile and EditCompoundFile), and closes the package; the file then
     /// holds the user's files with their flags, which the next open reads. Those two launch the package
     /// with a Windows Forms message box, which cannot load here, so the test gives the class the package
     /// that launch makes, opened as they open it.

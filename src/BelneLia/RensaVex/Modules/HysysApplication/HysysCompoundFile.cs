@@ -566,6 +566,12 @@ namespace BelneLia.RensaVex.Modules.HysysApplication
             // Release CompositeDoc
             ReleaseCompositeDoc();
 
+            if (uriRoot == null)
+            {
+                rootfile = null;
+                return false;
+            }
+
             // When the embedded case name differs from the compound file name, the case and its
             // siblings are renamed to match. For example, "Old.hsc" inside "New.hsczfile" becomes
             // "New.hsc", and "Old.mdb" becomes "New.mdb".
@@ -675,15 +681,14 @@ namespace BelneLia.RensaVex.Modules.HysysApplication
         {
             if (!string.IsNullOrEmpty(sTempCompoundDir))
             {
-                // Sets the process working directory to the folder about to be deleted.
-                Environment.CurrentDirectory = sTempCompoundDir;
-
                 // delete sub directory
                 DirectoryInfo subdir = new DirectoryInfo(sTempCompoundDir);
                 if (subdir.Exists)
                 {
                     try
                     {
+                        // Sets the process working directory to the parent of the folder about to be deleted.
+                        Environment.CurrentDirectory = subdir.Parent.FullName;
                         subdir.Delete(true);
                     }
                     catch (Exception)
@@ -719,6 +724,7 @@ namespace BelneLia.RensaVex.Modules.HysysApplication
             // Load Root File
             if (!LoadRootFile(rootfile, temprootfile))
             {
+                Package_Close();
                 ReleaseCompositeDoc();
                 return false;
             }
@@ -729,6 +735,7 @@ namespace BelneLia.RensaVex.Modules.HysysApplication
             // Load Associated File
             if (!LoadAssociatedFile(rootfile, temprootfile))
             {
+                Package_Close();
                 ReleaseCompositeDoc();
                 return false;
             }
@@ -736,6 +743,7 @@ namespace BelneLia.RensaVex.Modules.HysysApplication
             // Load Icarus Files
             if (!LoadIcarusFiles(hsczfile, rootfile, icarusrunning, costScenarioName, tempizpFileName))
             {
+                Package_Close();
                 ReleaseCompositeDoc();
                 return false;
             }
@@ -743,15 +751,19 @@ namespace BelneLia.RensaVex.Modules.HysysApplication
             // Load ACM Models
             if (!LoadACMModels(hsczfile))
             {
+                Package_Close();
                 ReleaseCompositeDoc();
                 return false;
             }
 
             if (!LoadAOLFiles(hsczfile, rootfile, AOLzipFileName))
             {
+                Package_Close();
                 ReleaseCompositeDoc();
                 return false;
             }
+
+            Package_Close();
 
             // Release CompositeDoc
             ReleaseCompositeDoc();
@@ -799,6 +811,7 @@ namespace BelneLia.RensaVex.Modules.HysysApplication
             bOk = LoadRootFile(rootfile, temprootfile);
             if (!bOk)
             {
+                Package_Close();
                 ReleaseCompositeDoc();
                 return false;
             }
@@ -810,6 +823,7 @@ namespace BelneLia.RensaVex.Modules.HysysApplication
             bOk = LoadAssociatedFile(rootfile, temprootfile);
             if (!bOk)
             {
+                Package_Close();
                 ReleaseCompositeDoc();
                 return false;
             }
@@ -818,6 +832,7 @@ namespace BelneLia.RensaVex.Modules.HysysApplication
             bOk = LoadIcarusFiles(apwzfile, rootfile, icarusrunning, costScenarioName, tempizpFileName);
             if (!bOk)
             {
+                Package_Close();
                 ReleaseCompositeDoc();
                 return false;
             }
@@ -827,6 +842,7 @@ namespace BelneLia.RensaVex.Modules.HysysApplication
             bOk = LoadAOLFiles(apwzfile, rootfile, AOLzipFileName);
             if (!bOk)
             {
+                Package_Close();
                 ReleaseCompositeDoc();
                 return false;
             }
@@ -835,9 +851,12 @@ namespace BelneLia.RensaVex.Modules.HysysApplication
             bOk = Package_ShowManifest(hWnd); 
             if (!bOk)
             {
+                Package_Close();
                 ReleaseCompositeDoc();
                 return false;
             }
+
+            Package_Close();
 
             // Release CompositeDoc
             ReleaseCompositeDoc();

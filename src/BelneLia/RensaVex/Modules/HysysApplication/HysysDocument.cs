@@ -1364,6 +1364,14 @@ namespace BelneLia.RensaVex.Modules.HysysApplication
 
                     retVal = true;
                 }
+                else
+                {
+                    IAppSsn.ReleaseInterface(mySimCaseDispatchIF);
+                    mySimCaseDispatchIF = IntPtr.Zero;
+                    this._case = oldCase;
+                    this.Activate();
+                    this.ActivatePSV();
+                }
             }
             else
             {
@@ -2316,6 +2324,8 @@ namespace BelneLia.RensaVex.Modules.HysysApplication
                         // A shared-folder flag from a listener ends the save here.
                         if (ae.SharedFolder)
                         {
+                            File.Delete(newTempFile);
+                            this.DeleteEnergyAnalysisFile(newTempFile);
                             return;
                         }
                         string _aolZip = ae.AOLZipFileFullName;
@@ -2752,6 +2762,8 @@ namespace BelneLia.RensaVex.Modules.HysysApplication
                     this.EventAggregator.GetEvent<AOLBeforeSaveCompoundFileEvent>().Publish(be);
                     if (be.SharedFolder)
                     {
+                        File.Delete(tmpFilePathName);
+                        this.DeleteEnergyAnalysisFile(tmpFilePathName);
                         return false;
                     }
                     string _aolZip = be.AOLZipFileFullName;
@@ -2892,6 +2904,16 @@ namespace BelneLia.RensaVex.Modules.HysysApplication
                 this.EventAggregator.GetEvent<AOLBeforeSaveCompoundFileEvent>().Publish(be);
                 if (be.SharedFolder)
                 {
+                    if (File.Exists(newTempFile))
+                    {
+                        try
+                        {
+                            File.Delete(newTempFile);
+                        }
+                        catch { }
+                    }
+                    this._case.CaseFilePath = CaseFilePath;
+                    this.DeleteEnergyAnalysisFile(newTempFile);
                     return false;
                 }
                 string _aolZip = be.AOLZipFileFullName;

@@ -2259,7 +2259,7 @@ namespace BelneLia.RensaVex.Modules.HysysApplication
                 if (this.Content == null)
                     return null;
 
-                if (this.Content.GetType().IsSubclassOf(typeof(PrismPractiseMMControls.MMViewModelContainer)))
+                if (!(this.Content is BelneLia.LanroVex.MMControls.MMViewModelContainer))
                 {
                     return null;
                 }

@@ -1,5 +1,7 @@
 using System.Linq;
 using BelneLia.RensaVex.Infrastructure;
+using BelneLia.RensaVex.Modules.HysysApplication;
+using BelneLia.Visualisation.CommonShell;
 using RensaVex.Modules.HysysBrowser;
 using Unity;
 using Xunit;
@@ -7,8 +9,9 @@ using Xunit;
 namespace RensaVex.Tests
 {
     /// <summary>
-    /// J25: the navigator's metadata catalog as the module builds it (every built-in registration),
-    /// and J28: the pane names the assay subtree gives its panes.
+    /// J25: the navigator's metadata catalog as the module builds it (every built-in registration) and
+    /// the form subject its nodes match open screens by, and J28: the pane names the assay subtree gives
+    /// its panes.
     /// </summary>
     public class NavigatorTests
     {
@@ -75,6 +78,15 @@ namespace RensaVex.Tests
 
             Assert.IsType<BrowserBlockNodeMetadata>(catalog.GetNodeMetadata("SEPOPOBJECT"));
             Assert.Null(catalog.GetNodeMetadata("NOSUCHOBJECT"));
+        }
+
+        [Fact]
+        public void AFormSubjectMatchesOnlyAFormSubjectWithItsKey()
+        {
+            var form = new HysysFormScreenSubject { Key = "42DefaultView" };
+
+            Assert.True(form.SatisfiesScreenRequirements(new HysysFormScreenSubject { Key = "42DefaultView" }));
+            Assert.False(form.SatisfiesScreenRequirements(new ScreenSubject()));
         }
 
         [Theory]

@@ -79,9 +79,9 @@ namespace BelneLia.RensaVex.Modules.HysysApplication
         /// <returns>True when the two keys are equal, false otherwise.</returns>
         public override bool SatisfiesScreenRequirements(ScreenSubject screenSubject)
         {
-            // Any subject that is not this type throws InvalidCastException here instead of
-            // returning false, so callers must only pass HysysFormScreenSubject instances.
-            HysysFormScreenSubject HysysFormScreenDescriptor = (HysysFormScreenSubject)screenSubject;
+            // Any subject that is not this type becomes null here, so the check below returns
+            // false for it.
+            HysysFormScreenSubject HysysFormScreenDescriptor = screenSubject as HysysFormScreenSubject;
             // A null argument gets past the cast and is rejected by this check, which returns
             // false.
             if (HysysFormScreenDescriptor != null)

@@ -2230,7 +2230,7 @@ namespace BelneLia.RensaVex.Modules.HysysApplication
                     }
                 }
             }
-            else
+            else if (campareret < 0)
             {
                 DataSeriesObjComboU.ItemsSource = strlist;
 
@@ -2244,9 +2244,13 @@ namespace BelneLia.RensaVex.Modules.HysysApplication
                     DataSeriesObjComboU.SelectedItem = newstrlist[index];
                 }
             }
+            else
+            {
+                index = strlist.IndexOf(DataSeriesObjComboU.SelectedItem as string);
+            }
 
-            // index stays -1 when the lists match or no series was selected. The plot decides
-            // whether line editing is allowed for that index.
+            // When the lists match, index is the selected series in the plot's list (-1 when none
+            // is selected). The plot decides whether line editing is allowed for that index.
             if (_plot.IsLineStyleEditEnabled(index))
             {
                 LineStyleComboU.IsEnabled = true;

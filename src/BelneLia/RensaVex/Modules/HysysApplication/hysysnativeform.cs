@@ -388,6 +388,7 @@ namespace BelneLia.RensaVex.Modules.HysysApplication {
                             pfdcontrol = null;
                         } whf = null;
                         panel.Children.RemoveAt(0);
+                        m_Viewable = null;
                         DoInitialization();
                     }
                 }
@@ -595,6 +596,8 @@ namespace BelneLia.RensaVex.Modules.HysysApplication {
                 if (_package != null && _package.ProcessID == Process.GetCurrentProcess().Id) {
                     dea.Handled = true;
                     dea.Effects = DragDropEffects.Copy;
+                } else {
+                    _package = null;
                 }
             }
         }

@@ -110,6 +110,11 @@ namespace BelneLia.RensaVex.Modules.HysysFlowsheet
         }
 
 	    /// <summary>
+	    /// True while the colour scheme combo is being set back to its previous selection.
+	    /// </summary>
+	    private bool _revertingColorScheme;
+
+	    /// <summary>
 	    /// The PFD control may refuse the new scheme and return a non-empty message. In that case
 	    /// the message replaces the selection and no revert happens.
 	    /// </summary>
@@ -133,12 +138,21 @@ namespace BelneLia.RensaVex.Modules.HysysFlowsheet
 
 			// Puts the previous scheme back when the selection differs from it. The comparison
 			// uses ToString, so items with equal text count as unchanged. Setting SelectedItem
-			// raises this handler again with the values swapped. On that second pass the selection
-			// equals the new old value, so the recursion stops there.
-			if (e.OldValue != null && !string.IsNullOrEmpty(e.OldValue.ToString()) &&
+			// raises this handler again with the values swapped. That second pass skips the revert,
+			// so it happens only once.
+			if (!this._revertingColorScheme &&
+			    e.OldValue != null && !string.IsNullOrEmpty(e.OldValue.ToString()) &&
 			    this.colorSchemeCombo.SelectedItem.ToString() != e.OldValue.ToString())
 			{
-				this.colorSchemeCombo.SelectedItem = e.OldValue;
+				this._revertingColorScheme = true;
+				try
+				{
+					this.colorSchemeCombo.SelectedItem = e.OldValue;
+				}
+				finally
+				{
+					this._revertingColorScheme = false;
+				}
 			}
 		}
 

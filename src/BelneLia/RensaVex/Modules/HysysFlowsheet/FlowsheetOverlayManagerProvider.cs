@@ -40,9 +40,13 @@ namespace BelneLia.RensaVex.Modules.HysysFlowsheet
 
         public IFlowsheetOverlay GetOverlay(string name)
         {
-            // MainWin is dereferenced here without a null check, so this needs an active window,
-            // unlike Names.
-            foreach (ScreenContentControl screen in MainWin.SelectScreens(x => String.Equals(x.ScreenFactoryKey,
+            // Returns null when there is no active window, as Names returns an empty list then.
+            var win = MainWin;
+            if (win == null)
+            {
+                return null;
+            }
+            foreach (ScreenContentControl screen in win.SelectScreens(x => String.Equals(x.ScreenFactoryKey,
                 ScreenFactoryKeys.FlowsheetScreenFactory, StringComparison.InvariantCultureIgnoreCase)))
             {
                 HysysPfdControl ctrl = screen as HysysPfdControl;

@@ -833,6 +833,7 @@ namespace BelneLia.RensaVex.Modules.HysysFlowsheet
                             host1.Child = null;
                             ctrl.Dispose();
                             ctrl = null;
+                            _sentCreate = false;
                         }
                         host1 = null;
                         panel.Children.RemoveAt(0);
@@ -3826,7 +3827,7 @@ namespace BelneLia.RensaVex.Modules.HysysFlowsheet
                 }
                 else
                 {
-                    fontStyleNumber = fontStyleNumber & (16 | 256);
+                    fontStyleNumber = fontStyleNumber & ~1;
                 }
 
                 string newStyleStr = styles[0] + "," + styles[1] + "," + fontStyleNumber.ToString(CultureInfo.InvariantCulture);
@@ -3881,7 +3882,7 @@ namespace BelneLia.RensaVex.Modules.HysysFlowsheet
                 }
                 else
                 {
-                    fontStyleNumber = fontStyleNumber & (1 | 256);
+                    fontStyleNumber = fontStyleNumber & ~2;
                 }
 
                 string newStyleStr = styles[0] + "," + styles[1] + "," + fontStyleNumber.ToString(CultureInfo.InvariantCulture);
@@ -3935,7 +3936,7 @@ namespace BelneLia.RensaVex.Modules.HysysFlowsheet
                 }
                 else
                 {
-                    fontStyleNumber = fontStyleNumber & (1 | 16);
+                    fontStyleNumber = fontStyleNumber & ~4;
                 }
 
                 string newStyleStr = styles[0] + "," + styles[1] + "," + fontStyleNumber.ToString(CultureInfo.InvariantCulture);

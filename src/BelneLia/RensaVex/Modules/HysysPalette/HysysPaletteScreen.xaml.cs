@@ -538,7 +538,7 @@ namespace BelneLia.RensaVex.Modules.HysysPalette
 			Utilities.GetDescendantFromType<ButtonBase>(this, true, RefreshButtons);
 
 			//Call all Category Containers to refresh, which updates their IsVisible state
-			foreach (CategoryContainer container in this.Categories)
+			foreach (CategoryContainer container in this.Categories ?? Enumerable.Empty<CategoryContainer>())
 			{
 				container.Refresh();
 			}

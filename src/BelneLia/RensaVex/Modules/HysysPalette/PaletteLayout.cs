@@ -62,7 +62,7 @@ namespace BelneLia.RensaVex.Modules.HysysPalette
 
     [DefaultValue(null)]
     [XmlAttribute(DataType = "string")]
-    public string ToolTip { get { return Localization.HysysPaletteResource.ResourceManager.GetString(_toolTip, Localization.HysysPaletteResource.Culture); } set { _toolTip = value; } }
+    public string ToolTip { get { return null == _toolTip ? null : Localization.HysysPaletteResource.ResourceManager.GetString(_toolTip, Localization.HysysPaletteResource.Culture); } set { _toolTip = value; } }
     private string _toolTip;
 
     [DefaultValue(null)]
@@ -202,7 +202,7 @@ namespace BelneLia.RensaVex.Modules.HysysPalette
     /// </summary>
     [DefaultValue(null)]
     [XmlAttribute(DataType = "string")]
-    public string ToolTip { get { return Localization.HysysPaletteResource.ResourceManager.GetString(_toolTip, Localization.HysysPaletteResource.Culture); } set { _toolTip = value; } }
+    public string ToolTip { get { return null == _toolTip ? null : Localization.HysysPaletteResource.ResourceManager.GetString(_toolTip, Localization.HysysPaletteResource.Culture); } set { _toolTip = value; } }
     private string _toolTip;
 
     [DefaultValue(null)]

@@ -747,6 +747,10 @@ namespace BelneLia.RensaVex.Modules.NewHysysPalette
             }
 
             layout = CreateFromXML(xml, pss, container);
+            if (layout == null)
+            {
+                return layout;
+            }
             var configuration = pss.Configuration;
             string flowSheetType = configuration.Substring(0, configuration.Length - "_xml".Length);
 

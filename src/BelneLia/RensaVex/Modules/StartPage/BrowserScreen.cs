@@ -127,6 +127,7 @@ namespace BelneLia.RensaVex.Modules.StartPage
         /// </summary>
         protected override void OnClosed(EventArgs eventArgs)
         {
+            _timer.Stop();
             if(WebBrowser != null)
             { 
                 WebBrowser.Dispose();

@@ -71,7 +71,13 @@ namespace BelneLia.RensaVex.Modules.StartPage
                         {
                             for (int i = 0; i < WB.Document.Window.Frames.Count; i++)
                             {
-                                WB.Document.Window.Frames[i].Document.ContextMenuShowing += Document_ContextMenuShowing; ;
+                                try
+                                {
+                                    WB.Document.Window.Frames[i].Document.ContextMenuShowing += Document_ContextMenuShowing; ;
+                                }
+                                catch (UnauthorizedAccessException)
+                                {
+                                }
                             }
                         }
                     }
@@ -140,7 +146,7 @@ namespace BelneLia.RensaVex.Modules.StartPage
             }
             catch (Exception)
             {
-                uri = new Uri(WB.StatusText);
+                Uri.TryCreate(WB.StatusText, UriKind.Absolute, out uri);
             }
 
             HysysShell.HysysShellWindow window = Infragistics.Windows.Utilities.GetAncestorFromType(this, typeof(HysysShell.HysysShellWindow), false) as HysysShell.HysysShellWindow;
@@ -195,11 +201,11 @@ namespace BelneLia.RensaVex.Modules.StartPage
             {
                 // Set first so that later calls, including the one from the finalizer, do nothing.
                 _disposed = true;
-                if (WB != null)
+                if (diposing && WB != null)
                 { 
                     WB.Dispose();
                 }
-                if (wf != null)
+                if (diposing && wf != null)
                 {
                     wf.Child = null;
                     wf.Dispose();

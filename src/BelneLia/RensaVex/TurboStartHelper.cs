@@ -81,7 +81,7 @@ namespace BelneLia.RensaVex
                 {
                     // The same executable with /tstart is what StartNewTurboApp launches, so the
                     // logon copy and the one started here run the same way.
-                    string value3 = System.Windows.Forms.Application.ExecutablePath + " /tstart";
+                    string value3 = "\"" + System.Windows.Forms.Application.ExecutablePath + "\" /tstart";
                     key.SetValue(value2, value3);
                     if (!HasTurboAppRunning())
                     {

@@ -111,11 +111,12 @@ namespace HysysShell
             // make it special case so that it looks the same as the rest of the navigator
             if(navigationGroup.StartsWith("Properties") && navigationPath.StartsWith("Petroleum Assays"))
             {
-                // This cast assumes the selected navigator group is the properties view whenever
-                // the group starts with "Properties".
-                HysysPropertiesNavigatorViewModel viewModel = (HysysPropertiesNavigatorViewModel)(NavigatorBar.SelectedGroup as HysysPropertiesNavigatorView).ViewModel;
+                // When the selected navigator group is not the properties view, the special case
+                // is skipped and the base navigation below is used.
+                var propertiesView = NavigatorBar.SelectedGroup as HysysPropertiesNavigatorView;
+                HysysPropertiesNavigatorViewModel viewModel = propertiesView != null ? (HysysPropertiesNavigatorViewModel)propertiesView.ViewModel : null;
                 var doc = Application as BelneLia.RensaVex.Modules.HysysApplication.HysysApplication;
-                if (doc != null && (doc.ActiveDocument as BelneLia.RensaVex.Modules.HysysApplication.HysysDocument).IMyAFAMCase != null)
+                if (viewModel != null && doc != null && (doc.ActiveDocument as BelneLia.RensaVex.Modules.HysysApplication.HysysDocument).IMyAFAMCase != null)
                 {
                     foreach (BelneLia.AspenFeedstockAssayManager.UI.Infrastructure.IAfamViewModel it in IAFAMSsnDoc.GetCurrentCaseModel().Children)
                     {

@@ -1,6 +1,7 @@
 namespace HysysShell
 {
     using System;
+    using System.Globalization;
     using System.Windows;
     using BelneLia.Visualisation.CommonShell;
     using BelneLia.RensaVex.Infrastructure;
@@ -179,6 +180,12 @@ namespace HysysShell
                         return;
                     }
 
+                    if (!EnergyAnalysisInstance.AmIRetrofitReady())
+                    {
+                        MessageBox.Show(BelneLia.RensaVex.Localization.Properties.Resources.EnergyAnalysis_forbiddenAddScenario, SystemEnvironment.ApplicationName, MessageBoxButton.OK, MessageBoxImage.Exclamation);
+                        return;
+                    }
+
                     // The scenario count is kept per project. The first segment of a dotted node
                     // key such as "Proj.Scenario(2)" names the project, and a key with no dot
                     // changes no count.
@@ -196,11 +203,6 @@ namespace HysysShell
                         }
                     }
 
-                    if (!EnergyAnalysisInstance.AmIRetrofitReady())
-                    {
-                        MessageBox.Show(BelneLia.RensaVex.Localization.Properties.Resources.EnergyAnalysis_forbiddenAddScenario, SystemEnvironment.ApplicationName, MessageBoxButton.OK, MessageBoxImage.Exclamation);
-                        return;
-                    }
                     //prompt the user to select scenario
                     ((CompositePresentationEvent<UpdateTreeEventArgs>)UnityContainerExtensions.Resolve<IEventAggregator>(Container).GetEvent<UpdateTreeEvent>()).Publish(
                         new UpdateTreeEventArgs
@@ -348,7 +350,7 @@ namespace HysysShell
                     // refresh below.
                     uiTreeEvent.Publish(new UITreeNodeSelectionArgs { NodeKey = _uiTreeNodekey, State = new object[] { true, OperationEnum.Delete } });
 
-                    var artifactName = new Regex(@"Scenario\(\d+\)$").Match(_uiTreeNodekey).Groups[1].Value + " " + "Scenario";
+                    var artifactName = new Regex(@"(Scenario\(\d+\))$").Match(_uiTreeNodekey).Groups[1].Value + " " + "Scenario";
                     ((CompositePresentationEvent<WorkflowControlStateArgs>)UnityContainerExtensions.Resolve<IEventAggregator>(Container).GetEvent<WorkflowControlStateEvent>()).Publish(
                                           new WorkflowControlStateArgs
                                           {
@@ -673,10 +675,10 @@ namespace HysysShell
                     else if (state == 37)
                     {
                         //update progress percentage
-                        if (list.Length > 4 && list[4] != null && long.TryParse(list[4].ToString(), out long value))
+                        if (list.Length > 4 && list[4] != null && double.TryParse(Convert.ToString(list[4], CultureInfo.InvariantCulture), NumberStyles.Float, CultureInfo.InvariantCulture, out double value))
                         {
                             // The value is multiplied by 100 before the int cast, so 1 shows as
-                            // 100. Only a value that parses as a long is applied.
+                            // 100. Only a value that parses as a number is applied.
                             _progress.ProgressValue = (int)(value * 100);
                             return;
                         }

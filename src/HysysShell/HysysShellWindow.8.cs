@@ -82,11 +82,11 @@ namespace HysysShell
                                 return;
                             }
                             casePath = app.ActiveDocument.CaseFilePath;
-                            string txt = System.IO.Path.ChangeExtension(casePath, "txt");
-                            // Creating and then deleting a sibling .txt file probes whether the
+                            string txt = System.IO.Path.Combine(System.IO.Path.GetDirectoryName(casePath), System.IO.Path.GetRandomFileName());
+                            // Creating and then deleting a new, uniquely named sibling file probes whether the
                             // case folder is writable before a snapshot is taken. Any failure to
                             // create it shows the no-permission message and stops the command.
-                            System.IO.File.Create(txt).Dispose();
+                            new System.IO.FileStream(txt, System.IO.FileMode.CreateNew).Dispose();
                             System.IO.File.Delete(txt);
                         }
                         catch

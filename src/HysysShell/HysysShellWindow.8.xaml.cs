@@ -300,31 +300,36 @@ namespace HysysShell
                                     // the dialog is open.
                                     _activeModalDilaog.Push(new ModalHolder { Window = window, Viewable = viewable, ResizeMode = resizeMode });
 
-                                    // Add Help Editor Input Handling
-                                    KeyBinding enableHelpDesignMode = new KeyBinding();
-                                    enableHelpDesignMode.Gesture = new KeyGesture(Key.F1, ModifierKeys.Control | ModifierKeys.Shift);
-                                    BindingOperations.SetBinding(enableHelpDesignMode, KeyBinding.CommandProperty, new Binding("ShowHelpEditor") { Source = this });
-                                    window.InputBindings.Add(enableHelpDesignMode);
-
-                                    // ShowDialog blocks here until the dialog closes. Everything
-                                    // after it is cleanup, and it runs in reverse order of setup.
-                                    window.ShowDialog();
-
-                                    if (task != 0)
+                                    try
                                     {
-                                        this.IAppSsn.KillTask(task);
+                                        // Add Help Editor Input Handling
+                                        KeyBinding enableHelpDesignMode = new KeyBinding();
+                                        enableHelpDesignMode.Gesture = new KeyGesture(Key.F1, ModifierKeys.Control | ModifierKeys.Shift);
+                                        BindingOperations.SetBinding(enableHelpDesignMode, KeyBinding.CommandProperty, new Binding("ShowHelpEditor") { Source = this });
+                                        window.InputBindings.Add(enableHelpDesignMode);
+
+                                        // ShowDialog blocks here until the dialog closes. Everything
+                                        // after it is cleanup, and it runs in reverse order of setup.
+                                        window.ShowDialog();
                                     }
-
-                                    // The pop matches the push above. After it, the session
-                                    // returns to ready only when no dialogs are left.
-                                    _activeModalDilaog.Pop();
-
-                                    if (_activeModalDilaog.Count == 0)
+                                    finally
                                     {
-                                        this.IAppSsn.ToWPFReady();
-                                    }
+                                        if (task != 0)
+                                        {
+                                            this.IAppSsn.KillTask(task);
+                                        }
 
-                                    modalChildContainer.Dispose();
+                                        // The pop matches the push above. After it, the session
+                                        // returns to ready only when no dialogs are left.
+                                        _activeModalDilaog.Pop();
+
+                                        if (_activeModalDilaog.Count == 0)
+                                        {
+                                            this.IAppSsn.ToWPFReady();
+                                        }
+
+                                        modalChildContainer.Dispose();
+                                    }
                                     break;
                                 case (int)FormMode.Document:
                                     screenSubject = new HysysFormScreenSubject

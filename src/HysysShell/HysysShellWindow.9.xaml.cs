@@ -141,14 +141,20 @@ namespace HysysShell
                                     // ShowDialog blocks until this window closes, so the Pop below
                                     // always removes this same holder, and nested dialogs unwind
                                     // in stack order.
-                                    window.ShowDialog();
-                                    _activeModalDilaog.Pop();
-                                    // The session returns to ready only after the outermost dialog
-                                    // has closed, so it never flips back while an outer modal is
-                                    // still showing.
-                                    if (_activeModalDilaog.Count() == 0)
+                                    try
                                     {
-                                        IAppSsn.ToWPFReady();
+                                        window.ShowDialog();
+                                    }
+                                    finally
+                                    {
+                                        _activeModalDilaog.Pop();
+                                        // The session returns to ready only after the outermost dialog
+                                        // has closed, so it never flips back while an outer modal is
+                                        // still showing.
+                                        if (_activeModalDilaog.Count() == 0)
+                                        {
+                                            IAppSsn.ToWPFReady();
+                                        }
                                     }
                                 }
                             }

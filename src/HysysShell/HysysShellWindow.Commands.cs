@@ -80,7 +80,7 @@ namespace HysysShell
                                         return false;
                                     }
                                         );
-                                    result = SelectScreens(x => true).Count() > prevCount;
+                                    result = SelectScreens(x => true).Count() < prevCount;
                                 }
 
                                 // The modal dialog is left untouched in this path, whether or not
@@ -193,7 +193,7 @@ namespace HysysShell
                                                        (x as HysysNativeForm).Matches(view, viewable));
                                 this.CloseScreens(x => x is HysysPfdControl &&
                                                        (x as HysysPfdControl).Matches(viewable));
-                                result = SelectScreens(x => true).Count() > prevCount;
+                                result = SelectScreens(x => true).Count() < prevCount;
                             }
                             else
                             {
@@ -227,7 +227,7 @@ namespace HysysShell
                                                                (x as HysysFormContentHost).Matches(view, viewable,
                                                                    null) || x is HysysNativeForm &&
                                                                (x as HysysNativeForm).Matches(view, viewable));
-                                        result = SelectScreens(x => true).Count() > prevCount;
+                                        result = SelectScreens(x => true).Count() < prevCount;
                                     }
                                 }
                             }
@@ -442,12 +442,12 @@ namespace HysysShell
                ((HysysFormScreenSubject)x.ScreenSubject).IsCalibration);
             if (calibrationscreens != null)
             {
-                foreach (var calibrationscreen in calibrationscreens)
+                foreach (var calibrationscreen in calibrationscreens.ToList())
                 {
                     // Each close can be cancelled by the screen. A cancel stops the whole command,
                     // and the flowsheet is not shown.
                     var cancelEventArgs = new CancelEventArgs();
-                    CloseScreen(calibrationscreens.ElementAt(0), cancelEventArgs);
+                    CloseScreen(calibrationscreen, cancelEventArgs);
                     if (cancelEventArgs.Cancel)
                     {
                         return;

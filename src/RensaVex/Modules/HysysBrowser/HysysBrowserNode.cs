@@ -1516,6 +1516,17 @@ namespace RensaVex.Modules.HysysBrowser
 
 		protected void ResetChildren()
 		{
+			if (_children != null)
+			{
+				foreach (NavigatorTreeNode item in _children)
+				{
+					HysysBrowserNode hysysBrowserNode = item as HysysBrowserNode;
+					if (hysysBrowserNode != null)
+					{
+						hysysBrowserNode.Unload();
+					}
+				}
+			}
 			_children = null;
 			OnChildrenChanged();
 		}

@@ -208,10 +208,12 @@ namespace RensaVex.Modules.HysysBrowser
                 else
                 {
                     HysysBrowserNode prevNode = null;
-                    // Each pass tries the current node's subtree; on failure it moves to the next
-                    // sibling, or climbs a level when the node was the last sibling.
-                    while (currentNode != null && (child = this.CheckChildren(currentNode)) == null)
+                    bool climbed = false;
+                    // Each pass tries the current node's subtree, unless the pass just climbed to it;
+                    // on failure it moves to the next sibling, or climbs a level when the node was the last sibling.
+                    while (currentNode != null && (climbed || (child = this.CheckChildren(currentNode)) == null))
                     {
+                        climbed = false;
                         HysysBrowserNode parentNode = currentNode.Parent as HysysBrowserNode;
                         // Reaching a node with no browser parent means the whole remaining tree
                         // was searched without a result.
@@ -237,15 +239,26 @@ namespace RensaVex.Modules.HysysBrowser
                                 else if (found)
                                 {
                                     currentNode = hysysNode;
+                                    if (hysysNode.Children.Count == 0 && !hysysNode.IsComplete && hysysNode.NodeMetadata.FormFilter != BrowserFormType.Results)
+                                    {
+                                        child = hysysNode;
+                                    }
+
                                     break;
                                 }
                             }
+                        }
+
+                        if (child != null)
+                        {
+                            break;
                         }
 
                         // move up a level
                         if ((currentNode == null) && (prevNode != null))
                         {
                             currentNode = prevNode.Parent as HysysBrowserNode;
+                            climbed = true;
                         }
                     }
                 }

@@ -181,7 +181,7 @@ namespace RensaVex.Modules.HysysBrowser
                                             PetroleumNavigatorNode.Children.Add(node);
                                         }
 
-                                        if (Child.Children.Count > 0)
+                                        if (node != null && Child.Children.Count > 0)
                                         {
                                             foreach (IAfamViewModel subChild in Child.Children)
                                             {
@@ -496,9 +496,9 @@ namespace RensaVex.Modules.HysysBrowser
             NavigatorTreeNode node = AFAM_FindTreeNode(navigationPath);
             
             IAfamDocument Document = Container.Resolve<IAfamDocument>();
-            // navigationPath must be Guid text, otherwise the Guid constructor throws
-            // FormatException.
-            Guid Id = new Guid(navigationPath);
+            // The last part of navigationPath must be Guid text, otherwise the Guid constructor
+            // throws FormatException.
+            Guid Id = new Guid(navigationPath.Split(new[] { PathSeparator }).Last());
             IAfamViewModel vm = Document.GetViewModelByUUID(Id);
             if (vm == null)
             {

@@ -1601,6 +1601,8 @@ namespace BelneLia.RensaVex.Modules.HysysApplication
                             // closing".
                             if (asEvent.SharedFolder == true)
                             {
+                                File.Delete(sTemproot);
+                                doc.DeleteEnergyAnalysisFile(sTemproot);
                                 return false;
                             }
                             string strZipFile = asEvent.AOLZipFileFullName;

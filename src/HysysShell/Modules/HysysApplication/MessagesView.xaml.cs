@@ -727,8 +727,8 @@ namespace HysysShell.Modules.HysysApplication
         private void ChooseTraceFont(object arg)
         {
             string defaultFamily = null;
-            // Finds the current family's name in the current culture, then the invariant one. If
-            // neither exists, the first entry the picker lists is preselected.
+            // Finds the current family's name in the current culture, then the invariant one, then
+            // the US English one. If none exists, the first entry the picker lists is preselected.
             if (textTrace.FontFamily.FamilyNames.ContainsKey(XmlLanguage.GetLanguage(CultureInfo.CurrentCulture.IetfLanguageTag)))
             {
                 defaultFamily = textTrace.FontFamily.FamilyNames[XmlLanguage.GetLanguage(CultureInfo.CurrentCulture.IetfLanguageTag)];
@@ -736,6 +736,10 @@ namespace HysysShell.Modules.HysysApplication
             else if (textTrace.FontFamily.FamilyNames.ContainsKey(XmlLanguage.GetLanguage(CultureInfo.InvariantCulture.IetfLanguageTag)))
             {
                 defaultFamily = textTrace.FontFamily.FamilyNames[XmlLanguage.GetLanguage(CultureInfo.InvariantCulture.IetfLanguageTag)];
+            }
+            else if (textTrace.FontFamily.FamilyNames.ContainsKey(XmlLanguage.GetLanguage("en-us")))
+            {
+                defaultFamily = textTrace.FontFamily.FamilyNames[XmlLanguage.GetLanguage("en-us")];
             }
             var dialog = new FontPicker(UnityContainer)
             {

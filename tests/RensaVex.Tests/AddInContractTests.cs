@@ -8,7 +8,7 @@ using Xunit;
 namespace RensaVex.Tests
 {
     /// <summary>
-    /// J23: the contracts the case gives add-ins. A transfer from the online add-in marks the case
+    /// The contracts the case gives add-ins. A transfer from the online add-in marks the case
     /// changed under the dirty flag the shell reads before closing or saving (Boolean.314).
     /// </summary>
     public class AddInContractTests

@@ -10,7 +10,7 @@ using Xunit;
 namespace RensaVex.Tests
 {
     /// <summary>
-    /// J40: what the AI model writes for the trainer: the trained-variables CSV and the layer lines of
+    /// What the AI model writes for the trainer: the trained-variables CSV and the layer lines of
     /// the configuration file (both written by Initialize after its licence check on the WPF-bound document).
     /// </summary>
     public class AiModelTests

@@ -13,8 +13,8 @@ using Xunit;
 namespace RensaVex.Tests
 {
     /// <summary>
-    /// J36: energy analysis runs only on a case saved as .hsc/.hscz; J37: the economics item list
-    /// and the order the overlay takes its top-N blocks in; J38: the PSV command strings and the
+    /// Energy analysis runs only on a case saved as .hsc/.hscz; the economics item list
+    /// and the order the overlay takes its top-N blocks in; the PSV command strings and the
     /// names the PSV messager refuses.
     /// </summary>
     public class AnalysisToolsTests

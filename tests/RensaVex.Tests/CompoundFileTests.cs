@@ -8,7 +8,7 @@ using Xunit;
 namespace RensaVex.Tests
 {
     /// <summary>
-    /// J10: saving a compound (.hscz) file opens it with FileMode.Open, first drops the parts that are
+    /// Saving a compound (.hscz) file opens it with FileMode.Open, first drops the parts that are
     /// neither required nor added by the user and keeps the root (HysysCompoundFile.RemoveFile, called by
     /// SaveCompoundFile and EditCompoundFile), and closes the package; the file then
     /// holds the user's files with their flags, which the next open reads. Those two launch the package

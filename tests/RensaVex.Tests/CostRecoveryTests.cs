@@ -8,7 +8,7 @@ using Xunit;
 namespace RensaVex.Tests
 {
     /// <summary>
-    /// J11: the cost-estimate folder beside a case (named after the case, joined with a backslash)
+    /// The cost-estimate folder beside a case (named after the case, joined with a backslash)
     /// in the engine's auxiliary file actions: cascading the backups and cleaning the recovery copy
     /// (EconomicAuxiliaryFilesProvider, which HysysApplication.DoFileAction calls).
     /// </summary>

@@ -5,7 +5,7 @@ using Xunit;
 namespace RensaVex.Tests
 {
     /// <summary>
-    /// J5: the file type a case is opened as comes from its extension.
+    /// The file type a case is opened as comes from its extension.
     /// </summary>
     public class DocumentTypeTests
     {

@@ -13,7 +13,7 @@ using Xunit;
 namespace RensaVex.Tests
 {
     /// <summary>
-    /// J35: converting an exchanger to a rigorous EDR model: the values and messages each exchanger
+    /// Converting an exchanger to a rigorous EDR model: the values and messages each exchanger
     /// type and sizing method send to the engine (DoConvert, which DoEDRConvert runs after its dialog),
     /// the model options of an exchanger the palette adds, imported and reverted (ExchangerInfo.ModelType), and EDR
     /// values shown in the unit and display format of the unit set in use (ExchangerInfo.ConvertUnit).

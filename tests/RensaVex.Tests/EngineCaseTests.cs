@@ -10,7 +10,7 @@ namespace RensaVex.Tests
 {
     /// <summary>
     /// What the shell reads back from the engine's case: the exchangers the EDR list gathers from the case's main
-    /// flowsheet and its templates, by the names the engine gives them (J35).
+    /// flowsheet and its templates, by the names the engine gives them.
     /// </summary>
     public class EngineCaseTests
     {

@@ -6,7 +6,7 @@ using Xunit;
 namespace RensaVex.Tests
 {
     /// <summary>
-    /// J18 and J38: the statuses the shell's PSV commands (HYSYSPSVCommands) send to the engine become the status
+    /// The statuses the shell's PSV commands (HYSYSPSVCommands) send to the engine become the status
     /// lines and colours of the unmanaged wrapper's list, which the Messages window reads. The Messages window itself
     /// (MessagesView), the trace lines and the auxiliary-file reports are WPF-bound, so they are followed through the
     /// code, not tested.

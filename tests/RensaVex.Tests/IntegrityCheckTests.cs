@@ -7,7 +7,7 @@ using Xunit;
 namespace RensaVex.Tests
 {
     /// <summary>
-    /// J3: the start's integrity check of cssextern.dll: the Fletcher sum over its 512-byte blocks
+    /// The start's integrity check of cssextern.dll: the Fletcher sum over its 512-byte blocks
     /// must match the Low and High of support\fletcher.xml beside it (VerifyCheckSum, which
     /// VerifyFileIsBradeBex runs together with its message box). On Linux the backslash path is
     /// one file name.

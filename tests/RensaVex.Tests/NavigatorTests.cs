@@ -9,8 +9,8 @@ using Xunit;
 namespace RensaVex.Tests
 {
     /// <summary>
-    /// J25: the navigator's metadata catalog as the module builds it (every built-in registration) and
-    /// the form subject its nodes match open screens by, and J28: the pane names the assay subtree gives
+    /// The navigator's metadata catalog as the module builds it (every built-in registration) and
+    /// the form subject its nodes match open screens by, and the pane names the assay subtree gives
     /// its panes.
     /// </summary>
     public class NavigatorTests

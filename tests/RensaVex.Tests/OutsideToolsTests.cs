@@ -23,8 +23,8 @@ namespace RensaVex.Tests
 {
     /// <summary>
     /// The companion products the shell's tools reach, started as the module catalog starts them: the economics
-    /// overlay over the active case's flowsheet and the block inside its template (J37), and the PSV name the messager
-    /// reads back and the PSV navigator's trees of the active case (J38).
+    /// overlay over the active case's flowsheet and the block inside its template, and the PSV name the messager
+    /// reads back and the PSV navigator's trees of the active case.
     /// </summary>
     public class OutsideToolsTests
     {

@@ -6,7 +6,7 @@ using OldPaletteLayout = BelneLia.RensaVex.Modules.HysysPalette.PaletteLayout;
 namespace RensaVex.Tests
 {
     /// <summary>
-    /// J32: the new palette's layout: which buttons a flowsheet type and category show and in what
+    /// The new palette's layout: which buttons a flowsheet type and category show and in what
     /// order, and the search box; the old palette's layout as a column flowsheet's palette reads it.
     /// </summary>
     public class PaletteTests

@@ -6,7 +6,7 @@ using Xunit;
 namespace RensaVex.Tests
 {
     /// <summary>
-    /// J1: the module catalog that the bootstrapper builds makes the energy-analysis and
+    /// The module catalog that the bootstrapper builds makes the energy-analysis and
     /// equipment-analysis modules wait for the navigator module.
     /// </summary>
     public class StartTests

@@ -1,4 +1,4 @@
-// Stand-in for the multi-case project service (the shell's HysysShellWindow.14.xaml.cs calls it): answers its status, keeps each posted case file under a new project id, and serves a page for each project.
+// Stand-in for the multi-case project service (the shell's HysysShellWindow.MultiCaseAndInputLock.cs calls it): answers its status, keeps each posted case file under a new project id, and serves a page for each project.
 using System;
 using System.IO;
 using System.Linq;

@@ -1029,11 +1029,11 @@ namespace HysysShell
         #endregion // dashboard
 
 
-        private void ec() {
+        private void OpenPaletteOfCurrentFlowsheet() {
             this.OpenPalette();
         }
 
-        private void ed() {
+        private void EnterOilEnvironment() {
             // The session message is sent between ToWPFActivate and ToWPFReady. Keep that order
             // when adding calls.
             this.IAppSsn.ToWPFActivate();
@@ -1041,7 +1041,7 @@ namespace HysysShell
             this.IAppSsn.ToWPFReady();
         }
 
-        private void fu() {
+        private void RestoreFloatingPaletteWindows() {
             // Only floating palette screens from either palette factory are touched, and docked
             // ones are left alone. A floating palette whose PaneToolWindow ancestor cannot be
             // found is skipped. Minimized or maximized palette windows return to Normal.

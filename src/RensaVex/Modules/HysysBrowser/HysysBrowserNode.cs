@@ -435,94 +435,94 @@ namespace RensaVex.Modules.HysysBrowser
 		/// </summary>
 		protected void _childWatch_ValuesChanged(object sender, EventArgs e)
 		{
-			NavigatorTreeNodeCollection navigatorTreeNodeCollection = new NavigatorTreeNodeCollection();
-			RefreshChildren(navigatorTreeNodeCollection);
-			NavigatorTreeNodeCollection navigatorTreeNodeCollection2 = new NavigatorTreeNodeCollection();
+			NavigatorTreeNodeCollection refreshedChildren = new NavigatorTreeNodeCollection();
+			RefreshChildren(refreshedChildren);
+			NavigatorTreeNodeCollection newChildren = new NavigatorTreeNodeCollection();
 			List<NavigatorTreeNode> list = null;
 			if (NodeType == "Streams" || NodeType == "UnitOps")
 			{
-				List<HysysBrowserNode> list2 = navigatorTreeNodeCollection.Cast<HysysBrowserNode>().ToList();
+				List<HysysBrowserNode> list2 = refreshedChildren.Cast<HysysBrowserNode>().ToList();
 				list2.Sort();
 				list = list2.Cast<NavigatorTreeNode>().ToList();
 			}
 			else
 			{
-				list = (from node in navigatorTreeNodeCollection
+				list = (from node in refreshedChildren
 				orderby ((HysysBrowserNode)node).NodeMetadata != null ? ((HysysBrowserNode)node).NodeMetadata.Ordinal : 0
 				select node).ToList();
 			}
 			foreach (NavigatorTreeNode item in list)
 			{
-				navigatorTreeNodeCollection2.Add(item);
+				newChildren.Add(item);
 			}
 			if (_children == null)
 			{
-				_children = navigatorTreeNodeCollection2;
+				_children = newChildren;
 				OnPropertyChanged("Children");
 				return;
 			}
-			bool flag = false;
-			int num = -1;
-			int num2 = -1;
+			bool isOneForOne = false;
+			int oldIndex = -1;
+			int newIndex = -1;
 			// A lone "place holder" child means nothing real has been shown yet, so rename
 			// detection is skipped and the merge below replaces it.
 			if (_children.Count != 1 || (_children[0] as HysysBrowserNode).Text != "place holder")
 			{
-				if (_children.Count == navigatorTreeNodeCollection2.Count)
+				if (_children.Count == newChildren.Count)
 				{
-					flag = true;
-					HysysBrowserNode hysysBrowserNode = null;
-					HysysBrowserNode hysysBrowserNode2 = null;
-					for (int i = 0; i < navigatorTreeNodeCollection2.Count; i++)
+					isOneForOne = true;
+					HysysBrowserNode newNode = null;
+					HysysBrowserNode goneNode = null;
+					for (int i = 0; i < newChildren.Count; i++)
 					{
-						if (!_children.Contains(navigatorTreeNodeCollection2[i], new NavigatorTreeNodeComparer()))
+						if (!_children.Contains(newChildren[i], new NavigatorTreeNodeComparer()))
 						{
-							if (hysysBrowserNode != null)
+							if (newNode != null)
 							{
-								flag = false;
+								isOneForOne = false;
 								break;
 							}
-							num2 = i;
-							hysysBrowserNode = (navigatorTreeNodeCollection2[i] as HysysBrowserNode);
+							newIndex = i;
+							newNode = (newChildren[i] as HysysBrowserNode);
 						}
 					}
-					if (flag)
+					if (isOneForOne)
 					{
 						for (int j = 0; j < _children.Count; j++)
 						{
-							if (!navigatorTreeNodeCollection2.Contains(_children[j], new NavigatorTreeNodeComparer()))
+							if (!newChildren.Contains(_children[j], new NavigatorTreeNodeComparer()))
 							{
-								if (hysysBrowserNode2 != null)
+								if (goneNode != null)
 								{
-									flag = false;
+									isOneForOne = false;
 									break;
 								}
-								num = j;
-								hysysBrowserNode2 = (_children[j] as HysysBrowserNode);
+								oldIndex = j;
+								goneNode = (_children[j] as HysysBrowserNode);
 							}
 						}
 					}
-					if (flag && hysysBrowserNode != null && hysysBrowserNode2 != null)
+					if (isOneForOne && newNode != null && goneNode != null)
 					{
 						// Same metadata instance but a different path is a rename. The old node
 						// takes the new path and moves to the new node's sorted index. Example:
-						// num 3, num2 1 removes index 3 and inserts at 1.
-						if ((object)hysysBrowserNode.NodeMetadata == hysysBrowserNode2.NodeMetadata)
+						// oldIndex 3, newIndex 1 removes index 3 and inserts at 1.
+						if ((object)newNode.NodeMetadata == goneNode.NodeMetadata)
 						{
-							hysysBrowserNode2.Renamed(hysysBrowserNode.DataPath);
-							if (num != num2)
+							goneNode.Renamed(newNode.DataPath);
+							if (oldIndex != newIndex)
 							{
-								_children.RemoveAt(num);
-								_children.Insert(num2, hysysBrowserNode2);
+								_children.RemoveAt(oldIndex);
+								_children.Insert(newIndex, goneNode);
 							}
 							return;
 						}
 						// Same resolved path but different metadata means the object's model
 						// changed. The existing node is re-typed in place instead of being
 						// rebuilt.
-						if (hysysBrowserNode.DataPathResolved == hysysBrowserNode2.DataPathResolved)
+						if (newNode.DataPathResolved == goneNode.DataPathResolved)
 						{
-							hysysBrowserNode2.ModelChanged(hysysBrowserNode.NodeMetadata);
+							goneNode.ModelChanged(newNode.NodeMetadata);
 							return;
 						}
 					}
@@ -531,56 +531,56 @@ namespace RensaVex.Modules.HysysBrowser
 			// Each new node is inserted before the first existing child that sorts at or after it.
 			// Streams and UnitOps sort alphabetically by display text; other nodes sort by
 			// Ordinal, then by Text. A node that sorts after everything is appended.
-			for (int k = 0; k < navigatorTreeNodeCollection2.Count; k++)
+			for (int k = 0; k < newChildren.Count; k++)
 			{
-				if (!_children.Contains(navigatorTreeNodeCollection2[k], new NavigatorTreeNodeComparer()))
+				if (!_children.Contains(newChildren[k], new NavigatorTreeNodeComparer()))
 				{
-					bool flag2 = true;
-					HysysBrowserNode hysysBrowserNode3 = navigatorTreeNodeCollection2[k] as HysysBrowserNode;
+					bool appendAtEnd = true;
+					HysysBrowserNode newNode = newChildren[k] as HysysBrowserNode;
 					for (int l = 0; l < _children.Count; l++)
 					{
-						HysysBrowserNode hysysBrowserNode4 = _children[l] as HysysBrowserNode;
-						bool flag3 = false;
+						HysysBrowserNode existingNode = _children[l] as HysysBrowserNode;
+						bool insertBefore = false;
 						if (NodeType == "Streams" || NodeType == "UnitOps")
 						{
-							flag3 = (StringHelper.CompareAlphabetical(hysysBrowserNode3.TextReadOnly, hysysBrowserNode4.TextReadOnly) <= 0);
+							insertBefore = (StringHelper.CompareAlphabetical(newNode.TextReadOnly, existingNode.TextReadOnly) <= 0);
 						}
 						else
 						{
-							flag3 = (hysysBrowserNode3.NodeMetadata.Ordinal < hysysBrowserNode4.NodeMetadata.Ordinal || (hysysBrowserNode3.NodeMetadata.Ordinal == hysysBrowserNode4.NodeMetadata.Ordinal && hysysBrowserNode3.Text.CompareTo(hysysBrowserNode4.Text) < 0));
+							insertBefore = (newNode.NodeMetadata.Ordinal < existingNode.NodeMetadata.Ordinal || (newNode.NodeMetadata.Ordinal == existingNode.NodeMetadata.Ordinal && newNode.Text.CompareTo(existingNode.Text) < 0));
 						}
-						if (flag3)
+						if (insertBefore)
 						{
-							flag2 = false;
-							_children.Insert(l, navigatorTreeNodeCollection2[k]);
+							appendAtEnd = false;
+							_children.Insert(l, newChildren[k]);
 							break;
 						}
 					}
-					if (flag2)
+					if (appendAtEnd)
 					{
-						_children.Add(navigatorTreeNodeCollection2[k]);
+						_children.Add(newChildren[k]);
 					}
 				}
 			}
 			// Removed nodes are collected first because removing from _children while looping over
 			// it would break the loop.
-			NavigatorTreeNodeCollection navigatorTreeNodeCollection3 = new NavigatorTreeNodeCollection();
+			NavigatorTreeNodeCollection goneChildren = new NavigatorTreeNodeCollection();
 			for (int m = 0; m < _children.Count; m++)
 			{
-				if (!navigatorTreeNodeCollection2.Contains(_children[m], new NavigatorTreeNodeComparer()))
+				if (!newChildren.Contains(_children[m], new NavigatorTreeNodeComparer()))
 				{
-					navigatorTreeNodeCollection3.Add(_children[m]);
+					goneChildren.Add(_children[m]);
 				}
 			}
-			foreach (NavigatorTreeNode navigatorTreeNode in navigatorTreeNodeCollection3)
+			foreach (NavigatorTreeNode navigatorTreeNode in goneChildren)
 			{
-				HysysBrowserNode hysysBrowserNode5 = navigatorTreeNode as HysysBrowserNode;
-				if (hysysBrowserNode5 != null)
+				HysysBrowserNode goneNode = navigatorTreeNode as HysysBrowserNode;
+				if (goneNode != null)
 				{
 					// The delete event is published for this node and its subtree before Unload
 					// drops the status and child watches.
-					hysysBrowserNode5.Deleted();
-					hysysBrowserNode5.Unload();
+					goneNode.Deleted();
+					goneNode.Unload();
 				}
 				_children.Remove(navigatorTreeNode);
 			}
@@ -592,15 +592,15 @@ namespace RensaVex.Modules.HysysBrowser
 		/// </summary>
 		public virtual void Renamed(string dataPath)
 		{
-			string dataPath2 = DataPath;
+			string oldDataPath = DataPath;
 			DataPath = dataPath;
 			string text = CxsPath.LeafId(dataPath);
-			string text2 = text;
+			string displayText = text;
 			if (!string.IsNullOrEmpty(NodeMetadata.DisplayText))
 			{
-				text2 = NodeMetadata.DisplayText.Replace("{id}", text);
+				displayText = NodeMetadata.DisplayText.Replace("{id}", text);
 			}
-			UpdateText(text2);
+			UpdateText(displayText);
 			if (_statusWatch != null)
 			{
 				_statusWatch.ValuesChanged -= _statusWatch_ValuesChanged;
@@ -610,17 +610,17 @@ namespace RensaVex.Modules.HysysBrowser
 			SetupStatus();
 			UpdateImage();
 			SetTooltipText();
-			bool flag = false;
+			bool hadFormArgs = false;
 			string formKey = null;
 			if (_showFormEventArgs != null)
 			{
-				flag = true;
+				hadFormArgs = true;
 				formKey = _showFormEventArgs.FormKey;
 			}
 			_showFormEventArgs = null;
 			// Open forms are told the old form key and the new key, with the rebuilt arguments as
 			// Data.
-			if (flag)
+			if (hadFormArgs)
 			{
 				base.EventAggregator.GetEvent<ObjectRenameEvent>().Publish(new ObjectRenameEventArgs("BrowserNode", formKey, KeyReadOnly, null)
 				{
@@ -634,13 +634,13 @@ namespace RensaVex.Modules.HysysBrowser
 					HysysBrowserNode hysysBrowserNode = item as HysysBrowserNode;
 					if (hysysBrowserNode != null)
 					{
-						string text3 = hysysBrowserNode.DataPath;
+						string childPath = hysysBrowserNode.DataPath;
 						// Descendant paths are rewritten by substring. Example: old "A.B", new
 						// "A.C" turns "A.B.X" into "A.C.X".
-						if (!string.IsNullOrEmpty(text3) && text3.Contains(dataPath2))
+						if (!string.IsNullOrEmpty(childPath) && childPath.Contains(oldDataPath))
 						{
-							text3 = text3.Replace(dataPath2, dataPath);
-							hysysBrowserNode.Renamed(text3);
+							childPath = childPath.Replace(oldDataPath, dataPath);
+							hysysBrowserNode.Renamed(childPath);
 						}
 					}
 				}
@@ -880,13 +880,13 @@ namespace RensaVex.Modules.HysysBrowser
 				{
 					IHysysViewableCreator hysysViewableCreator = base.UnityContainer.Resolve<IHysysViewableCreator>();
 					CxvActionResult cxvActionResult = Provider.InvokeAction(DataPathResolved, "GetViewable", false, null);
-					long num = 0L;
+					long viewableHandle = 0L;
 					if (cxvActionResult.Succeeded)
 					{
-						num = (long)cxvActionResult.Result;
-						if (num != 0L)
+						viewableHandle = (long)cxvActionResult.Result;
+						if (viewableHandle != 0L)
 						{
-							IHysysViewable viewableFromHandle = hysysViewableCreator.GetViewableFromHandle(num);
+							IHysysViewable viewableFromHandle = hysysViewableCreator.GetViewableFromHandle(viewableHandle);
 							if (options != null && options.CreateNewTab.GetValueOrDefault())
 							{
 								viewableFromHandle.SendMessage(string.Empty, "ViewInNewTab");
@@ -1276,31 +1276,31 @@ namespace RensaVex.Modules.HysysBrowser
 			{
 				return null;
 			}
-			string text = DataPathResolved;
+			string formPath = DataPathResolved;
 			if (NodeMetadata != null && !string.IsNullOrEmpty(NodeMetadata.DefaultFormRelativePath))
 			{
-				text = CxsPath.CombinePaths(text, NodeMetadata.DefaultFormRelativePath);
+				formPath = CxsPath.CombinePaths(formPath, NodeMetadata.DefaultFormRelativePath);
 			}
-			string text2 = "";
+			string header = "";
 			if (NodeMetadata == null || NodeMetadata.IsLeafResolved)
 			{
-				text2 = ((Parent != null && !string.IsNullOrEmpty(Parent.HeaderText)) ? (Parent.HeaderText + " - " + HeaderText) : HeaderText);
+				header = ((Parent != null && !string.IsNullOrEmpty(Parent.HeaderText)) ? (Parent.HeaderText + " - " + HeaderText) : HeaderText);
 			}
 			else
 			{
-				text2 = HeaderText;
+				header = HeaderText;
 			}
 			// NodeMetadata is non-null here because DefaultFormType already returned null without
 			// it. Extra parameters are copied, so the catalogued dictionary is never changed. They
 			// must not already contain "main" or "id", or Add throws.
 			Dictionary<string, object> dictionary = (NodeMetadata.ExtraFormParameters == null) ? new Dictionary<string, object>() : new Dictionary<string, object>(NodeMetadata.ExtraFormParameters);
-			dictionary.Add("main", text);
-			dictionary.Add("id", CxsPath.LeafId(text));
+			dictionary.Add("main", formPath);
+			dictionary.Add("id", CxsPath.LeafId(formPath));
 			return new ShowFormEventArgs(dictionary)
 			{
 				FormType = defaultFormType,
 				FormKey = ConstructFullPath(),
-				Header = text2,
+				Header = header,
 				ResultsOnly = ResultsOnly
 			};
 		}
@@ -1470,19 +1470,19 @@ namespace RensaVex.Modules.HysysBrowser
 			{
 				if (_children == null)
 				{
-					NavigatorTreeNodeCollection navigatorTreeNodeCollection = new NavigatorTreeNodeCollection();
-					RefreshChildren(navigatorTreeNodeCollection);
+					NavigatorTreeNodeCollection refreshedChildren = new NavigatorTreeNodeCollection();
+					RefreshChildren(refreshedChildren);
 					_children = CreateTreeNodeCollection();
 					List<NavigatorTreeNode> list = null;
 					if (NodeType == "Streams" || NodeType == "UnitOps")
 					{
-						List<HysysBrowserNode> list2 = navigatorTreeNodeCollection.Cast<HysysBrowserNode>().ToList();
+						List<HysysBrowserNode> list2 = refreshedChildren.Cast<HysysBrowserNode>().ToList();
 						list2.Sort();
 						list = list2.Cast<NavigatorTreeNode>().ToList();
 					}
 					else
 					{
-						list = (from node in navigatorTreeNodeCollection
+						list = (from node in refreshedChildren
 						orderby ((HysysBrowserNode)node).NodeMetadata != null ? ((HysysBrowserNode)node).NodeMetadata.Ordinal : 0
 						select node).ToList();
 					}
@@ -1544,31 +1544,31 @@ namespace RensaVex.Modules.HysysBrowser
 
 		/// <summary>
 		/// Builds child nodes from catalogue rules. Nodes are only created when this node is
-		/// expanded or is the root. Otherwise flag2 records that at least one child would exist,
+		/// expanded or is the root. Otherwise wouldHaveChildren records that at least one child would exist,
 		/// and a single dummy child is added so the tree still shows an expander.
 		/// </summary>
 		protected virtual void RefreshChildren(NavigatorTreeNodeCollection children)
 		{
 			if (NodeMetadata != null && !NodeMetadata.IsLeafResolved)
 			{
-				bool flag = IsExpanded || Parent == null;
-				bool flag2 = false;
+				bool buildNodes = IsExpanded || Parent == null;
+				bool wouldHaveChildren = false;
 				IHysysBrowserMetadataCatalog hysysBrowserMetadataCatalog = base.UnityContainer.Resolve<IHysysBrowserMetadataCatalog>();
 				string[] childPaths = GetChildPaths();
 				Dictionary<string, string> dictionary = new Dictionary<string, string>();
 				CxsBatchRequestData cxsBatchRequestData = null;
 				if (childPaths != null && childPaths.Length > 0)
 				{
-					Collection<string> collection = new Collection<string>();
-					CollectPrefetchChildAttributes(collection);
+					Collection<string> prefetchAttributes = new Collection<string>();
+					CollectPrefetchChildAttributes(prefetchAttributes);
 					cxsBatchRequestData = new CxsBatchRequestData();
-					if (collection.Count > 0)
+					if (prefetchAttributes.Count > 0)
 					{
-						string[] array = childPaths;
-						for (int i = 0; i < array.Length; i++)
+						string[] prefetchPaths = childPaths;
+						for (int i = 0; i < prefetchPaths.Length; i++)
 						{
-							string dataPath = array[i];
-							foreach (string attribute in collection)
+							string dataPath = prefetchPaths[i];
+							foreach (string attribute in prefetchAttributes)
 							{
 								cxsBatchRequestData.AddRequest(dataPath, attribute);
 							}
@@ -1579,26 +1579,26 @@ namespace RensaVex.Modules.HysysBrowser
 						object[] values = DocumentResolved.Case.BatchGet(cxsBatchRequestData);
 						cxsBatchRequestData.UpdateRequestValues(values);
 					}
-					string[] array4 = childPaths;
-					for (int i = 0; i < array4.Length; i++)
+					string[] walkedPaths = childPaths;
+					for (int i = 0; i < walkedPaths.Length; i++)
 					{
-						string dataPath2 = array4[i];
-						string key = CxsPath.LeafId(dataPath2);
-						string text = CxsConverter.ValueToString(cxsBatchRequestData.GetValue(dataPath2, "model"));
-						if (string.IsNullOrEmpty(text))
+						string childPath = walkedPaths[i];
+						string leafId = CxsPath.LeafId(childPath);
+						string childType = CxsConverter.ValueToString(cxsBatchRequestData.GetValue(childPath, "model"));
+						if (string.IsNullOrEmpty(childType))
 						{
-							text = CxsConverter.ValueToString(cxsBatchRequestData.GetValue(dataPath2, "type"));
+							childType = CxsConverter.ValueToString(cxsBatchRequestData.GetValue(childPath, "type"));
 						}
 						// The map is keyed by leaf id and holds the upper-cased model, or the type
 						// when model is empty. Indexer assignment means a repeated leaf id keeps
 						// the last value instead of throwing.
-						dictionary[key] = text.ToUpperInvariant();
+						dictionary[leafId] = childType.ToUpperInvariant();
 					}
 				}
-				Collection<BrowserNodeMetadata> collection2 = new Collection<BrowserNodeMetadata>();
-				Collection<BrowserNodeMetadata> collection3 = new Collection<BrowserNodeMetadata>();
-				Collection<KeyValuePair<BrowserNodeMetadata, BrowserChildNodeMatchingRule>> collection4 = new Collection<KeyValuePair<BrowserNodeMetadata, BrowserChildNodeMatchingRule>>();
-				Collection<KeyValuePair<BrowserNodeMetadata, BrowserChildNodeMatchingRule>> collection5 = new Collection<KeyValuePair<BrowserNodeMetadata, BrowserChildNodeMatchingRule>>();
+				Collection<BrowserNodeMetadata> alwaysMetadata = new Collection<BrowserNodeMetadata>();
+				Collection<BrowserNodeMetadata> perChildMetadata = new Collection<BrowserNodeMetadata>();
+				Collection<KeyValuePair<BrowserNodeMetadata, BrowserChildNodeMatchingRule>> byNameRules = new Collection<KeyValuePair<BrowserNodeMetadata, BrowserChildNodeMatchingRule>>();
+				Collection<KeyValuePair<BrowserNodeMetadata, BrowserChildNodeMatchingRule>> byTypeRules = new Collection<KeyValuePair<BrowserNodeMetadata, BrowserChildNodeMatchingRule>>();
 				IEnumerable<BrowserNodeMetadata> enumerable = hysysBrowserMetadataCatalog.EnumerateNodeMetadata();
 				foreach (BrowserNodeMetadata browserNodeMetadata in enumerable)
 				{
@@ -1617,11 +1617,11 @@ namespace RensaVex.Modules.HysysBrowser
 									{
 										continue;
 									}
-									collection2.Add(browserNodeMetadata);
+									alwaysMetadata.Add(browserNodeMetadata);
 									continue;
 								// PerCxsChild rules add one node for every child path.
 								case BrowserChildNodeMatchMethod.PerCxsChild:
-									collection3.Add(browserNodeMetadata);
+									perChildMetadata.Add(browserNodeMetadata);
 									continue;
 								// By-name rules compare the leaf id to ChildKey exactly, so case
 								// matters.
@@ -1630,7 +1630,7 @@ namespace RensaVex.Modules.HysysBrowser
 									{
 										continue;
 									}
-									collection4.Add(new KeyValuePair<BrowserNodeMetadata, BrowserChildNodeMatchingRule>(browserNodeMetadata, matchingRule));
+									byNameRules.Add(new KeyValuePair<BrowserNodeMetadata, BrowserChildNodeMatchingRule>(browserNodeMetadata, matchingRule));
 									continue;
 								// By-type rules compare upper-cased on both sides, so case does
 								// not matter.
@@ -1641,138 +1641,138 @@ namespace RensaVex.Modules.HysysBrowser
 								}
 								if (dictionary.Values.Contains(matchingRule.ChildKey.ToUpperInvariant()))
 								{
-									collection5.Add(new KeyValuePair<BrowserNodeMetadata, BrowserChildNodeMatchingRule>(browserNodeMetadata, matchingRule));
+									byTypeRules.Add(new KeyValuePair<BrowserNodeMetadata, BrowserChildNodeMatchingRule>(browserNodeMetadata, matchingRule));
 								}
 							}
 						}
 					}
 				}
-				if (collection2.Count > 0)
+				if (alwaysMetadata.Count > 0)
 				{
-					foreach (BrowserNodeMetadata current in from child in collection2
+					foreach (BrowserNodeMetadata current in from child in alwaysMetadata
 					orderby child.Ordinal
 					select child)
 					{
-						if (flag)
+						if (buildNodes)
 						{
-							HysysBrowserNode hysysBrowserNode = base.UnityContainer.Resolve(current.NodeType) as HysysBrowserNode;
-							string text2 = DataPathResolved;
+							HysysBrowserNode childNode = base.UnityContainer.Resolve(current.NodeType) as HysysBrowserNode;
+							string nodePath = DataPathResolved;
 							if (!string.IsNullOrEmpty(current.RelativeDataPath))
 							{
-								text2 = CxsPath.CombinePaths(text2, current.RelativeDataPath);
+								nodePath = CxsPath.CombinePaths(nodePath, current.RelativeDataPath);
 							}
-							if (text2.Contains("@parent"))
+							if (nodePath.Contains("@parent"))
 							{
-								string[] array2 = text2.Split('.');
+								string[] pathParts = nodePath.Split('.');
 								StringBuilder stringBuilder = new StringBuilder();
-								for (int j = array2.Length - 1; j >= 0; j--)
+								for (int j = pathParts.Length - 1; j >= 0; j--)
 								{
-									if (array2[j] == "@parent")
+									if (pathParts[j] == "@parent")
 									{
 										j--;
 									}
 									else
 									{
-										stringBuilder = new StringBuilder('.' + array2[j] + stringBuilder.ToString());
+										stringBuilder = new StringBuilder('.' + pathParts[j] + stringBuilder.ToString());
 									}
 								}
 								if (!string.IsNullOrEmpty(stringBuilder.ToString()))
 								{
-									text2 = stringBuilder.ToString().Substring(1);
+									nodePath = stringBuilder.ToString().Substring(1);
 								}
 							}
-							hysysBrowserNode.Initialize(this, current, text2, cxsBatchRequestData);
-							children.Add(hysysBrowserNode);
+							childNode.Initialize(this, current, nodePath, cxsBatchRequestData);
+							children.Add(childNode);
 						}
 						else
 						{
-							flag2 = true;
+							wouldHaveChildren = true;
 						}
 					}
 				}
 				if (childPaths != null && childPaths.Length > 0)
 				{
-					string[] array3 = childPaths;
-					for (int i = 0; i < array3.Length; i++)
+					string[] walkedPaths = childPaths;
+					for (int i = 0; i < walkedPaths.Length; i++)
 					{
-						string dataPath3 = array3[i];
-						Collection<HysysBrowserNode> collection7 = new Collection<HysysBrowserNode>();
-						string text3 = CxsPath.LeafId(dataPath3);
-						string text4 = dictionary[text3];
+						string childPath = walkedPaths[i];
+						Collection<HysysBrowserNode> pathNodes = new Collection<HysysBrowserNode>();
+						string leafId = CxsPath.LeafId(childPath);
+						string childType = dictionary[leafId];
 						// Children whose model or type is FEEDERBLOCKOBJECT get no node at all.
-						if (!(text4 == "FEEDERBLOCKOBJECT"))
+						if (!(childType == "FEEDERBLOCKOBJECT"))
 						{
-							foreach (BrowserNodeMetadata browserNodeMetadata2 in collection3)
+							foreach (BrowserNodeMetadata metadata in perChildMetadata)
 							{
-								if (flag)
+								if (buildNodes)
 								{
-									HysysBrowserNode hysysBrowserNode2 = base.UnityContainer.Resolve(browserNodeMetadata2.NodeType) as HysysBrowserNode;
-									string dataPath4 = dataPath3;
-									if (!string.IsNullOrEmpty(browserNodeMetadata2.RelativeDataPath))
+									HysysBrowserNode childNode = base.UnityContainer.Resolve(metadata.NodeType) as HysysBrowserNode;
+									string combinedPath = childPath;
+									if (!string.IsNullOrEmpty(metadata.RelativeDataPath))
 									{
-										dataPath4 = CxsPath.CombinePaths(dataPath4, browserNodeMetadata2.RelativeDataPath);
+										combinedPath = CxsPath.CombinePaths(combinedPath, metadata.RelativeDataPath);
 									}
-									hysysBrowserNode2.Initialize(this, browserNodeMetadata2, dataPath3, cxsBatchRequestData);
-									collection7.Add(hysysBrowserNode2);
-									if (browserNodeMetadata2.IsHidden)
+									childNode.Initialize(this, metadata, childPath, cxsBatchRequestData);
+									pathNodes.Add(childNode);
+									if (metadata.IsHidden)
 									{
-										hysysBrowserNode2.SetInvisibleInCase();
+										childNode.SetInvisibleInCase();
 									}
 								}
 								else
 								{
-									flag2 = true;
+									wouldHaveChildren = true;
 								}
 							}
-							foreach (KeyValuePair<BrowserNodeMetadata, BrowserChildNodeMatchingRule> item in collection4)
+							foreach (KeyValuePair<BrowserNodeMetadata, BrowserChildNodeMatchingRule> item in byNameRules)
 							{
-								if (item.Value.ChildKey == text3)
+								if (item.Value.ChildKey == leafId)
 								{
-									if (flag)
+									if (buildNodes)
 									{
-										BrowserNodeMetadata key2 = item.Key;
-										HysysBrowserNode hysysBrowserNode3 = base.UnityContainer.Resolve(key2.NodeType) as HysysBrowserNode;
-										string dataPath5 = dataPath3;
-										if (!string.IsNullOrEmpty(key2.RelativeDataPath))
+										BrowserNodeMetadata metadata = item.Key;
+										HysysBrowserNode childNode = base.UnityContainer.Resolve(metadata.NodeType) as HysysBrowserNode;
+										string combinedPath = childPath;
+										if (!string.IsNullOrEmpty(metadata.RelativeDataPath))
 										{
-											dataPath5 = CxsPath.CombinePaths(dataPath5, key2.RelativeDataPath);
+											combinedPath = CxsPath.CombinePaths(combinedPath, metadata.RelativeDataPath);
 										}
-										hysysBrowserNode3.Initialize(this, key2, dataPath3, cxsBatchRequestData);
-										collection7.Add(hysysBrowserNode3);
+										childNode.Initialize(this, metadata, childPath, cxsBatchRequestData);
+										pathNodes.Add(childNode);
 										if (item.Key.IsHidden)
 										{
-											hysysBrowserNode3.SetInvisibleInCase();
+											childNode.SetInvisibleInCase();
 										}
 									}
 									else
 									{
-										flag2 = true;
+										wouldHaveChildren = true;
 									}
 								}
 							}
-							foreach (KeyValuePair<BrowserNodeMetadata, BrowserChildNodeMatchingRule> item2 in collection5)
+							foreach (KeyValuePair<BrowserNodeMetadata, BrowserChildNodeMatchingRule> item in byTypeRules)
 							{
-								if (item2.Value.ChildKey.ToUpperInvariant() == text4)
+								if (item.Value.ChildKey.ToUpperInvariant() == childType)
 								{
-									if (flag)
+									if (buildNodes)
 									{
-										BrowserNodeMetadata key3 = item2.Key;
-										HysysBrowserNode hysysBrowserNode4 = base.UnityContainer.Resolve(key3.NodeType) as HysysBrowserNode;
-										string dataPath6 = dataPath3;
-										if (!string.IsNullOrEmpty(key3.RelativeDataPath))
+										BrowserNodeMetadata metadata = item.Key;
+										HysysBrowserNode childNode = base.UnityContainer.Resolve(metadata.NodeType) as HysysBrowserNode;
+										string combinedPath = childPath;
+										if (!string.IsNullOrEmpty(metadata.RelativeDataPath))
 										{
-											dataPath6 = CxsPath.CombinePaths(dataPath6, key3.RelativeDataPath);
+											combinedPath = CxsPath.CombinePaths(combinedPath, metadata.RelativeDataPath);
 										}
-										hysysBrowserNode4.Initialize(this, key3, dataPath3, cxsBatchRequestData);
-										collection7.Add(hysysBrowserNode4);
-										if (item2.Key.IsHidden)
+										childNode.Initialize(this, metadata, childPath, cxsBatchRequestData);
+										pathNodes.Add(childNode);
+										if (item.Key.IsHidden)
 										{
-											hysysBrowserNode4.SetInvisibleInCase();
+											childNode.SetInvisibleInCase();
 										}
 									}
 									else
 									{
-										flag2 = true;
+										wouldHaveChildren = true;
 									}
 								}
 							}
@@ -1780,92 +1780,92 @@ namespace RensaVex.Modules.HysysBrowser
 							// if nothing was built for this path. When collapsed, it runs only
 							// until some child has been seen, because one is enough to justify the
 							// dummy node.
-							if ((flag && collection7.Count == 0) || (!flag && !flag2))
+							if ((buildNodes && pathNodes.Count == 0) || (!buildNodes && !wouldHaveChildren))
 							{
-								string key = text4;
+								string typeKey = childType;
 								// The fallback is looked up under two keys: the child's type, and
 								// "parentNodeId.leafId".
-								string key4 = NodeMetadata.NodeId + "." + text3;
-								BrowserNodeMetadata nodeMetadata = hysysBrowserMetadataCatalog.GetNodeMetadata(key);
-								BrowserNodeMetadata nodeMetadata2 = hysysBrowserMetadataCatalog.GetNodeMetadata(key4);
-								BrowserNodeMetadata browserNodeMetadata3 = null;
+								string leafKey = NodeMetadata.NodeId + "." + leafId;
+								BrowserNodeMetadata typeMetadata = hysysBrowserMetadataCatalog.GetNodeMetadata(typeKey);
+								BrowserNodeMetadata leafMetadata = hysysBrowserMetadataCatalog.GetNodeMetadata(leafKey);
+								BrowserNodeMetadata fallbackMetadata = null;
 								// If neither key is catalogued, default metadata using the generic
 								// form ProgId is registered once. Later lookups then find it.
 								// Because IgnoreChildPaths is set, such nodes do not watch
 								// child_ids.
-								if (nodeMetadata == null && nodeMetadata2 == null)
+								if (typeMetadata == null && leafMetadata == null)
 								{
-									browserNodeMetadata3 = new BrowserNodeMetadata
+									fallbackMetadata = new BrowserNodeMetadata
 									{
 										DefaultFormProgId = "HYSYSODFVIEWS.HYSYSODFFORMS",
-										NodeId = (NodeMetadata.UseChildTypeAsDefaultKey ? key : key4),
+										NodeId = (NodeMetadata.UseChildTypeAsDefaultKey ? typeKey : leafKey),
 										IgnoreChildPaths = true
 									};
 									// Auto-created UnitOps and Streams folders are marked built-in
 									// (localised text, no native viewable) and disallow actions.
-									if ((text3 == "UnitOps" && text4 == "UNITOPS") || (text3 == "Streams" && text4 == "STREAMS"))
+									if ((leafId == "UnitOps" && childType == "UNITOPS") || (leafId == "Streams" && childType == "STREAMS"))
 									{
-										browserNodeMetadata3.IsActionAllowed = false;
-										browserNodeMetadata3.IsBuiltIn = true;
+										fallbackMetadata.IsActionAllowed = false;
+										fallbackMetadata.IsBuiltIn = true;
 									}
-									hysysBrowserMetadataCatalog.RegisterMetadata(browserNodeMetadata3);
+									hysysBrowserMetadataCatalog.RegisterMetadata(fallbackMetadata);
 								}
-								else if (nodeMetadata != null && nodeMetadata2 != null)
+								else if (typeMetadata != null && leafMetadata != null)
 								{
 									// When both keys are catalogued, UseChildTypeAsDefaultKey on
 									// this node decides which one wins.
-									browserNodeMetadata3 = (NodeMetadata.UseChildTypeAsDefaultKey ? nodeMetadata : nodeMetadata2);
+									fallbackMetadata = (NodeMetadata.UseChildTypeAsDefaultKey ? typeMetadata : leafMetadata);
 								}
-								else if (nodeMetadata != null)
+								else if (typeMetadata != null)
 								{
-									browserNodeMetadata3 = nodeMetadata;
+									fallbackMetadata = typeMetadata;
 								}
-								else if (nodeMetadata2 != null)
+								else if (leafMetadata != null)
 								{
-									browserNodeMetadata3 = nodeMetadata2;
+									fallbackMetadata = leafMetadata;
 								}
-								if (browserNodeMetadata3 != null && !browserNodeMetadata3.IsHidden)
+								if (fallbackMetadata != null && !fallbackMetadata.IsHidden)
 								{
-									if (flag)
+									if (buildNodes)
 									{
-										HysysBrowserNode hysysBrowserNode5 = base.UnityContainer.Resolve(browserNodeMetadata3.NodeType) as HysysBrowserNode;
-										string dataPath7 = dataPath3;
-										if (!string.IsNullOrEmpty(browserNodeMetadata3.RelativeDataPath))
+										HysysBrowserNode childNode = base.UnityContainer.Resolve(fallbackMetadata.NodeType) as HysysBrowserNode;
+										string combinedPath = childPath;
+										if (!string.IsNullOrEmpty(fallbackMetadata.RelativeDataPath))
 										{
-											dataPath7 = CxsPath.CombinePaths(dataPath7, browserNodeMetadata3.RelativeDataPath);
+											combinedPath = CxsPath.CombinePaths(combinedPath, fallbackMetadata.RelativeDataPath);
 										}
 										// This clears the flag on the catalogued metadata instance
 										// itself. Every node sharing that instance reads the
 										// change.
 										if (!((TreeNavigatorViewModel)RootViewModel).SelectedFilter.Equals(Resources.FilterAll))
 										{
-											browserNodeMetadata3.HasSpecialChildren = false;
+											fallbackMetadata.HasSpecialChildren = false;
 										}
-										hysysBrowserNode5.Initialize(this, browserNodeMetadata3, dataPath3, cxsBatchRequestData);
-										collection7.Add(hysysBrowserNode5);
+										childNode.Initialize(this, fallbackMetadata, childPath, cxsBatchRequestData);
+										pathNodes.Add(childNode);
 									}
 									else
 									{
-										flag2 = true;
+										wouldHaveChildren = true;
 									}
 								}
 							}
 							// Nodes built for one child path are ordered by Ordinal among
 							// themselves. Groups still follow child-path order.
-							if (flag)
+							if (buildNodes)
 							{
-								foreach (HysysBrowserNode item3 in from child in collection7
+								foreach (HysysBrowserNode pathNode in from child in pathNodes
 								orderby child.NodeMetadata.Ordinal
 								select child)
 								{
-									children.Add(item3);
+									children.Add(pathNode);
 								}
 							}
 						}
 					}
 				}
 				// Only a collapsed node that would have children gets the dummy node.
-				if (!flag && flag2)
+				if (!buildNodes && wouldHaveChildren)
 				{
 					HysysBrowserDummyNode hysysBrowserDummyNode = base.UnityContainer.Resolve<HysysBrowserDummyNode>();
 					hysysBrowserDummyNode.Initialize(this, null, "", null);

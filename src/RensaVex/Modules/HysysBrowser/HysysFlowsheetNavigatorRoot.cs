@@ -48,82 +48,82 @@ namespace RensaVex.Modules.HysysBrowser
 		{
 			if (((TreeNavigatorViewModel)base.ParentViewModel).SelectedFilter.Equals(Resources.Object))
 			{
-				NavigatorTreeNodeCollection navigatorTreeNodeCollection = new NavigatorTreeNodeCollection();
+				NavigatorTreeNodeCollection baseChildren = new NavigatorTreeNodeCollection();
 				// Base children are gathered in a separate collection so they can be merged and
 				// sorted with the type groups before anything is added.
-				base.RefreshChildren(navigatorTreeNodeCollection);
-				Collection<HysysBrowserNode> collection = new Collection<HysysBrowserNode>();
+				base.RefreshChildren(baseChildren);
+				Collection<HysysBrowserNode> mergedNodes = new Collection<HysysBrowserNode>();
 				string[] objectChildPaths = _objectChildPaths;
-				foreach (string text in objectChildPaths)
+				foreach (string childPath in objectChildPaths)
 				{
-					Collection<HysysObjectNode> collection2 = new Collection<HysysObjectNode>();
-					string id = CxsPath.LeafId(text);
-					string text2 = string.Empty;
+					Collection<HysysObjectNode> objectNodes = new Collection<HysysObjectNode>();
+					string id = CxsPath.LeafId(childPath);
+					string typeKey = string.Empty;
 					// The metadata id is the root id plus the path's leaf, unless the root
 					// metadata asks for child-type keys, in which case it is empty.
-					string text3 = NodeMetadata.NodeId + "." + id;
+					string leafKey = NodeMetadata.NodeId + "." + id;
 					BrowserNodeMetadata browserNodeMetadata = new BrowserNodeMetadata
 					{
-						NodeId = (NodeMetadata.UseChildTypeAsDefaultKey ? text2 : text3),
+						NodeId = (NodeMetadata.UseChildTypeAsDefaultKey ? typeKey : leafKey),
 						IsBuiltIn = true
 					};
 					if (browserNodeMetadata != null && !browserNodeMetadata.IsHidden)
 					{
 						HysysObjectNode hysysObjectNode = UnityContainerExtensions.Resolve(base.UnityContainer, typeof(HysysObjectNode)) as HysysObjectNode;
-						string text4 = text;
+						string combinedPath = childPath;
 						if (!string.IsNullOrEmpty(browserNodeMetadata.RelativeDataPath))
 						{
-							text4 = CxsPath.CombinePaths(text4, browserNodeMetadata.RelativeDataPath);
+							combinedPath = CxsPath.CombinePaths(combinedPath, browserNodeMetadata.RelativeDataPath);
 						}
 						// The node is initialized with the unmodified path; the combined path
 						// built above is not passed on.
-						hysysObjectNode.Initialize(this, browserNodeMetadata, text, null);
-						collection2.Add(hysysObjectNode);
+						hysysObjectNode.Initialize(this, browserNodeMetadata, childPath, null);
+						objectNodes.Add(hysysObjectNode);
 					}
-					foreach (HysysObjectNode item in collection2.OrderBy((HysysObjectNode child) => child.NodeMetadata.Ordinal))
+					foreach (HysysObjectNode item in objectNodes.OrderBy((HysysObjectNode child) => child.NodeMetadata.Ordinal))
 					{
-						collection.Add(item);
+						mergedNodes.Add(item);
 					}
 				}
-				foreach (HysysBrowserNode item2 in navigatorTreeNodeCollection)
+				foreach (HysysBrowserNode baseNode in baseChildren)
 				{
-					collection.Add(item2);
+					mergedNodes.Add(baseNode);
 				}
 				// A single sort by Ordinal sets the final order of type groups and item nodes
 				// alike.
-				foreach (HysysBrowserNode item3 in collection.OrderBy((HysysBrowserNode child) => child.NodeMetadata.Ordinal))
+				foreach (HysysBrowserNode node in mergedNodes.OrderBy((HysysBrowserNode child) => child.NodeMetadata.Ordinal))
 				{
-					children.Add(item3);
+					children.Add(node);
 				}
 			}
 			else if (((TreeNavigatorViewModel)base.ParentViewModel).SelectedFilter.Equals(Resources.Status))
 			{
 				string[] childPaths = GetChildPaths();
-				foreach (string text5 in childPaths)
+				foreach (string childPath in childPaths)
 				{
-					Collection<HysysStatusNode> collection3 = new Collection<HysysStatusNode>();
-					string id2 = CxsPath.LeafId(text5);
-					string text6 = string.Empty;
-					string text7 = NodeMetadata.NodeId + "." + id2;
-					BrowserNodeMetadata browserNodeMetadata2 = new BrowserNodeMetadata
+					Collection<HysysStatusNode> statusNodes = new Collection<HysysStatusNode>();
+					string id = CxsPath.LeafId(childPath);
+					string typeKey = string.Empty;
+					string leafKey = NodeMetadata.NodeId + "." + id;
+					BrowserNodeMetadata browserNodeMetadata = new BrowserNodeMetadata
 					{
-						NodeId = (NodeMetadata.UseChildTypeAsDefaultKey ? text6 : text7),
+						NodeId = (NodeMetadata.UseChildTypeAsDefaultKey ? typeKey : leafKey),
 						IsBuiltIn = true
 					};
-					if (browserNodeMetadata2 != null && !browserNodeMetadata2.IsHidden)
+					if (browserNodeMetadata != null && !browserNodeMetadata.IsHidden)
 					{
 						HysysStatusNode hysysStatusNode = UnityContainerExtensions.Resolve(base.UnityContainer, typeof(HysysStatusNode)) as HysysStatusNode;
-						string text8 = text5;
-						if (!string.IsNullOrEmpty(browserNodeMetadata2.RelativeDataPath))
+						string combinedPath = childPath;
+						if (!string.IsNullOrEmpty(browserNodeMetadata.RelativeDataPath))
 						{
-							text8 = CxsPath.CombinePaths(text8, browserNodeMetadata2.RelativeDataPath);
+							combinedPath = CxsPath.CombinePaths(combinedPath, browserNodeMetadata.RelativeDataPath);
 						}
-						hysysStatusNode.Initialize(this, browserNodeMetadata2, text5, null);
-						collection3.Add(hysysStatusNode);
+						hysysStatusNode.Initialize(this, browserNodeMetadata, childPath, null);
+						statusNodes.Add(hysysStatusNode);
 					}
-					foreach (HysysStatusNode item4 in collection3.OrderBy((HysysStatusNode child) => child.NodeMetadata.Ordinal))
+					foreach (HysysStatusNode statusNode in statusNodes.OrderBy((HysysStatusNode child) => child.NodeMetadata.Ordinal))
 					{
-						children.Add(item4);
+						children.Add(statusNode);
 					}
 				}
 			}

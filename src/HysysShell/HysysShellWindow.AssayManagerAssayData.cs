@@ -28,27 +28,27 @@ namespace HysysShell
             // A cut bound that fails to parse stays at FEMPTY and is still passed on. The engine
             // gets the sentinel in place of that bound rather than the call being skipped.
             double dCutIBP = HysysAppConstants.FEMPTY;
-            double num;
+            double parsedCutIBP;
             // Parsing uses an en-US culture, so a decimal such as "350.5" reads the same on any
             // machine locale. NumberStyles.Number accepts group separators and a sign but not
             // exponent notation, so "1e3" fails and leaves FEMPTY.
-            if (double.TryParse(MsgRoot.Attributes["CutIBP"].InnerXml, NumberStyles.Number, CultureInfo.CreateSpecificCulture("en-US"), out num))
+            if (double.TryParse(MsgRoot.Attributes["CutIBP"].InnerXml, NumberStyles.Number, CultureInfo.CreateSpecificCulture("en-US"), out parsedCutIBP))
             {
-                dCutIBP = num;
+                dCutIBP = parsedCutIBP;
             }
 
             double dCutFBP = HysysAppConstants.FEMPTY;
-            double num2;
-            if (double.TryParse(MsgRoot.Attributes["CutFBP"].InnerXml, NumberStyles.Number, CultureInfo.CreateSpecificCulture("en-US"), out num2))
+            double parsedCutFBP;
+            if (double.TryParse(MsgRoot.Attributes["CutFBP"].InnerXml, NumberStyles.Number, CultureInfo.CreateSpecificCulture("en-US"), out parsedCutFBP))
             {
-                dCutFBP = num2;
+                dCutFBP = parsedCutFBP;
             }
 
             double dYield = HysysAppConstants.FEMPTY;
-            double num3;
-            if (double.TryParse(MsgRoot.Attributes["Yield"].InnerXml, NumberStyles.Number, CultureInfo.CreateSpecificCulture("en-US"), out num3))
+            double parsedYield;
+            if (double.TryParse(MsgRoot.Attributes["Yield"].InnerXml, NumberStyles.Number, CultureInfo.CreateSpecificCulture("en-US"), out parsedYield))
             {
-                dYield = num3;
+                dYield = parsedYield;
             }
 
             // Basis is optional in the message. A missing or non-integer value falls back to basis
@@ -69,12 +69,12 @@ namespace HysysShell
             }
 
             double dValue = HysysAppConstants.FEMPTY;
-            double num4;
+            double parsedDistTemp;
             // The write happens only when DistTemp parses. A message with a blank or malformed
             // value changes nothing in the assay.
-            if (double.TryParse(MsgRoot.Attributes["DistTemp"].InnerXml, NumberStyles.Number, CultureInfo.CreateSpecificCulture("en-US"), out num4))
+            if (double.TryParse(MsgRoot.Attributes["DistTemp"].InnerXml, NumberStyles.Number, CultureInfo.CreateSpecificCulture("en-US"), out parsedDistTemp))
             {
-                dValue = num4;
+                dValue = parsedDistTemp;
                 myAFAMObjLinkHelper.SetAssayDistillationCutPropertyValue(assayGuid, dCutIBP, dCutFBP, dYield, iBasis, iCurveType, dValue);
             }
         }
@@ -86,17 +86,17 @@ namespace HysysShell
         private void AfamSetAssayPureComponentCutPropertyValue(XmlNode MsgRoot, Guid assayGuid)
         {
             double dCutIBP = HysysAppConstants.FEMPTY;
-            double num;
-            if (double.TryParse(MsgRoot.Attributes["CutIBP"].InnerXml, NumberStyles.Number, CultureInfo.CreateSpecificCulture("en-US"), out num))
+            double parsedCutIBP;
+            if (double.TryParse(MsgRoot.Attributes["CutIBP"].InnerXml, NumberStyles.Number, CultureInfo.CreateSpecificCulture("en-US"), out parsedCutIBP))
             {
-                dCutIBP = num;
+                dCutIBP = parsedCutIBP;
             }
 
             double dCutFBP = HysysAppConstants.FEMPTY;
-            double num2;
-            if (double.TryParse(MsgRoot.Attributes["CutFBP"].InnerXml, NumberStyles.Number, CultureInfo.CreateSpecificCulture("en-US"), out num2))
+            double parsedCutFBP;
+            if (double.TryParse(MsgRoot.Attributes["CutFBP"].InnerXml, NumberStyles.Number, CultureInfo.CreateSpecificCulture("en-US"), out parsedCutFBP))
             {
-                dCutFBP = num2;
+                dCutFBP = parsedCutFBP;
             }
 
             string strCompName = MsgRoot.Attributes["CompName"].InnerXml;
@@ -109,12 +109,12 @@ namespace HysysShell
             }
 
             double dValue = HysysAppConstants.FEMPTY;
-            double num3;
+            double parsedPropValue;
             // The write happens only when PropValue parses as an en-US number. Otherwise the
             // message has no effect.
-            if (double.TryParse(MsgRoot.Attributes["PropValue"].InnerXml, NumberStyles.Number, CultureInfo.CreateSpecificCulture("en-US"), out num3))
+            if (double.TryParse(MsgRoot.Attributes["PropValue"].InnerXml, NumberStyles.Number, CultureInfo.CreateSpecificCulture("en-US"), out parsedPropValue))
             {
-                dValue = num3;
+                dValue = parsedPropValue;
                 myAFAMObjLinkHelper.SetAssayPureComponentCutPropertyValue(assayGuid, dCutIBP, dCutFBP, strCompName, iBasis, dValue);
             }
         }
@@ -126,17 +126,17 @@ namespace HysysShell
         private void AfamSetAssayInputCutPropertyValue(XmlNode MsgRoot, Guid assayGuid)
         {
             double dCutIBP = HysysAppConstants.FEMPTY;
-            double num;
-            if (double.TryParse(MsgRoot.Attributes["CutIBP"].InnerXml, NumberStyles.Number, CultureInfo.CreateSpecificCulture("en-US"), out num))
+            double parsedCutIBP;
+            if (double.TryParse(MsgRoot.Attributes["CutIBP"].InnerXml, NumberStyles.Number, CultureInfo.CreateSpecificCulture("en-US"), out parsedCutIBP))
             {
-                dCutIBP = num;
+                dCutIBP = parsedCutIBP;
             }
 
             double dCutFBP = HysysAppConstants.FEMPTY;
-            double num2;
-            if (double.TryParse(MsgRoot.Attributes["CutFBP"].InnerXml, NumberStyles.Number, CultureInfo.CreateSpecificCulture("en-US"), out num2))
+            double parsedCutFBP;
+            if (double.TryParse(MsgRoot.Attributes["CutFBP"].InnerXml, NumberStyles.Number, CultureInfo.CreateSpecificCulture("en-US"), out parsedCutFBP))
             {
-                dCutFBP = num2;
+                dCutFBP = parsedCutFBP;
             }
 
             string strPropName = MsgRoot.Attributes["PropName"].InnerXml;
@@ -156,11 +156,11 @@ namespace HysysShell
             }
 
             double dValue = HysysAppConstants.FEMPTY;
-            double num3;
+            double parsedPropValue;
             // The write happens only when PropValue parses. Otherwise nothing is written.
-            if (double.TryParse(MsgRoot.Attributes["PropValue"].InnerXml, NumberStyles.Number, CultureInfo.CreateSpecificCulture("en-US"), out num3))
+            if (double.TryParse(MsgRoot.Attributes["PropValue"].InnerXml, NumberStyles.Number, CultureInfo.CreateSpecificCulture("en-US"), out parsedPropValue))
             {
-                dValue = num3;
+                dValue = parsedPropValue;
                 myAFAMObjLinkHelper.SetAssayInputCutPropertyValue(assayGuid, dCutIBP, dCutFBP, strPropName, dParamValue, empty, dValue);
             }
         }
@@ -180,24 +180,24 @@ namespace HysysShell
                 // selects result data.
                 bool isInput = MsgRoot.Attributes["IsInput"].InnerXml == "True";
                 double dCutIBP = HysysAppConstants.FEMPTY;
-                double num;
-                if (double.TryParse(MsgRoot.Attributes["CutIBP"].InnerXml, NumberStyles.Number, CultureInfo.CreateSpecificCulture("en-US"), out num))
+                double parsedCutIBP;
+                if (double.TryParse(MsgRoot.Attributes["CutIBP"].InnerXml, NumberStyles.Number, CultureInfo.CreateSpecificCulture("en-US"), out parsedCutIBP))
                 {
-                    dCutIBP = num;
+                    dCutIBP = parsedCutIBP;
                 }
 
                 double dCutFBP = HysysAppConstants.FEMPTY;
-                double num2;
-                if (double.TryParse(MsgRoot.Attributes["CutFBP"].InnerXml, NumberStyles.Number, CultureInfo.CreateSpecificCulture("en-US"), out num2))
+                double parsedCutFBP;
+                if (double.TryParse(MsgRoot.Attributes["CutFBP"].InnerXml, NumberStyles.Number, CultureInfo.CreateSpecificCulture("en-US"), out parsedCutFBP))
                 {
-                    dCutFBP = num2;
+                    dCutFBP = parsedCutFBP;
                 }
 
                 double dYield = HysysAppConstants.FEMPTY;
-                double num3;
-                if (double.TryParse(MsgRoot.Attributes["Yield"].InnerXml, NumberStyles.Number, CultureInfo.CreateSpecificCulture("en-US"), out num3))
+                double parsedYield;
+                if (double.TryParse(MsgRoot.Attributes["Yield"].InnerXml, NumberStyles.Number, CultureInfo.CreateSpecificCulture("en-US"), out parsedYield))
                 {
-                    dYield = num3;
+                    dYield = parsedYield;
                 }
 
                 int iCurveType = 0;
@@ -239,17 +239,17 @@ namespace HysysShell
             {
                 bool isInput = MsgRoot.Attributes["IsInput"].InnerXml == "True";
                 double dCutIBP = HysysAppConstants.FEMPTY;
-                double num;
-                if (double.TryParse(MsgRoot.Attributes["CutIBP"].InnerXml, NumberStyles.Number, CultureInfo.CreateSpecificCulture("en-US"), out num))
+                double parsedCutIBP;
+                if (double.TryParse(MsgRoot.Attributes["CutIBP"].InnerXml, NumberStyles.Number, CultureInfo.CreateSpecificCulture("en-US"), out parsedCutIBP))
                 {
-                    dCutIBP = num;
+                    dCutIBP = parsedCutIBP;
                 }
 
                 double dCutFBP = HysysAppConstants.FEMPTY;
-                double num2;
-                if (double.TryParse(MsgRoot.Attributes["CutFBP"].InnerXml, NumberStyles.Number, CultureInfo.CreateSpecificCulture("en-US"), out num2))
+                double parsedCutFBP;
+                if (double.TryParse(MsgRoot.Attributes["CutFBP"].InnerXml, NumberStyles.Number, CultureInfo.CreateSpecificCulture("en-US"), out parsedCutFBP))
                 {
-                    dCutFBP = num2;
+                    dCutFBP = parsedCutFBP;
                 }
 
                 string strCompName = MsgRoot.Attributes["CompName"].InnerXml;
@@ -261,13 +261,13 @@ namespace HysysShell
                     iBasis = result2;
                 }
 
-                double num3 = myAFAMObjLinkHelper.GetAssayPureComponentCutPropertyValue(assayGuid, isInput, dCutIBP, dCutFBP, strCompName, iBasis);
-                if (double.IsNaN(num3))
+                double cutValue = myAFAMObjLinkHelper.GetAssayPureComponentCutPropertyValue(assayGuid, isInput, dCutIBP, dCutFBP, strCompName, iBasis);
+                if (double.IsNaN(cutValue))
                 {
-                    num3 = HysysAppConstants.FEMPTY;
+                    cutValue = HysysAppConstants.FEMPTY;
                 }
 
-                RefsysAssayMgr.AFAMSetAssayTempRealData(result, num3);
+                RefsysAssayMgr.AFAMSetAssayTempRealData(result, cutValue);
             }
         }
 
@@ -284,17 +284,17 @@ namespace HysysShell
             {
                 bool isInput = MsgRoot.Attributes["IsInput"].InnerXml == "True";
                 double dCutIBP = HysysAppConstants.FEMPTY;
-                double num;
-                if (double.TryParse(MsgRoot.Attributes["CutIBP"].InnerXml, NumberStyles.Number, CultureInfo.CreateSpecificCulture("en-US"), out num))
+                double parsedCutIBP;
+                if (double.TryParse(MsgRoot.Attributes["CutIBP"].InnerXml, NumberStyles.Number, CultureInfo.CreateSpecificCulture("en-US"), out parsedCutIBP))
                 {
-                    dCutIBP = num;
+                    dCutIBP = parsedCutIBP;
                 }
 
                 double dCutFBP = HysysAppConstants.FEMPTY;
-                double num2;
-                if (double.TryParse(MsgRoot.Attributes["CutFBP"].InnerXml, NumberStyles.Number, CultureInfo.CreateSpecificCulture("en-US"), out num2))
+                double parsedCutFBP;
+                if (double.TryParse(MsgRoot.Attributes["CutFBP"].InnerXml, NumberStyles.Number, CultureInfo.CreateSpecificCulture("en-US"), out parsedCutFBP))
                 {
-                    dCutFBP = num2;
+                    dCutFBP = parsedCutFBP;
                 }
 
                 string strPropName = MsgRoot.Attributes["PropName"].InnerXml;
@@ -320,13 +320,13 @@ namespace HysysShell
                     empty2 = xmlAttribute3.InnerXml;
                 }
 
-                double num3 = myAFAMObjLinkHelper.GetAssayInputOrResultCutPropertyValue(assayGuid, isInput, dCutIBP, dCutFBP, strPropName, dValue, empty, empty2, string.Empty);
-                if (double.IsNaN(num3))
+                double cutValue = myAFAMObjLinkHelper.GetAssayInputOrResultCutPropertyValue(assayGuid, isInput, dCutIBP, dCutFBP, strPropName, dValue, empty, empty2, string.Empty);
+                if (double.IsNaN(cutValue))
                 {
-                    num3 = HysysAppConstants.FEMPTY;
+                    cutValue = HysysAppConstants.FEMPTY;
                 }
 
-                RefsysAssayMgr.AFAMSetAssayTempRealData(result, num3);
+                RefsysAssayMgr.AFAMSetAssayTempRealData(result, cutValue);
             }
         }
 
@@ -382,7 +382,7 @@ namespace HysysShell
             long result;
             if (long.TryParse(innerXml, out result) && result != 0L)
             {
-                bool flag = MsgRoot.Attributes["IsInput"].InnerXml == "True";
+                bool isInput = MsgRoot.Attributes["IsInput"].InnerXml == "True";
                 // The assay is looked up in the current case and used without a null check. The
                 // GUID must name an assay in that case.
                 IAfamCase currentCase = this.Container.Resolve<IAfamDocument>().GetCurrentCase();
@@ -391,7 +391,7 @@ namespace HysysShell
                 IAfamPropertiesForCutsTable afamPropertiesForCutsTable = null;
                 // Input requests read the merged raw data. Result requests read the
                 // characterization.
-                if (flag)
+                if (isInput)
                 {
                     afamPropertiesForCutsTable = iAfamAssayByUUID.MergedRawData;
                 }
@@ -660,12 +660,12 @@ namespace HysysShell
                     // Only assays outside the simulation environment are renamed in the engine.
                     // The engine looks them up by UUID and is given the new name.
                     case AFAMAssayChangedType.RenameCase:
-                        foreach (Guid item in args.AssaysID)
+                        foreach (Guid assayGuid in args.AssaysID)
                         {
-                            IAfamAssay iAfamAssayByUUID2 = GetIAfamAssayByUUID(AFAMCase, item);
+                            IAfamAssay iAfamAssayByUUID2 = GetIAfamAssayByUUID(AFAMCase, assayGuid);
                             if (iAfamAssayByUUID2 != null && !iAfamAssayByUUID2.IsRefSYSSimEnv)
                             {
-                                string assayUUID2 = item.ToString();
+                                string assayUUID2 = assayGuid.ToString();
                                 RefsysAssayMgr.AFAMRenameAssay(iAfamAssayByUUID2.Name, assayUUID2);
                                 NotifyEngineInputChangeByExtModule();
                             }
@@ -676,36 +676,36 @@ namespace HysysShell
                     // also get their properties resent.
                     case AFAMAssayChangedType.SaveInput:
                         {
-                            foreach (Guid item2 in args.AssaysID)
+                            foreach (Guid assayGuid in args.AssaysID)
                             {
-                                IAfamAssay iAfamAssayByUUID3 = GetIAfamAssayByUUID(AFAMCase, item2);
+                                IAfamAssay iAfamAssayByUUID3 = GetIAfamAssayByUUID(AFAMCase, assayGuid);
                                 if (iAfamAssayByUUID3 == null)
                                 {
                                     continue;
                                 }
 
-                                string text2 = item2.ToString();
+                                string assayUUID = assayGuid.ToString();
                                 // Assays outside the simulation environment take the plain
                                 // input-change call. Assays inside it take the stream call, which
                                 // also carries the auto-characterize flag.
                                 if (!iAfamAssayByUUID3.IsRefSYSSimEnv)
                                 {
-                                    RefsysAssayMgr.AFAMAssayInputChgd(text2);
+                                    RefsysAssayMgr.AFAMAssayInputChgd(assayUUID);
                                 }
                                 else
                                 {
-                                    RefsysAssayMgr.AFAMSetAssayChangedInStream(text2, iAfamAssayByUUID3.IsAutoCharacterize);
+                                    RefsysAssayMgr.AFAMSetAssayChangedInStream(assayUUID, iAfamAssayByUUID3.IsAutoCharacterize);
                                 }
 
                                 NotifyEngineInputChangeByExtModule();
                                 if (iAfamAssayByUUID3.Description.Status == AfamAssayStatus.afamAssayCharacterized)
                                 {
-                                    string characterizeData2 = AFAMFpHelper.GetCharacterizeData(item2);
+                                    string characterizeData2 = AFAMFpHelper.GetCharacterizeData(assayGuid);
                                     if (!string.IsNullOrEmpty(characterizeData2))
                                     {
                                         if (iAfamAssayByUUID3.IsRefSYSSimEnv)
                                         {
-                                            RefsysAssayMgr.AFAMSetAssayPropertiesInStream(text2, characterizeData2);
+                                            RefsysAssayMgr.AFAMSetAssayPropertiesInStream(assayUUID, characterizeData2);
                                         }
                                         else
                                         {
@@ -722,11 +722,11 @@ namespace HysysShell
                     // empty GUID is skipped.
                     case AFAMAssayChangedType.RemoveCharacterization:
                         {
-                            foreach (Guid item3 in args.AssaysID)
+                            foreach (Guid assayGuid in args.AssaysID)
                             {
-                                if (!(item3 == Guid.Empty))
+                                if (!(assayGuid == Guid.Empty))
                                 {
-                                    string assayUUID3 = item3.ToString();
+                                    string assayUUID3 = assayGuid.ToString();
                                     RefsysAssayMgr.AFAMAssayDelete(assayUUID3);
                                     NotifyEngineInputChangeByExtModule();
                                 }
@@ -748,12 +748,12 @@ namespace HysysShell
                         if (!args.RestoreRefSysAssay)
                         {
                             List<Guid> list = new List<Guid>();
-                            foreach (Guid item4 in args.AssaysID)
+                            foreach (Guid assayGuid in args.AssaysID)
                             {
-                                IAfamAssay iAfamAssayByUUID4 = GetIAfamAssayByUUID(AFAMCase, item4);
+                                IAfamAssay iAfamAssayByUUID4 = GetIAfamAssayByUUID(AFAMCase, assayGuid);
                                 if (iAfamAssayByUUID4 != null && !iAfamAssayByUUID4.IsRefSYSSimEnv)
                                 {
-                                    string assayGuidStr = item4.ToString();
+                                    string assayGuidStr = assayGuid.ToString();
                                     // Create, then switch fluid package, then set the source
                                     // characterization method. This order follows from the switch
                                     // and update being addressed by the UUID that the create call
@@ -768,7 +768,7 @@ namespace HysysShell
 
                                     if (iAfamAssayByUUID4.Description.Status == AfamAssayStatus.afamAssayCharacterized)
                                     {
-                                        list.Add(item4);
+                                        list.Add(assayGuid);
                                     }
 
                                     AFAMUpdateAssaySrcCharMethod(iAfamAssayByUUID4, assayGuidStr, null);
@@ -803,9 +803,9 @@ namespace HysysShell
                                 });
                                 if (propDataDic.Count > 0)
                                 {
-                                    foreach (KeyValuePair<string, string> item5 in propDataDic)
+                                    foreach (KeyValuePair<string, string> assayData in propDataDic)
                                     {
-                                        RefsysAssayMgr.AFAMSetAssayProperties(item5.Key, item5.Value);
+                                        RefsysAssayMgr.AFAMSetAssayProperties(assayData.Key, assayData.Value);
                                         NotifyEngineInputChangeByExtModule();
                                     }
                                 }
@@ -827,20 +827,20 @@ namespace HysysShell
                                 break;
                             }
 
-                            foreach (Guid item6 in args.AssaysID)
+                            foreach (Guid assayGuid in args.AssaysID)
                             {
-                                IAfamAssay iAfamAssayByUUID6 = GetIAfamAssayByUUID(AFAMCase, item6);
+                                IAfamAssay iAfamAssayByUUID6 = GetIAfamAssayByUUID(AFAMCase, assayGuid);
                                 if (iAfamAssayByUUID6 != null && !iAfamAssayByUUID6.IsRefSYSSimEnv)
                                 {
-                                    string text3 = item6.ToString();
+                                    string assayUUID = assayGuid.ToString();
                                     string fluidPackageName = iAfamAssayByUUID6.FluidPackageName;
                                     // The package is switched before the properties are resent.
                                     // This sends the properties after the assay sits in its new
                                     // package.
-                                    RefsysAssayMgr.AFAMAssaySwitchFP(text3, fluidPackageName);
+                                    RefsysAssayMgr.AFAMAssaySwitchFP(assayUUID, fluidPackageName);
                                     if (iAfamAssayByUUID6.Description.Status == AfamAssayStatus.afamAssayCharacterized)
                                     {
-                                        string characterizeData4 = AFAMFpHelper.GetCharacterizeData(item6);
+                                        string characterizeData4 = AFAMFpHelper.GetCharacterizeData(assayGuid);
                                         if (!string.IsNullOrEmpty(characterizeData4))
                                         {
                                             RefsysAssayMgr.AFAMSetAssayProperties(iAfamAssayByUUID6.Name, characterizeData4);

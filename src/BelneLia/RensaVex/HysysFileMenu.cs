@@ -342,11 +342,11 @@ namespace BelneLia.RensaVex
 
                         }
                         );
-                        var item1 = new FileMenuItemData { Type = FileMenuItemType.SideMenu, Title = iitem.Title, Description = iitem.Description, Command = command, CommandParameter = iitem.URL };
+                        var menuItem = new FileMenuItemData { Type = FileMenuItemType.SideMenu, Title = iitem.Title, Description = iitem.Description, Command = command, CommandParameter = iitem.URL };
                         // The icon is bound instead of copied, so it shows up once LargeIcon is
                         // filled in on the content item after the menu has been built.
-                        item1.SetBinding(FileMenuItemData.ImageProperty, new Binding { Source = iitem, Path = new PropertyPath("LargeIcon") });
-                        items.Add(item1);
+                        menuItem.SetBinding(FileMenuItemData.ImageProperty, new Binding { Source = iitem, Path = new PropertyPath("LargeIcon") });
+                        items.Add(menuItem);
                     }
                 }
             }
@@ -383,9 +383,9 @@ namespace BelneLia.RensaVex
 
                         }
                         );
-                        var item1 = new FileMenuItemData { Type = FileMenuItemType.SideMenu, Title = iitem.Title, Description = iitem.Description, Command = command, CommandParameter = iitem.URL };
-                        item1.SetBinding(FileMenuItemData.ImageProperty, new Binding { Source = iitem, Path = new PropertyPath("LargeIcon") });
-                        items.Add(item1);
+                        var menuItem = new FileMenuItemData { Type = FileMenuItemType.SideMenu, Title = iitem.Title, Description = iitem.Description, Command = command, CommandParameter = iitem.URL };
+                        menuItem.SetBinding(FileMenuItemData.ImageProperty, new Binding { Source = iitem, Path = new PropertyPath("LargeIcon") });
+                        items.Add(menuItem);
                     }
                 }
             }

@@ -765,10 +765,10 @@ namespace BelneLia.RensaVex.Modules.ActivationDashboard
                             this._costdataitems.Add(item);
                             break;
                         case RequestDataCategory._utilitydata:
-                            EquipmentUtilCostData item1 = this.GetBlockUtilData(ACS_Block, parent);
-                            if (item1 != null)
+                            EquipmentUtilCostData utilItem = this.GetBlockUtilData(ACS_Block, parent);
+                            if (utilItem != null)
                             {
-                                this._utildataitems.Add(item1);
+                                this._utildataitems.Add(utilItem);
                             }
                             break;
                     }

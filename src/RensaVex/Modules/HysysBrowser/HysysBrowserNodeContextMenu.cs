@@ -87,13 +87,13 @@ namespace RensaVex.Modules.HysysBrowser
 					return result;
 				}
 				CxvActionResult cxvActionResult = targetNode.Provider.InvokeAction(dataPathResolved, "GetViewable");
-				long num = 0L;
+				long viewableHandle = 0L;
 				if (cxvActionResult.Succeeded)
 				{
-					num = (long)cxvActionResult.Result;
+					viewableHandle = (long)cxvActionResult.Result;
 				}
 				// The cast truncates, so a value such as 0.5 becomes 0 and disables the actions.
-				if (num != 0 && (int)hysysViewableCreator.GetViewableFromHandle(num).GetRealValue(":Index.4400") != 0)
+				if (viewableHandle != 0 && (int)hysysViewableCreator.GetViewableFromHandle(viewableHandle).GetRealValue(":Index.4400") != 0)
 				{
 					result = true;
 				}
@@ -149,16 +149,16 @@ namespace RensaVex.Modules.HysysBrowser
 			if (hysysViewableCreator != null)
 			{
 				CxvActionResult cxvActionResult = targetNode.Provider.InvokeAction(dataPathResolved, "GetViewable");
-				long num = 0L;
+				long viewableHandle = 0L;
 				if (cxvActionResult.Succeeded)
 				{
-					num = (long)cxvActionResult.Result;
+					viewableHandle = (long)cxvActionResult.Result;
 				}
-				if (num != 0)
+				if (viewableHandle != 0)
 				{
 					// The node is marked deleted only when the viewable reports success, but the
 					// forms are refreshed in both cases.
-					if (hysysViewableCreator.GetViewableFromHandle(num).SendMessage(null, "Delete"))
+					if (hysysViewableCreator.GetViewableFromHandle(viewableHandle).SendMessage(null, "Delete"))
 					{
 						targetNode.Deleted();
 					}
@@ -196,15 +196,15 @@ namespace RensaVex.Modules.HysysBrowser
 				if (hysysViewableCreator != null)
 				{
 					CxvActionResult cxvActionResult = targetNode.Provider.InvokeAction(dataPathResolved, "GetViewable");
-					long num = 0L;
+					long viewableHandle = 0L;
 					if (cxvActionResult.Succeeded)
 					{
-						num = (long)cxvActionResult.Result;
+						viewableHandle = (long)cxvActionResult.Result;
 					}
-					if (num != 0)
+					if (viewableHandle != 0)
 					{
 						// The rename is written with bounds checking turned on.
-						hysysViewableCreator.GetViewableFromHandle(num).SetValue(":TaggedName.0", newID, ViewableReqType.TEXT, ViewableDisableBoundsCheck.CheckBounds);
+						hysysViewableCreator.GetViewableFromHandle(viewableHandle).SetValue(":TaggedName.0", newID, ViewableReqType.TEXT, ViewableDisableBoundsCheck.CheckBounds);
 						HysHelperSignalWPFQueue.UpdateAllWPFForms();
 					}
 				}
@@ -228,14 +228,14 @@ namespace RensaVex.Modules.HysysBrowser
 				return;
 			}
 			CxvActionResult cxvActionResult = targetNode.Provider.InvokeAction(dataPathResolved, "GetViewable");
-			long num = 0L;
+			long viewableHandle = 0L;
 			if (cxvActionResult.Succeeded)
 			{
-				num = (long)cxvActionResult.Result;
+				viewableHandle = (long)cxvActionResult.Result;
 			}
-			if (num != 0)
+			if (viewableHandle != 0)
 			{
-				hysysViewableCreator.GetViewableFromHandle(num).SendMessage("FlowSht.1", "WPFShowNewTab");
+				hysysViewableCreator.GetViewableFromHandle(viewableHandle).SendMessage("FlowSht.1", "WPFShowNewTab");
 			}
 		}
 
@@ -270,14 +270,14 @@ namespace RensaVex.Modules.HysysBrowser
 					return true;
 				}
 				CxvActionResult cxvActionResult = targetNode.Provider.InvokeAction(dataPathResolved, "GetViewable");
-				long num = 0L;
+				long viewableHandle = 0L;
 				if (cxvActionResult.Succeeded)
 				{
-					num = (long)cxvActionResult.Result;
+					viewableHandle = (long)cxvActionResult.Result;
 				}
-				if (num != 0)
+				if (viewableHandle != 0)
 				{
-					string value = hysysViewableCreator.GetViewableFromHandle(num).GetValue("FlowSht.1:Boolean.999", ViewableReqType.VALUE);
+					string value = hysysViewableCreator.GetViewableFromHandle(viewableHandle).GetValue("FlowSht.1:Boolean.999", ViewableReqType.VALUE);
 					System.Xml.XmlDocument xmlDocument = new System.Xml.XmlDocument();
 					if (!string.IsNullOrEmpty(value))
 					{

@@ -107,14 +107,14 @@ namespace RensaVex.Modules.HysysBrowser
 				{
 					IHysysViewableCreator hysysViewableCreator = UnityContainerExtensions.Resolve<IHysysViewableCreator>(base.UnityContainer, new ResolverOverride[0]);
 					CxvActionResult cxvActionResult = Provider.InvokeAction(dataPathResolved, "GetViewable");
-					long num = 0L;
+					long viewableHandle = 0L;
 					if (cxvActionResult.Succeeded)
 					{
-						num = (long)cxvActionResult.Result;
+						viewableHandle = (long)cxvActionResult.Result;
 						// A zero handle means no viewable, so name and moniker stay null.
-						if (num != 0)
+						if (viewableHandle != 0)
 						{
-							IHysysViewable viewableFromHandle = hysysViewableCreator.GetViewableFromHandle(num);
+							IHysysViewable viewableFromHandle = hysysViewableCreator.GetViewableFromHandle(viewableHandle);
 							textValue = viewableFromHandle.GetTextValue("Name");
 							textValue2 = viewableFromHandle.GetTextValue("PersistMoniker");
 							viewableFromHandle.SendMessage("ExchPerf.500/ExchangerDesign.300/HTFSplusCalculation.300", "Initialze EDRBRowser");

@@ -342,12 +342,12 @@ namespace BelneLia.RensaVex.Modules.HysysApplication
                 string message;
                 // In practice, 0 with a message shows the completion status, -1 closes the window,
                 // and any other result does nothing.
-                int flag = ((MMTabPage)this.Content).NextHit(out message, _displayEventArgs.CompleteDataPaths);
-                if (flag == 0 && message != null)
+                int hitResult = ((MMTabPage)this.Content).NextHit(out message, _displayEventArgs.CompleteDataPaths);
+                if (hitResult == 0 && message != null)
                 {
                     OnShowMessageDialog(message, HysysApplicationResources.CompletionStatus);
                 }
-                else if (flag == -1)
+                else if (hitResult == -1)
                 {
                     this.Close();
                 }
@@ -355,12 +355,12 @@ namespace BelneLia.RensaVex.Modules.HysysApplication
             else if (this.Content is MMTabTemplate)
             {
                 string message;
-                int flag = ((MMTabTemplate)this.Content).NextHit(out message);
-                if (flag == 0 && message != null)
+                int hitResult = ((MMTabTemplate)this.Content).NextHit(out message);
+                if (hitResult == 0 && message != null)
                 {
                     OnShowMessageDialog(message, HysysApplicationResources.CompletionStatus);
                 }
-                else if (flag == -1)
+                else if (hitResult == -1)
                 {
                     this.Close();
                 }

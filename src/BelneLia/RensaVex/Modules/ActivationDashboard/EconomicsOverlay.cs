@@ -207,10 +207,10 @@ namespace BelneLia.RensaVex.Modules.ActivationDashboard
             int Count = _acsblocks.Count;
             // Caps N at the block count. Example: N=3 with 2 blocks gives 2; N=-1 (no record)
             // gives no items.
-            int num = GetEENumOverlayItems() < Count ? GetEENumOverlayItems() : Count;
+            int itemCount = GetEENumOverlayItems() < Count ? GetEENumOverlayItems() : Count;
 
             EquipmentCostItem item = null ;
-            for (int jj = 1; jj <= num; jj++)
+            for (int jj = 1; jj <= itemCount; jj++)
             {
                 // jj starts at 1, so Count - jj walks from the last (largest) entry down.
                 AcsUoBlock acs = _acsblocks[Count - jj];

@@ -1548,7 +1548,7 @@ namespace BelneLia.RensaVex.Modules.HysysApplication
                         }
                         else
                         {
-                            myWPFQTaskDispatcher.BeginInvoke((Action<bool>)((flag) => { MainWindowVisibility(flag); }), args.ToInt32() != 0);
+                            myWPFQTaskDispatcher.BeginInvoke((Action<bool>)((visible) => { MainWindowVisibility(visible); }), args.ToInt32() != 0);
                         }
                         break;
                     }
@@ -1595,7 +1595,7 @@ namespace BelneLia.RensaVex.Modules.HysysApplication
                         }
                         else
                         {
-                            myWPFQTaskDispatcher.BeginInvoke((Action<bool>)((flag) => { MainWindowEnabled(flag); }), args.ToInt32() != 0);
+                            myWPFQTaskDispatcher.BeginInvoke((Action<bool>)((enabled) => { MainWindowEnabled(enabled); }), args.ToInt32() != 0);
                         }
                         break;
                     }

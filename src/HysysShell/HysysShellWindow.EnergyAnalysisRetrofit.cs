@@ -121,7 +121,7 @@ namespace HysysShell
                         }
 
                         //prompt the user to enter the saving potentials component
-                        ((CompositePresentationEvent<UpdateTreeEventArgs>)UnityContainerExtensions.Resolve<IEventAggregator>(Container).GetEvent<UpdateTreeEvent>()).Publish(
+                        UnityContainerExtensions.Resolve<IEventAggregator>(Container).GetEvent<UpdateTreeEvent>().Publish(
                             new UpdateTreeEventArgs
                             {
                                 //Used to select the FormCategory instance which was created by the event aggregator
@@ -204,7 +204,7 @@ namespace HysysShell
                     }
 
                     //prompt the user to select scenario
-                    ((CompositePresentationEvent<UpdateTreeEventArgs>)UnityContainerExtensions.Resolve<IEventAggregator>(Container).GetEvent<UpdateTreeEvent>()).Publish(
+                    UnityContainerExtensions.Resolve<IEventAggregator>(Container).GetEvent<UpdateTreeEvent>().Publish(
                         new UpdateTreeEventArgs
                         {
                             //Used to select the FormCategory instance which was created by the event aggregator
@@ -217,14 +217,14 @@ namespace HysysShell
 
                     //update tool bars accordingly, allow the user to modify heat exchangers
                     if (_scenarioCounter <= 0)
-                        ((CompositePresentationEvent<WorkflowControlStateArgs>)UnityContainerExtensions.Resolve<IEventAggregator>(Container).GetEvent<WorkflowControlStateEvent>()).Publish(
+                        UnityContainerExtensions.Resolve<IEventAggregator>(Container).GetEvent<WorkflowControlStateEvent>().Publish(
                             new WorkflowControlStateArgs
                             {
                                 State = 3,
                                 ControlType = WorkflowControl.RetrofitOperation,
                             });
                     else
-                        ((CompositePresentationEvent<WorkflowControlStateArgs>)UnityContainerExtensions.Resolve<IEventAggregator>(Container).GetEvent<WorkflowControlStateEvent>()).Publish(
+                        UnityContainerExtensions.Resolve<IEventAggregator>(Container).GetEvent<WorkflowControlStateEvent>().Publish(
                           new WorkflowControlStateArgs
                           {
                               State = 5,
@@ -284,7 +284,7 @@ namespace HysysShell
         /// </summary>
         public void LoadEAFile(string CaseFilePath)
         {
-            ((CompositePresentationEvent<DocumentOpenedArgs>)UnityContainerExtensions.Resolve<IEventAggregator>(UnityContainer).GetEvent<DocumentOpenedEvent>()).Publish(
+            UnityContainerExtensions.Resolve<IEventAggregator>(UnityContainer).GetEvent<DocumentOpenedEvent>().Publish(
                 new DocumentOpenedArgs()
                 {
 
@@ -351,7 +351,7 @@ namespace HysysShell
                     uiTreeEvent.Publish(new UITreeNodeSelectionArgs { NodeKey = _uiTreeNodekey, State = new object[] { true, OperationEnum.Delete } });
 
                     var artifactName = new Regex(@"(Scenario\(\d+\))$").Match(_uiTreeNodekey).Groups[1].Value + " " + "Scenario";
-                    ((CompositePresentationEvent<WorkflowControlStateArgs>)UnityContainerExtensions.Resolve<IEventAggregator>(Container).GetEvent<WorkflowControlStateEvent>()).Publish(
+                    UnityContainerExtensions.Resolve<IEventAggregator>(Container).GetEvent<WorkflowControlStateEvent>().Publish(
                                           new WorkflowControlStateArgs
                                           {
                                               ControlType = WorkflowControl.RenameArtifactTitle,
@@ -359,7 +359,7 @@ namespace HysysShell
                                           });
 
                     //refresh at last
-                    ((CompositePresentationEvent<UpdateTreeEventArgs>)UnityContainerExtensions.Resolve<IEventAggregator>(Container).GetEvent<UpdateTreeEvent>()).Publish(
+                    UnityContainerExtensions.Resolve<IEventAggregator>(Container).GetEvent<UpdateTreeEvent>().Publish(
                             new UpdateTreeEventArgs
                             {
                                 //Used to delete the selected node
@@ -401,7 +401,7 @@ namespace HysysShell
                 _compareScenairosCommand = new DelegateCommand<object>(arg =>
                 {
                     //activate SC report
-                    ((CompositePresentationEvent<UpdateTreeEventArgs>)UnityContainerExtensions.Resolve<IEventAggregator>(Container).GetEvent<UpdateTreeEvent>()).Publish(
+                    UnityContainerExtensions.Resolve<IEventAggregator>(Container).GetEvent<UpdateTreeEvent>().Publish(
                        new UpdateTreeEventArgs
                        {
 
@@ -411,7 +411,7 @@ namespace HysysShell
                        });
 
                     //update tool bars accordingly
-                    ((CompositePresentationEvent<WorkflowControlStateArgs>)UnityContainerExtensions.Resolve<IEventAggregator>(Container).GetEvent<WorkflowControlStateEvent>()).Publish(
+                    UnityContainerExtensions.Resolve<IEventAggregator>(Container).GetEvent<WorkflowControlStateEvent>().Publish(
                                           new WorkflowControlStateArgs
                                           {
                                               State = 7,
@@ -461,7 +461,7 @@ namespace HysysShell
                     EnergyAnalysisInstance.DashboardGenerate = false;
 
                     //prompt the user to modify the heat exchanger
-                    ((CompositePresentationEvent<UpdateTreeEventArgs>)UnityContainerExtensions.Resolve<IEventAggregator>(Container).GetEvent<UpdateTreeEvent>()).Publish(
+                    UnityContainerExtensions.Resolve<IEventAggregator>(Container).GetEvent<UpdateTreeEvent>().Publish(
                         new UpdateTreeEventArgs
                         {
                             //Used to select the FormCategory instance which was created by the event aggregator
@@ -474,7 +474,7 @@ namespace HysysShell
                     UITreeNodeSelectionEvent uiTreeEvent = UnityContainerExtensions.Resolve<IEventAggregator>(Container).GetEvent<UITreeNodeSelectionEvent>();
                     uiTreeEvent.Publish(new UITreeNodeSelectionArgs { NodeKey = _uiTreeNodekey, State = new object[] { true } });
 
-                    ((CompositePresentationEvent<WorkflowControlStateArgs>)UnityContainerExtensions.Resolve<IEventAggregator>(Container).GetEvent<WorkflowControlStateEvent>()).Publish(
+                    UnityContainerExtensions.Resolve<IEventAggregator>(Container).GetEvent<WorkflowControlStateEvent>().Publish(
                           new WorkflowControlStateArgs
                           {
                               State = _scenarioCounter > 1 ? 6 : 4,
@@ -514,7 +514,7 @@ namespace HysysShell
                     EnergyAnalysisInstance.DashboardGenerate = false;
 
                     //prompt the user to modify the heat exchanger
-                    ((CompositePresentationEvent<UpdateTreeEventArgs>)UnityContainerExtensions.Resolve<IEventAggregator>(Container).GetEvent<UpdateTreeEvent>()).Publish(
+                    UnityContainerExtensions.Resolve<IEventAggregator>(Container).GetEvent<UpdateTreeEvent>().Publish(
                         new UpdateTreeEventArgs
                         {
                             //Used to relocate the heat exchanger
@@ -526,7 +526,7 @@ namespace HysysShell
                     uiTreeEvent.Publish(new UITreeNodeSelectionArgs { NodeKey = _uiTreeNodekey, State = new object[] { true } });
 
                     //update tool bars accordingly
-                    ((CompositePresentationEvent<WorkflowControlStateArgs>)UnityContainerExtensions.Resolve<IEventAggregator>(Container).GetEvent<WorkflowControlStateEvent>()).Publish(
+                    UnityContainerExtensions.Resolve<IEventAggregator>(Container).GetEvent<WorkflowControlStateEvent>().Publish(
                                           new WorkflowControlStateArgs
                                           {
                                               State = _scenarioCounter > 1 ? 6 : 4,
@@ -564,7 +564,7 @@ namespace HysysShell
                     EnergyAnalysisInstance.DashboardGenerate = false;
 
                     //prompt the user to modify the heat exchanger
-                    ((CompositePresentationEvent<UpdateTreeEventArgs>)UnityContainerExtensions.Resolve<IEventAggregator>(Container).GetEvent<UpdateTreeEvent>()).Publish(
+                    UnityContainerExtensions.Resolve<IEventAggregator>(Container).GetEvent<UpdateTreeEvent>().Publish(
                         new UpdateTreeEventArgs
                         {
                             //Used to modify the selected heat exchanger
@@ -576,7 +576,7 @@ namespace HysysShell
                     uiTreeEvent.Publish(new UITreeNodeSelectionArgs { NodeKey = _uiTreeNodekey, State = new object[] { true } });
 
                     //update tool bars accordingly
-                    ((CompositePresentationEvent<WorkflowControlStateArgs>)UnityContainerExtensions.Resolve<IEventAggregator>(Container).GetEvent<WorkflowControlStateEvent>()).Publish(
+                    UnityContainerExtensions.Resolve<IEventAggregator>(Container).GetEvent<WorkflowControlStateEvent>().Publish(
                                           new WorkflowControlStateArgs
                                           {
                                               State = _scenarioCounter > 1 ? 6 : 4,
@@ -659,7 +659,7 @@ namespace HysysShell
                                 innerTimer.Stop();
                             }
 
-                            ((CompositePresentationEvent<WorkflowControlStateArgs>)UnityContainerExtensions.Resolve<IEventAggregator>(Container).GetEvent<WorkflowControlStateEvent>()).Publish(
+                            UnityContainerExtensions.Resolve<IEventAggregator>(Container).GetEvent<WorkflowControlStateEvent>().Publish(
                                 new WorkflowControlStateArgs
                                 {
                                     State = "close",
@@ -685,7 +685,7 @@ namespace HysysShell
                     }
                     else
                     {
-                        ((CompositePresentationEvent<UpdateTreeEventArgs>)UnityContainerExtensions.Resolve<IEventAggregator>(Container).GetEvent<UpdateTreeEvent>()).Publish(
+                        UnityContainerExtensions.Resolve<IEventAggregator>(Container).GetEvent<UpdateTreeEvent>().Publish(
                            new UpdateTreeEventArgs
                            {
                                Action = OperationEnum.Delete,

@@ -1581,7 +1581,7 @@ namespace BelneLia.RensaVex.Modules.HysysApplication
                     }
                     else
                     {
-                        ((CompositePresentationEvent<AOLSaveEventArgs>)EventAggregator.GetEvent<AOLSaveEvent>()).Publish(new AOLSaveEventArgs(filePath));
+                        EventAggregator.GetEvent<AOLSaveEvent>().Publish(new AOLSaveEventArgs(filePath));
                         if (doc.IsCompoundDoc)
                         {
                             bool isUnits = (docViewable.GetRealValue("Boolean.201") != 0);  // true-SI, false-English
@@ -1596,7 +1596,7 @@ namespace BelneLia.RensaVex.Modules.HysysApplication
                             string sTempEconFile = doc.GetTempEconFileName();
 
                             AOLBeforeSaveCompoundFileEventArgs asEvent = new AOLBeforeSaveCompoundFileEventArgs();
-                            ((CompositePresentationEvent<AOLBeforeSaveCompoundFileEventArgs>)EventAggregator.GetEvent<AOLBeforeSaveCompoundFileEvent>()).Publish(asEvent);
+                            EventAggregator.GetEvent<AOLBeforeSaveCompoundFileEvent>().Publish(asEvent);
                             // Stopping here returns false, which callers treat as "carry on
                             // closing".
                             if (asEvent.SharedFolder == true)
@@ -1611,7 +1611,7 @@ namespace BelneLia.RensaVex.Modules.HysysApplication
                                                                doc.CompoundDocRootFile, sTemproot, isUnits, currentScenario, sTempEconFile, strZipFile);
 
                             AOLAfterSaveCompoundFileEventArgs asaveEvent = new AOLAfterSaveCompoundFileEventArgs();
-                            ((CompositePresentationEvent<AOLAfterSaveCompoundFileEventArgs>)EventAggregator.GetEvent<AOLAfterSaveCompoundFileEvent>()).Publish(asaveEvent);
+                            EventAggregator.GetEvent<AOLAfterSaveCompoundFileEvent>().Publish(asaveEvent);
 
                             if (File.Exists(sTemproot))
                                 File.Delete(sTemproot);

@@ -277,9 +277,10 @@ namespace HysysShell
                 {
                     // The reply is either a bare GUID or a JSON object that starts with this
                     // prefix. In the second case the next 36 characters are taken, which is the
-                    // length of a hyphenated GUID (8-4-4-4-12 plus four hyphens).
+                    // length of a hyphenated GUID (8-4-4-4-12 plus four hyphens). A shorter reply
+                    // is an error.
                     var ptn = "{\"result\":\"";
-                    if (text.StartsWith(ptn))
+                    if (text.StartsWith(ptn) && text.Length >= ptn.Length + 36)
                     {
                         text = text.Substring(ptn.Length, 36);
                         parsedResult = Guid.TryParse(text, out projectID);

@@ -2,6 +2,7 @@ using System;
 using System.IO;
 using BelneLia.RensaVex.Infrastructure;
 using BelneLia.RensaVex.Modules.HysysApplication;
+using BelneLia.RensaVex.Modules.PSV;
 using Unity;
 using Xunit;
 
@@ -10,7 +11,8 @@ namespace RensaVex.Tests
     /// <summary>
     /// The cost-estimate folder beside a case (named after the case, joined with a backslash)
     /// in the engine's auxiliary file actions: cascading the backups and cleaning the recovery copy
-    /// (EconomicAuxiliaryFilesProvider, which HysysApplication.DoFileAction calls).
+    /// (EconomicAuxiliaryFilesProvider, which HysysApplication.DoFileAction calls), and restoring the
+    /// relief-valve database (.mdb) beside a case from its recovery copy (PSVAuxiliaryFilesProvider).
     /// </summary>
     public class CostRecoveryTests : IDisposable
     {
@@ -72,6 +74,27 @@ namespace RensaVex.Tests
             Assert.False(File.Exists(Path.Combine(CostFolder("rec"), "S2", "S2.izp")));
             Assert.True(File.Exists(Path.Combine(CostFolder("rec"), "S2", "PROJECT.LCK")));
             Assert.True(File.Exists(Path.Combine(CostFolder("rec"), "cost.log")));
+        }
+
+        [Fact]
+        public void AFailedRestoreOfTheReliefValveDatabaseKeepsTheCasesOwn()
+        {
+            string caseMdb = Path.Combine(_cases, "plant.mdb");
+            string recoveryMdb = Path.Combine(_cases, "plant.rec.mdb");
+            File.WriteAllText(caseMdb, "case");
+            File.WriteAllText(recoveryMdb, "recovered");
+            var provider = new PSVAuxiliaryFilesProvider(new UnityContainer());
+
+            // The recovery copy is held open by another program, so it cannot be copied.
+            using (new FileStream(recoveryMdb, FileMode.Open, FileAccess.ReadWrite, FileShare.None))
+            {
+                provider.RestoreRecoveryFiles(Path.Combine(_cases, "plant.hsc"), Path.Combine(_cases, "plant.rec.hsc"));
+            }
+            Assert.Equal("case", File.ReadAllText(caseMdb));
+
+            provider.RestoreRecoveryFiles(Path.Combine(_cases, "plant.hsc"), Path.Combine(_cases, "plant.rec.hsc"));
+            Assert.Equal("recovered", File.ReadAllText(caseMdb));
+            Assert.False(File.Exists(recoveryMdb));
         }
     }
 }

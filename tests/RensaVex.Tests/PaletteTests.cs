@@ -85,5 +85,14 @@ namespace RensaVex.Tests
             // The palette screen adds the extensions' buttons to the single category with the ID "Custom".
             Assert.Single(layout.Categories, category => category.ID == "Custom");
         }
+
+        [Fact]
+        public void ASeparatorBetweenTheButtonsOfTheOldPaletteIsReadAsASeparator()
+        {
+            OldPaletteLayout layout = OldPaletteLayout.CreateFromXML("<PaletteLayout><Categories><Category ID=\"Columns\"><Items>"
+                + "<ButtonLayout Name=\"Distillation\" /><Separator /><ButtonLayout Name=\"Fractionator\" /></Items></Category></Categories></PaletteLayout>");
+
+            Assert.Equal(new[] { "ButtonLayout", "Separator", "ButtonLayout" }, layout.Categories[0].Items.Select(item => item.GetType().Name));
+        }
     }
 }

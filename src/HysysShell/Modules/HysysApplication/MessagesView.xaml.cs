@@ -133,7 +133,10 @@ namespace HysysShell.Modules.HysysApplication
                 // every 200 ms.
                 if (_lastWritten == _last)
                 {
-                    _traceTimer.Stop();
+                    if (this._traceTimer != null)
+                    {
+                        _traceTimer.Stop();
+                    }
                     return;
                 }
                 ms = new MemoryStream();
@@ -175,17 +178,24 @@ namespace HysysShell.Modules.HysysApplication
             }
             if (remove != 0)
             {
+                // The trim count is in characters, and each line break is one insertion position,
+                // so the end of the trim is found by moving that many insertion positions.
+                TextPointer end = this.textTrace.Document.ContentStart.GetInsertionPosition(LogicalDirection.Forward);
+                for (int i = 0; i < remove && end != null; i++)
+                {
+                    end = end.GetNextInsertionPosition(LogicalDirection.Forward);
+                }
                 // The trim count can exceed the document length, for example after a reload or
                 // clear. In that case the whole document is emptied instead of using a null
                 // position.
-                if (this.textTrace.Document.ContentStart.GetPositionAtOffset(remove) == null)
+                if (end == null)
                 {
                     TextRange t = new TextRange(this.textTrace.Document.ContentStart, this.textTrace.Document.ContentEnd);
                     t.Text = "";
                 }
                 else
                 {
-                    TextRange t = new TextRange(this.textTrace.Document.ContentStart, this.textTrace.Document.ContentStart.GetPositionAtOffset(remove));
+                    TextRange t = new TextRange(this.textTrace.Document.ContentStart, end);
                     t.Text = "";
                 }
             }
@@ -251,6 +261,10 @@ namespace HysysShell.Modules.HysysApplication
             // into slots 0 to 999, and marks the ring full.
             lock (_allLines)
             {
+                // The replay rewrites every kept line, so what the document still holds from an
+                // earlier load is cleared first.
+                new TextRange(this.textTrace.Document.ContentStart, this.textTrace.Document.ContentEnd).Text = "";
+                this._remove = 0;
                 this._lastWritten = -1;
                 int length = _allLines.Count<string>();
                 if (length == 0)
@@ -386,7 +400,7 @@ namespace HysysShell.Modules.HysysApplication
                         int ji = 0;
                         // Shrinking: walks backward from _last, then continues from the array end
                         // if the ring was full, stopping once the new size is filled so the most
-                        // recent lines are kept.
+                        // recent lines are kept. They are then put back oldest first.
                         for (int i = _last; i > -1 && i < _lines.Length; i--)
                         {
                             if (ji >= traceBufferSize) break;
@@ -402,7 +416,8 @@ namespace HysysShell.Modules.HysysApplication
                                 ji++;
                             }
                         }
-                        _last = traceBufferSize - 1;
+                        Array.Reverse(newLines, 0, ji);
+                        _last = ji - 1;
                     }
                     else if (this._full == true)
                     {

@@ -2249,13 +2249,15 @@ namespace BelneLia.RensaVex.Modules.HysysApplication
                                     }
                                     else
                                     {
-                                        // A failed reload closes the current case. The first
-                                        // inactive case, if any, is then made active.
+                                        // A failed reload closes the current case and ends the
+                                        // reload. The first inactive case, if any, is then made
+                                        // active.
                                         CloseCurrentFile();
+                                        appSession.ToWPFReady();
+                                        ignoreActivate = false;
 
                                         if (InactiveDocuments.Count > 0)
                                         {
-                                            ignoreActivate = false;
                                             //When reload a new case failed, the old one may reloaded, so we need activate it.
                                             ActivateDocument(InactiveDocuments.FirstOrDefault().Handle);
                                         }

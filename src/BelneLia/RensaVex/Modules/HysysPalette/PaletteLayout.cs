@@ -12,9 +12,11 @@ namespace BelneLia.RensaVex.Modules.HysysPalette
   public class PaletteLayout
   {
     [DefaultValue(null)]
+    [XmlArrayItem(typeof(ButtonLayout)), XmlArrayItem(typeof(Separator))]
     public Collection<ButtonLayout> Controls { get; set; }
 
     [DefaultValue(null)]
+    [XmlArrayItem(typeof(ButtonLayout)), XmlArrayItem(typeof(Separator))]
     public Collection<ButtonLayout> Streams { get; set; }
 
     [DefaultValue(null)]
@@ -82,6 +84,7 @@ namespace BelneLia.RensaVex.Modules.HysysPalette
     public bool VisibleOnFalse { get; set; }
 
     [DefaultValue(null)]
+    [XmlArrayItem(typeof(ButtonLayout)), XmlArrayItem(typeof(Separator))]
     public Collection<ButtonLayout> Items { get { return _items; } set { _items = value; } }
     private Collection<ButtonLayout> _items;
 
@@ -269,8 +272,8 @@ namespace BelneLia.RensaVex.Modules.HysysPalette
   }
 
   /// <summary>
-  /// Marker type: CreateFromLayout checks for this exact type and creates a PaletteSeparator for
-  /// it.
+  /// Marker type, read from a Separator element in a button list: CreateFromLayout checks for this
+  /// exact type and creates a PaletteSeparator for it.
   /// </summary>
   public class Separator : ButtonLayout
   {

@@ -66,11 +66,7 @@ namespace BelneLia.RensaVex.Modules.PSV
             {
                 try
                 {
-                    if (File.Exists(casemdb))
-                    {
-                        File.Delete(casemdb);
-                    }
-
+                    // The copy overwrites the case's database, which is kept when the copy fails.
                     // Any I/O error is ignored; the case database path is returned whether or not
                     // the copy succeeded.
                     File.Copy(psvmdb, casemdb, true);
